@@ -1,0 +1,7 @@
+namespace PokerKO.Domain
+{
+	public sealed class InboxUser : AdvancedUser
+	{
+		public bool IsOnline;
+	}
+}

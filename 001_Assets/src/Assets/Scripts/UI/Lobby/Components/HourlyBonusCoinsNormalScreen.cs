@@ -1,0 +1,8 @@
+using SyroLio.UI;
+
+namespace PokerKO.UI.Lobby.Components.HourlyBonus
+{
+    public sealed class HourlyBonusCoinsNormalScreen : MGComponent
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using SyroLio.UI;
+
+namespace PokerKO.UI.Tutorial.Components
+{
+	public sealed class TutorialTransparentBackPanelController : MGComponent
+	{
+		public TutorialTransparentBackPanelController()
+		{
+
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using SyroLio.UI;
+using PokerKO.Domain;
+
+namespace PokerKO.UI.Lobby.States
+{
+	public abstract class LobbyState : UIPokerKOState<LobbySceneController>
+	{ 
+	}
+}

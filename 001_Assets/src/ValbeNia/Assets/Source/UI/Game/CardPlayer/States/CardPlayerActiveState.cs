@@ -1,0 +1,6 @@
+namespace PokerKO.UI.Game.CardPlayer.States
+{
+    public sealed class CardPlayerActiveState: CardPlayerState
+    {
+    }
+}

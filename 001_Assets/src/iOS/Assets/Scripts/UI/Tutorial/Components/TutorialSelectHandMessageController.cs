@@ -1,0 +1,8 @@
+using PokerKO.UI.Game.Components;
+
+namespace PokerKO.UI.Tutorial.Components
+{
+    public class TutorialSelectHandMessageController : SelectHandMessageController
+    {
+    }
+}

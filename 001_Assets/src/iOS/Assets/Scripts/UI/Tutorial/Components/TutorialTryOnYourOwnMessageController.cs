@@ -1,0 +1,38 @@
+using SyroLio.UI;
+using PokerKO.UI.Components;
+using UnityEngine.UI;
+
+namespace PokerKO.UI.Tutorial.Components
+{
+    public sealed class TutorialTryOnYourOwnMessageController : MGComponent
+    {
+        [UnityEngine.SerializeField]
+        private Text _text;
+        [UnityEngine.SerializeField]
+        private ExtendedButton _closeButton;
+
+        protected override void OnStart()
+        {
+            base.OnStart();
+
+            _text.text = AppConfig.TextsConfig.Config.TutorialStrings.TryOnYourOwn;
+
+            _closeButton.PointerClick.AddListener(OnCloseButtonClicked);
+        }
+
+        protected override void OnReleaseResources()
+        {
+            base.OnReleaseResources();
+
+            _closeButton.PointerClick.RemoveListener(OnCloseButtonClicked);
+        }
+
+        private void OnCloseButtonClicked()
+        {
+            if (null != gameObject)
+            {
+                UnityEngine.Object.Destroy(gameObject);
+            }
+        }
+    }
+}

@@ -1,0 +1,25 @@
+namespace PokerKO.Domain
+{
+	public sealed class Ring : DomainObject
+	{
+		public GameType ActiveRingType;
+		public int ActiveRingLevel;
+
+		public Ring() 
+		{
+			ActiveRingType = GameType.Ring1;
+			ActiveRingLevel = 0;
+		}
+
+		public Ring(GameType activeRingType, int activeRingLevel)
+		{
+			SetActiveRing(activeRingType, activeRingLevel);
+		}
+
+		public void SetActiveRing(GameType activeRingType, int level)
+		{
+			ActiveRingType = activeRingType;
+			ActiveRingLevel = level;
+		}
+	}
+}

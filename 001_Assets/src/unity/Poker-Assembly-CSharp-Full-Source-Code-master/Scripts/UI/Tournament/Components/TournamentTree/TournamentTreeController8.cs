@@ -1,0 +1,9 @@
+using SyroLio.UI;
+
+namespace PokerKO.UI.Tournament.Components.TournamentTree
+{
+    public sealed class TournamentTreeController8 : TournamentTreeController
+    {
+
+    }
+}

@@ -1,0 +1,12 @@
+namespace PokerKO.Domain
+{
+    public enum AvatarType
+    {
+        Url,
+        None,
+        MaleWithHat,
+        MaleBold,
+        FemaleCurlyHair,
+        FemaleShortHair
+    }
+}

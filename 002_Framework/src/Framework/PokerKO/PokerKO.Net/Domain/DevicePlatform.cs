@@ -1,0 +1,8 @@
+namespace PokerKO.Domain
+{
+    public enum DevicePlatform
+    {
+        Android,
+        iOS
+    }
+}

@@ -1,0 +1,8 @@
+namespace PokerKO.Domain
+{
+    public enum StoreType
+    {
+        Unity,
+        Indonesian
+    }
+}

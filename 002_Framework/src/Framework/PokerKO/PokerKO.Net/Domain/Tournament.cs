@@ -1,0 +1,11 @@
+using PokerKO.Net.Messages.Turn;
+
+namespace PokerKO.Domain
+{
+    public enum TournamentState
+    {
+        WaitingForPlayers,
+        Running,
+        Finished
+    }
+}

@@ -1,0 +1,11 @@
+namespace PokerKO.Net.Messages.Chat
+{
+    public enum SmileyFaceType
+    {
+        Happy,
+        Wink,
+        SunGlasses,
+        Sad,
+        Crying
+    }
+}

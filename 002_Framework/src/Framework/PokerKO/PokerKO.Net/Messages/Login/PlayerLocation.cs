@@ -1,0 +1,11 @@
+namespace PokerKO.Net.Messages.Login
+{
+    public enum PlayerLocation
+    {
+        Lobby,
+        TournamentTree,
+        TrounamentGame,
+        Game,
+        Tutorial
+    }
+}

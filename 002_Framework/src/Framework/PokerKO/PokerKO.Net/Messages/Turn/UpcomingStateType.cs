@@ -1,0 +1,10 @@
+namespace PokerKO.Net.Messages.Turn
+{
+    public enum UpcomingStateType
+    {
+        NormalTurn,
+        BettingTurn,
+        EliminationTurn,
+        ShowDown
+    }
+}

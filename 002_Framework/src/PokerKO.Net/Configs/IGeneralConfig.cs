@@ -1,0 +1,11 @@
+using System;
+
+namespace PokerKO.Configs
+{
+    public interface IGeneralConfig
+    {
+        int GiftChips { get; }
+
+        TimeSpan GiftCooldown { get; }
+    }
+}

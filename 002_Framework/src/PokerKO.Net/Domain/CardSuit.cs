@@ -1,0 +1,10 @@
+namespace PokerKO.Domain
+{
+    public enum CardSuit : byte
+    {
+        Spades,
+        Hearts,
+        Diamonds,
+        Clubs
+    }
+}

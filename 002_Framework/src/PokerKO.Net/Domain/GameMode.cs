@@ -1,0 +1,12 @@
+namespace PokerKO.Domain
+{
+    public enum GameMode
+    {
+        LastRowClosed,
+        LastRowClosedBetting,
+        LastTwoRowsClosed,
+        LastTwoRowsClosedBetting,
+        LastTwoRowsClosedElimination,
+        SecondToLastRowClosed,
+    }
+}

@@ -1,0 +1,9 @@
+namespace PokerKO.Net.Messages
+{
+	public class OperationMessage : NetworkMessage
+	{
+		public OperationMessage ()
+		{
+		}
+	}
+}
