@@ -6,6 +6,7 @@ using PokerKO.TO;
 using PokerKO.UI.Components.Table;
 using PokerKO.UI.Game.CardPlayer;
 using PokerKO.UI.Game.Components;
+using Hand = PokerKO.UI.Game.Components.Hand;
 using PokerKO.UI.Lobby.Components.AppFriendItem;
 using PokerKO.UI.Lobby.Components.ChallengeableFriendItem;
 using PokerKO.UI.Lobby.Components.InboxChallenge;

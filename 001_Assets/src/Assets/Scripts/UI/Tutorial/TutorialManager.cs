@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using PokerKO.UI.Game;
 using PokerKO.UI.Game.Components;
+using Hand = PokerKO.UI.Game.Components.Hand;
 using SyroLio.Core;
 using SyroLio.UI;
 using System.Collections.Generic;

@@ -16,7 +16,7 @@ namespace PokerKO.UI.Lobby.Components
 		{
 		}
 
-		protected override void OnModelChanged(IncomingChallenges model)
+		protected override void OnModelChanged(PokerKO.Domain.IncomingChallenges model)
 		{
 			ChallengeItem firstChallenge = model.GetFirstChallenge();
 			if (firstChallenge == null)

@@ -18,6 +18,7 @@ using UnityEngine;
 
 namespace PokerKO.UI.Game.States
 {
+	using Resources = UnityEngine.Resources;
 	public class GameInitState : GameState
 	{
 		protected override void OnStart(object[] args)

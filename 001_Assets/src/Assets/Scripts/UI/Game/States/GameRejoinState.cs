@@ -14,6 +14,7 @@ using LinqTools;
 
 namespace PokerKO.UI.Game.States
 {
+    using Resources = UnityEngine.Resources;
     public class GameRejoinState : GameState
     {
         private const int kMinimalUserTurnTimeForReconnect = 5;

@@ -16,6 +16,7 @@ using UnityEngine.UI;
 
 namespace PokerKO.UI.Tournament
 {
+    using Resources = UnityEngine.Resources;
     [UISceneName("Tournament")]
     [WaitForAppReadyTrigger]
     public sealed class TournamentSceneController : UIPokerKOSceneController<TournamentStrategy>

@@ -14,7 +14,6 @@ using PokerKO.UI.Lobby.Components;
 using PokerKO.UI.Lobby.Components.InboxGiftItem;
 using PokerKO.UI.Lobby.Submenus;
 using PokerKO.UI.Game;
-using SoundManager = global::SoundManager;
 using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;

@@ -6,7 +6,6 @@ using PokerKO.Net.Messages;
 using PokerKO.UI.Components;
 using PokerKO.UI.Lobby.Submenus.States;
 using UnityEngine;
-using SoundManager = global::SoundManager;
 
 namespace PokerKO.UI.Lobby.Submenus
 {

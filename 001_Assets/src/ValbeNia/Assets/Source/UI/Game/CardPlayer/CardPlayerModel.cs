@@ -1,6 +1,7 @@
 using SyroLio.Core;
 using PokerKO.Domain;
 using PokerKO.UI.Game.Components;
+using Hand = PokerKO.UI.Game.Components.Hand;
 
 namespace PokerKO.UI.Game.CardPlayer
 {

@@ -11,6 +11,7 @@ using UnityEngine.UI;
 
 namespace PokerKO.UI.Game.Components
 {
+	using Resources = UnityEngine.Resources;
 	/// <summary>
 	/// Displays hand rank for specified <see cref="Hand"/>.
 	/// </summary>

@@ -159,7 +159,7 @@ namespace PokerKO.UI.Lobby.Submenus.TournamentSubMenu
             _titleUnderline.color = tournamentColor;
             _infoLine.color = tournamentColor;
             _topPlayerLine.color = tournamentColor;
-            _background.sprite = Resources.Load<Sprite>(string.Format(AppConfig.StringsConfig.kTournamentBackgroundNameFormat,
+            _background.sprite = UnityEngine.Resources.Load<Sprite>(string.Format(AppConfig.StringsConfig.kTournamentBackgroundNameFormat,
                                                                 model.GameType));
         }
 
