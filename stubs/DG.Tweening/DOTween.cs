@@ -1,0 +1,81 @@
+// Stand-in for DOTween's entry point (DG.Tweening.DOTween) and its update loop, driven by the engine's frames.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace DG.Tweening
+{
+    public static class DOTween
+    {
+        public static Tweener To(Func<int> getter, Action<int> setter, int endValue, float duration)
+        {
+            return new ValueTweener<int>(null, getter, setter, endValue, duration, Lerp.Int);
+        }
+
+        public static Tweener To(Func<float> getter, Action<float> setter, float endValue, float duration)
+        {
+            return new ValueTweener<float>(null, getter, setter, endValue, duration, Lerp.Float);
+        }
+
+        public static Sequence Sequence()
+        {
+            return new Sequence();
+        }
+    }
+
+    // Every live tween (playing or waiting for Play); each frame the playing ones advance by the frame's time.
+    internal static class TweenManager
+    {
+        private static readonly List<Tween> _tweens = new List<Tween>();
+        private static bool _subscribed;
+
+        public static void Add(Tween tween)
+        {
+            if (!_subscribed)
+            {
+                _subscribed = true;
+                Player.Updated += Update;
+            }
+
+            _tweens.Add(tween);
+        }
+
+        public static void Remove(Tween tween)
+        {
+            _tweens.Remove(tween);
+        }
+
+        public static int Kill(object target, bool complete)
+        {
+            var killed = 0;
+            foreach (var tween in _tweens.ToArray())
+            {
+                if (!tween.IsKilled && ReferenceEquals(tween.Target, target))
+                {
+                    tween.Kill(complete);
+                    killed++;
+                }
+            }
+
+            return killed;
+        }
+
+        private static void Update()
+        {
+            var deltaTime = Time.deltaTime;
+            foreach (var tween in _tweens.ToArray())
+            {
+                // As DOTween's safe mode: a tween whose target was destroyed is dropped silently.
+                if (tween.HasDestroyedTarget())
+                {
+                    tween.IsKilled = true;
+                    Remove(tween);
+                }
+                else if (tween.IsPlaying && !tween.IsKilled)
+                {
+                    tween.Step(deltaTime);
+                }
+            }
+        }
+    }
+}

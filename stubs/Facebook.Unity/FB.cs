@@ -1,0 +1,216 @@
+// Stand-in for the Facebook SDK's Facebook.Unity.FB: init, login, Graph calls, app requests and sharing against
+// FacebookStandIn's in-memory data. Callbacks come on the next frame, as the SDK's do; nothing leaves the machine.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+namespace Facebook.Unity
+{
+    public static class FB
+    {
+        private static readonly List<Action> _pending = new List<Action>();
+        private static bool _subscribed;
+
+        public static bool IsInitialized { get; private set; }
+
+        public static bool IsLoggedIn
+        {
+            get { return AccessToken.CurrentAccessToken != null; }
+        }
+
+        public static void Init(Action onInitComplete)
+        {
+            Dispatch(() =>
+            {
+                IsInitialized = true;
+                if (onInitComplete != null)
+                {
+                    onInitComplete();
+                }
+            });
+        }
+
+        public static void LogInWithReadPermissions(IEnumerable<string> permissions, Action<ILoginResult> callback)
+        {
+            LogIn(permissions, callback);
+        }
+
+        public static void LogInWithPublishPermissions(IEnumerable<string> permissions, Action<ILoginResult> callback)
+        {
+            LogIn(permissions, callback);
+        }
+
+        public static void LogOut()
+        {
+            AccessToken.CurrentAccessToken = null;
+        }
+
+        public static void API(string query, HttpMethod method, Action<IGraphResult> callback = null)
+        {
+            API(query, method, callback, (IDictionary<string, string>)null);
+        }
+
+        public static void API(string query, HttpMethod method, Action<IGraphResult> callback, WWWForm formData)
+        {
+            API(query, method, callback, formData == null ? null : formData.Fields);
+        }
+
+        private static void API(string query, HttpMethod method, Action<IGraphResult> callback, IDictionary<string, string> formData)
+        {
+            var result = IsInitialized ? FacebookStandIn.Graph(query, method, formData) : NotInitialized();
+            Console.WriteLine("[Facebook] {0} {1}: {2}", method, query, result.Error ?? "ok");
+            Dispatch(() =>
+            {
+                if (callback != null)
+                {
+                    callback(result);
+                }
+            });
+        }
+
+        public static void AppRequest(string message, IEnumerable<string> to, IEnumerable<object> filters, IEnumerable<string> excludeIds,
+            int? maxRecipients, string data, string title, Action<IAppRequestResult> callback)
+        {
+            Result result;
+            var token = AccessToken.CurrentAccessToken;
+            var recipients = (to ?? Enumerable.Empty<string>()).Where(id => id != null && FacebookStandIn.Friends.Any(f => f.Id == id)).Distinct().ToList();
+            if (!IsInitialized)
+            {
+                result = NotInitialized();
+            }
+            else if (token == null)
+            {
+                result = FacebookStandIn.Error("An active access token must be used to send app requests.");
+            }
+            else if (recipients.Count == 0)
+            {
+                // With nobody to send to, the SDK shows a friend picker; nobody picks here, so the dialog is cancelled.
+                result = new Result { Cancelled = true, ResultDictionary = new Dictionary<string, object> { { "cancelled", true } } };
+            }
+            else
+            {
+                var request = FacebookStandIn.AddAppRequest(token.UserId, recipients, message, data ?? string.Empty, title ?? string.Empty);
+                result = new Result
+                {
+                    RequestID = request.Id,
+                    To = recipients,
+                    ResultDictionary = new Dictionary<string, object> { { "request", request.Id }, { "to", string.Join(",", recipients) } }
+                };
+                Console.WriteLine("[Facebook] app request {0} to {1}", request.Id, string.Join(",", recipients));
+            }
+
+            Dispatch(() =>
+            {
+                if (callback != null)
+                {
+                    callback(result);
+                }
+            });
+        }
+
+        public static void ShareLink(Uri contentURL, string contentTitle, string contentDescription, Uri photoURL, Action<IShareResult> callback)
+        {
+            Result result;
+            if (!IsInitialized)
+            {
+                result = NotInitialized();
+            }
+            else
+            {
+                var fields = new Dictionary<string, string>
+                {
+                    { "link", contentURL == null ? null : contentURL.ToString() },
+                    { "name", contentTitle },
+                    { "description", contentDescription },
+                    { "picture", photoURL == null ? null : photoURL.ToString() }
+                };
+                var owner = AccessToken.CurrentAccessToken == null ? FacebookStandIn.Me.Id : AccessToken.CurrentAccessToken.UserId;
+                var post = new FacebookStandIn.Post(owner + "_" + FacebookStandIn.NextId(), "share", fields);
+                FacebookStandIn.Posts.Add(post);
+                result = new Result { PostId = post.Id, ResultDictionary = new Dictionary<string, object> { { "postId", post.Id } } };
+                Console.WriteLine("[Facebook] shared {0}", contentURL);
+            }
+
+            Dispatch(() =>
+            {
+                if (callback != null)
+                {
+                    callback(result);
+                }
+            });
+        }
+
+        internal static void ResetState()
+        {
+            IsInitialized = false;
+            _pending.Clear();
+        }
+
+        // The stand-in user signs in at once and grants what is asked, keeping what was granted before.
+        private static void LogIn(IEnumerable<string> permissions, Action<ILoginResult> callback)
+        {
+            Result result;
+            if (!IsInitialized)
+            {
+                result = NotInitialized();
+            }
+            else
+            {
+                var granted = new List<string>();
+                if (AccessToken.CurrentAccessToken != null)
+                {
+                    granted.AddRange(AccessToken.CurrentAccessToken.Permissions);
+                }
+
+                granted.AddRange(permissions ?? Enumerable.Empty<string>());
+                var token = new AccessToken("standin-token-" + FacebookStandIn.NextId(), FacebookStandIn.Me.Id,
+                    new DateTime(2100, 1, 1, 0, 0, 0, DateTimeKind.Utc), granted.Distinct(), null);
+                AccessToken.CurrentAccessToken = token;
+                result = new Result
+                {
+                    AccessToken = token,
+                    ResultDictionary = new Dictionary<string, object>
+                    {
+                        { "user_id", token.UserId }, { "access_token", token.TokenString }, { "permissions", string.Join(",", token.Permissions) }
+                    }
+                };
+                Console.WriteLine("[Facebook] logged in {0} with {1}", token.UserId, string.Join(",", token.Permissions));
+            }
+
+            Dispatch(() =>
+            {
+                if (callback != null)
+                {
+                    callback(result);
+                }
+            });
+        }
+
+        private static Result NotInitialized()
+        {
+            return FacebookStandIn.Error("FB.Init() has not been called.");
+        }
+
+        private static void Dispatch(Action action)
+        {
+            if (!_subscribed)
+            {
+                _subscribed = true;
+                Player.Updated += RunPending;
+            }
+
+            _pending.Add(action);
+        }
+
+        private static void RunPending()
+        {
+            var actions = _pending.ToArray();
+            _pending.Clear();
+            foreach (var action in actions)
+            {
+                action();
+            }
+        }
+    }
+}
