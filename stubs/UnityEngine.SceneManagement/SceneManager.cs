@@ -1,0 +1,123 @@
+// Stands in for Unity's SceneManager: a scene is built from the root components the host registered for its name (Player.RegisterScene).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode
+    {
+        Single = 0,
+        Additive = 1
+    }
+
+    public struct Scene
+    {
+        public string name { get; internal set; }
+        public bool isLoaded => !string.IsNullOrEmpty(name);
+
+        public bool IsValid()
+        {
+            return isLoaded;
+        }
+
+        public GameObject[] GetRootGameObjects()
+        {
+            return World.Roots().Where(go => go._kind == GameObject.Kind.Scene).ToArray();
+        }
+    }
+
+    public static class SceneManager
+    {
+        private sealed class Load
+        {
+            public string Name;
+            public AsyncOperation Operation;
+            public bool Prepared;
+        }
+
+        private static readonly List<Load> _pending = new List<Load>();
+        private static string _active = string.Empty;
+
+        public static event Action<Scene, LoadSceneMode> sceneLoaded;
+
+        public static Scene GetActiveScene()
+        {
+            return new Scene { name = _active };
+        }
+
+        // Loads at the end of the current frame, as Unity does.
+        public static void LoadScene(string sceneName)
+        {
+            if (Check(sceneName))
+            {
+                _pending.Add(new Load { Name = sceneName, Prepared = true });
+            }
+        }
+
+        // Completes on a later frame: progress 0.9 first, then the scene is built, progress 1 and isDone.
+        public static AsyncOperation LoadSceneAsync(string sceneName)
+        {
+            var op = new AsyncOperation();
+            if (Check(sceneName))
+            {
+                _pending.Add(new Load { Name = sceneName, Operation = op });
+            }
+            return op;
+        }
+
+        private static bool Check(string sceneName)
+        {
+            if (Player.SceneRoots(sceneName) != null)
+            {
+                return true;
+            }
+            Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been registered (Player.RegisterScene).");
+            return false;
+        }
+
+        internal static void Reset()
+        {
+            _pending.Clear();
+            _active = string.Empty;
+        }
+
+        internal static void ProcessLoads()
+        {
+            foreach (var load in _pending.ToArray())
+            {
+                if (!load.Prepared)
+                {
+                    load.Prepared = true;
+                    load.Operation.SetProgress(0.9f);
+                    continue;
+                }
+                _pending.Remove(load);
+                Build(load.Name);
+                load.Operation?.Complete();
+            }
+        }
+
+        // Destroys the previous scene's objects (not DontDestroyOnLoad ones), builds the new roots, then wakes them all.
+        private static void Build(string sceneName)
+        {
+            World.DestroyScene();
+            _active = sceneName;
+            var roots = Player.SceneRoots(sceneName).Select(type => Builder.Build(type, true)).ToArray();
+            foreach (var root in roots)
+            {
+                root._kind = GameObject.Kind.Scene;
+            }
+            foreach (var root in roots)
+            {
+                World.Refresh(root);
+            }
+            Player.Print("Scene: " + sceneName);
+            var handler = sceneLoaded;
+            if (handler != null)
+            {
+                World.Guard(() => handler(GetActiveScene(), LoadSceneMode.Single));
+            }
+        }
+    }
+}

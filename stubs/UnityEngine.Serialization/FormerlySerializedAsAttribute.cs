@@ -1,0 +1,16 @@
+// Stands in for Unity's UnityEngine.Serialization.FormerlySerializedAsAttribute (an editor hint; nothing to do here).
+using System;
+
+namespace UnityEngine.Serialization
+{
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+    public sealed class FormerlySerializedAsAttribute : Attribute
+    {
+        public FormerlySerializedAsAttribute(string oldName)
+        {
+            this.oldName = oldName;
+        }
+
+        public string oldName { get; private set; }
+    }
+}

@@ -1,0 +1,394 @@
+// Stands in for Unity's assets and their components: Resources (prefabs built from classes, blank placeholders for art and sound),
+// Sprite, Texture2D, AudioClip, AudioSource (playing records and prints), Animator, ParticleSystem, Renderer, Collider2D, WWW, WWWForm.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Text;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        private static readonly Dictionary<string, Object> _loaded = new Dictionary<string, Object>();
+        private static readonly Dictionary<string, Type> _prefabTypes = new Dictionary<string, Type>();
+
+        internal static void Clear()
+        {
+            _loaded.Clear();
+        }
+
+        // A prefab when a MonoBehaviour class is named like the last segment of the path; else a blank sound (the game loads only sounds so).
+        public static Object Load(string path)
+        {
+            return Load(path, PrefabType(path) != null ? typeof(GameObject) : typeof(AudioClip));
+        }
+
+        public static T Load<T>(string path) where T : Object
+        {
+            return Load(path, typeof(T)) as T;
+        }
+
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            if (typeof(GameObject) == systemTypeInstance || typeof(Component).IsAssignableFrom(systemTypeInstance))
+            {
+                var prefab = Prefab(path);
+                if (prefab == null || systemTypeInstance == typeof(GameObject))
+                {
+                    return prefab;
+                }
+                return prefab.GetComponent(systemTypeInstance);
+            }
+            var key = systemTypeInstance.Name + ":" + path;
+            Object asset;
+            if (!_loaded.TryGetValue(key, out asset) || !Object.IsAlive(asset))
+            {
+                var type = systemTypeInstance == typeof(Object) || systemTypeInstance.IsAbstract ? typeof(AudioClip) : systemTypeInstance;
+                asset = (Object)Activator.CreateInstance(type, true);
+                asset.name = path;
+                _loaded[key] = asset;
+            }
+            return asset;
+        }
+
+        private static GameObject Prefab(string path)
+        {
+            var key = "prefab:" + path;
+            Object prefab;
+            if (_loaded.TryGetValue(key, out prefab) && Object.IsAlive(prefab))
+            {
+                return (GameObject)prefab;
+            }
+            var type = PrefabType(path);
+            if (type == null)
+            {
+                Debug.LogWarning("Resources.Load: no class to build the prefab " + path);
+                return null;
+            }
+            var built = Builder.Build(type, true);
+            _loaded[key] = built;
+            return built;
+        }
+
+        // The MonoBehaviour class named like the last path segment, preferring the game's assembly.
+        private static Type PrefabType(string path)
+        {
+            var name = path.Substring(path.LastIndexOf('/') + 1);
+            Type type;
+            if (_prefabTypes.TryGetValue(name, out type))
+            {
+                return type;
+            }
+            var stubs = typeof(Object).Assembly;
+            type = AppDomain.CurrentDomain.GetAssemblies()
+                .OrderBy(a => a.GetName().Name == "PokerKO" ? 0 : a == stubs ? 2 : 1)
+                .SelectMany(LoadableTypes)
+                .FirstOrDefault(t => t.Name == name && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition);
+            _prefabTypes[name] = type;
+            return type;
+        }
+
+        private static IEnumerable<Type> LoadableTypes(System.Reflection.Assembly assembly)
+        {
+            try
+            {
+                return assembly.GetTypes();
+            }
+            catch (System.Reflection.ReflectionTypeLoadException e)
+            {
+                return e.Types.Where(t => t != null);
+            }
+        }
+
+        public static void UnloadAsset(Object assetToUnload)
+        {
+            foreach (var key in _loaded.Where(p => ReferenceEquals(p.Value, assetToUnload)).Select(p => p.Key).ToArray())
+            {
+                _loaded.Remove(key);
+            }
+        }
+
+        public static AsyncOperation UnloadUnusedAssets()
+        {
+            var op = new AsyncOperation();
+            op.Complete();
+            return op;
+        }
+    }
+
+    public class Sprite : Object
+    {
+        public Rect rect => new Rect(0f, 0f, texture.width, texture.height);
+        public Texture2D texture { get; } = new Texture2D(2, 2);
+    }
+
+    public class Texture : Object
+    {
+        public virtual int width { get; set; }
+        public virtual int height { get; set; }
+    }
+
+    public enum TextureFormat
+    {
+        Alpha8 = 1,
+        RGB24 = 3,
+        RGBA32 = 4
+    }
+
+    // Pixels are kept (a read from the screen gives black: there is no screen); EncodeToPNG writes them as a real PNG.
+    public class Texture2D : Texture
+    {
+        private Color32[] _pixels;
+
+        public Texture2D() : this(2, 2)
+        {
+        }
+
+        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false)
+        {
+        }
+
+        public Texture2D(int width, int height, TextureFormat format, bool mipChain)
+        {
+            this.width = width;
+            this.height = height;
+            _pixels = new Color32[width * height];
+        }
+
+        public void ReadPixels(Rect source, int destX, int destY)
+        {
+            for (int y = 0; y < (int)source.height; y++)
+            {
+                for (int x = 0; x < (int)source.width; x++)
+                {
+                    int px = destX + x, py = destY + y;
+                    if (px < width && py < height)
+                    {
+                        _pixels[py * width + px] = new Color32(0, 0, 0, 255);
+                    }
+                }
+            }
+        }
+
+        public void SetPixel(int x, int y, Color color)
+        {
+            _pixels[y * width + x] = color;
+        }
+
+        public Color GetPixel(int x, int y)
+        {
+            return _pixels[y * width + x];
+        }
+
+        public void Apply()
+        {
+        }
+
+        public byte[] EncodeToPNG()
+        {
+            var raw = new MemoryStream();
+            for (int y = height - 1; y >= 0; y--)
+            {
+                raw.WriteByte(0);
+                for (int x = 0; x < width; x++)
+                {
+                    var p = _pixels[y * width + x];
+                    raw.Write(new[] { p.r, p.g, p.b, p.a }, 0, 4);
+                }
+            }
+            var packed = new MemoryStream();
+            using (var z = new ZLibStream(packed, CompressionLevel.Fastest, true))
+            {
+                raw.Position = 0;
+                raw.CopyTo(z);
+            }
+            var png = new MemoryStream();
+            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
+            var header = new byte[13];
+            WriteInt(header, 0, width);
+            WriteInt(header, 4, height);
+            header[8] = 8;
+            header[9] = 6;
+            Chunk(png, "IHDR", header);
+            Chunk(png, "IDAT", packed.ToArray());
+            Chunk(png, "IEND", new byte[0]);
+            return png.ToArray();
+        }
+
+        private static void WriteInt(byte[] buffer, int offset, int value)
+        {
+            buffer[offset] = (byte)(value >> 24);
+            buffer[offset + 1] = (byte)(value >> 16);
+            buffer[offset + 2] = (byte)(value >> 8);
+            buffer[offset + 3] = (byte)value;
+        }
+
+        private static void Chunk(Stream png, string type, byte[] data)
+        {
+            var length = new byte[4];
+            WriteInt(length, 0, data.Length);
+            png.Write(length, 0, 4);
+            var typed = Encoding.ASCII.GetBytes(type).Concat(data).ToArray();
+            png.Write(typed, 0, typed.Length);
+            uint crc = 0xffffffff;
+            foreach (var b in typed)
+            {
+                crc ^= b;
+                for (int k = 0; k < 8; k++)
+                {
+                    crc = (crc & 1) != 0 ? 0xedb88320 ^ (crc >> 1) : crc >> 1;
+                }
+            }
+            var sum = new byte[4];
+            WriteInt(sum, 0, (int)~crc);
+            png.Write(sum, 0, 4);
+        }
+    }
+
+    public class AudioClip : Object
+    {
+        // A placeholder sound lasts this long.
+        internal const float kPlaceholderLength = 1f;
+
+        public float length => kPlaceholderLength;
+    }
+
+    // Nothing sounds here: Play records the clip and prints a line; the clip "plays" for its length on the clock.
+    public class AudioSource : Behaviour
+    {
+        private static readonly List<string> _played = new List<string>();
+        private bool _playing;
+        private float _startTime;
+
+        // The names of the clips played since the last Player.Reset, in order.
+        public static IList<string> Played => _played;
+
+        public AudioClip clip { get; set; }
+        public float volume { get; set; } = 1f;
+        public bool loop { get; set; }
+        public bool playOnAwake { get; set; } = true;
+        public bool mute { get; set; }
+
+        public bool isPlaying
+        {
+            get { return _playing && clip != null && (loop || Time.time < _startTime + clip.length); }
+        }
+
+        internal static void Reset()
+        {
+            _played.Clear();
+        }
+
+        public void Play()
+        {
+            PlayDelayed(0f);
+        }
+
+        public void PlayDelayed(float delay)
+        {
+            if (clip == null)
+            {
+                return;
+            }
+            _playing = true;
+            _startTime = Time.time + delay;
+            _played.Add(clip.name);
+            Player.Print("Audio: play " + clip.name + (loop ? " (loop)" : "") + (delay > 0f ? " after " + delay + "s" : ""));
+        }
+
+        public void PlayOneShot(AudioClip oneShot)
+        {
+            if (oneShot != null)
+            {
+                _played.Add(oneShot.name);
+                Player.Print("Audio: play " + oneShot.name);
+            }
+        }
+
+        public void Stop()
+        {
+            _playing = false;
+        }
+
+        public void Pause()
+        {
+            _playing = false;
+        }
+
+        public void UnPause()
+        {
+            _playing = clip != null;
+        }
+    }
+
+    public class Animator : Behaviour
+    {
+    }
+
+    public class ParticleSystem : Component
+    {
+    }
+
+    public class Renderer : Component
+    {
+        public int sortingOrder { get; set; }
+        public bool enabled { get; set; } = true;
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite { get; set; }
+        public Color color { get; set; } = Color.white;
+    }
+
+    public class Collider2D : Behaviour
+    {
+    }
+
+    // No network here: a request finishes at once as failed.
+    public class WWW : IDisposable
+    {
+        public WWW(string url)
+        {
+            this.url = url;
+        }
+
+        public WWW(string url, WWWForm form) : this(url)
+        {
+        }
+
+        public string url { get; private set; }
+        public bool isDone => true;
+        public string error => "no network here";
+        public string text => string.Empty;
+        public byte[] bytes => new byte[0];
+
+        public static string EscapeURL(string s)
+        {
+            return Uri.EscapeDataString(s).Replace("%20", "+");
+        }
+
+        public void Dispose()
+        {
+        }
+    }
+
+    public class WWWForm
+    {
+        private readonly List<KeyValuePair<string, object>> _fields = new List<KeyValuePair<string, object>>();
+
+        public void AddField(string fieldName, string value)
+        {
+            _fields.Add(new KeyValuePair<string, object>(fieldName, value));
+        }
+
+        public void AddBinaryData(string fieldName, byte[] contents, string fileName)
+        {
+            _fields.Add(new KeyValuePair<string, object>(fieldName, contents));
+        }
+
+        public byte[] data => Encoding.UTF8.GetBytes(string.Join("&", _fields.Select(f => f.Key + "=" + (f.Value as string ?? "<binary>"))));
+    }
+}

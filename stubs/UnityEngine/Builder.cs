@@ -1,0 +1,372 @@
+// Stands in for what Unity's editor and serializer provide: scenes and prefabs built from component classes (serialized fields filled
+// as the editor would have), and Instantiate's copy of a hierarchy with references inside it remapped to the clones.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    internal static class Builder
+    {
+        // A null serialized array or list gets this many slots.
+        internal const int kDefaultCollectionLength = 5;
+
+        // Objects are filled this many levels down; deeper fields stay null (self-referencing types would recurse forever).
+        internal const int kMaxFillDepth = 8;
+
+        private static readonly Dictionary<Type, FieldInfo[]> _fields = new Dictionary<Type, FieldInfo[]>();
+
+        // Builds a root object named after the type with that component, its fields filled; live (lifecycle runs) unless asPrefab.
+        internal static GameObject Build(Type componentType, bool asPrefab)
+        {
+            var previous = World.NewObjectKind;
+            World.NewObjectKind = GameObject.Kind.Asset;
+            GameObject go;
+            try
+            {
+                go = new GameObject(componentType.Name);
+                var component = go.AddComponent(componentType);
+                if (component != null)
+                {
+                    Fill(component, go, 0);
+                }
+            }
+            finally
+            {
+                World.NewObjectKind = previous;
+            }
+            if (!asPrefab)
+            {
+                go._kind = GameObject.Kind.Scene;
+                World.Refresh(go);
+            }
+            return go;
+        }
+
+        #region Serialized fields
+
+        internal static FieldInfo[] SerializedFields(Type type)
+        {
+            FieldInfo[] found;
+            if (_fields.TryGetValue(type, out found))
+            {
+                return found;
+            }
+            var list = new List<FieldInfo>();
+            for (var t = type; t != null && t != typeof(object) && t != typeof(Object); t = t.BaseType)
+            {
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || typeof(Delegate).IsAssignableFrom(f.FieldType))
+                    {
+                        continue;
+                    }
+                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && IsSerializable(f.FieldType))
+                    {
+                        list.Add(f);
+                    }
+                }
+            }
+            found = list.ToArray();
+            _fields[type] = found;
+            return found;
+        }
+
+        private static bool IsSerializable(Type type)
+        {
+            var element = ElementType(type);
+            if (element != null)
+            {
+                return ElementType(element) == null && IsSerializable(element);
+            }
+            return type.IsPrimitive || type.IsEnum || type == typeof(string) || typeof(Object).IsAssignableFrom(type)
+                || (type.IsDefined(typeof(SerializableAttribute), false) && !type.IsGenericTypeDefinition && !(type.Namespace ?? "").StartsWith("System") && !type.IsInterface);
+        }
+
+        // The element type of an array or List<T>, else null.
+        private static Type ElementType(Type type)
+        {
+            if (type.IsArray)
+            {
+                return type.GetElementType();
+            }
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                return type.GetGenericArguments()[0];
+            }
+            return null;
+        }
+
+        // The name of the child object made for a field: "_playNowButton" -> "PlayNowButton".
+        internal static string ChildName(string fieldName)
+        {
+            var n = fieldName.TrimStart('_');
+            if (n.StartsWith("m_"))
+            {
+                n = n.Substring(2);
+            }
+            return n.Length == 0 ? fieldName : char.ToUpperInvariant(n[0]) + n.Substring(1);
+        }
+
+        // Fills the serialized fields of target (a component on host, or a plain serializable object) that code left null.
+        private static void Fill(object target, GameObject host, int depth)
+        {
+            if (depth >= kMaxFillDepth)
+            {
+                return;
+            }
+            foreach (var field in SerializedFields(target.GetType()))
+            {
+                if (field.Name.StartsWith("<"))
+                {
+                    continue;
+                }
+                var value = field.GetValue(target);
+                var type = field.FieldType;
+                var name = ChildName(field.Name);
+                var element = ElementType(type);
+                if (element != null)
+                {
+                    var list = value as IList;
+                    if (list == null)
+                    {
+                        int length = element.IsAbstract || element.IsInterface ? 0 : kDefaultCollectionLength;
+                        list = type.IsArray ? Array.CreateInstance(element, length) : (IList)Activator.CreateInstance(type);
+                        if (!type.IsArray)
+                        {
+                            for (int i = 0; i < length; i++)
+                            {
+                                list.Add(element.IsValueType ? Activator.CreateInstance(element) : null);
+                            }
+                        }
+                        field.SetValue(target, list);
+                    }
+                    for (int i = 0; i < list.Count; i++)
+                    {
+                        if (IsMissing(list[i]))
+                        {
+                            var made = Make(element, name + i, host, depth);
+                            if (made != null)
+                            {
+                                list[i] = made;
+                            }
+                        }
+                    }
+                }
+                else if (IsMissing(value))
+                {
+                    var made = Make(type, name, host, depth);
+                    if (made != null)
+                    {
+                        field.SetValue(target, made);
+                    }
+                }
+            }
+        }
+
+        private static bool IsMissing(object value)
+        {
+            return value == null || (value is Object && !Object.IsAlive((Object)value));
+        }
+
+        // Makes what a serialized field of this type would have held: a child object with the component, a plain child, a new instance.
+        private static object Make(Type type, string name, GameObject host, int depth)
+        {
+            if (type == typeof(string))
+            {
+                return string.Empty;
+            }
+            if (type.IsAbstract || type.IsInterface)
+            {
+                return null;
+            }
+            if (type == typeof(GameObject))
+            {
+                return NewChild(name, host);
+            }
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                var child = NewChild(name, host);
+                var component = child.AddComponent(type);
+                if (component != null && !(component is Transform))
+                {
+                    Fill(component, child, depth + 1);
+                }
+                return component;
+            }
+            if (typeof(Object).IsAssignableFrom(type) || type.IsValueType || type.GetConstructor(Type.EmptyTypes) == null)
+            {
+                return null;
+            }
+            var instance = Activator.CreateInstance(type);
+            Fill(instance, host, depth + 1);
+            return instance;
+        }
+
+        private static GameObject NewChild(string name, GameObject host)
+        {
+            var previous = World.NewObjectKind;
+            World.NewObjectKind = GameObject.Kind.Asset;
+            try
+            {
+                var child = new GameObject(name);
+                child.transform.SetParent(host.transform, false);
+                return child;
+            }
+            finally
+            {
+                World.NewObjectKind = previous;
+            }
+        }
+
+        #endregion
+    }
+
+    // Instantiate: copies a hierarchy (names, components, serialized fields), remapping references inside it to the copies.
+    internal static class Cloner
+    {
+        private const int kMaxCopyDepth = 8;
+
+        internal static GameObject Clone(GameObject source, Transform parent)
+        {
+            var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+            var previous = World.NewObjectKind;
+            World.NewObjectKind = GameObject.Kind.Asset;
+            GameObject root;
+            try
+            {
+                root = CopyTree(source, null, map);
+                root.name = source.name + "(Clone)";
+                foreach (var pair in map.ToArray())
+                {
+                    if (pair.Key is Component && !(pair.Key is Transform))
+                    {
+                        CopyFields(pair.Key, pair.Value, map, 0);
+                    }
+                }
+            }
+            finally
+            {
+                World.NewObjectKind = previous;
+            }
+            root._kind = GameObject.Kind.Scene;
+            if (parent != null)
+            {
+                root.transform.SetParent(parent, false);
+            }
+            else
+            {
+                World.Refresh(root);
+            }
+            return root;
+        }
+
+        private static GameObject CopyTree(GameObject source, Transform parent, Dictionary<object, object> map)
+        {
+            var copy = new GameObject(source.name);
+            map[source] = copy;
+            map[source.transform] = copy.transform;
+            copy.tag = source.tag;
+            copy.layer = source.layer;
+            if (!source.activeSelf)
+            {
+                copy.SetActive(false);
+            }
+            var st = source.transform;
+            var ct = copy.transform;
+            if (parent != null)
+            {
+                ct.SetParent(parent, false);
+            }
+            ct.localPosition = st.localPosition;
+            ct.localRotation = st.localRotation;
+            ct.localScale = st.localScale;
+            var sr = (RectTransform)st;
+            var cr = (RectTransform)ct;
+            cr.anchorMin = sr.anchorMin;
+            cr.anchorMax = sr.anchorMax;
+            cr.pivot = sr.pivot;
+            cr.sizeDelta = sr.sizeDelta;
+            foreach (var c in source._components)
+            {
+                if (c is Transform || !Object.IsAlive(c))
+                {
+                    continue;
+                }
+                var cc = (Component)Activator.CreateInstance(c.GetType(), true);
+                cc._gameObject = copy;
+                copy._components.Add(cc);
+                var b = c as Behaviour;
+                if (b != null)
+                {
+                    ((Behaviour)cc).SetEnabledSilently(b.enabled);
+                }
+                map[c] = cc;
+            }
+            foreach (var child in st._children.ToArray())
+            {
+                CopyTree(child.gameObject, ct, map);
+            }
+            return copy;
+        }
+
+        private static void CopyFields(object source, object target, Dictionary<object, object> map, int depth)
+        {
+            foreach (var field in Builder.SerializedFields(source.GetType()))
+            {
+                field.SetValue(target, CopyValue(field.GetValue(source), map, depth));
+            }
+        }
+
+        private static object CopyValue(object value, Dictionary<object, object> map, int depth)
+        {
+            if (value == null || value is string || value.GetType().IsPrimitive || value.GetType().IsEnum)
+            {
+                return value;
+            }
+            object mapped;
+            if (value is Object)
+            {
+                return map.TryGetValue(value, out mapped) ? mapped : value;
+            }
+            if (depth >= kMaxCopyDepth)
+            {
+                return value;
+            }
+            var array = value as Array;
+            if (array != null)
+            {
+                var copy = Array.CreateInstance(array.GetType().GetElementType(), array.Length);
+                for (int i = 0; i < array.Length; i++)
+                {
+                    copy.SetValue(CopyValue(array.GetValue(i), map, depth + 1), i);
+                }
+                return copy;
+            }
+            var list = value as IList;
+            if (list != null && value.GetType().IsGenericType)
+            {
+                var copy = (IList)Activator.CreateInstance(value.GetType());
+                foreach (var item in list)
+                {
+                    copy.Add(CopyValue(item, map, depth + 1));
+                }
+                return copy;
+            }
+            var type = value.GetType();
+            if (type.IsValueType)
+            {
+                return value;
+            }
+            if (!type.IsDefined(typeof(SerializableAttribute), false) || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
+            {
+                return value;
+            }
+            var instance = Activator.CreateInstance(type, true);
+            CopyFields(value, instance, map, depth + 1);
+            return instance;
+        }
+    }
+}

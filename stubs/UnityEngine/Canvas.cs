@@ -1,0 +1,62 @@
+// Stands in for Unity's Canvas and CanvasGroup (UnityEngine namespace): they keep their state; CanvasGroup gates clicks and interactivity below it.
+namespace UnityEngine
+{
+    public enum RenderMode
+    {
+        ScreenSpaceOverlay = 0,
+        ScreenSpaceCamera = 1,
+        WorldSpace = 2
+    }
+
+    public sealed class Canvas : Behaviour
+    {
+        [field: SerializeField]
+        public RenderMode renderMode { get; set; }
+        [field: SerializeField]
+        public int sortingOrder { get; set; }
+        [field: SerializeField]
+        public bool overrideSorting { get; set; }
+        [field: SerializeField]
+        public string sortingLayerName { get; set; } = "Default";
+        [field: SerializeField]
+        public float scaleFactor { get; set; } = 1f;
+        [field: SerializeField]
+        public float planeDistance { get; set; } = 100f;
+        [field: SerializeField]
+        public Camera worldCamera { get; set; }
+
+        public bool isRootCanvas
+        {
+            get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; }
+        }
+
+        public Canvas rootCanvas
+        {
+            get
+            {
+                var root = this;
+                for (var t = transform.parent; t != null; t = t.parent)
+                {
+                    var c = t.GetComponent<Canvas>();
+                    if (c != null)
+                    {
+                        root = c;
+                    }
+                }
+                return root;
+            }
+        }
+    }
+
+    public sealed class CanvasGroup : Behaviour
+    {
+        [field: SerializeField]
+        public float alpha { get; set; } = 1f;
+        [field: SerializeField]
+        public bool interactable { get; set; } = true;
+        [field: SerializeField]
+        public bool blocksRaycasts { get; set; } = true;
+        [field: SerializeField]
+        public bool ignoreParentGroups { get; set; }
+    }
+}

@@ -1,0 +1,296 @@
+// Stands in for Unity's coroutines, yield instructions, AsyncOperation and Invoke timers, run on the simulated clock.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class YieldInstruction
+    {
+    }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float _seconds;
+
+        public WaitForSeconds(float seconds)
+        {
+            _seconds = seconds;
+        }
+    }
+
+    public sealed class WaitForEndOfFrame : YieldInstruction
+    {
+    }
+
+    public abstract class CustomYieldInstruction : IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+
+        public object Current
+        {
+            get { return null; }
+        }
+
+        public bool MoveNext()
+        {
+            return keepWaiting;
+        }
+
+        public void Reset()
+        {
+        }
+    }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal MonoBehaviour _owner;
+        internal IEnumerator _root;
+        internal readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
+        internal object _wait;
+        internal float _waitUntil;
+        internal int _yieldFrame;
+        internal bool _done;
+        internal string _methodName;
+    }
+
+    public class AsyncOperation : YieldInstruction
+    {
+        private float _progress;
+        private bool _isDone;
+
+        public event Action<AsyncOperation> completed;
+
+        public float progress
+        {
+            get { return _progress; }
+        }
+
+        public bool isDone
+        {
+            get { return _isDone; }
+        }
+
+        public bool allowSceneActivation { get; set; } = true;
+
+        public int priority { get; set; }
+
+        internal void SetProgress(float value)
+        {
+            _progress = value;
+        }
+
+        internal void Complete()
+        {
+            _progress = 1f;
+            _isDone = true;
+            var handler = completed;
+            if (handler != null)
+            {
+                World.Guard(() => handler(this));
+            }
+        }
+    }
+
+    internal static class Scheduler
+    {
+        private sealed class Timer
+        {
+            public MonoBehaviour Owner;
+            public string Method;
+            public float Due;
+            public float Repeat;
+            public Action Action;
+        }
+
+        private static readonly List<Coroutine> _running = new List<Coroutine>();
+        private static readonly List<Timer> _timers = new List<Timer>();
+
+        internal static void Clear()
+        {
+            _running.Clear();
+            _timers.Clear();
+        }
+
+        #region Coroutines
+
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
+        {
+            var c = new Coroutine { _owner = owner, _root = routine };
+            c._stack.Push(routine);
+            _running.Add(c);
+            Step(c);
+            return c;
+        }
+
+        // Runs the coroutine up to its next wait.
+        private static void Step(Coroutine c)
+        {
+            while (!c._done)
+            {
+                if (c._stack.Count == 0)
+                {
+                    Finish(c);
+                    return;
+                }
+                var top = c._stack.Peek();
+                bool moved;
+                try
+                {
+                    moved = top.MoveNext();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e, c._owner);
+                    Finish(c);
+                    return;
+                }
+                if (!moved)
+                {
+                    c._stack.Pop();
+                    continue;
+                }
+                var yielded = top.Current;
+                var nested = yielded as IEnumerator;
+                if (nested != null)
+                {
+                    c._stack.Push(nested);
+                    continue;
+                }
+                c._wait = yielded;
+                c._yieldFrame = Time.frameCount;
+                var seconds = yielded as WaitForSeconds;
+                if (seconds != null)
+                {
+                    c._waitUntil = Time.time + seconds._seconds;
+                }
+                return;
+            }
+        }
+
+        private static void Finish(Coroutine c)
+        {
+            c._done = true;
+            _running.Remove(c);
+        }
+
+        private static bool Ready(Coroutine c, bool endOfFrame)
+        {
+            if (c._wait is WaitForEndOfFrame)
+            {
+                return endOfFrame;
+            }
+            if (endOfFrame || Time.frameCount <= c._yieldFrame)
+            {
+                return false;
+            }
+            if (c._wait is WaitForSeconds)
+            {
+                return Time.time >= c._waitUntil - 1e-5f;
+            }
+            var other = c._wait as Coroutine;
+            if (other != null)
+            {
+                return other._done;
+            }
+            var op = c._wait as AsyncOperation;
+            if (op != null)
+            {
+                return op.isDone;
+            }
+            return true;
+        }
+
+        // Resumes the coroutines whose wait is over: after Update (endOfFrame false) or at the end of the frame.
+        internal static void Resume(bool endOfFrame)
+        {
+            foreach (var c in _running.ToArray())
+            {
+                if (c._done)
+                {
+                    continue;
+                }
+                if (!Object.IsAlive(c._owner) || c._owner._onDestroyCalled || !c._owner.gameObject.activeInHierarchy)
+                {
+                    Finish(c);
+                    continue;
+                }
+                if (Ready(c, endOfFrame))
+                {
+                    c._wait = null;
+                    Step(c);
+                }
+            }
+        }
+
+        internal static void Stop(MonoBehaviour owner, Func<Coroutine, bool> which)
+        {
+            foreach (var c in _running.ToArray())
+            {
+                if (ReferenceEquals(c._owner, owner) && which(c))
+                {
+                    Finish(c);
+                }
+            }
+        }
+
+        internal static void Forget(MonoBehaviour owner)
+        {
+            Stop(owner, c => true);
+            _timers.RemoveAll(t => ReferenceEquals(t.Owner, owner));
+        }
+
+        #endregion
+
+        #region Timers
+
+        internal static void Invoke(MonoBehaviour owner, string method, float time, float repeat)
+        {
+            _timers.Add(new Timer { Owner = owner, Method = method, Due = Time.time + time, Repeat = repeat });
+        }
+
+        internal static void After(float delay, Action action)
+        {
+            _timers.Add(new Timer { Due = Time.time + delay, Repeat = -1f, Action = action });
+        }
+
+        internal static void CancelInvoke(MonoBehaviour owner, string method)
+        {
+            _timers.RemoveAll(t => ReferenceEquals(t.Owner, owner) && t.Method != null && (method == null || t.Method == method));
+        }
+
+        internal static bool IsInvoking(MonoBehaviour owner, string method)
+        {
+            return _timers.Exists(t => ReferenceEquals(t.Owner, owner) && t.Method != null && (method == null || t.Method == method));
+        }
+
+        internal static void RunTimers()
+        {
+            foreach (var t in _timers.ToArray())
+            {
+                if (t.Due > Time.time + 1e-5f || !_timers.Contains(t))
+                {
+                    continue;
+                }
+                if (t.Repeat > 0f)
+                {
+                    t.Due += t.Repeat;
+                }
+                else
+                {
+                    _timers.Remove(t);
+                }
+                if (t.Action != null)
+                {
+                    World.Guard(t.Action);
+                }
+                else if (Object.IsAlive(t.Owner))
+                {
+                    World.Call(t.Owner, t.Method);
+                }
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,345 @@
+// Stands in for the Unity player: the frame loop on a simulated clock, a text screen and touch input (see shared/DESIGN.md, "The engine stand-in").
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace UnityEngine
+{
+    public static class Player
+    {
+        public const float kFrameTime = 1f / 30f;
+
+        // Each command of the text screen also runs the clock this long.
+        private const float kCommandTime = 1f;
+
+        private static readonly Dictionary<string, Type[]> _scenes = new Dictionary<string, Type[]>();
+        private static readonly List<Action> _pendingInput = new List<Action>();
+        private static TextWriter _out;
+        private static TextWriter _capture;
+
+        // Raised each frame after the Update pass.
+        public static event Action Updated;
+
+        #region Scenes
+
+        // What SceneManager builds for that name: one root object per type, named after it, with that component (serialized fields filled).
+        public static void RegisterScene(string sceneName, params Type[] rootComponents)
+        {
+            _scenes[sceneName] = rootComponents;
+        }
+
+        internal static Type[] SceneRoots(string sceneName)
+        {
+            Type[] roots;
+            return _scenes.TryGetValue(sceneName, out roots) ? roots : null;
+        }
+
+        #endregion
+
+        #region Frames
+
+        // A fresh world: every object destroyed (DontDestroyOnLoad ones and prefabs too), clock at 0, PlayerPrefs and input cleared.
+        public static void Reset()
+        {
+            World.DestroyAll();
+            Scheduler.Clear();
+            Resources.Clear();
+            SceneManager.Reset();
+            GUI.Reset();
+            PlayerPrefs.DeleteAll();
+            Input.Clear();
+            Application.Reset();
+            AudioSource.Reset();
+            EventSystem.current = null;
+            _pendingInput.Clear();
+            Time.Reset();
+        }
+
+        // One frame: Start, input, Update, coroutines, LateUpdate, OnGUI, end of frame, destroys, scene loads; then the clock moves on.
+        public static void Frame()
+        {
+            Time._frameCount++;
+            World.StartPass();
+            foreach (var action in _pendingInput.ToArray())
+            {
+                World.Guard(action);
+            }
+            _pendingInput.Clear();
+            World.UpdatePass("Update");
+            var updated = Updated;
+            if (updated != null)
+            {
+                World.Guard(updated);
+            }
+            Scheduler.RunTimers();
+            Scheduler.Resume(false);
+            World.UpdatePass("LateUpdate");
+            GUI.BeginPass();
+            World.Broadcast("OnGUI");
+            GUI.EndPass();
+            Scheduler.Resume(true);
+            World.FlushDestroys();
+            SceneManager.ProcessLoads();
+            Input.Clear();
+            Time.Tick();
+        }
+
+        public static void Wait(float seconds)
+        {
+            int frames = (int)Math.Ceiling(seconds / kFrameTime - 1e-3);
+            for (int i = 0; i < frames; i++)
+            {
+                Frame();
+            }
+        }
+
+        #endregion
+
+        #region Text screen
+
+        internal static void Print(string line)
+        {
+            (_capture ?? _out ?? Console.Out).WriteLine(line);
+        }
+
+        // One command of the text screen; returns what it printed (the game's log lines included).
+        public static string Execute(string commandLine)
+        {
+            var previous = _capture;
+            var output = new StringWriter();
+            _capture = output;
+            try
+            {
+                Dispatch(commandLine.Trim());
+            }
+            finally
+            {
+                _capture = previous;
+            }
+            return output.ToString();
+        }
+
+        // The host's loop: a prompt, a command, its output; ends at quit, the end of input or Application.Quit().
+        public static void Run(TextReader input, TextWriter output)
+        {
+            var previous = _out;
+            _out = output;
+            try
+            {
+                while (!Application._quitRequested)
+                {
+                    output.Write("> ");
+                    output.Flush();
+                    var line = input.ReadLine();
+                    if (line == null)
+                    {
+                        break;
+                    }
+                    output.Write(Execute(line));
+                    output.Flush();
+                    if (line.Trim() == "quit")
+                    {
+                        break;
+                    }
+                }
+            }
+            finally
+            {
+                _out = previous;
+            }
+        }
+
+        private static void Dispatch(string line)
+        {
+            var parts = line.Split(new[] { ' ', '\t' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            var command = parts.Length > 0 ? parts[0].ToLowerInvariant() : "";
+            var arg = parts.Length > 1 ? parts[1] : null;
+            switch (command)
+            {
+                case "":
+                    return;
+                case "show":
+                    Wait(kCommandTime);
+                    Print(ScreenText());
+                    return;
+                case "click":
+                    if (arg != null)
+                    {
+                        Click(line.Substring(line.IndexOf(' ') + 1).Trim());
+                    }
+                    break;
+                case "drag":
+                    if (parts.Length == 3)
+                    {
+                        Drag(arg, parts[2].Trim());
+                    }
+                    break;
+                case "type":
+                    if (arg != null)
+                    {
+                        Type(arg, parts.Length == 3 ? parts[2] : "");
+                    }
+                    break;
+                case "key":
+                    KeyCode key;
+                    if (arg != null && Enum.TryParse(arg, true, out key))
+                    {
+                        Input._keysDown.Add(key);
+                    }
+                    else
+                    {
+                        Print("no key named " + arg);
+                    }
+                    break;
+                case "wait":
+                    float seconds;
+                    if (arg != null && float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+                    {
+                        Wait(seconds);
+                    }
+                    else
+                    {
+                        Print("wait SECONDS");
+                    }
+                    return;
+                case "quit":
+                    Application._quitRequested = true;
+                    return;
+                default:
+                    Print("commands: show | click NAME | drag NAME TO_NAME | type NAME TEXT | key NAME | wait SECONDS | quit");
+                    return;
+            }
+            if (arg == null || (command == "drag" && parts.Length < 3))
+            {
+                Print("usage: " + command + (command == "drag" ? " NAME TO_NAME" : command == "type" ? " NAME TEXT" : " NAME"));
+            }
+            Wait(kCommandTime);
+        }
+
+        // The active objects of the loaded scene and of DontDestroyOnLoad as a tree, then what OnGUI drew.
+        private static string ScreenText()
+        {
+            var text = new StringBuilder();
+            foreach (var root in World.Roots())
+            {
+                Describe(root, 0, text);
+            }
+            foreach (var item in GUI._lastDrawn)
+            {
+                text.AppendLine(item);
+            }
+            return text.ToString().TrimEnd('\n', '\r');
+        }
+
+        private static void Describe(GameObject go, int level, StringBuilder text)
+        {
+            if (!go.activeInHierarchy)
+            {
+                return;
+            }
+            text.Append(' ', level * 2).Append(go.name);
+            var label = go.GetComponent<Text>();
+            var input = go.GetComponent<InputField>();
+            var toggle = go.GetComponent<Toggle>();
+            var slider = go.GetComponent<Slider>();
+            if (label != null)
+            {
+                text.Append(" \"").Append(label.text).Append('"');
+            }
+            if (input != null)
+            {
+                text.Append(" input \"").Append(input.text).Append('"');
+            }
+            if (toggle != null)
+            {
+                text.Append(toggle.isOn ? " [x]" : " [ ]");
+            }
+            if (slider != null)
+            {
+                text.Append(" value ").Append(slider.value.ToString("0.##", CultureInfo.InvariantCulture));
+            }
+            text.AppendLine();
+            foreach (Transform child in go.transform)
+            {
+                Describe(child.gameObject, level + 1, text);
+            }
+        }
+
+        // The one active object of that name (or path A/B); prints why not when there is none or more than one.
+        private static GameObject Target(string name, bool quiet = false)
+        {
+            var found = World.FindActive(name);
+            if (found.Count == 1)
+            {
+                return found[0];
+            }
+            if (found.Count > 1)
+            {
+                Print("ambiguous: " + name + " is " + string.Join(", ", found.Select(World.PathOf)));
+            }
+            else if (!quiet)
+            {
+                Print("no active object named " + name);
+            }
+            return null;
+        }
+
+        private static void Click(string name)
+        {
+            if (World.FindActive(name).Count == 0 && GUI.HasButton(name))
+            {
+                GUI._pendingClick = name;
+                return;
+            }
+            var go = Target(name);
+            if (go == null)
+            {
+                return;
+            }
+            if (!Pointer.TakesRaycasts(go))
+            {
+                Print(name + " takes no clicks (a CanvasGroup blocks them)");
+                return;
+            }
+            Input._mouseDown = true;
+            Input.mousePosition = go.transform.position;
+            _pendingInput.Add(() => Pointer.Click(go));
+        }
+
+        private static void Drag(string from, string to)
+        {
+            var a = Target(from);
+            var b = Target(to);
+            if (a == null || b == null)
+            {
+                return;
+            }
+            Input._mouseDown = true;
+            _pendingInput.Add(() => Pointer.Drag(a, b));
+        }
+
+        private static void Type(string name, string value)
+        {
+            var go = Target(name);
+            if (go == null)
+            {
+                return;
+            }
+            var field = go.GetComponent<InputField>();
+            if (field == null)
+            {
+                Print(name + " is not an InputField");
+                return;
+            }
+            _pendingInput.Add(() => field.TypeText(value));
+        }
+
+        #endregion
+    }
+}
