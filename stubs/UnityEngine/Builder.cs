@@ -30,7 +30,7 @@ namespace UnityEngine
                 var component = go.AddComponent(componentType);
                 if (component != null)
                 {
-                    Fill(component, go, 0);
+                    Fill(component, go, 0, new List<Component> { component });
                 }
             }
             finally
@@ -110,8 +110,9 @@ namespace UnityEngine
             return n.Length == 0 ? fieldName : char.ToUpperInvariant(n[0]) + n.Substring(1);
         }
 
-        // Fills the serialized fields of target (a component on host, or a plain serializable object) that code left null.
-        private static void Fill(object target, GameObject host, int depth)
+        // Fills the serialized fields of target (a component on host, or a plain serializable object) that code left null;
+        // chain holds the components being filled from the root down to target's owner.
+        private static void Fill(object target, GameObject host, int depth, List<Component> chain)
         {
             if (depth >= kMaxFillDepth)
             {
@@ -147,7 +148,7 @@ namespace UnityEngine
                     {
                         if (IsMissing(list[i]))
                         {
-                            var made = Make(element, name + i, host, depth);
+                            var made = Make(element, name + i, host, depth, chain);
                             if (made != null)
                             {
                                 list[i] = made;
@@ -157,7 +158,7 @@ namespace UnityEngine
                 }
                 else if (IsMissing(value))
                 {
-                    var made = Make(type, name, host, depth);
+                    var made = Make(type, name, host, depth, chain);
                     if (made != null)
                     {
                         field.SetValue(target, made);
@@ -172,7 +173,8 @@ namespace UnityEngine
         }
 
         // Makes what a serialized field of this type would have held: a child object with the component, a plain child, a new instance.
-        private static object Make(Type type, string name, GameObject host, int depth)
+        // A field whose type is that of a component above it (a cell's table, a view's controller) gets that component.
+        private static object Make(Type type, string name, GameObject host, int depth, List<Component> chain)
         {
             if (type == typeof(string))
             {
@@ -188,11 +190,20 @@ namespace UnityEngine
             }
             if (typeof(Component).IsAssignableFrom(type))
             {
+                for (int i = chain.Count - 2; i >= 0; i--)
+                {
+                    if (type.IsInstanceOfType(chain[i]))
+                    {
+                        return chain[i];
+                    }
+                }
                 var child = NewChild(name, host);
                 var component = child.AddComponent(type);
                 if (component != null && !(component is Transform))
                 {
-                    Fill(component, child, depth + 1);
+                    chain.Add(component);
+                    Fill(component, child, depth + 1, chain);
+                    chain.RemoveAt(chain.Count - 1);
                 }
                 return component;
             }
@@ -201,7 +212,7 @@ namespace UnityEngine
                 return null;
             }
             var instance = Activator.CreateInstance(type);
-            Fill(instance, host, depth + 1);
+            Fill(instance, host, depth + 1, chain);
             return instance;
         }
 
