@@ -235,7 +235,8 @@ namespace UnityEngine
         #endregion
     }
 
-    // Instantiate: copies a hierarchy (names, components, serialized fields), remapping references inside it to the copies.
+    // Instantiate: copies a hierarchy (same names, components, serialized fields), remapping references inside it to the copies.
+    // The copy keeps the original's name (Unity adds "(Clone)"; nothing in the game reads it, and the text screen reads better).
     internal static class Cloner
     {
         private const int kMaxCopyDepth = 8;
@@ -249,7 +250,6 @@ namespace UnityEngine
             try
             {
                 root = CopyTree(source, null, map);
-                root.name = source.name + "(Clone)";
                 foreach (var pair in map.ToArray())
                 {
                     if (pair.Key is Component && !(pair.Key is Transform))

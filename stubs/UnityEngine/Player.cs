@@ -72,10 +72,9 @@ namespace UnityEngine
             }
             _pendingInput.Clear();
             World.UpdatePass("Update");
-            var updated = Updated;
-            if (updated != null)
+            foreach (var handler in Updated?.GetInvocationList() ?? new Delegate[0])
             {
-                World.Guard(updated);
+                World.Guard((Action)handler);
             }
             Scheduler.RunTimers();
             Scheduler.Resume(false);

@@ -210,26 +210,6 @@ namespace UnityEngine
             set { _localScale = value; }
         }
 
-        public Vector3 lossyScale
-        {
-            get { return _parent != null ? Vector3.Scale(_parent.lossyScale, _localScale) : _localScale; }
-        }
-
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
-        }
-
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
-        }
-
-        public Vector3 forward
-        {
-            get { return rotation * Vector3.forward; }
-        }
-
         #endregion
     }
 
@@ -269,12 +249,6 @@ namespace UnityEngine
         public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
         {
             worldPoint = new Vector3(screenPoint.x, screenPoint.y, rect != null ? rect.position.z : 0f);
-            return rect != null;
-        }
-
-        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
-        {
-            localPoint = rect != null ? (Vector2)(screenPoint - (Vector2)rect.position) : Vector2.zero;
             return rect != null;
         }
     }

@@ -13,7 +13,7 @@ namespace UnityEngine
         private static readonly List<GameObject> _roots = new List<GameObject>();
         private static readonly List<MonoBehaviour> _behaviours = new List<MonoBehaviour>();
         private static readonly List<Object> _pendingDestroys = new List<Object>();
-        private static readonly Dictionary<string, MethodInfo> _methods = new Dictionary<string, MethodInfo>();
+        private static readonly Dictionary<(Type, string, int), MethodInfo> _methods = new Dictionary<(Type, string, int), MethodInfo>();
 
         // Kind given to new root objects: Asset while the stand-in builds a prefab or a scene, Scene otherwise.
         internal static GameObject.Kind NewObjectKind = GameObject.Kind.Scene;
@@ -143,7 +143,7 @@ namespace UnityEngine
 
         internal static MethodInfo FindMethod(Type type, string name, int parameterCount)
         {
-            var key = type.FullName + ":" + name + ":" + parameterCount;
+            var key = (type, name, parameterCount);
             MethodInfo found;
             if (_methods.TryGetValue(key, out found))
             {
@@ -392,7 +392,7 @@ namespace UnityEngine
         internal static Object CloneAsset(Object original)
         {
             var copy = (Object)Activator.CreateInstance(original.GetType(), true);
-            copy.name = original.name + "(Clone)";
+            copy.name = original.name;
             return copy;
         }
     }
