@@ -377,18 +377,21 @@ namespace UnityEngine
 
     public class WWWForm
     {
-        private readonly List<KeyValuePair<string, object>> _fields = new List<KeyValuePair<string, object>>();
+        private readonly Dictionary<string, string> _fields = new Dictionary<string, string>();
+
+        // What the form holds, for the other stand-ins that receive it (Facebook): text fields, and binary ones as "fileName (N bytes)".
+        public IDictionary<string, string> Fields => _fields;
 
         public void AddField(string fieldName, string value)
         {
-            _fields.Add(new KeyValuePair<string, object>(fieldName, value));
+            _fields[fieldName] = value;
         }
 
         public void AddBinaryData(string fieldName, byte[] contents, string fileName)
         {
-            _fields.Add(new KeyValuePair<string, object>(fieldName, contents));
+            _fields[fieldName] = fileName + " (" + contents.Length + " bytes)";
         }
 
-        public byte[] data => Encoding.UTF8.GetBytes(string.Join("&", _fields.Select(f => f.Key + "=" + (f.Value as string ?? "<binary>"))));
+        public byte[] data => Encoding.UTF8.GetBytes(string.Join("&", _fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value))));
     }
 }
