@@ -319,12 +319,19 @@ namespace UnityEngine
             }
         }
 
-        // Destroys everything, DontDestroyOnLoad objects and prefab templates too.
+        // Destroys everything, DontDestroyOnLoad objects and prefab templates too (and what OnDestroy calls make meanwhile).
         internal static void DestroyAll()
         {
-            foreach (var root in _roots.ToArray())
+            for (int pass = 0; pass < 10 && _roots.Count > 0; pass++)
             {
-                DestroyGameObject(root);
+                foreach (var root in _roots.ToArray())
+                {
+                    DestroyGameObject(root);
+                }
+            }
+            foreach (var root in _roots)
+            {
+                root._destroyed = true;
             }
             _roots.Clear();
             _behaviours.Clear();
