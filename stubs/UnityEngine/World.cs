@@ -115,7 +115,7 @@ namespace UnityEngine
 
         internal static void Sync(MonoBehaviour mb)
         {
-            if (mb._destroyed || mb._onDestroyCalled || mb._gameObject == null)
+            if (mb._destroyed || mb._onDestroyCalled || mb._gameObject == null || mb._gameObject._dying)
             {
                 return;
             }
@@ -138,6 +138,11 @@ namespace UnityEngine
             {
                 mb._onEnableCalled = want;
                 Call(mb, want ? "OnEnable" : "OnDisable");
+                if (!want && !mb._gameObject.activeInHierarchy)
+                {
+                    // Deactivating the object stops its coroutines (disabling the behaviour doesn't).
+                    Scheduler.Stop(mb, c => true);
+                }
             }
         }
 
