@@ -28,6 +28,7 @@ namespace DG.Tweening
     {
         private static readonly List<Tween> _tweens = new List<Tween>();
         private static bool _subscribed;
+        private static GameObject _worldMarker;
 
         public static void Add(Tween tween)
         {
@@ -37,7 +38,31 @@ namespace DG.Tweening
                 Player.Updated += Update;
             }
 
+            CheckWorld();
             _tweens.Add(tween);
+        }
+
+        // As DOTween's own "[DOTween]" object: when the engine's world is reset it goes, and so do the tweens of that world.
+        private static void CheckWorld()
+        {
+            if (_worldMarker != null)
+            {
+                return;
+            }
+
+            if (!ReferenceEquals(_worldMarker, null))
+            {
+                foreach (var tween in _tweens)
+                {
+                    tween.IsKilled = true;
+                }
+
+                _tweens.Clear();
+            }
+
+            _worldMarker = new GameObject("[DOTween]");
+            _worldMarker.SetActive(false);
+            UnityEngine.Object.DontDestroyOnLoad(_worldMarker);
         }
 
         public static void Remove(Tween tween)
@@ -62,6 +87,7 @@ namespace DG.Tweening
 
         private static void Update()
         {
+            CheckWorld();
             var deltaTime = Time.deltaTime;
             foreach (var tween in _tweens.ToArray())
             {
@@ -73,7 +99,17 @@ namespace DG.Tweening
                 }
                 else if (tween.IsPlaying && !tween.IsKilled)
                 {
-                    tween.Step(deltaTime);
+                    try
+                    {
+                        tween.Step(deltaTime);
+                    }
+                    catch (Exception e)
+                    {
+                        // As DOTween's safe mode: an error in one tween's callback stops that tween only.
+                        Debug.LogException(e);
+                        tween.IsKilled = true;
+                        Remove(tween);
+                    }
                 }
             }
         }

@@ -11,19 +11,33 @@ namespace Facebook.Unity
     {
         private static readonly List<Action> _pending = new List<Action>();
         private static bool _subscribed;
+        private static GameObject _worldMarker;
 
-        public static bool IsInitialized { get; private set; }
+        private static bool _isInitialized;
+
+        public static bool IsInitialized
+        {
+            get
+            {
+                CheckWorld();
+                return _isInitialized;
+            }
+        }
 
         public static bool IsLoggedIn
         {
-            get { return AccessToken.CurrentAccessToken != null; }
+            get
+            {
+                CheckWorld();
+                return AccessToken.CurrentAccessToken != null;
+            }
         }
 
         public static void Init(Action onInitComplete)
         {
             Dispatch(() =>
             {
-                IsInitialized = true;
+                _isInitialized = true;
                 if (onInitComplete != null)
                 {
                     onInitComplete();
@@ -43,6 +57,7 @@ namespace Facebook.Unity
 
         public static void LogOut()
         {
+            CheckWorld();
             AccessToken.CurrentAccessToken = null;
         }
 
@@ -143,8 +158,27 @@ namespace Facebook.Unity
 
         internal static void ResetState()
         {
-            IsInitialized = false;
+            _isInitialized = false;
+            AccessToken.CurrentAccessToken = null;
             _pending.Clear();
+        }
+
+        // As the SDK's own game object: when the engine's world is reset it goes, and so does the session (token, init, callbacks).
+        private static void CheckWorld()
+        {
+            if (_worldMarker != null)
+            {
+                return;
+            }
+
+            if (!ReferenceEquals(_worldMarker, null))
+            {
+                ResetState();
+            }
+
+            _worldMarker = new GameObject("UnityFacebookSDKPlugin");
+            _worldMarker.SetActive(false);
+            UnityEngine.Object.DontDestroyOnLoad(_worldMarker);
         }
 
         // The stand-in user signs in at once and grants what is asked, keeping what was granted before.
@@ -194,6 +228,7 @@ namespace Facebook.Unity
 
         private static void Dispatch(Action action)
         {
+            CheckWorld();
             if (!_subscribed)
             {
                 _subscribed = true;
@@ -205,6 +240,7 @@ namespace Facebook.Unity
 
         private static void RunPending()
         {
+            CheckWorld();
             var actions = _pending.ToArray();
             _pending.Clear();
             foreach (var action in actions)

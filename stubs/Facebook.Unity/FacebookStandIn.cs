@@ -44,7 +44,6 @@ namespace Facebook.Unity
             AppRequests = new List<AppRequest>();
             Posts = new List<Post>();
             AddAppRequest(Friends[0].Id, new[] { Me.Id }, "Let's play PokerKO!", string.Empty, "PokerKO");
-            AccessToken.CurrentAccessToken = null;
             FB.ResetState();
         }
 
