@@ -1,20 +1,21 @@
 // Stand-in for DOTween's entry point (DG.Tweening.DOTween) and its update loop, driven by the engine's frames.
 using System;
 using System.Collections.Generic;
+using DG.Tweening.Core;
 using UnityEngine;
 
 namespace DG.Tweening
 {
     public static class DOTween
     {
-        public static Tweener To(Func<int> getter, Action<int> setter, int endValue, float duration)
+        public static Tweener To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration)
         {
-            return new ValueTweener<int>(null, getter, setter, endValue, duration, Lerp.Int);
+            return new ValueTweener<int>(null, () => getter(), v => setter(v), endValue, duration, Lerp.Int);
         }
 
-        public static Tweener To(Func<float> getter, Action<float> setter, float endValue, float duration)
+        public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
         {
-            return new ValueTweener<float>(null, getter, setter, endValue, duration, Lerp.Float);
+            return new ValueTweener<float>(null, () => getter(), v => setter(v), endValue, duration, Lerp.Float);
         }
 
         public static Sequence Sequence()

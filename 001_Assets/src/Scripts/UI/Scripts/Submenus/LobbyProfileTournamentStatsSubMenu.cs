@@ -32,7 +32,7 @@ namespace PokerKO.UI.Lobby.Submenus
         [SerializeField]
         private Image _underlineImage;
         [SerializeField]
-        private Table _table;
+        private PokerKO.UI.Components.Table.Table _table;
 
         #endregion
 

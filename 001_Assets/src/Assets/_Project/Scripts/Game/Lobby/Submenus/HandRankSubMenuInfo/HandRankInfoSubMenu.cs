@@ -16,7 +16,7 @@ namespace PokerKO.UI.Submenus
         private ExtendedButton _closeButton;
         
         [SerializeField]
-        private Table _table;
+        private PokerKO.UI.Components.Table.Table _table;
 
         protected override void OnStart()
         {

@@ -31,7 +31,7 @@ namespace PokerKO.UI.Lobby.Submenus.TournamentSubMenu
         private RingsPanelController _ringsPanelController;
 
         [SerializeField]
-        private Table _table;
+        private PokerKO.UI.Components.Table.Table _table;
 
         [SerializeField]
         private Text _buyIn;

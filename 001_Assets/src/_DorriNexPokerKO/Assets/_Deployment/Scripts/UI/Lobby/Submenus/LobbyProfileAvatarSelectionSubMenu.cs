@@ -13,7 +13,7 @@ namespace PokerKO.UI.Lobby.Submenus
     public sealed class LobbyProfileAvatarSelectionSubMenu : PopUpWindowController
     {
         [SerializeField]
-        Table _table;
+        PokerKO.UI.Components.Table.Table _table;
         [SerializeField]
         Text _avatarSelectionText;
         [SerializeField]
