@@ -24,11 +24,17 @@ namespace Facebook.Unity
 
         static FacebookStandIn()
         {
-            Reset();
+            ResetData();
         }
 
         // Back to the first state: signed out, the stand-in user and friends, one pending request, no posts.
         public static void Reset()
+        {
+            ResetData();
+            FB.ResetState();
+        }
+
+        private static void ResetData()
         {
             _nextObjectId = 1000;
             Me = new User("100000000000001", "Alex Morgan", "alex.morgan@example.com", true);
@@ -44,7 +50,6 @@ namespace Facebook.Unity
             AppRequests = new List<AppRequest>();
             Posts = new List<Post>();
             AddAppRequest(Friends[0].Id, new[] { Me.Id }, "Let's play PokerKO!", string.Empty, "PokerKO");
-            FB.ResetState();
         }
 
         public static User FindUser(string id)
