@@ -1,0 +1,7 @@
+namespace SyroLio.Core
+{
+    public enum StorageType
+    {
+        Documents
+    }
+}

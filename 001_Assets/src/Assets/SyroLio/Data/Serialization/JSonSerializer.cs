@@ -1,0 +1,31 @@
+using System;
+using Newtonsoft.Json;
+
+// The game names the serializer from SyroLio.Core (its users import only that namespace).
+namespace SyroLio.Core
+{
+    public static class JSonSerializer
+    {
+        private static readonly JsonSerializerSettings Settings = new JsonSerializerSettings
+        {
+            ReferenceLoopHandling = ReferenceLoopHandling.Ignore,
+            // logging a message must never throw: members that can't be read are left out
+            Error = (sender, args) => args.ErrorContext.Handled = true
+        };
+
+        public static string Serialize(object obj, bool pretty = false)
+        {
+            return JsonConvert.SerializeObject(obj, pretty ? Formatting.Indented : Formatting.None, Settings);
+        }
+
+        public static T Deserialize<T>(string json)
+        {
+            return (T)Deserialize(json, typeof(T));
+        }
+
+        public static object Deserialize(string json, Type type)
+        {
+            return JsonConvert.DeserializeObject(json, type);
+        }
+    }
+}
