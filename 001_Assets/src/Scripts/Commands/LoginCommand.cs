@@ -126,7 +126,7 @@ namespace PokerKO.Commands
                         UIManager.Load(typeof(LobbySceneController));
                     }
                     break;
-                case PlayerLocation.Tournament:
+                case PlayerLocation.TournamentTree:
                     UIManager.Load(typeof(TournamentSceneController), new object[] { true });
                     break;
                 case PlayerLocation.Tutorial:
@@ -137,7 +137,7 @@ namespace PokerKO.Commands
                 case PlayerLocation.TutorialGame:
                     UIManager.Load(typeof(GameSceneController));
                     break;
-                case PlayerLocation.QuickGame:
+                case PlayerLocation.Game:
                     UIManager.Load(typeof(GameSceneController));
                     break;
             }

@@ -69,12 +69,12 @@ namespace PokerKO.UI.Game
 			View.EnemyCardPlayerController.TerminateCommands();
 			View.UserCardPlayerController.TerminateCommands();
 			base.StateMachine.ApplyState<GameForfeitState>(new object[0]);
-			MonoSingleton<PokerApp>.Instance.Execute(OperationCode.GameForfeit, new OperationMessage()).AddResponder(new Responder<PokerRemoteCommand>(OnOperationSuccess, OnOperationFault));
+			MonoSingleton<PokerApp>.Instance.Execute(OperationCode.Forfeit, new OperationMessage()).AddResponder(new Responder<PokerRemoteCommand>(OnOperationSuccess, OnOperationFault));
 		}
 
 		public void SendReadyMessage()
 		{
-			MonoSingleton<PokerApp>.Instance.Execute(OperationCode.GameReady).AddResponder(new Responder<PokerRemoteCommand>(OnOperationSuccess, OnOperationFault));
+			MonoSingleton<PokerApp>.Instance.Execute(OperationCode.Ready).AddResponder(new Responder<PokerRemoteCommand>(OnOperationSuccess, OnOperationFault));
 		}
 
 		private void OnForfeitInitiated()

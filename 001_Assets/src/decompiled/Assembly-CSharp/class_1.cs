@@ -173,7 +173,7 @@ namespace PokerKO.UI.Game
 			};
 			tournamentTopUser.SetNewName(name);
 			tournamentTopUser.Wins = wins;
-			tournamentTopUser.SetNewAvatar(AvatarType.FacebookPhoto, string.Empty);
+			tournamentTopUser.SetNewAvatar(AvatarType.Url, string.Empty);
 			tournamentTopUser.SetActiveRing((GameType)MathUtil.random(0, Enum.GetValues(typeof(GameType)).Length - 1), MathUtil.random(1, AppConfig.TournamentConfig.RingLevelsQuantity));
 			return tournamentTopUser;
 		}

@@ -8,5 +8,6 @@ namespace PokerKO
         AccessDenied = 3,
         TournamentNotStarted = 4,
         NoResult = 5,
+        PlayerNotFound = 6,
     }
 }

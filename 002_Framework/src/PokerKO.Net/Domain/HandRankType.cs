@@ -11,6 +11,10 @@ namespace PokerKO.Domain
         FullHouse = 7,
         FourOfKind = 8,
         StraightFlush = 9,
-        RoyalFlush = 10
+        RoyalFlush = 10,
+        FiveOfAKind = 11,
+        PokerKO = 12,
+        FiveOfAKindKO = 13,
+        RoyalPokerKO = 14
     }
 }

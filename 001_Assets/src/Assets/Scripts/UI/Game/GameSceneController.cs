@@ -38,7 +38,7 @@ namespace PokerKO.UI.Game
 		{
 			Controller.StateMachine.ApplyState<GameRejoinState>();
 		}
-		public virtual void ApplyPlayState(GetGame.GetGameResponseMessage gameRejoinInfo = null)
+		public virtual void ApplyPlayState(Net.Messages.GetGame.GetGameResponseMessage gameRejoinInfo = null)
 		{
 			if (gameRejoinInfo != null)
 			{

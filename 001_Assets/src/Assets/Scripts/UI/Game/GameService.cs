@@ -33,15 +33,15 @@ namespace PokerKO.UI.Game
 		{
 			switch (tournamentType)
 			{
-				case GameType.FourCardsTournament:
+				case GameType.GoldenDragonCasino:
 					return new List<int>() { 3 };
-				case GameType.FourCardsWithFriend:
+				case GameType.ArabicaPalaceCasino:
 					return new List<int>() { 3 };
-				case GameType.FiveCardsTournament:
+				case GameType.RedZarCasino:
 					return new List<int>() { 3, 4 };
-				case GameType.FiveCardsWithFriend:
+				case GameType.PyramidsCasino:
 					return new List<int>() { 3, 4 };
-				case GameType.ThreeCardsTournament:
+				case GameType.RomeCasino:
 					return new List<int>() { 4 };
 				default:
 					return new List<int>(4);

@@ -84,7 +84,7 @@ namespace PokerKO.UI.Game.Components
             Model.IsReplayAvailable = false;
             Model.SetChanged();
 
-            MonoSingleton<PokerApp>.Instance.Execute(OperationCode.AcceptLastRejectedPlayAgain);
+            MonoSingleton<PokerApp>.Instance.Execute(OperationCode.PlayAgain);
             _challengingPlayerWindowController = MonoSingleton<PopUpController>.Instance.CreatePopUp<ChallengingPlayerWindowController>(Model.OpponentProfile);
             _challengingPlayerWindowController.Closed += OnChallengeWindowClosed;
         }
@@ -148,7 +148,7 @@ namespace PokerKO.UI.Game.Components
                
             if (ChallengeNotificationResultType.Accepted == result)
             {
-                MonoSingleton<PokerApp>.Instance.Execute(OperationCode.AcceptLastRejectedPlayAgain);
+                MonoSingleton<PokerApp>.Instance.Execute(OperationCode.PlayAgain);
             }
 
             if (ChallengeNotificationResultType.Declined == result)

@@ -80,7 +80,7 @@ namespace PokerKO.UI.Tournament.Components
 
         public void QuitTournament()
         {
-            PokerApp.Instance.Execute(OperationCode.QUIT_TOURNAMENT);
+            PokerApp.Instance.Execute(OperationCode.Quit);
         }
 
         private void OnTournamentMatchReady()

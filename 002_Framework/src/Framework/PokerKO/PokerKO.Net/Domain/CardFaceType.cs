@@ -7,6 +7,9 @@ namespace PokerKO.Domain
         MaleWithHat,
         MaleBold,
         FemaleCurlyHair,
-        FemaleShortHair
+        FemaleShortHair,
+        Local,
+        Asian,
+        Femme
     }
 }

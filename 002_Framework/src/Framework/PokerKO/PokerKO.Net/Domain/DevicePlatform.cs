@@ -3,6 +3,7 @@ namespace PokerKO.Domain
     public enum DevicePlatform
     {
         Android,
-        iOS
+        iOS,
+        Editor
     }
 }

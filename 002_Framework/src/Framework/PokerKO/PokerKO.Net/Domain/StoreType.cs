@@ -3,6 +3,7 @@ namespace PokerKO.Domain
     public enum StoreType
     {
         Unity,
-        Indonesian
+        Indonesian,
+        Chips
     }
 }

@@ -22,11 +22,11 @@ namespace PokerKO.UI.Game.Commands
 
             _mainHelperController = Controller.MainHelperController;
 
-            if (stateType == UpcomingStateType.BettingStart)
+            if (stateType == UpcomingStateType.BettingTurn)
             {
                 _mainHelperController.EnqueueMessage(AppConfig.TextsConfig.Config.GameSceneStrings.OpponentBettingTurn);
             }
-            else if (stateType == UpcomingStateType.PlayerEliminating)
+            else if (stateType == UpcomingStateType.EliminationTurn)
             {
                 _mainHelperController.EnqueueMessage(AppConfig.TextsConfig.Config.GameSceneStrings.OpponentsEliminationTurn);
             }

@@ -68,7 +68,7 @@ namespace PokerKO.UI.Components
 
 			_messageText.text = _commandParams.MessageText;
 
-			bool isFBUser = opponent.Avatar.Type == AvatarType.FacebookFan;
+			bool isFBUser = opponent.Avatar.Type == AvatarType.Url;
 
 			if (isFBUser)
 			{

@@ -544,8 +544,8 @@ namespace PokerKO.UI.Debugs
                             JokerReward = 1,
                             ExperiencePoints = 255
                         },
-                        new MatchSettings(AppModel.Instance.PlayerProfile, GameType.Master, false, 5000, new int[0], 3),
-                        GameType.Normal, AppModel.Instance.GameSettings, true, false, 10000));
+                        new MatchSettings(AppModel.Instance.PlayerProfile, GameType.QuickPlay, false, 5000, new int[0], 3),
+                        GameType.QuickPlay, AppModel.Instance.GameSettings, true, false, 10000));
             }
             if(DrawHalfSizedButton("PERFECT GAME RESULT", i++))
             {
@@ -577,8 +577,8 @@ namespace PokerKO.UI.Debugs
                         ChipReward = 1000000,
                         JokerReward = 1,
                         ExperiencePoints = 255
-                    }, new MatchSettings(AppModel.Instance.PlayerProfile, GameType.Master, false, 5000, new int[0], 3),
-                    GameType.Normal, AppModel.Instance.GameSettings, true, false, 10000));
+                    }, new MatchSettings(AppModel.Instance.PlayerProfile, GameType.QuickPlay, false, 5000, new int[0], 3),
+                    GameType.QuickPlay, AppModel.Instance.GameSettings, true, false, 10000));
             }
             if(DrawHalfSizedButton("RING UNLOCK", i++))
             {
@@ -587,7 +587,7 @@ namespace PokerKO.UI.Debugs
                         (StateCommand responseCommand) =>
                         {
                             PopUpController.Instance.CloseAllWindows();
-                            PopUpController.Instance.CreateOverlayWindowWithModel<TournamentResultWindowController>(new TournamentResultWindowModel(GameType.Gold,
+                            PopUpController.Instance.CreateOverlayWindowWithModel<TournamentResultWindowController>(new TournamentResultWindowModel(GameType.GoldenDragonCasino,
                                 new TournamentResultMessage
                                 {
                                     ChipReward = 20000,
@@ -595,14 +595,14 @@ namespace PokerKO.UI.Debugs
                                     UserHighestHandRank = new HandRankTO(new HandRank()),
                                     Person = GameFactory.CreatePersonFromUser(AppModel.Instance.PlayerProfile),
                                     IsFinished = true,
-                                    Tournament = PokerKO.Domain.Tournament.Create(GameType.Gold, 8),
+                                    Tournament = PokerKO.Domain.Tournament.Create(GameType.GoldenDragonCasino, 8),
                                     Profile = new PersonProfile
                                     {
                                         Rings = new[]
                                         {
                                             new TournamentRing
                                             {
-                                                Type = GameType.Gold,
+                                                Type = GameType.GoldenDragonCasino,
                                                 Level = 4,
                                                 Progress = 0
                                             }
@@ -618,7 +618,7 @@ namespace PokerKO.UI.Debugs
                         (StateCommand responseCommand) =>
                         {
                             PopUpController.Instance.CloseAllWindows();
-                            PopUpController.Instance.CreateOverlayWindowWithModel<TournamentResultWindowController>(new TournamentResultWindowModel(GameType.Gold,
+                            PopUpController.Instance.CreateOverlayWindowWithModel<TournamentResultWindowController>(new TournamentResultWindowModel(GameType.GoldenDragonCasino,
                                 new TournamentResultMessage
                                 {
                                     ChipReward = 20000,
@@ -626,14 +626,14 @@ namespace PokerKO.UI.Debugs
                                     UserHighestHandRank = new HandRankTO(new HandRank()),
                                     Person = GameFactory.CreatePersonFromUser(AppModel.Instance.PlayerProfile),
                                     IsFinished = true,
-                                    Tournament = PokerKO.Domain.Tournament.Create(GameType.Gold, 8),
+                                    Tournament = PokerKO.Domain.Tournament.Create(GameType.GoldenDragonCasino, 8),
                                     Profile = new PersonProfile
                                     {
                                         Rings = new []
                                         {
                                             new TournamentRing
                                             {
-                                                Type = GameType.Gold,
+                                                Type = GameType.GoldenDragonCasino,
                                                 Level = 4,
                                                 Progress = 2
                                             }

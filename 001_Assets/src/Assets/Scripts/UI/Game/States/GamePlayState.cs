@@ -270,17 +270,17 @@ namespace PokerKO.UI.Game.States
 
                 switch (waitForPlayerTurnData.UpcomingStateType)
                 {
-                    case UpcomingStateType.normal:
+                    case UpcomingStateType.NormalTurn:
                         Controller.View.UserCardPlayerController.SetHandButtonInteractableStatus(true);
                         _playerTurnCommand = Controller.View.UserCardPlayerController.PerformNormalHandSelection(Controller, turnRemainingDuration);
                         break;
-                    case UpcomingStateType.bet:
+                    case UpcomingStateType.BettingTurn:
                         Controller.View.BettingController.Model.AvailableBetModifiers = waitForPlayerTurnData.BetModifiers.ToList();
                         Controller.View.BettingController.Model.SetChanged();
 
                         _playerTurnCommand = Controller.View.UserCardPlayerController.PerformBetSelection(Controller, turnRemainingDuration);
                         break;
-                    case UpcomingStateType.elimination:
+                    case UpcomingStateType.EliminationTurn:
                         Controller.View.UserCardPlayerController.SetHandButtonInteractableStatus(true);
                         _playerTurnCommand = Controller.View.UserCardPlayerController.PerformEliminationHandSelection(Controller.View.EnemyCardPlayerController, turnRemainingDuration);
                         break;

@@ -122,7 +122,7 @@ namespace PokerKO.UI.Game.States
                     Controller.View.UserCardPlayerController.Model.SetChanged();
                     Controller.View.EnemyCardPlayerController.Model.SetChanged();
 
-                    if (message.TurnWait != null && message.TurnWait.UpcomingStateType == Net.Messages.Turn.UpcomingStateType.normal)
+                    if (message.TurnWait != null && message.TurnWait.UpcomingStateType == Net.Messages.Turn.UpcomingStateType.NormalTurn)
                     {
                         if (message.TurnWait.IsUserTurn)
                         {

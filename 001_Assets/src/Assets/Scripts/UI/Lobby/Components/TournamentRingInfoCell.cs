@@ -4,7 +4,6 @@ using SyroLio.UI.Atlas;
 using UnityEngine.UI;
 using PokerKO.UI.Models;
 using PokerKO.UI.Helpers;
-using PokerKO.Net.Messages.RingInfo;
 using PokerKO.Domain;
 
 namespace PokerKO.UI.Lobby.Components.TournamentRingInfo

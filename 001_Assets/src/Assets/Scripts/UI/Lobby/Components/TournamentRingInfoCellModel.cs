@@ -1,5 +1,4 @@
 using PokerKO.UI.Components.Table;
-using PokerKO.Net.Messages.RingInfo;
 
 namespace PokerKO.UI.Lobby.Components.TournamentRingInfo
 {

@@ -27,11 +27,11 @@ namespace PokerKO.UI.Tournament
 
         private readonly Dictionary<GameType, Type> _treeControllerTypeMap = new Dictionary<GameType, Type>
         {
-            {GameType.Tournament8_15000, typeof(TournamentTreeController8)},
-            {GameType.Tournament8_30000, typeof(TournamentTreeController8)},
-            {GameType.Tournament8_60000, typeof(TournamentTreeController8)},
-            {GameType.Tournament8_100000, typeof(TournamentTreeController8)},
-            {GameType.Tournament16_15000, typeof(TournamentTreeController16)},
+            {GameType.RomeCasino, typeof(TournamentTreeController8)},
+            {GameType.GoldenDragonCasino, typeof(TournamentTreeController8)},
+            {GameType.ArabicaPalaceCasino, typeof(TournamentTreeController8)},
+            {GameType.RedZarCasino, typeof(TournamentTreeController8)},
+            {GameType.PyramidsCasino, typeof(TournamentTreeController16)},
         };
 
         protected override void OnStart()

@@ -81,7 +81,7 @@ namespace PokerKO.UI.Game.Components
 			SoundManager.Instance.PlayEffect(SoundEffect.ButtonTap, true);
 			ToggleActive();
 			var gameChatMessage = new GameChatMessage(type);
-			var remoteCommand = PokerApp.Instance.Execute(OperationCode.GameChat, gameChatMessage);
+			var remoteCommand = PokerApp.Instance.Execute(OperationCode.ChatMessage, gameChatMessage);
 			remoteCommand.AddResponder(new Responder<PokerRemoteCommand>(OnChatMessageSuccess, OnChatMessageFault));
 			ActionUtils.SafeInvoke(ChatPhraseUsed, type);
 		}
@@ -91,7 +91,7 @@ namespace PokerKO.UI.Game.Components
 			SoundManager.Instance.PlayEffect(SoundEffect.ButtonTap, true);
 			ToggleActive();
 			var gameChatMessage = new GameChatMessage(type);
-			var remoteCommand = PokerApp.Instance.Execute(OperationCode.GameChat, gameChatMessage);
+			var remoteCommand = PokerApp.Instance.Execute(OperationCode.ChatMessage, gameChatMessage);
 			remoteCommand.AddResponder(new Responder<PokerRemoteCommand>(OnChatMessageSuccess, OnChatMessageFault));
 			ActionUtils.SafeInvoke(SmilyFaceUsed, type);
 		}

@@ -51,7 +51,7 @@ namespace PokerKO.UI.Lobby.Components {
 			_descriptionText.text = AppConfig.TextsConfig.Config.ChallengingWindowsStrings.ChallengingSinglePlayerWindowMessageDescription;
 			_challengeMessageText.text = AppConfig.TextsConfig.Config.ChallengingWindowsStrings.ChallengingSinglePlayerWindowMessageFormat;
 
-			bool isFacebookUser = _profile.Avatar.Type == AvatarType.FacebookAvatar;
+			bool isFacebookUser = _profile.Avatar.Type == AvatarType.Url;
 
 			if (isFacebookUser) {
 				_userFBPicture.LoadPicture (_profile.Id);

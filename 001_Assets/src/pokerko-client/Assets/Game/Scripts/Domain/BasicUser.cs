@@ -13,7 +13,7 @@ namespace PokerKO.Domain
 		{
 			Id = string.Empty;
 			UserName = string.Empty;
-			Avatar = new AvatarInfo (AvatarType.Default, string.Empty);
+			Avatar = new AvatarInfo (AvatarType.None, string.Empty);
 		}
 
 		public BasicUser (string userName, AvatarInfo avatar) 
@@ -48,7 +48,7 @@ namespace PokerKO.Domain
 		}
 		public void SetNewAvatar(string pictureUrl)
 		{
-			Avatar.Type = AvatarType.Facebook;
+			Avatar.Type = AvatarType.Url;
 			Avatar.PictureUrl = pictureUrl;
 		}
 	}

@@ -7,7 +7,7 @@ namespace PokerKO.Domain
 
 		public Ring() 
 		{
-			ActiveRingType = GameType.Ring1;
+			ActiveRingType = GameType.RomeCasino;
 			ActiveRingLevel = 0;
 		}
 

@@ -6,6 +6,7 @@ namespace PokerKO.Net.Messages.Login
         TournamentTree,
         TrounamentGame,
         Game,
-        Tutorial
+        Tutorial,
+        TutorialGame
     }
 }

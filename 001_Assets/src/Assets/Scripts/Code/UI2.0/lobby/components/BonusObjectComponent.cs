@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using SyroLio.UI;
 using DG.Tweening;
-using PokerKO.Configs.DailyBonusStrings;
+using static PokerKO.Configs.DailyBonusStrings;
 
 namespace PokerKO.UI.Lobby.Components
 {

@@ -61,8 +61,8 @@ namespace PokerKO.UI.Game.Components.HandRanks {
 		{
 			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.Flush, kVioletCardName);
 			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.Straight, kGreenCardName);
-			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.Set, kBlueCardName);
-			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.FourOfAKind, kSilverCardName);
+			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.ThreeOfKind, kBlueCardName);
+			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.FourOfKind, kSilverCardName);
 			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.StraightFlush, kSilverCardName);
 			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.FiveOfAKind, kSilverCardName);
 			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.RoyalFlush, kGoldenCardName);

@@ -76,7 +76,7 @@ namespace PokerKO.UI.Tournament.States
             var winner = new BasicUser();
             winner.UpdateProfile(((GetPersonProfileResponseMessage)command.ResponseMessage).Person);
 
-            var isUsingFacebook = winner.Avatar.Type == AvatarType.Facebook;
+            var isUsingFacebook = winner.Avatar.Type == AvatarType.Url;
             if (isUsingFacebook)
             {
                 if (string.IsNullOrEmpty(winner.Avatar.PictureUrl))

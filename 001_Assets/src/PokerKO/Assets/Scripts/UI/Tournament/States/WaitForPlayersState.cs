@@ -79,7 +79,7 @@ namespace PokerKO.UI.Tournament.States
         private void OnMatchReadyFault(PokerRemoteCommand obj)
         {
             Debug.Log(string.Format("OnMatchReadyFault"));
-            if (obj.Response == null || obj.Response.ReturnCode == ErrorCode.PlayerNotFound)
+            if (obj.Response == null || obj.Response.ReturnCode == (int)ErrorCode.PlayerNotFound)
             {
                 //Reconnecting to get all past messages
                 if (obj.Response == null)

@@ -19,7 +19,6 @@ using SyroLio.Net.Facebook.Actions;
 using SyroLio.Net.Facebook.Commands;
 using SyroLio.Net.Facebook.Domain;
 using PokerKO.Net.API.Domain;
-using PokerKO.Net.Messages.FacebookSelectTableFriends;
 using Firebase.Analytics;
 using System.Linq;
 using PokerKO.Domain;

@@ -260,7 +260,7 @@ namespace PokerKO.UI.Lobby.Submenus
                 var challengeInfo = challengeItemCell.CellModel.ChallengeItem;
                 
                 PokerApp.Instance.GameCreated += OnGameCreated;
-                PokerApp.Instance.SendGameChallenge(new SendGameChallenge.ChallengeData(challengeInfo.Profile.Id, 0));
+                PokerApp.Instance.SendGameChallenge(new Net.Messages.SendGameChallenge.ChallengeData(challengeInfo.Profile.Id, 0));
                 PopUpController.Instance.CreateChallengeWindow(
                     challengeInfo.Profile, challengeInfo.Profile.IsOnline);
                 _inboxChallengeItemsDataProvider.RemoveElement(challengeItemCell.CellModel);

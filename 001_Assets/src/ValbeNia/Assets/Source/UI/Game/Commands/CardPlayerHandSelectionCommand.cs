@@ -76,7 +76,7 @@ namespace PokerKO.UI.Game.Commands
 				_sceneController.View.UserCardPlayerController.DealHandTurnCard(_sceneController, handController, _sceneController.View.DeckController.GetTopCard());
 			}
 			
-			MonoSingleton<PokerApp>.Instance.Turn(handIndex, 0, TurnType.NormalHand)
+			MonoSingleton<PokerApp>.Instance.Turn(handIndex, 0, TurnType.Normal)
 			    .AddResponder(new Responder<PokerRemoteCommand>(
 					    		OnTurnSuccess, 
 					    		OnTurnFault));

@@ -34,7 +34,7 @@ namespace PokerKO.UI.Tutorial.States
             obj.Closed -= OnInformationClosed;
 
             // Notify that we are ready
-            MonoSingleton<PokerApp>.Instance.Execute(OperationCode.SetReady)
+            MonoSingleton<PokerApp>.Instance.Execute(OperationCode.Ready)
                 .AddResponder(new Responder<Net.Commands.PokerRemoteCommand>(OnReadySuccess, OnReadyFault));
 
             FinishCommand(true);

@@ -21,7 +21,7 @@ namespace PokerKO.UI.Tournament.States
         {
             base.OnStart(args);
             _connectionLostPopUp = MonoSingleton<PopUpController>.Instance.CreatePopUp<ReconnectingToTableWindowController>(new object[] { "Reconnecting", "We are trying to reconnect you to your tournament" });
-            MonoSingleton<PokerApp>.Instance.Execute(OperationCode.GetMyTournament).
+            MonoSingleton<PokerApp>.Instance.Execute(OperationCode.GetTournament).
                                   AddResponder(new Responder<PokerRemoteCommand>(OnGetTournamentCommandFinished, OnGetTournamentCommandFinished));
         }
 
@@ -58,7 +58,7 @@ namespace PokerKO.UI.Tournament.States
                 if (message.Tournament.IsStillPlaying(player))
                     UIManager.Load(typeof(TournamentSceneController));
                 else
-                    MonoSingleton<PokerApp>.Instance.Execute(OperationCode.GetMyTournamentResult).
+                    MonoSingleton<PokerApp>.Instance.Execute(OperationCode.GetTournamentResult).
                                             AddResponder(new Responder<PokerRemoteCommand>(OnGetTournamentResultCommandFinished, OnGetTournamentResultCommandFinished));                
             }
         }

@@ -52,7 +52,7 @@ namespace PokerKO.UI.Game.States
 			Controller.View.SettingsSubMenu.interactable = false;
 			
 			MonoSingleton<PopUpController>.Instance.CloseAllWindows();
-			MonoSingleton<PokerApp>.Instance.Execute(OperationCode.GameReady).AddResponder(new Responder<PokerRemoteCommand>(OnReadySuccess, OnReadyFault));
+			MonoSingleton<PokerApp>.Instance.Execute(OperationCode.Ready).AddResponder(new Responder<PokerRemoteCommand>(OnReadySuccess, OnReadyFault));
 
 			if (args != null && args.Length > 0)
 			{

@@ -18,7 +18,7 @@ namespace PokerKO.UI.Lobby.Components.AvatarItem
 
         public bool IsFBAvatar 
         {
-            get { return AvatarSubType == AvatarType.Facebook; }
+            get { return AvatarSubType == AvatarType.Url; }
         }
         #endregion
 

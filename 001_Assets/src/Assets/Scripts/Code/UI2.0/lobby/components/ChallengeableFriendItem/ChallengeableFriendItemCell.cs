@@ -67,7 +67,7 @@ namespace PokerKO.UI.Lobby.Components.ChallengeableFriendItem
             _profileGlow.enabled = cellModel.IsSelected;
             _onlineIndicator.SetActive(cellModel.User.IsOnline);
             _name.SetText(cellModel.User.UserName);
-            bool isFbAvatar = cellModel.User.Avatar.Type == AvatarType.Facebook;
+            bool isFbAvatar = cellModel.User.Avatar.Type == AvatarType.Url;
             if (isFbAvatar)
             {
                 if (string.IsNullOrEmpty(cellModel.User.Avatar.PictureUrl))

@@ -75,11 +75,11 @@ namespace PokerKO.UI.Lobby.Submenus.TournamentSubMenu
 
         private Dictionary<GameType, SoundEffect> _effectTypeByTournamentType = new Dictionary<GameType, SoundEffect>
         {
-            { GameType.TurboTournament, SoundEffect.RomeCasinoInfo },
-            { GameType.BullSharkTournament, SoundEffect.GoldenDragonCasinoInfo },
-            { GameType.CrocodileTournament, SoundEffect.ArabicaPalaceCasinoInfo },
-            { GameType.ScorpioTournament, SoundEffect.RedZarCasinoInfo },
-            { GameType.TicoTournament, SoundEffect.PyramidsCasinoInfo }
+            { GameType.RomeCasino, SoundEffect.RomeCasinoInfo },
+            { GameType.GoldenDragonCasino, SoundEffect.GoldenDragonCasinoInfo },
+            { GameType.ArabicaPalaceCasino, SoundEffect.ArabicaPalaceCasinoInfo },
+            { GameType.RedZarCasino, SoundEffect.RedZarCasinoInfo },
+            { GameType.PyramidsCasino, SoundEffect.PyramidsCasinoInfo }
         };
 
         protected override void OnStart()
@@ -166,7 +166,7 @@ namespace PokerKO.UI.Lobby.Submenus.TournamentSubMenu
         private void LoadTournamentLeaderboard()
         {
             MonoSingleton<PokerApp>.Instance
-                .Execute(OperationCode.GetLeaderboardRequest, new GetLeaderboardMessage(PopUpWindowModel.GameType))
+                .Execute(OperationCode.GetLeaderboard, new GetLeaderboardMessage(PopUpWindowModel.GameType))
                 .AddResponder(new Responder<PokerRemoteCommand>(OnLeaderboardLoaded,
                                                                 OnLeaderboardLoaded));
         }

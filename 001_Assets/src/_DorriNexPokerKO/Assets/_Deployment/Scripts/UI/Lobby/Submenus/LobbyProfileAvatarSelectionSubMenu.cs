@@ -78,7 +78,7 @@ namespace PokerKO.UI.Lobby.Submenus
         void OnAvatarClicked(TableCell obj)
         {
             var selectedAvatar = ((AvatarItemCell)obj).CellModel.AvatarSubType;
-            if (selectedAvatar == AvatarType.FACEBOOK && !AppModel.Instance.GameSettings.IsLoggedIn)
+            if (selectedAvatar == AvatarType.Url && !AppModel.Instance.GameSettings.IsLoggedIn)
             {
                 var popUp = MonoSingleton<PopUpController>.Instance.CreateFBConnectWindow();
                 popUp.Closed += OnFBLoggedIn;

@@ -37,7 +37,7 @@ namespace PokerKO.UI.Tutorial.Lobby.States
             Controller.View.PlayNowSubMenu.Button.PointerClick.RemoveAllListeners();
             
             SyroLio.Core.MonoSingleton<PokerApp>.Instance.GameCreated += OnGameCreated;
-            SyroLio.Core.MonoSingleton<PokerApp>.Instance.Execute(OperationCode.CreateGame);
+            SyroLio.Core.MonoSingleton<PokerApp>.Instance.Execute(OperationCode.JoinToTutorial);
         }
 
         private void OnGameCreated(GameCreatedMessage message)

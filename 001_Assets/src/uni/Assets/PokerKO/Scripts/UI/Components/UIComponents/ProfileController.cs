@@ -39,7 +39,7 @@ namespace PokerKO.UI.Components
 
         protected override void OnModelChanged(AdvancedUser model)
         {
-            var isFacebook = (model.Avatar.Type == AvatarType.Facebook);
+            var isFacebook = (model.Avatar.Type == AvatarType.Url);
             if (isFacebook)
             {
                 if (string.IsNullOrEmpty(model.Avatar.PictureUrl))

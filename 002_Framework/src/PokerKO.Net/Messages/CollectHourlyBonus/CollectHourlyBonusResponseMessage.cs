@@ -1,0 +1,17 @@
+namespace PokerKO.Net.Messages.CollectHourlyBonus
+{
+	public sealed class CollectHourlyBonusResponseMessage : NetworkMessage
+	{
+		[Field (0x00)]
+		public int ChipsAmount;
+
+		public CollectHourlyBonusResponseMessage ()
+		{
+		}
+
+		public CollectHourlyBonusResponseMessage (int chipsAmount)
+		{
+			ChipsAmount = chipsAmount;
+		}
+	}
+}

@@ -1,0 +1,14 @@
+namespace PokerKO.Net.Messages
+{
+	// the answer of an operation the server refused
+	public sealed class FaultMessage : ResponseMessage
+	{
+		public FaultMessage ()
+		{
+		}
+
+		public FaultMessage (string message) : base (message)
+		{
+		}
+	}
+}

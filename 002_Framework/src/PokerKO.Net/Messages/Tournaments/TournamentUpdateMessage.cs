@@ -1,0 +1,19 @@
+using PokerKO.Domain;
+
+namespace PokerKO.Net.Messages.Tournaments
+{
+	public sealed class TournamentUpdateMessage : NetworkMessage
+	{
+		[Field (0x00)]
+		public Tournament Tournament;
+
+		public TournamentUpdateMessage ()
+		{
+		}
+
+		public TournamentUpdateMessage (Tournament tournament)
+		{
+			Tournament = tournament;
+		}
+	}
+}

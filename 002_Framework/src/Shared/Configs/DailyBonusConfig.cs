@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace PokerKO.Configs
+{
+	public sealed class DailyBonusConfig : TransferObject
+	{
+		private const int kMaxLevel = 50;
+
+		// level -> base prize of the daily bonus
+		[Field(0)]
+		public Dictionary<int, int> BasePrizeAmountByLevel;
+
+		// the sectors of the roulette wheel at level 1
+		[Field(1)]
+		public int[] BaseNumberArray;
+
+		public DailyBonusConfig()
+		{
+			BasePrizeAmountByLevel = Enumerable.Range(1, kMaxLevel).ToDictionary(level => level, level => 1000 + 200 * (level - 1));
+			BaseNumberArray = new[] { 1000, 2500, 1500, 5000, 2000, 10000, 1250, 3000, 1750, 20000, 750, 4000 };
+		}
+	}
+}

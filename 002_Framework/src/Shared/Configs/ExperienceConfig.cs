@@ -1,0 +1,54 @@
+using System.Collections.Generic;
+using System.Linq;
+using PokerKO.Domain;
+
+namespace PokerKO.Configs
+{
+	public sealed class ExperienceConfig : TransferObject, IExperienceConfig
+	{
+		private const int kMaxLevel = 50;
+
+		// level -> experience needed to pass it
+		[Field(0)]
+		public Dictionary<int, int> ExperiencePointsForLevel;
+
+		[Field(1)]
+		public Dictionary<HandRankType, int> ExperiencePerHand;
+
+		[Field(2)]
+		public int BuyInChipsPerExperiencePoint;
+
+		[Field(3)]
+		public int ExperienceForPerfectWin;
+
+		public ExperienceConfig()
+		{
+			ExperiencePointsForLevel = Enumerable.Range(1, kMaxLevel).ToDictionary(level => level, level => 100 * level);
+			ExperiencePerHand = new Dictionary<HandRankType, int>
+			{
+				{HandRankType.HighCard, 1},
+				{HandRankType.OnePair, 2},
+				{HandRankType.TwoPairs, 3},
+				{HandRankType.ThreeOfKind, 4},
+				{HandRankType.Straight, 5},
+				{HandRankType.Flush, 6},
+				{HandRankType.FullHouse, 8},
+				{HandRankType.FourOfKind, 10},
+				{HandRankType.StraightFlush, 15},
+				{HandRankType.RoyalFlush, 20}
+			};
+			BuyInChipsPerExperiencePoint = 1000;
+			ExperienceForPerfectWin = 50;
+		}
+
+		public int MaxLevel
+		{
+			get { return ExperiencePointsForLevel.Keys.Max(); }
+		}
+
+		public int GetLevelUpExperience(int level)
+		{
+			return ExperiencePointsForLevel[level];
+		}
+	}
+}
