@@ -58,7 +58,7 @@ namespace PokerKO.UI.Game.Components
 		/// </summary>
 		private void OnConfirmButtonClicked()
 		{
-			Result = ChallengeNotificationResultType.Confirmed;
+			Result = ChallengeNotificationResultType.Accepted;
 			HideMessage();
 		}
 

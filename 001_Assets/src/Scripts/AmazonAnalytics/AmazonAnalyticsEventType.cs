@@ -1,0 +1,30 @@
+namespace PokerKO.Components.AmazonAnalytics
+{
+    public enum AmazonAnalyticsEventType
+    {
+        TutorialQuickPlayButtonClicked,
+        TutorialStartButtonClicked,
+        TutorialSecondRowCompleted,
+        TutorialThirdRowCompleted,
+        TutorialFourthRowCompleted,
+        TutorialFifthRowCompleted,
+        TutorialJokerUsed,
+        RoyalFlush,
+        HourlyBonusCollected,
+        DailyBonusCollected,
+        ZeroBalance,
+        FacebookConnect,
+        FacebookLogout,
+        FacebookShare,
+        FacebookInviteSent,
+        TournamentWin,
+        TournamentLoss,
+        RingUnlocked,
+        LevelUp,
+        GameResult,
+        ChallengeSent,
+        ChallengeDeclined,
+        ChallengeAccepted,
+        GameStarted
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+
+namespace PokerKO
+{
+    public static class MathUtil
+    {
+        private const int kSeed = 0;
+
+        private static readonly Random _random = new Random(kSeed);
+
+        // A random integer from min to max, both included.
+        public static int random(int min, int max)
+        {
+            return _random.Next(min, max + 1);
+        }
+
+        // A random number from min to max.
+        public static float random(float min, float max)
+        {
+            return min + (float)_random.NextDouble() * (max - min);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace PokerKO.UI.Lobby.Components.ShopItem
+{
+    public enum SpecialSaleType
+    {
+        None,
+        MostPopular,
+        BestValue,
+        SpecialOffer
+    }
+}

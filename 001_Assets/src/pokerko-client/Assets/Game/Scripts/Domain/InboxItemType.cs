@@ -1,0 +1,11 @@
+namespace PokerKO.Domain
+{
+	public enum InboxItemType
+	{
+		None,
+		CasinoChips,
+		PlayerChips,
+		PlayerChipsRequest,
+		SpecialOffer
+	}
+}

@@ -1,0 +1,8 @@
+namespace PokerKO.Entertainment.Environment
+{
+    public enum MusicTheme
+    {
+        Menu,
+        Game
+    }
+}
