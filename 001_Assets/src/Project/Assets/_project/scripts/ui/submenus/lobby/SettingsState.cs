@@ -1,0 +1,9 @@
+namespace PokerKO.UI.Submenus
+{
+    public enum SettingsState
+    {
+        None,
+        SettingsPanel,
+        HowToPlayPanel
+    }
+}

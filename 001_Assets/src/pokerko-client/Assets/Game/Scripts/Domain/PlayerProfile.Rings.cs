@@ -1,0 +1,21 @@
+using System;
+using System.Collections.Generic;
+
+namespace PokerKO.Domain
+{
+	public sealed partial class PlayerProfile
+	{
+		// One ring (the player's progress) for each tournament, all at level 0 until the server's profile arrives.
+		public void InitRings()
+		{
+			TournamentStats = new List<TournamentRing>();
+			foreach (GameType type in Enum.GetValues(typeof(GameType)))
+			{
+				if (type.IsTournament())
+				{
+					TournamentStats.Add(new TournamentRing(type));
+				}
+			}
+		}
+	}
+}
