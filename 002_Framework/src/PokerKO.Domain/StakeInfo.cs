@@ -21,11 +21,11 @@ namespace PokerKO.Domain
 		}
 
 		public int DefaultStake {
-			get { return AvailableStakes [DefaultStakeIndex]; }
+			get { return AvailableStakes == null ? 0 : AvailableStakes [DefaultStakeIndex]; }
 		}
 
 		public int MaxStake {
-			get { return AvailableStakes.Max (); }
+			get { return AvailableStakes == null ? 0 : AvailableStakes.Max (); }
 		}
 	}
 }

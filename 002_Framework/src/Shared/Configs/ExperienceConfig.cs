@@ -12,6 +12,7 @@ namespace PokerKO.Configs
 		[Field(0)]
 		public Dictionary<int, int> ExperiencePointsForLevel;
 
+		// experience for a won hand; the low ranks earn none
 		[Field(1)]
 		public Dictionary<HandRankType, int> ExperiencePerHand;
 
@@ -26,9 +27,9 @@ namespace PokerKO.Configs
 			ExperiencePointsForLevel = Enumerable.Range(1, kMaxLevel).ToDictionary(level => level, level => 100 * level);
 			ExperiencePerHand = new Dictionary<HandRankType, int>
 			{
-				{HandRankType.HighCard, 1},
-				{HandRankType.OnePair, 2},
-				{HandRankType.TwoPairs, 3},
+				{HandRankType.HighCard, 0},
+				{HandRankType.OnePair, 0},
+				{HandRankType.TwoPairs, 0},
 				{HandRankType.ThreeOfKind, 4},
 				{HandRankType.Straight, 5},
 				{HandRankType.Flush, 6},
