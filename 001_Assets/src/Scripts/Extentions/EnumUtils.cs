@@ -1,14 +1,18 @@
 using System;
+using System.Linq;
+using System.Reflection;
 
 namespace PokerKO
 {
-    // Reads attributes put on enum values.
+    // Reads attributes put on enum values (on any of the names a value has).
     public static class EnumUtils
     {
         public static T GetAttribute<T>(this Enum value) where T : Attribute
         {
-            var field = value.GetType().GetField(value.ToString());
-            return field == null ? null : (T)Attribute.GetCustomAttribute(field, typeof(T));
+            return value.GetType().GetFields(BindingFlags.Public | BindingFlags.Static)
+                .Where(field => Equals(field.GetValue(null), value))
+                .Select(field => (T)Attribute.GetCustomAttribute(field, typeof(T)))
+                .FirstOrDefault(attribute => attribute != null);
         }
 
         public static bool HasAttribute<T>(this Enum value) where T : Attribute

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace PokerKO.Domain
 {
@@ -9,7 +10,7 @@ namespace PokerKO.Domain
 		public void InitRings()
 		{
 			TournamentStats = new List<TournamentRing>();
-			foreach (GameType type in Enum.GetValues(typeof(GameType)))
+			foreach (var type in Enum.GetValues(typeof(GameType)).Cast<GameType>().Distinct())
 			{
 				if (type.IsTournament())
 				{
