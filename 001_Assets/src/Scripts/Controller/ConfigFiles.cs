@@ -1,6 +1,5 @@
 namespace PokerKO.Configs
 {
-    using System.Linq;
     using PokerKO.Domain;
     using SyroLio.Core;
     using SyroLio.Data;
@@ -35,16 +34,18 @@ namespace PokerKO.Configs
     {
         public const string FILE_NAME = "ExperienceConfig";
 
+        // from this rank on a hand is a high (nice) hand: its experience flies to the player, its rank glows
+        public const HandRankType kFirstHighRankHandType = HandRankType.ThreeOfKind;
+
         public ExperienceConfig Config;
 
         public ExperienceConfigFile() : base(FILE_NAME)
         {
         }
 
-        // The lowest hand rank that earns experience: from there on a hand counts as a high (nice) hand.
         public HandRankType FirstHighRankHandType
         {
-            get { return Config.ExperiencePerHand.Where(p => p.Value > 0).Min(p => p.Key); }
+            get { return kFirstHighRankHandType; }
         }
     }
 

@@ -5,11 +5,14 @@ using System.Linq;
 using PokerKO.Domain;
 using PokerKO.UI.Components.Table;
 using PokerKO.UI.Lobby.Components;
+using PokerKO.Net;
 using PokerKO.UI.Lobby.Components.AppFriendItem;
+using PokerKO.UI.Lobby.Components.AvatarItem;
 using PokerKO.UI.Lobby.Components.ChallengeableFriendItem;
 using PokerKO.UI.Lobby.Components.NonAppFriendItem;
 using PokerKO.UI.Lobby.Components.TournamentRingInfo;
 using PokerKO.UI.Lobby.Components.TournamentStatsInfo;
+using PokerKO.UI.Lobby.Components.TournamentTopPlayerItem;
 using PokerKO.UI.Tournament.Components.KnockoutOpponentItem;
 using UnityEngine;
 
@@ -132,6 +135,28 @@ namespace PokerKO.UI
 			var friendList = AppModel.Instance.FacebookFriendList;
 			return new ChallengeableFriendItemDataProvider(friendList.AppFriendList.Count, loadableCompositeCellQuantity,
 				compositeCellCacheSize, itemsPerCompositeCell, typeof(ChallengeableFriendItemCellModel), friendList.AppFriendList);
+		}
+
+		// the avatars a player can choose: the pictures, and the Facebook picture (Url)
+		public static VirtualDataProvider CreateAvatarSelectionDataProvider()
+		{
+			return CreateLocalDataProvider(typeof(AvatarItemCellModel),
+				Enum.GetValues(typeof(AvatarType)).Cast<AvatarType>().Distinct()
+					.Where(type => type != AvatarType.None && type != AvatarType.Local)
+					.Select(type => (TableCellModel)new AvatarItemCellModel(type)));
+		}
+
+		// the leaderboard of a tournament, best first
+		public static VirtualLocalDataProvider CreateTournamentTopPlayerItemDataProvider(GetLeaderboardResponseMessage leaderboard, GameType tournamentType)
+		{
+			var cells = new List<TableCellModel>();
+			for (var i = 0; i < leaderboard.Players.Length; i++)
+			{
+				var topUser = new TournamentTopUser { Wins = i < leaderboard.Wins.Length ? leaderboard.Wins[i] : 0 };
+				topUser.UpdateProfile(leaderboard.Players[i]);
+				cells.Add(new TournamentTopPlayerItemCellModel(i, tournamentType, topUser));
+			}
+			return CreateLocalDataProvider(typeof(TournamentTopPlayerItemCellModel), cells);
 		}
 
 		public static VirtualDataProvider CreateKnockoutOpponentItemsDataProvider(List<TournamentKnockoutUser> knockoutUsers)
