@@ -11,7 +11,7 @@ namespace PokerKO
 
     // The application: its model, its state machine (AppInitializeState -> AppLoginState -> AppReadyState,
     // AppOutdatedVersionState, AppDisconnectedState) and the login to the server.
-    public sealed class AppController : MonoSingleton<AppController>, IStateMachineContainer
+    public sealed class AppController : MonoSingleton<AppController>, IStateMachineContainer, IObserver
     {
         // the game server on this machine, used while the model names no other
         public const string kDefaultServerUrl = "localhost:5055";
@@ -38,6 +38,7 @@ namespace PokerKO
                     // set before saving: saving reads AppModel.Instance (GameSettings.IsLoggedIn)
                     _model = LoadModel();
                     _model.Save();
+                    _model.AddObserver(this);
                 }
                 return _model;
             }
@@ -94,20 +95,25 @@ namespace PokerKO
             Ready.SafeInvoke();
         }
 
-        protected override void Init()
+        // AppModel.SetChanged keeps the model
+        public void OnObservableChanged(Observable observable)
         {
-            base.Init();
-            DontDestroyOnLoad(gameObject);
+            if (observable == _model)
+            {
+                _model.Save();
+            }
         }
 
-        private void Start()
+        protected override void OnStart()
         {
+            base.OnStart();
             StateMachine.ApplyState<AppInitializeState>();
         }
 
         private void OnLoginFinished(StateCommand command)
         {
             IsLoggedIn = true;
+            Model.Save();
             Ready.SafeInvoke();
         }
 
