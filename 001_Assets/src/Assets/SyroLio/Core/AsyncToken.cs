@@ -18,20 +18,24 @@ namespace SyroLio.Core
 
         public bool IsSucceeded { get; private set; }
 
-        public void AddResponder(Responder<T> responder)
+        // Gives the token back (the game keeps it: var command = token.AddResponder(...)).
+        public AsyncToken<T> AddResponder(Responder<T> responder)
         {
             if (responder == null)
             {
-                return;
+                return this;
             }
 
             if (IsFinished)
             {
                 Notify(responder);
-                return;
+            }
+            else
+            {
+                _responders.Add(responder);
             }
 
-            _responders.Add(responder);
+            return this;
         }
 
         public void SetResult(T data)
