@@ -13,7 +13,7 @@ namespace UnityEngine
         private static readonly List<GameObject> _roots = new List<GameObject>();
         private static readonly List<MonoBehaviour> _behaviours = new List<MonoBehaviour>();
         private static readonly List<Object> _pendingDestroys = new List<Object>();
-        private static readonly Dictionary<string, MethodInfo> _methods = new Dictionary<string, MethodInfo>();
+        private static readonly Dictionary<(Type, string, int), MethodInfo> _methods = new Dictionary<(Type, string, int), MethodInfo>();
 
         // Kind given to new root objects: Asset while the stand-in builds a prefab or a scene, Scene otherwise.
         internal static GameObject.Kind NewObjectKind = GameObject.Kind.Scene;
@@ -115,7 +115,7 @@ namespace UnityEngine
 
         internal static void Sync(MonoBehaviour mb)
         {
-            if (mb._destroyed || mb._onDestroyCalled || mb._gameObject == null)
+            if (mb._destroyed || mb._onDestroyCalled || mb._gameObject == null || mb._gameObject._dying)
             {
                 return;
             }
@@ -138,12 +138,17 @@ namespace UnityEngine
             {
                 mb._onEnableCalled = want;
                 Call(mb, want ? "OnEnable" : "OnDisable");
+                if (!want && !mb._gameObject.activeInHierarchy)
+                {
+                    // Deactivating the object stops its coroutines (disabling the behaviour doesn't).
+                    Scheduler.Stop(mb, c => true);
+                }
             }
         }
 
         internal static MethodInfo FindMethod(Type type, string name, int parameterCount)
         {
-            var key = type.FullName + ":" + name + ":" + parameterCount;
+            var key = (type, name, parameterCount);
             MethodInfo found;
             if (_methods.TryGetValue(key, out found))
             {
@@ -319,12 +324,19 @@ namespace UnityEngine
             }
         }
 
-        // Destroys everything, DontDestroyOnLoad objects and prefab templates too.
+        // Destroys everything, DontDestroyOnLoad objects and prefab templates too (and what OnDestroy calls make meanwhile).
         internal static void DestroyAll()
         {
-            foreach (var root in _roots.ToArray())
+            for (int pass = 0; pass < 10 && _roots.Count > 0; pass++)
             {
-                DestroyGameObject(root);
+                foreach (var root in _roots.ToArray())
+                {
+                    DestroyGameObject(root);
+                }
+            }
+            foreach (var root in _roots)
+            {
+                root._destroyed = true;
             }
             _roots.Clear();
             _behaviours.Clear();
@@ -392,7 +404,7 @@ namespace UnityEngine
         internal static Object CloneAsset(Object original)
         {
             var copy = (Object)Activator.CreateInstance(original.GetType(), true);
-            copy.name = original.name + "(Clone)";
+            copy.name = original.name;
             return copy;
         }
     }
