@@ -14,7 +14,6 @@ using PokerKO.UI.Lobby.Components;
 using PokerKO.UI.Lobby.Components.InboxGiftItem;
 using PokerKO.UI.Lobby.Submenus;
 using PokerKO.UI.Game;
-using SoundManager = global::SoundManager;
 using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
@@ -37,7 +36,7 @@ namespace PokerKO.UI.Lobby.Submenus
         [SerializeField] private ExtendedButton _challengesTabButton;
         [SerializeField] private Image _challengesTabImage;
         [SerializeField] private ExtendedButton _closeButton;
-        [SerializeField] private Table _table;
+        [SerializeField] private PokerKO.UI.Components.Table.Table _table;
         [SerializeField] private EmptyInboxIndicator _emptyInboxIndicator;
         
         private InboxChallengeItemsDataProvider _inboxChallengeItemsDataProvider;

@@ -31,7 +31,7 @@ namespace PokerKO.UI.Lobby.Submenus.TournamentSubMenu
         private RingsPanelController _ringsPanelController;
 
         [SerializeField]
-        private Table _table;
+        private PokerKO.UI.Components.Table.Table _table;
 
         [SerializeField]
         private Text _buyIn;
@@ -159,7 +159,7 @@ namespace PokerKO.UI.Lobby.Submenus.TournamentSubMenu
             _titleUnderline.color = tournamentColor;
             _infoLine.color = tournamentColor;
             _topPlayerLine.color = tournamentColor;
-            _background.sprite = Resources.Load<Sprite>(string.Format(AppConfig.StringsConfig.kTournamentBackgroundNameFormat,
+            _background.sprite = UnityEngine.Resources.Load<Sprite>(string.Format(AppConfig.StringsConfig.kTournamentBackgroundNameFormat,
                                                                 model.GameType));
         }
 
