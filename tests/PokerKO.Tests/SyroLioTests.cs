@@ -78,7 +78,10 @@ namespace PokerKO.Tests
             counter.SetInboxGiftItemsCount(2);
             var view = new GameObject("InboxCounter").AddComponent<InboxCounterView>();
 
+            // a component shows its model once started
             view.Model = counter;
+            Assert.Null(view.Shown);
+            Player.Frame();
             Assert.Equal("2", view.Shown);
 
             counter.IncrementInboxChallengeItemsCount();

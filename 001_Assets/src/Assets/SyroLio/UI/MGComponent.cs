@@ -10,6 +10,8 @@ namespace SyroLio.UI
     {
         private Transform _cachedTransform;
 
+        protected bool IsStarted { get; private set; }
+
         public Transform CachedTransform
         {
             get
@@ -48,6 +50,10 @@ namespace SyroLio.UI
         {
         }
 
+        private protected virtual void OnStarted()
+        {
+        }
+
         private void Awake()
         {
             OnAwake();
@@ -56,6 +62,8 @@ namespace SyroLio.UI
         private void Start()
         {
             OnStart();
+            IsStarted = true;
+            OnStarted();
         }
 
         private void Update()
@@ -65,10 +73,12 @@ namespace SyroLio.UI
     }
 
     // A component showing a model: setting Model applies it (OnApplyModel, then OnModelChanged when not null) and
-    // observes it, so that every SetChanged of the model calls OnModelChanged.
+    // observes it, so that every SetChanged of the model calls OnModelChanged. A component not started yet applies
+    // its model when it starts, after OnStart.
     public abstract class MGComponentWithModel<T> : MGComponent, IObserver where T : Observable
     {
         private T _model;
+        private bool _applyPending;
         private bool? _activatedWithModel;
 
         public T Model
@@ -87,17 +97,18 @@ namespace SyroLio.UI
                     gameObject.SetActive(value != null);
                 }
 
-                if (value == null)
+                if (value != null)
                 {
-                    OnApplyModel(null);
-                    return;
+                    Observe(value);
                 }
 
-                Observe(value);
-                OnApplyModel(value);
-                if (_model == value)
+                if (IsStarted)
                 {
-                    OnModelChanged(value);
+                    Apply(value);
+                }
+                else
+                {
+                    _applyPending = true;
                 }
             }
         }
@@ -140,6 +151,25 @@ namespace SyroLio.UI
             }
         }
 
+        private protected override void OnStarted()
+        {
+            base.OnStarted();
+            if (_applyPending)
+            {
+                _applyPending = false;
+                Apply(_model);
+            }
+        }
+
+        private void Apply(T model)
+        {
+            OnApplyModel(model);
+            if (model != null && _model == model)
+            {
+                OnModelChanged(model);
+            }
+        }
+
         private protected virtual void Observe(T model)
         {
             model.AddObserver(this);
@@ -152,7 +182,7 @@ namespace SyroLio.UI
 
         void IObserver.OnObservableChanged(Observable observable)
         {
-            if (observable == _model)
+            if (observable == _model && IsStarted)
             {
                 OnModelChanged(_model);
             }
