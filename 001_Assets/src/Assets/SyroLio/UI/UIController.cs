@@ -26,10 +26,13 @@ namespace SyroLio.UI
         {
         }
 
-        private void Start()
+        private void Awake()
         {
             _args = UIManager.OnControllerLoaded(this);
+        }
 
+        private void Start()
+        {
             var triggers = (UIControllerTriggerAttribute[])GetType().GetCustomAttributes(typeof(UIControllerTriggerAttribute), true);
             _pendingTriggers = triggers.Length;
             if (_pendingTriggers == 0)
