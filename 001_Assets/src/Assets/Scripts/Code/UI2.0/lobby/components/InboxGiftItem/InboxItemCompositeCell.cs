@@ -1,0 +1,8 @@
+using PokerKO.UI.Components.Table;
+
+namespace PokerKO.UI.Lobby.Components.InboxGiftItem
+{
+    public sealed class InboxItemCompositeCell : CompositeCell
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using PokerKO.UI.Components.Table;
+
+namespace PokerKO.UI.Components.HandRankInfo
+{
+    public sealed class HandRankCompositeCell : CompositeCell
+    {
+    }
+}
