@@ -5,7 +5,6 @@ using SyroLio.UI;
 using SyroLio.UI.Commands;
 using PokerKO.Components.Security;
 using PokerKO.UI.Components;
-using PokerKO.UI.Resources;
 using UnityEngine;
 using PokerKO.Domain;
 using SyroLio.UI.Components;

@@ -6,7 +6,6 @@ using PokerKO.Domain;
 using PokerKO.UI.Components;
 using PokerKO.UI.Game.CardPlayer;
 using PokerKO.UI.Game.Components;
-using PokerKO.UI.Game.StateMachine.Commands;
 using UnityEngine;
 using PokerKO.Net;
 using PokerKO.Net.Messages.Turn;

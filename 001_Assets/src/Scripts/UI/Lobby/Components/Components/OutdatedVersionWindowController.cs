@@ -5,7 +5,6 @@ using PokerKO.UI.Commands;
 using PokerKO.UI.Components;
 using PokerKO.UI.Lobby.Components;
 using PokerKO.UI.Lobby.Components.ShopItem;
-using PokerKO.UI.Lobby.ScrollRect;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -6,7 +6,6 @@ using PokerKO.Scene.UI.Screens;
 using PokerKO.UI.Actions.ScrollRect;
 using PokerKO.UI.Components;
 using PokerKO.UI.Components.Table;
-using PokerKO.UI.Table;
 using UnityEngine;
 using UnityEngine.UI;
 

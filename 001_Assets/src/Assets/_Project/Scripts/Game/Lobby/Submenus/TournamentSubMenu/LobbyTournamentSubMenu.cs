@@ -13,7 +13,6 @@ using PokerKO.UI.Lobby.Components.TournamentTopPlayerItem;
 using PokerKO.UI.Lobby.Components.WalletBalance;
 using PokerKO.UI.Submenus;
 using PokerKO.UI.Tournament.Components;
-using PokerKO.UI.Tournament.Components.Table;
 using UnityEngine;
 using UnityEngine.UI;
 
