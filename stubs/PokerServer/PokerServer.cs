@@ -25,10 +25,12 @@ namespace PokerKO.Server
         private readonly DateTime _epoch = DateTime.UtcNow;
         private bool _isDown;
 
-        public PokerServer()
+        // serverVersion: the version the server reports at login, the client's AppModel.CurrentServerVersion
+        // (another one shows the outdated-version window)
+        public PokerServer(int serverVersion)
         {
             Clock = () => UnityEngine.Time.time;
-            ServerVersion = AppModel.CurrentServerVersion;
+            ServerVersion = serverVersion;
             ConfigVersion = 1;
             DailyBonusConfig = new DailyBonusConfig();
             HourlyBonusConfig = new HourlyBonusConfig();

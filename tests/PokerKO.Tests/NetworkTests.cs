@@ -16,7 +16,7 @@ namespace PokerKO.Tests
     // PokerApp and PokerRemoteCommand against the server stand-in, through the Photon stand-in.
     public class NetworkTests : IDisposable
     {
-        private readonly PokerServer _server = new PokerServer();
+        private readonly PokerServer _server = new PokerServer(AppModel.CurrentServerVersion);
         private readonly string _address;
 
         public NetworkTests()
