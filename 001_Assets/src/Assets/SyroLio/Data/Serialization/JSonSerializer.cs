@@ -13,6 +13,12 @@ namespace SyroLio.Core
             Error = (sender, args) => args.ErrorContext.Handled = true
         };
 
+        // what is read replaces what a constructor filled in (a list made by the constructor is not added to)
+        private static readonly JsonSerializerSettings ReadSettings = new JsonSerializerSettings
+        {
+            ObjectCreationHandling = ObjectCreationHandling.Replace
+        };
+
         public static string Serialize(object obj, bool pretty = false)
         {
             return JsonConvert.SerializeObject(obj, pretty ? Formatting.Indented : Formatting.None, Settings);
@@ -25,7 +31,7 @@ namespace SyroLio.Core
 
         public static object Deserialize(string json, Type type)
         {
-            return JsonConvert.DeserializeObject(json, type);
+            return JsonConvert.DeserializeObject(json, type, ReadSettings);
         }
     }
 }
