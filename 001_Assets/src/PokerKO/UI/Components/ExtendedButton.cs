@@ -1,6 +1,6 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
@@ -12,21 +12,51 @@ namespace PokerKO.UI.Components
     /// </summary>
     public class ExtendedButton : Selectable, IPointerClickHandler
     {
-        [Serializable]
-        public class PointerEvent : UnityEvent<PointerEventData>
+        // The listeners of one pointer phase, called in the order they were added.
+        public sealed class ButtonEvent
         {
+            private readonly List<Action> _listeners = new List<Action>();
+
+            public void AddListener(Action listener) => _listeners.Add(listener);
+            public void RemoveListener(Action listener) => _listeners.Remove(listener);
+            public void RemoveAllListeners() => _listeners.Clear();
+
+            public void Invoke()
+            {
+                foreach (var listener in _listeners.ToArray())
+                {
+                    listener();
+                }
+            }
+        }
+
+        public sealed class ButtonEvent<T>
+        {
+            private readonly List<Action<T>> _listeners = new List<Action<T>>();
+
+            public void AddListener(Action<T> listener) => _listeners.Add(listener);
+            public void RemoveListener(Action<T> listener) => _listeners.Remove(listener);
+            public void RemoveAllListeners() => _listeners.Clear();
+
+            public void Invoke(T arg)
+            {
+                foreach (var listener in _listeners.ToArray())
+                {
+                    listener(arg);
+                }
+            }
         }
 
         private const float kLongPressDuration = 0.5f;
 
         #region Events
 
-        public readonly UnityEvent PointerClick = new UnityEvent();
-        public readonly UnityEvent PointerDown = new UnityEvent();
-        public readonly UnityEvent PointerUp = new UnityEvent();
-        public readonly UnityEvent LongPress = new UnityEvent();
-        public readonly PointerEvent PointerEnter = new PointerEvent();
-        public readonly PointerEvent PointerExit = new PointerEvent();
+        public readonly ButtonEvent PointerClick = new ButtonEvent();
+        public readonly ButtonEvent PointerDown = new ButtonEvent();
+        public readonly ButtonEvent PointerUp = new ButtonEvent();
+        public readonly ButtonEvent LongPress = new ButtonEvent();
+        public readonly ButtonEvent<PointerEventData> PointerEnter = new ButtonEvent<PointerEventData>();
+        public readonly ButtonEvent<PointerEventData> PointerExit = new ButtonEvent<PointerEventData>();
 
         #endregion
 

@@ -31,10 +31,9 @@ namespace PokerKO.UI.Lobby.Components
 			if (this._latestChallenge == null)
 			{
 				this._latestChallenge = firstChallenge;
-				MonoSingleton<PopUpController>.Instance.NotificationController.ShowNotification<IncomingChallengeNotificationWindow>(firstChallenge.Profile, AppConfig.TextsConfig.Config.LobbySceneStrings.IncomingChallengeText, new System.Action<PopUpWindowController>(this.OnNotificationWindowClosed), new object[]
-				{
+				MonoSingleton<PopUpController>.Instance.NotificationController.ShowNotification<IncomingChallengeNotificationWindow>(firstChallenge.Profile, AppConfig.TextsConfig.Config.LobbySceneStrings.IncomingChallengeText, new System.Action<PopUpWindowController>(this.OnNotificationWindowClosed),
 					firstChallenge
-				});
+				);
 			}
 		}
 

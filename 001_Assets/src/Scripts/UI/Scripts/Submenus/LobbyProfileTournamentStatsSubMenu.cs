@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using PokerKO.Domain;
 using PokerKO.UI.Components;
 using PokerKO.UI.Components.Table;
+using PokerKO.UI.Game;
 using PokerKO.UI.Lobby.Components.TournamentRingInfo;
 using UnityEngine;
 using UnityEngine.UI;

@@ -83,7 +83,7 @@ namespace PokerKO.UI.Components
 
         protected void InitiateDrag(PointerEventData eventData)
         {
-            var canvas = gameObject.FindInParents<Canvas>();
+            var canvas = SyroLio.UI.GameObjectUtils.FindInParents<Canvas>(gameObject);
 
             if (canvas == null)
             {

@@ -144,8 +144,8 @@ namespace PokerKO.UI.Game.States
                 _opponentTurnCommand.Terminate();
             }
 
-            var currentCardPlayerController = handTurnResponseMessage.IsUserTurn ? Controller.View.UserCardPlayerController : Controller.View.EnemyCardPlayerController;
-            var opponentCardPlayerController = handTurnResponseMessage.IsUserTurn ? Controller.View.EnemyCardPlayerController : Controller.View.UserCardPlayerController;
+            CardPlayerController currentCardPlayerController = handTurnResponseMessage.IsUserTurn ? Controller.View.UserCardPlayerController : Controller.View.EnemyCardPlayerController;
+            CardPlayerController opponentCardPlayerController = handTurnResponseMessage.IsUserTurn ? Controller.View.EnemyCardPlayerController : Controller.View.UserCardPlayerController;
 
             currentCardPlayerController.EliminateEnemyHand(opponentCardPlayerController, handTurnResponseMessage.Hand).AsyncToken.AddResponder(new Responder<StateCommand>((c) => OnTurnVisualizationFinished(handTurnResponseMessage.IsUpcomingShowDown)));
         }

@@ -55,13 +55,13 @@ namespace PokerKO.UI.Tournament.Components.TournamentResult
         protected override void OnPopUpStart(object[] args)
         {
             base.OnPopUpStart(args);
-            MonoSingleton<SoundManager>.Instance.PlayEffect(SoundEffect.WindowOpenClosed, loop: false);
+            MonoSingleton<SoundManager>.Instance.PlayEffect(SoundEffect.WindowOpenClosed, false);
         }
 
         protected override void OnClosed()
         {
             base.OnClosed();
-            MonoSingleton<SoundManager>.Instance.PlayEffect(SoundEffect.WindowOpenClosed, loop: false);
+            MonoSingleton<SoundManager>.Instance.PlayEffect(SoundEffect.WindowOpenClosed, false);
         }
 
         protected override void OnReleaseResources()
@@ -85,7 +85,7 @@ namespace PokerKO.UI.Tournament.Components.TournamentResult
 
             if (model.IsVictory)
             {
-                MonoSingleton<SoundManager>.Instance.PlayEffect(SoundEffect.TournamentWon, loop: false);
+                MonoSingleton<SoundManager>.Instance.PlayEffect(SoundEffect.TournamentWon, false);
             }
 
             AmazonAnalyticsController.Instance.TournamentFinished(model);

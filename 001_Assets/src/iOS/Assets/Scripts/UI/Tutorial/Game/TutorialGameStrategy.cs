@@ -8,6 +8,7 @@ using PokerKO.UI.Components;
 using PokerKO.UI.Game;
 using PokerKO.UI.Game.CardPlayer.Strategies;
 using PokerKO.UI.Game.Components;
+using Hand = PokerKO.UI.Game.Components.Hand;
 using PokerKO.UI.Lobby;
 using PokerKO.UI.Tutorial.Game.CardPlayer.Strategies;
 using UnityEngine;

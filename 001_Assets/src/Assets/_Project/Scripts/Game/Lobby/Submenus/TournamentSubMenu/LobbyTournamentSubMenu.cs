@@ -217,7 +217,7 @@ namespace PokerKO.UI.Lobby.Submenus.TournamentSubMenu
         private void OnSettingsSubMenuSelected()
         {
             MonoSingleton<SoundManager>.Instance.PlayEffect(SoundEffect.ButtonTap, true);
-            MonoSingleton<PopUpController>.Instance.CreateSettingsWindow(ThisCanvas);
+            MonoSingleton<PopUpController>.Instance.CreateSettingsWindow(ThisCanvas, true, true);
         }
 
         private void OnPlayButtonClicked()
