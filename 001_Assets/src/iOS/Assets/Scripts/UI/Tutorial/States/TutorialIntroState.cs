@@ -47,7 +47,7 @@ namespace PokerKO.UI.Tutorial.States
         private void OnReadyFault(Net.Commands.PokerRemoteCommand obj)
         {
             if ((SyroLio.UI.UIManager.CurrentSceneController is GameSceneController && obj.Response == null) ||
-                (obj.Response != null && obj.Response.ReturnCode == (int)OperationReturnCode.GameIsNotInActiveState))
+                (obj.Response != null && obj.Response.ReturnCode == (int)PokerReturnCode.GameIsNotInActiveState))
             {
                 if (obj.Response == null)
                 {

@@ -67,7 +67,7 @@ namespace PokerKO.UI.Tournament.States
         {
             if (!obj.FinishedWithSuccess)
             {
-                if (obj.Response != null && (int)ReturnCode.TournamentNotFinished == obj.Response.ReturnCode)
+                if (obj.Response != null && (int)PokerReturnCode.TournamentNotFinished == obj.Response.ReturnCode)
                 {
                     UIManager.Load(typeof(TournamentSceneController));                                        
                 }

@@ -108,7 +108,7 @@ namespace PokerKO.UI.Game.States
 
 		private void OnReadyFault(PokerRemoteCommand obj)
 		{
-			if (UIManager.CurrentSceneController is GameSceneController && (obj.Response == null || obj.Response.ReturnCode == (int)PKReturnCode.GameHasEnded))
+			if (UIManager.CurrentSceneController is GameSceneController && (obj.Response == null || obj.Response.ReturnCode == (int)PokerReturnCode.GameHasEnded))
 			{
 				if (obj.Response == null)
 				{
