@@ -3,11 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using PokerKO.Domain;
 using PokerKO.Net;
+using PokerKO.UI.Components.HandRankInfo;
 using PokerKO.UI.Components.Table;
 using PokerKO.UI.Lobby.Components;
 using PokerKO.UI.Lobby.Components.AppFriendItem;
 using PokerKO.UI.Lobby.Components.AvatarItem;
 using PokerKO.UI.Lobby.Components.ChallengeableFriendItem;
+using PokerKO.UI.Lobby.Components.InboxChallenge;
+using PokerKO.UI.Lobby.Components.InboxGiftItem;
 using PokerKO.UI.Lobby.Components.NonAppFriendItem;
 using PokerKO.UI.Lobby.Components.TournamentRingInfo;
 using PokerKO.UI.Lobby.Components.TournamentStatsInfo;
@@ -47,6 +50,35 @@ namespace PokerKO.UI
 			var friendList = AppModel.Instance.FacebookFriendList;
 			return new ChallengeableFriendItemDataProvider(friendList.AppFriendList.Count, loadableCompositeCellQuantity,
 				compositeCellCacheSize, itemsPerCompositeCell, typeof(ChallengeableFriendItemCellModel), friendList.AppFriendList);
+		}
+
+		// the inbox tables: as many items as the inbox counter holds, loaded from the server page by page
+		public static InboxChallengeItemsDataProvider CreateInboxChallengeItemsDataProvider(int loadableCompositeCellQuantity,
+			int compositeCellCacheSize, int itemsPerCompositeCell)
+		{
+			return new InboxChallengeItemsDataProvider(AppModel.Instance.InboxCounter.InboxChallengeItemsCount,
+				loadableCompositeCellQuantity, compositeCellCacheSize, itemsPerCompositeCell);
+		}
+
+		public static InboxItemsDataProvider CreateInboxGiftItemsDataProvider(int loadableCompositeCellQuantity,
+			int compositeCellCacheSize, int itemsPerCompositeCell)
+		{
+			return new InboxItemsDataProvider(AppModel.Instance.InboxCounter.InboxGiftItemsCount,
+				loadableCompositeCellQuantity, compositeCellCacheSize, itemsPerCompositeCell);
+		}
+
+		// every hand rank, the best first, with the experience a won hand of it brings
+		public static VirtualDataProvider CreateHandRankInfoDataProvider()
+		{
+			var experiencePerHand = AppConfig.ExperienceConfig.Config.ExperiencePerHand;
+			return CreateLocalDataProvider(typeof(HandRankInfoCellModel),
+				Enum.GetValues(typeof(HandRankType)).Cast<HandRankType>().OrderByDescending(type => type)
+					.Select(type =>
+					{
+						int experience;
+						experiencePerHand.TryGetValue(type, out experience);
+						return (TableCellModel)new HandRankInfoCellModel(type, experience);
+					}));
 		}
 
 		// the avatars a player can choose: the pictures, and the Facebook picture (Url)

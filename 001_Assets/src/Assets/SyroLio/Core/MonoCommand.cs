@@ -61,5 +61,11 @@ namespace SyroLio.Core
         {
             return new CommandToken(MonoCommand.ExecuteOn<T>(target, args));
         }
+
+        // The same, giving the started command itself.
+        public static T ExecuteCommand<T>(this GameObject target, params object[] args) where T : StateCommand
+        {
+            return MonoCommand.ExecuteOn<T>(target, args);
+        }
     }
 }
