@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 namespace PokerKO.Host
 {
@@ -7,7 +8,8 @@ namespace PokerKO.Host
     {
         public static int Main(string[] args)
         {
-            Console.WriteLine("PokerKO: the engine stand-in is not there yet, so the game can't start.");
+            GameStart.Start();
+            Player.Run(Console.In, Console.Out);
             return 0;
         }
     }

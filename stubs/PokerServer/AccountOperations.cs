@@ -109,7 +109,7 @@ namespace PokerKO.Server
                 Email = login.Email ?? string.Empty,
                 Chips = kStartingChips,
                 Jokers = kStartingJokers,
-                Level = 1,
+                Level = 0,
                 Ring = GameType.RomeCasino
             };
             var profile = new PersonProfile

@@ -367,6 +367,10 @@ namespace UnityEngine
     {
         private readonly List<Keyframe> _keys = new List<Keyframe>();
 
+        public AnimationCurve()
+        {
+        }
+
         public AnimationCurve(params Keyframe[] keys)
         {
             _keys.AddRange(keys);

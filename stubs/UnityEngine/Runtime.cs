@@ -1,5 +1,6 @@
 // Stands in for Unity's runtime services: Time (simulated clock), Debug (standard output), Application, PlayerPrefs, Screen, SystemInfo, Input, Handheld, Camera.
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using System.IO;
 
@@ -61,7 +62,8 @@ namespace UnityEngine
 
         public static void LogException(Exception exception, Object context)
         {
-            var frame = exception.StackTrace?.Split('\n')[0].Trim();
+            var frames = (exception.StackTrace ?? "").Split('\n');
+            var frame = (frames.FirstOrDefault(f => !f.Trim().StartsWith("at System.")) ?? frames[0]).Trim();
             Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message + (string.IsNullOrEmpty(frame) ? "" : " (" + frame + ")"), exception.ToString());
         }
 

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -17,7 +18,7 @@ namespace PokerKO.Configs
 
 		public DailyBonusConfig()
 		{
-			BasePrizeAmountByLevel = Enumerable.Range(1, kMaxLevel).ToDictionary(level => level, level => 1000 + 200 * (level - 1));
+			BasePrizeAmountByLevel = Enumerable.Range(0, kMaxLevel + 1).ToDictionary(level => level, level => 1000 + 200 * Math.Max(level - 1, 0));
 			BaseNumberArray = new[] { 1000, 2500, 1500, 5000, 2000, 10000, 1250, 3000, 1750, 20000, 750, 4000 };
 		}
 	}

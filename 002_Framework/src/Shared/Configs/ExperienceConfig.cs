@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using PokerKO.Domain;
@@ -24,7 +25,7 @@ namespace PokerKO.Configs
 
 		public ExperienceConfig()
 		{
-			ExperiencePointsForLevel = Enumerable.Range(1, kMaxLevel).ToDictionary(level => level, level => 100 * level);
+			ExperiencePointsForLevel = Enumerable.Range(0, kMaxLevel + 1).ToDictionary(level => level, level => 100 * Math.Max(level, 1));
 			ExperiencePerHand = new Dictionary<HandRankType, int>
 			{
 				{HandRankType.HighCard, 0},

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -13,7 +14,7 @@ namespace PokerKO.Configs
 
 		public HourlyBonusConfig()
 		{
-			BasePrizeAmountByLevel = Enumerable.Range(1, kMaxLevel).ToDictionary(level => level, level => 250 + 50 * (level - 1));
+			BasePrizeAmountByLevel = Enumerable.Range(0, kMaxLevel + 1).ToDictionary(level => level, level => 250 + 50 * Math.Max(level - 1, 0));
 		}
 	}
 }

@@ -18,9 +18,9 @@ namespace PokerKO.Configs
 		public StakesConfig()
 		{
 			// each band of levels opens the next stake
-			StakesByLevel = Enumerable.Range(1, kMaxLevel).ToDictionary(level => level, level =>
+			StakesByLevel = Enumerable.Range(0, kMaxLevel + 1).ToDictionary(level => level, level =>
 			{
-				int first = Math.Min((level - 1) / kLevelsPerBand, kStakes.Length - kStakesPerLevel);
+				int first = Math.Min(Math.Max(level - 1, 0) / kLevelsPerBand, kStakes.Length - kStakesPerLevel);
 				return new StakeInfo(kStakes.Skip(first).Take(kStakesPerLevel).ToArray(), 0);
 			});
 		}

@@ -1,0 +1,40 @@
+using PokerKO.Server;
+using PokerKO.UI.Game;
+using PokerKO.UI.LoadingScreen;
+using PokerKO.UI.Lobby;
+using PokerKO.UI.Tournament;
+using PokerKO.UI.Tutorial;
+using SyroLio.Core;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace PokerKO.Host
+{
+    // What the Unity player did with the game's build: the scenes, the server the game talks to, the first scene.
+    // The host and the tests start the game through here.
+    public static class GameStart
+    {
+        public const string kFirstScene = "LoadingScreen";
+
+        // Registers the scenes and the server stand-in under the app's server URL setting, and loads the first scene.
+        public static PokerServer Start(PokerServer server = null)
+        {
+            Player.RegisterScene(kFirstScene, typeof(AppController), typeof(LoadingSceneController), typeof(TutorialManager));
+            Player.RegisterScene("Lobby", typeof(LobbySceneController));
+            Player.RegisterScene("Game", typeof(GameSceneController));
+            Player.RegisterScene("Tournament", typeof(TournamentSceneController));
+
+            server = server ?? new PokerServer(AppModel.CurrentServerVersion);
+            server.Register(ServerUrl());
+            SceneManager.LoadScene(kFirstScene);
+            return server;
+        }
+
+        // The server URL setting: the saved model's, else the app's default.
+        public static string ServerUrl()
+        {
+            var saved = AppModel.Load(StorageType.Documents, AppModel.FILE_NAME);
+            return null != saved && !string.IsNullOrEmpty(saved.ServerUrl) ? saved.ServerUrl : AppController.kDefaultServerUrl;
+        }
+    }
+}
