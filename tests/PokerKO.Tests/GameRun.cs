@@ -1,0 +1,70 @@
+using System;
+using System.IO;
+using ExitGames.Client.Photon;
+using Facebook.Unity;
+using PokerKO.Host;
+using PokerKO.Server;
+using SyroLio.Core;
+using UnityEngine;
+
+namespace PokerKO.Tests
+{
+    // The game started as the host starts it, in a data folder of its own, driven by the player's commands.
+    public sealed class GameRun : IDisposable
+    {
+        public readonly PokerServer Server = new PokerServer(AppModel.CurrentServerVersion);
+        private readonly string _dataFolder = Path.Combine(Path.GetTempPath(), "PokerKO.Tests", Guid.NewGuid().ToString("N"));
+
+        public GameRun()
+        {
+            Environment.SetEnvironmentVariable("POKERKO_DATA", _dataFolder);
+            Clear();
+        }
+
+        // What the app saved before this start: a player who has played here already.
+        public void SaveModel(AppModel model)
+        {
+            AppModel.Save(model, StorageType.Documents, AppModel.FILE_NAME);
+        }
+
+        public AppModel SavedModel
+        {
+            get { return AppModel.Load(StorageType.Documents, AppModel.FILE_NAME); }
+        }
+
+        // Starts the game (again, on the same data folder and server) and lets it run the given seconds.
+        public string Start(float seconds = 3f)
+        {
+            Player.Reset();
+            GameStart.Start(Server);
+            return Do("wait " + seconds);
+        }
+
+        public string Do(string command)
+        {
+            return Player.Execute(command);
+        }
+
+        public string Screen
+        {
+            get { return Player.Execute("show"); }
+        }
+
+        public void Dispose()
+        {
+            Clear();
+            Environment.SetEnvironmentVariable("POKERKO_DATA", null);
+            if (Directory.Exists(_dataFolder))
+            {
+                Directory.Delete(_dataFolder, true);
+            }
+        }
+
+        private static void Clear()
+        {
+            Player.Reset();
+            PhotonServers.Clear();
+            FacebookStandIn.Reset();
+        }
+    }
+}
