@@ -11,8 +11,6 @@ using Xunit;
 namespace PokerKO.Tests
 {
     // The rules of the maker's framework (SyroLio) the game's jobs rest on, run on the engine stand-in.
-    // TODO (AppModel): once AppModel compiles, save it with AppModel.Save() and read it back with
-    // AppModel.Load(StorageType.Documents, AppModel.FILE_NAME) (Config<...>).
     public class SyroLioTests
     {
         [Fact]
@@ -93,6 +91,28 @@ namespace PokerKO.Tests
             counter.IncrementInboxGiftItemsCount();
             counter.SetChanged();
             Assert.Equal("3", view.Shown);
+        }
+
+        [Fact]
+        public void AppModelComesBackFromItsFileAsSaved()
+        {
+            using (var game = new GameRun())
+            {
+                var model = new AppModel { PlayerID = "saved", TutorialFinished = true, GameSettings = new GameSettings { SoundOn = true }, PlayerProfile = new PlayerProfile() };
+                model.PlayerProfile.Stats.Chips = 4321;
+                model.PendingLevelUps = new Queue<int>(new[] { 2, 3 });
+
+                game.SaveModel(model);
+                var loaded = game.SavedModel;
+
+                Assert.Equal("saved", loaded.PlayerID);
+                Assert.True(loaded.TutorialFinished);
+                Assert.True(loaded.GameSettings.SoundOn);
+                Assert.Equal(4321, loaded.PlayerProfile.Stats.Chips);
+                Assert.Equal(new[] { 2, 3 }, loaded.PendingLevelUps);
+                // saving reads the model's fields only: its computed properties (which reach the running app) stay untouched
+                Assert.Null(Object.FindObjectOfType<AppController>());
+            }
         }
 
         private static Image[] Icons(GameObject parent, int count)
