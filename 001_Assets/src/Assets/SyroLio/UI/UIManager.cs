@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using PokerKO.UI.Components;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -33,11 +34,10 @@ namespace SyroLio.UI
         }
 
         // Instantiates the panel's prefab under the canvas, on a canvas of its own, and gives it both canvases
-        // (SetCanvases). The panel is the game's PopUpWindowController, typed dynamic here: that class is built after
-        // this one (its file needs more of the tree).
-        public static dynamic CreateSubPanel(Type panelType, Canvas parentCanvas)
+        // (SetCanvases).
+        public static PopUpWindowController CreateSubPanel(Type panelType, Canvas parentCanvas)
         {
-            var panel = PrefabFactory.CreateInstance(panelType);
+            var panel = (PopUpWindowController)PrefabFactory.CreateInstance(panelType);
             panel.transform.SetParent(parentCanvas.transform, false);
 
             var canvas = panel.GetComponent<Canvas>();
@@ -49,7 +49,7 @@ namespace SyroLio.UI
 
             canvas.overrideSorting = true;
             canvas.sortingOrder = parentCanvas.sortingOrder + 1;
-            ((dynamic)panel).SetCanvases(parentCanvas, canvas);
+            panel.SetCanvases(parentCanvas, canvas);
             return panel;
         }
 
