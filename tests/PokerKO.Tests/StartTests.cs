@@ -41,6 +41,7 @@ namespace PokerKO.Tests
             player.Person.Chips = 25000;
             player.Person.Level = 3;
             player.NextDailyBonus = _game.Server.Now.AddDays(1);
+            player.NextHourlyBonus = _game.Server.Now.AddMinutes(30);
 
             _game.Start();
 
@@ -50,6 +51,7 @@ namespace PokerKO.Tests
             Assert.Contains("Text \"QUICK PLAY\"", screen);
             Assert.Contains("Text \"INBOX\"", screen);
             Assert.Contains("TournamentScrollCell", screen);
+            Assert.Matches("TimerText \"(29|30):", screen);
             Assert.DoesNotContain("TutorialIntroLobbyController", screen);
             Assert.DoesNotContain("DailyBonusWindowController", screen);
         }
