@@ -1,4 +1,3 @@
 // Namespaces that StoreItemCell imports (using) but takes no type from.
 namespace PokerKO.Scene.UI.Screens { }
 namespace PokerKO.UI.Actions.ScrollRect { }
-namespace PokerKO.UI.Table { }

@@ -1,2 +1,0 @@
-// A namespace that GamePlayState imports (using) but takes no type from.
-namespace PokerKO.UI.Game.StateMachine.Commands { }

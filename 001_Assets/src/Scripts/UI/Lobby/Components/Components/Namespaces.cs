@@ -1,2 +1,0 @@
-// A namespace that OutdatedVersionWindowController imports (using) but takes no type from.
-namespace PokerKO.UI.Lobby.ScrollRect { }
