@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
 
@@ -18,6 +19,13 @@ namespace PokerKO
         public static bool HasAttribute<T>(this Enum value) where T : Attribute
         {
             return GetAttribute<T>(value) != null;
+        }
+
+        // The value's [Description] (e.g. a card number's "J"), else its name.
+        public static string GetDescription(this Enum value)
+        {
+            var description = GetAttribute<DescriptionAttribute>(value);
+            return description != null ? description.Description : value.ToString();
         }
     }
 }

@@ -1,6 +1,5 @@
-using System;
 using System.ComponentModel;
-using System.Linq;
+using PokerKO;
 
 namespace SyroLio.Net.Facebook.Commands
 {
@@ -32,21 +31,12 @@ namespace SyroLio.Net.Facebook.Commands
     {
         public static string GetDescription(this ReadPermissions permission)
         {
-            return Describe(permission);
+            return EnumUtils.GetDescription(permission);
         }
 
         public static string GetDescription(this PublishPermissions permission)
         {
-            return Describe(permission);
-        }
-
-        private static string Describe(Enum value)
-        {
-            var description = value.GetType().GetFields()
-                .Where(f => f.IsLiteral && Equals(f.GetValue(null), value))
-                .SelectMany(f => f.GetCustomAttributes(typeof(DescriptionAttribute), false).Cast<DescriptionAttribute>())
-                .FirstOrDefault();
-            return description != null ? description.Description : value.ToString();
+            return EnumUtils.GetDescription(permission);
         }
     }
 }
