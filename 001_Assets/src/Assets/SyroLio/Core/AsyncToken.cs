@@ -84,13 +84,8 @@ namespace SyroLio.Core
     public class AsyncTokenAdapter<T1, T2> : AsyncToken<T2> where T2 : T1
     {
         public AsyncTokenAdapter(T2 source)
-            : this(source, ((IAsyncTokenContainer<T1>)source).AsyncToken)
         {
-        }
-
-        public AsyncTokenAdapter(T2 source, AsyncToken<T1> token)
-        {
-            token.AddResponder(new Responder<T1>(r => SetResult(source), f => SetFault(source)));
+            ((IAsyncTokenContainer<T1>)source).AsyncToken.AddResponder(new Responder<T1>(r => SetResult(source), f => SetFault(source)));
         }
     }
 }

@@ -6,12 +6,12 @@ namespace SyroLio.Core
     public abstract class MonoCommand : MonoBehaviour
     {
         // True when the command runs on the GameObject that Execute made for it (removed with the command).
-        internal bool OwnsGameObject { get; private set; }
+        private bool _ownsGameObject;
 
         public static T Execute<T>(params object[] args) where T : MonoCommand
         {
             var command = new GameObject(typeof(T).Name).AddComponent<T>();
-            command.OwnsGameObject = true;
+            command._ownsGameObject = true;
             command.Run(args ?? new object[0]);
             return command;
         }
@@ -28,7 +28,7 @@ namespace SyroLio.Core
         // Removes the finished command (and the GameObject made for it).
         private protected void DestroyCommand()
         {
-            if (OwnsGameObject)
+            if (_ownsGameObject)
             {
                 Destroy(gameObject);
             }

@@ -29,7 +29,7 @@ namespace SyroLio.Core
                 return;
             }
 
-            foreach (var command in _commands.ToArray())
+            foreach (var command in _commands)
             {
                 command.AsyncToken.AddResponder(new Responder<StateCommand>(OnCommandFinished, OnCommandFinished));
             }

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using SyroLio.Core;
 using SyroLio.Data.Serialization;
@@ -16,16 +15,9 @@ namespace SyroLio.Data
         where TPolicy : ISerializationPolicy, new()
         where TResolver : IPathResolver<TStorage>, new()
     {
-        private readonly string _name;
-
+        // name: the file the object is saved under (the game gives it again to Save and Load)
         protected Config(string name)
         {
-            _name = name;
-        }
-
-        protected string Name
-        {
-            get { return _name; }
         }
 
         public static string GetPath(TStorage storage)
@@ -41,11 +33,6 @@ namespace SyroLio.Data
         public static string GetFilePath(TStorage storage, string name)
         {
             return Path.Combine(GetPath(storage), GetNameWithExtension(name));
-        }
-
-        public static bool Exists(TStorage storage, string name)
-        {
-            return File.Exists(GetFilePath(storage, name));
         }
 
         public static void Save(T obj, TStorage storage, string name)

@@ -30,11 +30,6 @@ namespace SyroLio.Core
             return JsonConvert.SerializeObject(obj, pretty ? Formatting.Indented : Formatting.None, Settings);
         }
 
-        public static T Deserialize<T>(string json)
-        {
-            return (T)Deserialize(json, typeof(T));
-        }
-
         public static object Deserialize(string json, Type type)
         {
             return JsonConvert.DeserializeObject(json, type, ReadSettings);

@@ -9,21 +9,14 @@ namespace SyroLio.UI.Diagnostics
         private const float kLineHeight = 20f;
 
         private StateCommand _state;
-        private DiagnosticAttribute[] _diagnostics = new DiagnosticAttribute[0];
+        private DiagnosticAttribute[] _diagnostics;
 
         protected override void OnStart(object[] args)
         {
             base.OnStart(args);
 
-            var target = args.Length > 0 ? args[0] : null;
-            if (target == null)
-            {
-                FinishCommand(false);
-                return;
-            }
-
-            _state = target as StateCommand;
-            _diagnostics = (DiagnosticAttribute[])target.GetType().GetCustomAttributes(typeof(DiagnosticAttribute), true);
+            _state = (StateCommand)args[0];
+            _diagnostics = (DiagnosticAttribute[])_state.GetType().GetCustomAttributes(typeof(DiagnosticAttribute), true);
             foreach (var diagnostic in _diagnostics)
             {
                 diagnostic.OnStart();
@@ -37,7 +30,7 @@ namespace SyroLio.UI.Diagnostics
             base.OnScheduledUpdate();
 
             // a released state (even destroyed) reads IsRunning false
-            if ((object)_state != null && !_state.IsRunning)
+            if (!_state.IsRunning)
             {
                 FinishCommand(true);
                 return;
