@@ -7,13 +7,6 @@ namespace PokerKO.UI.Lobby.Components.InboxChallenge
     {
         #region Properties
 
-        public InboxChallengeItemCellModel() { }
-
-        public InboxChallengeItemCellModel(InboxChallengeItem challengeItem)
-        {
-            ChallengeItem = challengeItem;
-        }
-
         public InboxChallengeItem ChallengeItem { get; private set; }
 
         #endregion

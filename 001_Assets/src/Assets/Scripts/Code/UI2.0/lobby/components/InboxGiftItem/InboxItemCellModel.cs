@@ -7,13 +7,6 @@ namespace PokerKO.UI.Lobby.Components.InboxGiftItem
     {
         #region Properties
 
-        public InboxItemCellModel() { }
-
-        public InboxItemCellModel(InboxItem giftItem)
-        {
-            GiftItem = giftItem;
-        }
-
         public InboxItem GiftItem { get; private set; }
 
         #endregion
