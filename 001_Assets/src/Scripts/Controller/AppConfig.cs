@@ -84,7 +84,7 @@ namespace PokerKO
                 { GameType.PyramidsCasino, new Color32(250, 210, 60, 255) }
             };
 
-            // glow of a hand rank: none below the first high rank, then the colour of its card back
+            // glow of a hand rank: none (kZeroAlpha) below the first high rank, else a colour of its own
             public static readonly Dictionary<HandRankType, Color> HandRanksColors = CreateRankColors(kZeroAlpha);
 
             public static readonly Dictionary<HandRankType, Color32> WinningHandColors = ToColor32(CreateRankColors(Color.white));
@@ -94,12 +94,11 @@ namespace PokerKO
                 var colors = new Dictionary<HandRankType, Color>();
                 foreach (HandRankType rank in Enum.GetValues(typeof(HandRankType)))
                 {
-                    var value = (int)rank;
-                    colors[rank] = value < (int)ExperienceConfigFile.kFirstHighRankHandType ? lowRankColor
-                        : value == (int)HandRankType.ThreeOfKind ? new Color(0.2f, 0.5f, 1f, 1f)
-                        : value == (int)HandRankType.Straight ? new Color(0.2f, 0.9f, 0.3f, 1f)
-                        : value == (int)HandRankType.Flush ? new Color(0.7f, 0.3f, 1f, 1f)
-                        : value < (int)HandRankType.RoyalFlush ? new Color(0.85f, 0.85f, 0.9f, 1f)
+                    colors[rank] = rank < ExperienceConfigFile.kFirstHighRankHandType ? lowRankColor
+                        : rank == HandRankType.ThreeOfKind ? new Color(0.2f, 0.5f, 1f, 1f)
+                        : rank == HandRankType.Straight ? new Color(0.2f, 0.9f, 0.3f, 1f)
+                        : rank == HandRankType.Flush ? new Color(0.7f, 0.3f, 1f, 1f)
+                        : rank < HandRankType.RoyalFlush ? new Color(0.85f, 0.85f, 0.9f, 1f)
                         : new Color(1f, 0.8f, 0.2f, 1f);
                 }
                 return colors;

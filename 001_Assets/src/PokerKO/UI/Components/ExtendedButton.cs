@@ -35,7 +35,6 @@ namespace PokerKO.UI.Components
             private readonly List<Action<T>> _listeners = new List<Action<T>>();
 
             public void AddListener(Action<T> listener) => _listeners.Add(listener);
-            public void RemoveListener(Action<T> listener) => _listeners.Remove(listener);
             public void RemoveAllListeners() => _listeners.Clear();
 
             public void Invoke(T arg)

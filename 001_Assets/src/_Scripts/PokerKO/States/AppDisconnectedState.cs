@@ -21,7 +21,6 @@ namespace PokerKO.States
         {
             base.OnScheduledUpdate();
 
-            UnscheduleUpdate();
             Controller.ApplyLoginState();
         }
     }

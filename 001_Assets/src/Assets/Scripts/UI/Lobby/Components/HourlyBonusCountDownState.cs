@@ -16,12 +16,6 @@ namespace PokerKO.UI.Lobby.Components.HourlyBonus.States
             ScheduleUpdate(kUpdateInterval, true);
         }
 
-        protected override void OnReleaseResourcesWithModel()
-        {
-            base.OnReleaseResourcesWithModel();
-            UnscheduleUpdate();
-        }
-
         protected override void OnScheduledUpdate()
         {
             base.OnScheduledUpdate();

@@ -28,9 +28,6 @@ namespace PokerKO.UI.Components
             }
         }
 
-        // The url of the picture asked for last (null: the default picture).
-        public string PictureUrl { get; private set; }
-
         public void LoadPicture(string facebookId)
         {
             LoadPicture(string.Format(kPictureByIdUrlFormat, facebookId, AppConfig.FacebookConfig.kProfilePictureSize,
@@ -41,7 +38,6 @@ namespace PokerKO.UI.Components
         {
             StopLoading();
             ShowDefaultPicture();
-            PictureUrl = url;
             if (string.IsNullOrEmpty(url) || !gameObject.activeInHierarchy)
             {
                 return;
@@ -52,7 +48,6 @@ namespace PokerKO.UI.Components
         public void LoadDefaultPicture()
         {
             StopLoading();
-            PictureUrl = null;
             ShowDefaultPicture();
         }
 
