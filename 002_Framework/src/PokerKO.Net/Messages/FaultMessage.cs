@@ -6,9 +6,5 @@ namespace PokerKO.Net.Messages
 		public FaultMessage ()
 		{
 		}
-
-		public FaultMessage (string message) : base (message)
-		{
-		}
 	}
 }

@@ -8,10 +8,5 @@ namespace PokerKO.Net.Messages.AcceptGameChallenge
 		public AcceptGameChallengeResponseMessage ()
 		{
 		}
-
-		public AcceptGameChallengeResponseMessage (bool success)
-		{
-			Success = success;
-		}
 	}
 }

@@ -8,10 +8,5 @@ namespace PokerKO.Net.Messages.CollectHourlyBonus
 		public CollectHourlyBonusResponseMessage ()
 		{
 		}
-
-		public CollectHourlyBonusResponseMessage (int chipsAmount)
-		{
-			ChipsAmount = chipsAmount;
-		}
 	}
 }

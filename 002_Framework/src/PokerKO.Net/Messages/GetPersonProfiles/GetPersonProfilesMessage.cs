@@ -27,10 +27,5 @@ namespace PokerKO.Net.Messages.GetPersonProfiles
 		{
 			Profiles = new Person[0];
 		}
-
-		public GetPersonProfilesResponseMessage (Person[] profiles)
-		{
-			Profiles = profiles;
-		}
 	}
 }

@@ -28,11 +28,5 @@ namespace PokerKO.Net.Messages.JoinTournament
 		public JoinTournamentResponseMessage ()
 		{
 		}
-
-		public JoinTournamentResponseMessage (Person person, PersonProfile profile)
-		{
-			Person = person;
-			Profile = profile;
-		}
 	}
 }

@@ -48,12 +48,5 @@ namespace PokerKO.Net.Messages.LoadFriends
 		public TransferableFriend ()
 		{
 		}
-
-		public TransferableFriend (Person person, bool canReceiveGift, bool canSendGift)
-		{
-			Person = person;
-			CanReceiveGift = canReceiveGift;
-			CanSendGift = canSendGift;
-		}
 	}
 }

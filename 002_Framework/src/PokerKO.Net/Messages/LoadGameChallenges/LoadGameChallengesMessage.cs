@@ -49,12 +49,5 @@ namespace PokerKO.Net.Messages.LoadGameChallenges
 		public GameChallengeInfo ()
 		{
 		}
-
-		public GameChallengeInfo (GameChallenge gameChallenge, Person sender, bool isOnline)
-		{
-			GameChallenge = gameChallenge;
-			Sender = sender;
-			IsOnline = isOnline;
-		}
 	}
 }

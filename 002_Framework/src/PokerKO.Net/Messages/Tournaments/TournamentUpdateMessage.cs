@@ -10,10 +10,5 @@ namespace PokerKO.Net.Messages.Tournaments
 		public TournamentUpdateMessage ()
 		{
 		}
-
-		public TournamentUpdateMessage (Tournament tournament)
-		{
-			Tournament = tournament;
-		}
 	}
 }
