@@ -1,4 +1,4 @@
-// Stand-in for the game's server: the player's account (login, profile, location).
+// Stand-in for the game's server: the player's account (login, profile).
 using System;
 using System.Linq;
 using ExitGames.Client.Photon;
@@ -68,32 +68,27 @@ namespace PokerKO.Server
             {
                 player.Person.PictureUrl = login.PictureUrl;
             }
-            player.DeviceToken = login.DeviceToken;
-            player.DevicePlatform = login.DevicePlatform;
 
             var response = new LoginResponseMessage(player.Person)
             {
                 Message = string.Format("Welcome{0}, {1}", isNew ? "" : " back", player.Person.Name),
                 IsNew = isNew,
                 Profile = player.Profile,
-                ChallengeCount = player.ChallengeCount,
-                GiftCount = player.GiftCount,
                 DailyBonus = SecondsUntil(player.NextDailyBonus),
                 HourlyBonus = SecondsUntil(player.NextHourlyBonus),
                 ServerVersion = ServerVersion,
                 ConfigVersion = ConfigVersion,
-                AccountPermissionLevel = player.AccountPermissionLevel,
-                Location = player.Location
+                Location = PlayerLocation.Lobby
             };
             // the configs go only to a client that has another version of them
             if (login.ConfigVersion != ConfigVersion)
             {
-                response.DailyBonusConfig = DailyBonusConfig;
-                response.HourlyBonusConfig = HourlyBonusConfig;
-                response.ExperienceConfig = ExperienceConfig;
-                response.StakesConfig = StakesConfig;
-                response.TournamentInfoConfig = TournamentInfoConfig;
-                response.TextsConfig = TextsConfig;
+                response.DailyBonusConfig = _dailyBonusConfig;
+                response.HourlyBonusConfig = _hourlyBonusConfig;
+                response.ExperienceConfig = _experienceConfig;
+                response.StakesConfig = _stakesConfig;
+                response.TournamentInfoConfig = _tournamentInfoConfig;
+                response.TextsConfig = _textsConfig;
             }
             return response;
         }
@@ -122,7 +117,6 @@ namespace PokerKO.Server
             };
             return new ServerPlayer(person, profile)
             {
-                FacebookId = login.PlayerFacebookId,
                 NextDailyBonus = Now,
                 NextHourlyBonus = Now
             };
@@ -188,7 +182,6 @@ namespace PokerKO.Server
         // the player leaves the game, tournament or tutorial for the lobby
         private NetworkMessage Quit(ServerPeer peer, ServerPlayer player, NetworkMessage request)
         {
-            player.Location = PlayerLocation.Lobby;
             return new ResponseMessage("back in the lobby");
         }
     }

@@ -1,6 +1,6 @@
 // Stand-in for the game's server: answers the game client's operations in this process, through the Photon
-// stand-in, and pushes events to it. It decodes each operation with the game's NetworkMessage.Deserialize, keeps in
-// memory what it was told and answers from that state.
+// stand-in. It decodes each operation with the game's NetworkMessage.Deserialize, keeps in memory what it was told
+// and answers from that state.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -23,49 +23,34 @@ namespace PokerKO.Server
         private readonly List<ServerPeer> _peers = new List<ServerPeer>();
         private readonly List<ReceivedOperation> _received = new List<ReceivedOperation>();
         private readonly DateTime _epoch = DateTime.UtcNow;
+        private readonly DailyBonusConfig _dailyBonusConfig = new DailyBonusConfig();
+        private readonly HourlyBonusConfig _hourlyBonusConfig = new HourlyBonusConfig();
+        private readonly ExperienceConfig _experienceConfig = new ExperienceConfig();
+        private readonly StakesConfig _stakesConfig = new StakesConfig();
+        private readonly TournamentInfoConfig _tournamentInfoConfig = new TournamentInfoConfig();
+        private readonly TextsConfig _textsConfig = new TextsConfig();
         private bool _isDown;
 
         // serverVersion: the version the server reports at login, the client's AppModel.CurrentServerVersion
         // (another one shows the outdated-version window)
         public PokerServer(int serverVersion)
         {
-            Clock = () => UnityEngine.Time.time;
             ServerVersion = serverVersion;
             ConfigVersion = 1;
-            DailyBonusConfig = new DailyBonusConfig();
-            HourlyBonusConfig = new HourlyBonusConfig();
-            ExperienceConfig = new ExperienceConfig();
-            StakesConfig = new StakesConfig();
-            TournamentInfoConfig = new TournamentInfoConfig();
-            TextsConfig = new TextsConfig();
             AddAccountOperations();
         }
 
         #region Settings
 
-        // seconds since the server started; the engine clock by default
-        public Func<double> Clock { get; set; }
-
+        // the server's time: its start plus the engine clock
         public DateTime Now
         {
-            get { return _epoch.AddSeconds(Clock()); }
+            get { return _epoch.AddSeconds(UnityEngine.Time.time); }
         }
 
         public int ServerVersion { get; set; }
 
-        public int ConfigVersion { get; set; }
-
-        public DailyBonusConfig DailyBonusConfig { get; set; }
-
-        public HourlyBonusConfig HourlyBonusConfig { get; set; }
-
-        public ExperienceConfig ExperienceConfig { get; set; }
-
-        public StakesConfig StakesConfig { get; set; }
-
-        public TournamentInfoConfig TournamentInfoConfig { get; set; }
-
-        public TextsConfig TextsConfig { get; set; }
+        public int ConfigVersion { get; private set; }
 
         public string Address { get; private set; }
 
@@ -125,29 +110,10 @@ namespace PokerKO.Server
             return playerId != null && _players.TryGetValue(playerId, out player) ? player : null;
         }
 
-        public IEnumerable<ServerPlayer> Players
-        {
-            get { return _players.Values; }
-        }
-
         // every operation received, in order
         public IList<ReceivedOperation> Received
         {
             get { return _received; }
-        }
-
-        public bool SendEvent(ServerPlayer player, EventCode code, TransferObject message)
-        {
-            if (player == null || player.Peer == null)
-            {
-                return false;
-            }
-            player.Peer.SendEvent(new EventData
-            {
-                Code = (byte)code,
-                Parameters = message == null ? new Dictionary<byte, object>() : TransferObject.Serialize(message)
-            });
-            return true;
         }
 
         #endregion

@@ -2,7 +2,6 @@
 using System;
 using ExitGames.Client.Photon;
 using PokerKO.Domain;
-using PokerKO.Net.Messages.Login;
 
 namespace PokerKO.Server
 {
@@ -12,7 +11,6 @@ namespace PokerKO.Server
         {
             Person = person;
             Profile = profile;
-            Location = PlayerLocation.Lobby;
         }
 
         public string Id
@@ -22,25 +20,11 @@ namespace PokerKO.Server
 
         public Person Person { get; set; }
 
-        public PersonProfile Profile { get; set; }
-
-        public PlayerLocation Location { get; set; }
-
-        public string FacebookId { get; set; }
-
-        public string DeviceToken { get; set; }
-
-        public DevicePlatform DevicePlatform { get; set; }
-
-        public int AccountPermissionLevel { get; set; }
+        public PersonProfile Profile { get; private set; }
 
         public DateTime NextDailyBonus { get; set; }
 
         public DateTime NextHourlyBonus { get; set; }
-
-        public int GiftCount { get; set; }
-
-        public int ChallengeCount { get; set; }
 
         // the connection of the player, null while offline
         public ServerPeer Peer { get; set; }
