@@ -93,15 +93,13 @@ namespace PokerKO.Server
         }
 
         // drops the player's connection: the client gets a disconnect on its next Service()
-        public bool DropPlayer(string playerId)
+        public void DropPlayer(string playerId)
         {
             var player = FindPlayer(playerId);
-            if (player == null || player.Peer == null)
+            if (player != null && player.Peer != null)
             {
-                return false;
+                player.Peer.Disconnect();
             }
-            player.Peer.Disconnect();
-            return true;
         }
 
         public ServerPlayer FindPlayer(string playerId)
@@ -150,7 +148,7 @@ namespace PokerKO.Server
                 var message = request.Parameters != null && request.Parameters.ContainsKey(NetworkMessage.FIELD_MESSAGE_TYPE)
                     ? NetworkMessage.Deserialize(request.Parameters)
                     : null;
-                _received.Add(new ReceivedOperation(code, message, player == null ? null : player.Id));
+                _received.Add(new ReceivedOperation(code, message));
 
                 Handler handler;
                 if (!_handlers.TryGetValue(code, out handler))
@@ -212,19 +210,15 @@ namespace PokerKO.Server
 
     public sealed class ReceivedOperation
     {
-        public ReceivedOperation(OperationCode code, NetworkMessage message, string playerId)
+        public ReceivedOperation(OperationCode code, NetworkMessage message)
         {
             Code = code;
             Message = message;
-            PlayerId = playerId;
         }
 
         public OperationCode Code { get; private set; }
 
         // null for an operation sent without a message
         public NetworkMessage Message { get; private set; }
-
-        // null before the login
-        public string PlayerId { get; private set; }
     }
 }

@@ -13,11 +13,6 @@ namespace PokerKO.Server
             Profile = profile;
         }
 
-        public string Id
-        {
-            get { return Person.Id; }
-        }
-
         public Person Person { get; set; }
 
         public PersonProfile Profile { get; private set; }
