@@ -29,12 +29,7 @@ namespace SyroLio.Core
 
         public static void Initialize()
         {
-            if (_instance == null)
-            {
-                _instance = FindObjectOfType<T>();
-            }
-
-            if (_instance == null)
+            if (Instance == null)
             {
                 Create();
             }
