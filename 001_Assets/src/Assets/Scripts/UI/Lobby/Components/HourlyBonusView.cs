@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using SyroLio.Core;
+using SyroLio.Extentions;
 using SyroLio.UI;
 using PokerKO.UI.Components;
 using UnityEngine;
@@ -37,7 +38,7 @@ namespace PokerKO.UI.Lobby.Components.HourlyBonus
             _collectButton.interactable = false;
             _collectText.gameObject.SetActive(false);
             _timerText.gameObject.SetActive(true);
-            _timerText.text = FormatTime(remainingTime);
+            _timerText.text = remainingTime.ToTimeString();
         }
 
         public void ShowCollectable()
@@ -65,7 +66,7 @@ namespace PokerKO.UI.Lobby.Components.HourlyBonus
             var data = observable as HourlyBonusData;
             if (null != data && !data.IsBonusReady && _timerText.gameObject.activeSelf)
             {
-                _timerText.text = FormatTime(data.RemainingTime);
+                _timerText.text = data.RemainingTime.ToTimeString();
             }
         }
 
@@ -73,13 +74,6 @@ namespace PokerKO.UI.Lobby.Components.HourlyBonus
         {
             yield return new WaitForSeconds(kCoinsAnimationDuration);
             CoinsAnimation.SetActive(false);
-        }
-
-        private static string FormatTime(TimeSpan time)
-        {
-            return time.Hours > 0
-                ? string.Format("{0}:{1:00}:{2:00}", (int) time.TotalHours, time.Minutes, time.Seconds)
-                : string.Format("{0:00}:{1:00}", time.Minutes, time.Seconds);
         }
     }
 }
