@@ -1,4 +1,4 @@
-// Stand-in for Firebase.Analytics.Parameter: a named event parameter (string, whole or decimal number).
+// Stand-in for Firebase.Analytics.Parameter: a named event parameter (string or whole number).
 namespace Firebase.Analytics
 {
     public class Parameter
@@ -10,12 +10,6 @@ namespace Firebase.Analytics
         }
 
         public Parameter(string name, long value)
-        {
-            Name = name;
-            Value = value;
-        }
-
-        public Parameter(string name, double value)
         {
             Name = name;
             Value = value;

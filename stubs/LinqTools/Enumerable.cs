@@ -29,11 +29,6 @@ namespace LinqTools
             return Linq.Concat(first, second);
         }
 
-        public static bool Contains<T>(this IEnumerable<T> source, T value)
-        {
-            return Linq.Contains(source, value);
-        }
-
         public static int Count<T>(this IEnumerable<T> source, Func<T, bool> predicate)
         {
             return Linq.Count(source, predicate);
