@@ -3,17 +3,12 @@ namespace ExitGames.Client.Photon
 {
     public enum ConnectionProtocol : byte
     {
-        Udp = 0,
-        Tcp = 1
+        Udp = 0
     }
 
+    // the level of a message to IPhotonPeerListener.DebugReturn (the stand-in sends none)
     public enum DebugLevel : byte
     {
-        OFF = 0,
-        ERROR = 1,
-        WARNING = 2,
-        INFO = 3,
-        ALL = 5
     }
 
     public enum PeerStateValue : byte
@@ -29,8 +24,6 @@ namespace ExitGames.Client.Photon
         ExceptionOnConnect = 1023,
         Connect = 1024,
         Disconnect = 1025,
-        Exception = 1026,
-        TimeoutDisconnect = 1040,
         DisconnectByServer = 1041
     }
 }

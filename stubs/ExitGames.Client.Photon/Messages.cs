@@ -17,15 +17,6 @@ namespace ExitGames.Client.Photon
         public string DebugMessage;
         public Dictionary<byte, object> Parameters;
 
-        public object this[byte parameterCode]
-        {
-            get
-            {
-                object value;
-                return Parameters != null && Parameters.TryGetValue(parameterCode, out value) ? value : null;
-            }
-        }
-
         // a readable dump for the log
         public string Serialize()
         {
@@ -47,15 +38,6 @@ namespace ExitGames.Client.Photon
     {
         public byte Code;
         public Dictionary<byte, object> Parameters;
-
-        public object this[byte key]
-        {
-            get
-            {
-                object value;
-                return Parameters != null && Parameters.TryGetValue(key, out value) ? value : null;
-            }
-        }
 
         public override string ToString()
         {

@@ -18,21 +18,11 @@ namespace ExitGames.Client.Photon
         public PhotonPeer(IPhotonPeerListener listener, ConnectionProtocol protocolType)
         {
             Listener = listener;
-            UsedProtocol = protocolType;
         }
 
         public IPhotonPeerListener Listener { get; private set; }
 
-        public ConnectionProtocol UsedProtocol { get; private set; }
-
         public PeerStateValue PeerState { get; private set; }
-
-        public string ServerAddress
-        {
-            get { return _address; }
-        }
-
-        public DebugLevel DebugOut { get; set; }
 
         public bool Connect(string serverAddress, string applicationName)
         {
@@ -60,7 +50,6 @@ namespace ExitGames.Client.Photon
         {
             if (PeerState != PeerStateValue.Connected)
             {
-                Debug(DebugLevel.ERROR, "OpCustom " + customOpCode + " while not connected");
                 return false;
             }
             _outgoing.Enqueue(new OperationRequest { OperationCode = customOpCode, Parameters = PhotonServers.Copy(customOpParameters) });
@@ -103,7 +92,6 @@ namespace ExitGames.Client.Photon
             if (server == null || !server.OnConnect(serverPeer, _applicationName))
             {
                 PeerState = PeerStateValue.Disconnected;
-                Debug(DebugLevel.ERROR, "Connect to " + _address + " failed: no server answers");
                 _incoming.Enqueue(() => Listener.OnStatusChanged(StatusCode.ExceptionOnConnect));
                 _incoming.Enqueue(() => Listener.OnStatusChanged(StatusCode.Disconnect));
                 return;
@@ -164,14 +152,6 @@ namespace ExitGames.Client.Photon
             if (from == _serverPeer && PeerState != PeerStateValue.Disconnected)
             {
                 Close(StatusCode.DisconnectByServer);
-            }
-        }
-
-        private void Debug(DebugLevel level, string message)
-        {
-            if (level <= DebugOut)
-            {
-                Listener.DebugReturn(level, message);
             }
         }
     }

@@ -22,17 +22,13 @@ namespace ExitGames.Client.Photon
 
     public sealed class ServerPeer
     {
-        private static int _nextId;
         private readonly PhotonPeer _client;
 
         internal ServerPeer(PhotonPeer client)
         {
             _client = client;
-            Id = ++_nextId;
             IsConnected = true;
         }
-
-        public int Id { get; private set; }
 
         public bool IsConnected { get; private set; }
 
