@@ -1,30 +1,20 @@
-// Stand-in for the Facebook SDK's Facebook.Unity.AccessToken: the signed-in user's token and granted permissions.
-using System;
+// Stand-in for the Facebook SDK's Facebook.Unity.AccessToken: the signed-in user and the granted permissions.
 using System.Collections.Generic;
 
 namespace Facebook.Unity
 {
     public class AccessToken
     {
-        public AccessToken(string tokenString, string userId, DateTime expirationTime, IEnumerable<string> permissions, DateTime? lastRefresh)
+        public AccessToken(string userId, IEnumerable<string> permissions)
         {
-            TokenString = tokenString;
             UserId = userId;
-            ExpirationTime = expirationTime;
             Permissions = new List<string>(permissions);
-            LastRefresh = lastRefresh;
         }
 
         public static AccessToken CurrentAccessToken { get; internal set; }
 
-        public string TokenString { get; private set; }
-
         public string UserId { get; private set; }
 
-        public DateTime ExpirationTime { get; private set; }
-
         public IEnumerable<string> Permissions { get; private set; }
-
-        public DateTime? LastRefresh { get; private set; }
     }
 }

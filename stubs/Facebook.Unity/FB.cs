@@ -61,19 +61,10 @@ namespace Facebook.Unity
             AccessToken.CurrentAccessToken = null;
         }
 
-        public static void API(string query, HttpMethod method, Action<IGraphResult> callback = null)
+        // A post's form (its message, picture...) is not kept: the answer is the new post's id.
+        public static void API(string query, HttpMethod method, Action<IGraphResult> callback = null, WWWForm formData = null)
         {
-            API(query, method, callback, (IDictionary<string, string>)null);
-        }
-
-        public static void API(string query, HttpMethod method, Action<IGraphResult> callback, WWWForm formData)
-        {
-            API(query, method, callback, formData == null ? null : formData.Fields);
-        }
-
-        private static void API(string query, HttpMethod method, Action<IGraphResult> callback, IDictionary<string, string> formData)
-        {
-            var result = IsInitialized ? FacebookStandIn.Graph(query, method, formData) : NotInitialized();
+            var result = IsInitialized ? FacebookStandIn.Graph(query, method) : NotInitialized();
             Console.WriteLine("[Facebook] {0} {1}: {2}", method, query, result.Error ?? "ok");
             Dispatch(() =>
             {
@@ -101,17 +92,12 @@ namespace Facebook.Unity
             else if (recipients.Count == 0)
             {
                 // With nobody to send to, the SDK shows a friend picker; nobody picks here, so the dialog is cancelled.
-                result = new Result { Cancelled = true, ResultDictionary = new Dictionary<string, object> { { "cancelled", true } } };
+                result = new Result { Cancelled = true };
             }
             else
             {
-                var request = FacebookStandIn.AddAppRequest(token.UserId, recipients, message, data ?? string.Empty, title ?? string.Empty);
-                result = new Result
-                {
-                    RequestID = request.Id,
-                    To = recipients,
-                    ResultDictionary = new Dictionary<string, object> { { "request", request.Id }, { "to", string.Join(",", recipients) } }
-                };
+                var request = FacebookStandIn.AddAppRequest(token.UserId, recipients, data ?? string.Empty);
+                result = new Result();
                 Console.WriteLine("[Facebook] app request {0} to {1}", request.Id, string.Join(",", recipients));
             }
 
@@ -133,17 +119,7 @@ namespace Facebook.Unity
             }
             else
             {
-                var fields = new Dictionary<string, string>
-                {
-                    { "link", contentURL == null ? null : contentURL.ToString() },
-                    { "name", contentTitle },
-                    { "description", contentDescription },
-                    { "picture", photoURL == null ? null : photoURL.ToString() }
-                };
-                var owner = AccessToken.CurrentAccessToken == null ? FacebookStandIn.Me.Id : AccessToken.CurrentAccessToken.UserId;
-                var post = new FacebookStandIn.Post(owner + "_" + FacebookStandIn.NextId(), "share", fields);
-                FacebookStandIn.Posts.Add(post);
-                result = new Result { PostId = post.Id, ResultDictionary = new Dictionary<string, object> { { "postId", post.Id } } };
+                result = new Result();
                 Console.WriteLine("[Facebook] shared {0}", contentURL);
             }
 
@@ -198,17 +174,9 @@ namespace Facebook.Unity
                 }
 
                 granted.AddRange(permissions ?? Enumerable.Empty<string>());
-                var token = new AccessToken("standin-token-" + FacebookStandIn.NextId(), FacebookStandIn.Me.Id,
-                    new DateTime(2100, 1, 1, 0, 0, 0, DateTimeKind.Utc), granted.Distinct(), null);
+                var token = new AccessToken(FacebookStandIn.Me.Id, granted.Distinct());
                 AccessToken.CurrentAccessToken = token;
-                result = new Result
-                {
-                    AccessToken = token,
-                    ResultDictionary = new Dictionary<string, object>
-                    {
-                        { "user_id", token.UserId }, { "access_token", token.TokenString }, { "permissions", string.Join(",", token.Permissions) }
-                    }
-                };
+                result = new Result { AccessToken = token };
                 Console.WriteLine("[Facebook] logged in {0} with {1}", token.UserId, string.Join(",", token.Permissions));
             }
 

@@ -20,14 +20,12 @@ namespace Facebook.Unity
 
         public static List<AppRequest> AppRequests { get; private set; }
 
-        public static List<Post> Posts { get; private set; }
-
         static FacebookStandIn()
         {
             ResetData();
         }
 
-        // Back to the first state: signed out, the stand-in user and friends, one pending request, no posts.
+        // Back to the first state: signed out, the stand-in user and friends, one pending request.
         public static void Reset()
         {
             ResetData();
@@ -48,8 +46,7 @@ namespace Facebook.Unity
                 new User("100000000000007", "Harper Hayes", "harper.hayes@example.com", false)
             };
             AppRequests = new List<AppRequest>();
-            Posts = new List<Post>();
-            AddAppRequest(Friends[0].Id, new[] { Me.Id }, "Let's play PokerKO!", string.Empty, "PokerKO");
+            AddAppRequest(Friends[0].Id, new[] { Me.Id }, string.Empty);
         }
 
         public static User FindUser(string id)
@@ -62,16 +59,16 @@ namespace Facebook.Unity
             return (++_nextObjectId).ToString(CultureInfo.InvariantCulture);
         }
 
-        internal static AppRequest AddAppRequest(string fromId, IEnumerable<string> toIds, string message, string data, string title)
+        internal static AppRequest AddAppRequest(string fromId, IEnumerable<string> toIds, string data)
         {
-            var request = new AppRequest(NextId(), fromId, toIds.ToList(), message, data, title);
+            var request = new AppRequest(NextId(), fromId, toIds.ToList(), data);
             AppRequests.Add(request);
             return request;
         }
 
         #region Graph
 
-        internal static Result Graph(string query, HttpMethod method, IDictionary<string, string> form)
+        internal static Result Graph(string query, HttpMethod method)
         {
             var token = AccessToken.CurrentAccessToken;
             if (token == null)
@@ -99,16 +96,13 @@ namespace Facebook.Unity
                 case HttpMethod.DELETE:
                     return edge == null ? Delete(nodeId) : Error("Unsupported delete request.");
                 case HttpMethod.POST:
-                    return edge == null ? Error("Unsupported post request.") : Publish(nodeId, edge, form, token);
+                    return edge == null ? Error("Unsupported post request.") : Publish(nodeId, edge, token);
             }
 
             var user = FindUser(nodeId);
             if (user == null)
             {
-                var request = AppRequests.FirstOrDefault(r => r.Id == nodeId);
-                return request == null
-                    ? Error(string.Format("Unsupported get request. Object with ID '{0}' does not exist.", nodeId))
-                    : Success(RequestNode(request, fields));
+                return Error(string.Format("Unsupported get request. Object with ID '{0}' does not exist.", nodeId));
             }
 
             try
@@ -118,9 +112,7 @@ namespace Facebook.Unity
                     return Success(UserNode(user, fields, token));
                 }
 
-                string limit;
-                parameters.TryGetValue("limit", out limit);
-                return Success(EdgeNode(user, edge, fields, limit == null ? kDefaultLimit : int.Parse(limit, CultureInfo.InvariantCulture), token));
+                return Success(EdgeNode(user, edge, fields, kDefaultLimit, token));
             }
             catch (ArgumentException e)
             {
@@ -150,7 +142,7 @@ namespace Facebook.Unity
             return Success(new Dictionary<string, object> { { "success", true } });
         }
 
-        private static Result Publish(string nodeId, string edge, IDictionary<string, string> form, AccessToken token)
+        private static Result Publish(string nodeId, string edge, AccessToken token)
         {
             if (nodeId != token.UserId || (edge != "feed" && edge != "photos"))
             {
@@ -162,18 +154,11 @@ namespace Facebook.Unity
                 return Error("(#200) The user hasn't authorized the application to perform this action");
             }
 
-            var post = new Post(token.UserId + "_" + NextId(), edge, form ?? new Dictionary<string, string>());
-            Posts.Add(post);
-            return Success(new Dictionary<string, object> { { "id", post.Id } });
+            return Success(new Dictionary<string, object> { { "id", token.UserId + "_" + NextId() } });
         }
 
         private static Dictionary<string, object> UserNode(User user, List<Field> fields, AccessToken token)
         {
-            if (fields.Count == 0)
-            {
-                fields = ParseFields("id,name");
-            }
-
             var node = new Dictionary<string, object>();
             foreach (var field in fields)
             {
@@ -199,7 +184,6 @@ namespace Facebook.Unity
                         break;
                     case "friends":
                     case "invitable_friends":
-                    case "apprequests":
                         node[field.Name] = EdgeNode(user, field.Name, field.Fields, field.Limit ?? kDefaultLimit, token);
                         break;
                     default:
@@ -239,39 +223,22 @@ namespace Facebook.Unity
                     throw new ArgumentException(string.Format("(#100) Unknown edge ({0}) on node type (User)", edge));
             }
 
-            var all = items.ToList();
-            return new Dictionary<string, object>
-            {
-                { "data", all.Take(limit).ToList() },
-                { "summary", new Dictionary<string, object> { { "total_count", (long)all.Count } } }
-            };
+            return new Dictionary<string, object> { { "data", items.Take(limit).ToList() } };
         }
 
-        private static Dictionary<string, object> RequestNode(AppRequest request, List<Field> fields, string recipientId = null)
+        private static Dictionary<string, object> RequestNode(AppRequest request, List<Field> fields, string recipientId)
         {
-            if (fields.Count == 0)
-            {
-                fields = ParseFields("id,from,message,data");
-            }
-
             var node = new Dictionary<string, object>();
             foreach (var field in fields)
             {
                 switch (field.Name)
                 {
                     case "id":
-                        node["id"] = recipientId == null ? request.Id : request.Id + "_" + recipientId;
+                        node["id"] = request.Id + "_" + recipientId;
                         break;
                     case "from":
                         var from = FindUser(request.FromId);
                         node["from"] = new Dictionary<string, object> { { "id", from.Id }, { "name", from.Name } };
-                        break;
-                    case "to":
-                        node["to"] = request.To.Select(FindUser).Where(u => u != null)
-                            .Select(u => (object)new Dictionary<string, object> { { "id", u.Id }, { "name", u.Name } }).ToList();
-                        break;
-                    case "message":
-                        node["message"] = request.Message;
                         break;
                     case "data":
                         node["data"] = request.Data;
@@ -289,16 +256,7 @@ namespace Facebook.Unity
             var height = field.IntModifier("height") ?? field.IntModifier("width") ?? kDefaultPictureSize;
             var width = field.IntModifier("width") ?? height;
             var url = string.Format(CultureInfo.InvariantCulture, "https://graph.facebook.com/{0}/picture?width={1}&height={2}", user.Id, width, height);
-            var data = new Dictionary<string, object>
-            {
-                { "url", url }, { "width", (long)width }, { "height", (long)height }, { "is_silhouette", false }
-            };
-            if (field.Fields.Count > 0)
-            {
-                data = data.Where(kv => field.Fields.Any(f => f.Name == kv.Key)).ToDictionary(kv => kv.Key, kv => kv.Value);
-            }
-
-            return new Dictionary<string, object> { { "data", data } };
+            return new Dictionary<string, object> { { "data", new Dictionary<string, object> { { "url", url } } } };
         }
 
         private static Result Success(Dictionary<string, object> resultDictionary)
@@ -447,14 +405,12 @@ namespace Facebook.Unity
 
         public sealed class AppRequest
         {
-            public AppRequest(string id, string fromId, List<string> to, string message, string data, string title)
+            public AppRequest(string id, string fromId, List<string> to, string data)
             {
                 Id = id;
                 FromId = fromId;
                 To = to;
-                Message = message;
                 Data = data;
-                Title = title;
             }
 
             public string Id { get; private set; }
@@ -463,27 +419,7 @@ namespace Facebook.Unity
 
             public List<string> To { get; private set; }
 
-            public string Message { get; private set; }
-
             public string Data { get; private set; }
-
-            public string Title { get; private set; }
-        }
-
-        public sealed class Post
-        {
-            public Post(string id, string edge, IDictionary<string, string> fields)
-            {
-                Id = id;
-                Edge = edge;
-                Fields = fields;
-            }
-
-            public string Id { get; private set; }
-
-            public string Edge { get; private set; }
-
-            public IDictionary<string, string> Fields { get; private set; }
         }
     }
 }

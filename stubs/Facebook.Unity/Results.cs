@@ -23,14 +23,10 @@ namespace Facebook.Unity
 
     public interface IAppRequestResult : IResult
     {
-        string RequestID { get; }
-
-        IEnumerable<string> To { get; }
     }
 
     public interface IShareResult : IResult
     {
-        string PostId { get; }
     }
 
     internal sealed class Result : ILoginResult, IGraphResult, IAppRequestResult, IShareResult
@@ -42,11 +38,5 @@ namespace Facebook.Unity
         public IDictionary<string, object> ResultDictionary { get; set; }
 
         public AccessToken AccessToken { get; set; }
-
-        public string RequestID { get; set; }
-
-        public IEnumerable<string> To { get; set; }
-
-        public string PostId { get; set; }
     }
 }
