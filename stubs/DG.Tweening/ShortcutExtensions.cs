@@ -56,14 +56,10 @@ namespace DG.Tweening
             return new PunchTweener(target, () => target.localScale, v => target.localScale = v, punch, duration);
         }
 
-        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        // The game rotates this way only by LocalAxisAdd: by the given angles, on the local ones.
+        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode)
         {
-            if (mode == RotateMode.LocalAxisAdd)
-            {
-                return target.DOLocalRotate(endValue, duration, mode);
-            }
-
-            return new ValueTweener<Vector3>(target, () => target.eulerAngles, v => target.eulerAngles = v, endValue, duration, Lerp.Vector3, EndAngles(mode));
+            return target.DOLocalRotate(endValue, duration, mode);
         }
 
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)

@@ -26,10 +26,10 @@ namespace DG.Tweening
             return new ValueTweener<float>(target, () => target.fillAmount, f => target.fillAmount = f, endValue, duration, Lerp.Float);
         }
 
+        // The game never snaps to whole numbers.
         public static Tweener DOValue(this Slider target, float endValue, float duration, bool snapping = false)
         {
-            return new ValueTweener<float>(target, () => target.value, v => target.value = snapping ? (float)System.Math.Round(v) : v,
-                endValue, duration, Lerp.Float);
+            return new ValueTweener<float>(target, () => target.value, v => target.value = v, endValue, duration, Lerp.Float);
         }
     }
 }

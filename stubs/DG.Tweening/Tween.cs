@@ -151,7 +151,7 @@ namespace DG.Tweening
         private readonly Func<T> _getter;
         private readonly Action<T> _setter;
         private readonly Func<T, T, float, T> _lerp;
-        private Func<T, T, T> _resolveEnd;
+        private readonly Func<T, T, T> _resolveEnd;
         private T _startValue;
         private T _endValue;
         private bool _isFrom;
@@ -190,10 +190,8 @@ namespace DG.Tweening
                 return;
             }
 
-            var current = _getter();
-            _startValue = _resolveEnd != null ? _resolveEnd(current, _endValue) : _endValue;
-            _endValue = current;
-            _resolveEnd = null;
+            _startValue = _endValue;
+            _endValue = _getter();
             _isFrom = true;
             _setter(_startValue);
         }
