@@ -1,6 +1,6 @@
 // Stand-in for Tacticsoft's TableView (TableViewBase): asks its data source for the row count, sizes and cells and keeps
-// the cells as children of the scroll content, in row order. Nothing is drawn here, so every row counts as in view;
-// the row sizes give the content its length. Cells of a reload go to a hidden pool and come back through GetReusableCell.
+// the cells as children of the scroll content, top down in row order. Nothing is drawn here, so every row counts as in
+// view; the row heights give the content its length. Cells of a reload go to a hidden pool and come back through GetReusableCell.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -48,11 +48,6 @@ namespace Tacticsoft
             }
         }
 
-        private bool IsVertical
-        {
-            get { return !(ScrollRect.horizontal && !ScrollRect.vertical); }
-        }
-
         public void ReloadData(bool resetScrollPosition)
         {
             foreach (var cell in _visibleCells.Values)
@@ -70,10 +65,10 @@ namespace Tacticsoft
             {
                 var size = _dataSource.GetSizeForCellInTableView(this, row);
                 rowStarts[row] = _contentLength;
-                _contentLength += IsVertical ? size.y : size.x;
+                _contentLength += size.y;
             }
 
-            content.sizeDelta = IsVertical ? new Vector2(content.sizeDelta.x, _contentLength) : new Vector2(_contentLength, content.sizeDelta.y);
+            content.sizeDelta = new Vector2(content.sizeDelta.x, _contentLength);
             for (var row = 0; row < rowCount; row++)
             {
                 var cell = _dataSource.GetCellForIndexInTableView(this, row);
@@ -87,7 +82,7 @@ namespace Tacticsoft
                 var cellRect = cell.transform as RectTransform;
                 if (cellRect != null)
                 {
-                    cellRect.anchoredPosition = IsVertical ? new Vector2(0f, -rowStarts[row]) : new Vector2(rowStarts[row], 0f);
+                    cellRect.anchoredPosition = new Vector2(0f, -rowStarts[row]);
                 }
 
                 _visibleCells[row] = cell;
@@ -96,7 +91,7 @@ namespace Tacticsoft
 
             if (resetScrollPosition)
             {
-                ScrollRect.normalizedPosition = IsVertical ? new Vector2(ScrollRect.normalizedPosition.x, 1f) : new Vector2(0f, ScrollRect.normalizedPosition.y);
+                ScrollRect.normalizedPosition = new Vector2(ScrollRect.normalizedPosition.x, 1f);
             }
         }
 
@@ -127,7 +122,7 @@ namespace Tacticsoft
 
         public bool IsContentExceedingTableSize(Vector2 tableSize)
         {
-            return _contentLength > (IsVertical ? tableSize.y : tableSize.x);
+            return _contentLength > tableSize.y;
         }
 
         private void StoreReusableCell(TableViewCell cell)

@@ -27,12 +27,6 @@ namespace UnityEngine.UI
             set { m_Content = value; }
         }
 
-        public RectTransform viewport { get; set; }
-        public bool horizontal { get; set; } = true;
-        public bool vertical { get; set; } = true;
-        public bool inertia { get; set; } = true;
-        public Vector2 velocity { get; set; }
-
         public ScrollRectEvent onValueChanged
         {
             get { return m_OnValueChanged; }
@@ -53,45 +47,22 @@ namespace UnityEngine.UI
             }
         }
 
-        public float horizontalNormalizedPosition
-        {
-            get { return m_NormalizedPosition.x; }
-            set { normalizedPosition = new Vector2(value, m_NormalizedPosition.y); }
-        }
-
         public float verticalNormalizedPosition
         {
             get { return m_NormalizedPosition.y; }
             set { normalizedPosition = new Vector2(m_NormalizedPosition.x, value); }
         }
-
-        public void StopMovement()
-        {
-            velocity = Vector2.zero;
-        }
     }
 
     public class CanvasScaler : UIBehaviour
     {
+        // The game copies the mode from one scaler to another and names no value.
         public enum ScaleMode
         {
-            ConstantPixelSize = 0,
-            ScaleWithScreenSize = 1,
-            ConstantPhysicalSize = 2
-        }
-
-        public enum ScreenMatchMode
-        {
-            MatchWidthOrHeight = 0,
-            Expand = 1,
-            Shrink = 2
         }
 
         [field: SerializeField]
         public ScaleMode uiScaleMode { get; set; }
-
-        [field: SerializeField]
-        public ScreenMatchMode screenMatchMode { get; set; }
 
         [field: SerializeField]
         public Vector2 referenceResolution { get; set; } = new Vector2(800f, 600f);
@@ -101,19 +72,13 @@ namespace UnityEngine.UI
 
         [field: SerializeField]
         public float referencePixelsPerUnit { get; set; } = 100f;
-
-        [field: SerializeField]
-        public float scaleFactor { get; set; } = 1f;
     }
 
-    public class GraphicRaycaster : BaseRaycaster
+    public class GraphicRaycaster : UIBehaviour
     {
+        // The game copies the setting from one raycaster to another and names no value.
         public enum BlockingObjects
         {
-            None = 0,
-            TwoD = 1,
-            ThreeD = 2,
-            All = 3
         }
 
         [field: SerializeField]

@@ -1,4 +1,4 @@
-// Stands in for Unity's UI controls: Selectable, Button, Toggle, Slider, InputField keep their state and raise their events
+// Stands in for Unity's UI controls: Selectable, Toggle, Slider, InputField keep their state and raise their events
 // when the player clicks or types (or code sets them), honouring interactable and the CanvasGroups above them.
 using System;
 using UnityEngine.Events;
@@ -6,30 +6,15 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
+    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
     {
         [SerializeField]
         private bool m_Interactable = true;
-
-        [SerializeField]
-        private Graphic m_TargetGraphic;
 
         public bool interactable
         {
             get { return m_Interactable; }
             set { m_Interactable = value; }
-        }
-
-        public Graphic targetGraphic
-        {
-            get { return m_TargetGraphic; }
-            set { m_TargetGraphic = value; }
-        }
-
-        public Image image
-        {
-            get { return m_TargetGraphic as Image; }
-            set { m_TargetGraphic = value; }
         }
 
         // Interactable, and no CanvasGroup above says otherwise.
@@ -56,17 +41,13 @@ namespace UnityEngine.UI
             return true;
         }
 
-        public virtual void Select()
+        // Nothing here reads which control is selected.
+        public void Select()
         {
-            EventSystem.current.SetSelectedGameObject(gameObject);
         }
 
         public virtual void OnPointerDown(PointerEventData eventData)
         {
-            if (IsActive() && IsInteractable())
-            {
-                Select();
-            }
         }
 
         public virtual void OnPointerUp(PointerEventData eventData)
@@ -80,55 +61,9 @@ namespace UnityEngine.UI
         public virtual void OnPointerExit(PointerEventData eventData)
         {
         }
-
-        public virtual void OnSelect(BaseEventData eventData)
-        {
-        }
-
-        public virtual void OnDeselect(BaseEventData eventData)
-        {
-        }
     }
 
-    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
-    {
-        [Serializable]
-        public class ButtonClickedEvent : UnityEvent
-        {
-        }
-
-        [SerializeField]
-        private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-
-        public ButtonClickedEvent onClick
-        {
-            get { return m_OnClick; }
-            set { m_OnClick = value; }
-        }
-
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (eventData.button == PointerEventData.InputButton.Left)
-            {
-                Press();
-            }
-        }
-
-        public virtual void OnSubmit(BaseEventData eventData)
-        {
-            Press();
-        }
-
-        private void Press()
-        {
-            if (IsActive() && IsInteractable())
-            {
-                m_OnClick.Invoke();
-            }
-        }
-    }
-
-    public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Toggle : Selectable, IPointerClickHandler
     {
         [Serializable]
         public class ToggleEvent : UnityEvent<bool>
@@ -163,20 +98,7 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button == PointerEventData.InputButton.Left)
-            {
-                Flip();
-            }
-        }
-
-        public virtual void OnSubmit(BaseEventData eventData)
-        {
-            Flip();
-        }
-
-        private void Flip()
-        {
-            if (IsActive() && IsInteractable())
+            if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable())
             {
                 isOn = !isOn;
             }
@@ -185,11 +107,6 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        [Serializable]
-        public class SliderEvent : UnityEvent<float>
-        {
-        }
-
         [SerializeField]
         private float m_MinValue;
 
@@ -197,19 +114,7 @@ namespace UnityEngine.UI
         private float m_MaxValue = 1f;
 
         [SerializeField]
-        private bool m_WholeNumbers;
-
-        [SerializeField]
         private float m_Value;
-
-        [SerializeField]
-        private SliderEvent m_OnValueChanged = new SliderEvent();
-
-        public SliderEvent onValueChanged
-        {
-            get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
-        }
 
         public float minValue
         {
@@ -231,45 +136,19 @@ namespace UnityEngine.UI
             }
         }
 
-        public bool wholeNumbers
-        {
-            get { return m_WholeNumbers; }
-            set
-            {
-                m_WholeNumbers = value;
-                Set(m_Value);
-            }
-        }
-
         public float value
         {
-            get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; }
+            get { return m_Value; }
             set { Set(value); }
-        }
-
-        public float normalizedValue
-        {
-            get { return Mathf.Approximately(m_MinValue, m_MaxValue) ? 0f : Mathf.InverseLerp(m_MinValue, m_MaxValue, value); }
-            set { this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value); }
         }
 
         private void Set(float input)
         {
-            var clamped = Mathf.Clamp(input, Math.Min(m_MinValue, m_MaxValue), Math.Max(m_MinValue, m_MaxValue));
-            if (m_WholeNumbers)
-            {
-                clamped = Mathf.Round(clamped);
-            }
-            if (clamped == m_Value)
-            {
-                return;
-            }
-            m_Value = clamped;
-            m_OnValueChanged.Invoke(clamped);
+            m_Value = Mathf.Clamp(input, Math.Min(m_MinValue, m_MaxValue), Math.Max(m_MinValue, m_MaxValue));
         }
     }
 
-    public class InputField : Selectable, ISubmitHandler
+    public class InputField : Selectable
     {
         [Serializable]
         public class SubmitEvent : UnityEvent<string>
@@ -281,34 +160,14 @@ namespace UnityEngine.UI
         {
         }
 
-        public enum ContentType
-        {
-            Standard = 0,
-            Autocorrected = 1,
-            IntegerNumber = 2,
-            DecimalNumber = 3,
-            Alphanumeric = 4,
-            Name = 5,
-            EmailAddress = 6,
-            Password = 7,
-            Pin = 8,
-            Custom = 9
-        }
-
         [SerializeField]
         private Text m_TextComponent;
-
-        [SerializeField]
-        private Graphic m_Placeholder;
 
         [SerializeField]
         private string m_Text = string.Empty;
 
         [SerializeField]
         private int m_CharacterLimit;
-
-        [SerializeField]
-        private ContentType m_ContentType;
 
         [SerializeField]
         private SubmitEvent m_OnEndEdit = new SubmitEvent();
@@ -322,22 +181,10 @@ namespace UnityEngine.UI
             set { m_TextComponent = value; }
         }
 
-        public Graphic placeholder
-        {
-            get { return m_Placeholder; }
-            set { m_Placeholder = value; }
-        }
-
         public int characterLimit
         {
             get { return m_CharacterLimit; }
             set { m_CharacterLimit = Math.Max(0, value); }
-        }
-
-        public ContentType contentType
-        {
-            get { return m_ContentType; }
-            set { m_ContentType = value; }
         }
 
         public SubmitEvent onEndEdit
@@ -351,8 +198,6 @@ namespace UnityEngine.UI
             get { return m_OnValueChanged; }
             set { m_OnValueChanged = value; }
         }
-
-        public bool isFocused { get; private set; }
 
         public string text
         {
@@ -377,26 +222,7 @@ namespace UnityEngine.UI
             }
         }
 
-        public void ActivateInputField()
-        {
-            isFocused = IsActive() && IsInteractable();
-        }
-
-        public void DeactivateInputField()
-        {
-            isFocused = false;
-        }
-
-        public virtual void OnSubmit(BaseEventData eventData)
-        {
-            if (isFocused)
-            {
-                isFocused = false;
-                m_OnEndEdit.Invoke(m_Text);
-            }
-        }
-
-        // The player's `type NAME TEXT`: focus, the new text (onValueChanged), then the end of the edit (onEndEdit).
+        // The player's `type NAME TEXT`: the new text (onValueChanged), then the end of the edit (onEndEdit).
         internal void TypeText(string value)
         {
             if (!IsActive() || !IsInteractable())
@@ -404,10 +230,7 @@ namespace UnityEngine.UI
                 Player.Print(name + " is not interactable");
                 return;
             }
-            Select();
-            isFocused = true;
             text = value;
-            isFocused = false;
             m_OnEndEdit.Invoke(m_Text);
         }
     }
