@@ -44,7 +44,7 @@ namespace UnityEngine
 
         #region Frames
 
-        // A fresh world: every object destroyed (DontDestroyOnLoad ones and prefabs too), clock at 0, PlayerPrefs and input cleared.
+        // A fresh world: every object destroyed (DontDestroyOnLoad ones and prefabs too), clock at 0, input cleared.
         public static void Reset()
         {
             World.DestroyAll();
@@ -52,7 +52,6 @@ namespace UnityEngine
             Resources.Clear();
             SceneManager.Reset();
             GUI.Reset();
-            PlayerPrefs.DeleteAll();
             Input.Clear();
             Application.Reset();
             AudioSource.Reset();
@@ -307,7 +306,6 @@ namespace UnityEngine
                 return;
             }
             Input._mouseDown = true;
-            Input.mousePosition = go.transform.position;
             _pendingInput.Add(() => Pointer.Click(go));
         }
 
