@@ -194,10 +194,6 @@ namespace UnityEngine.EventSystems
                     {
                         return false;
                     }
-                    if (group.enabled && group.ignoreParentGroups)
-                    {
-                        return true;
-                    }
                 }
             }
             return true;

@@ -32,10 +32,6 @@ namespace UnityEngine.UI
                     {
                         return false;
                     }
-                    if (group.enabled && group.ignoreParentGroups)
-                    {
-                        return true;
-                    }
                 }
             }
             return true;

@@ -1,5 +1,5 @@
 // Stands in for Unity's assets and their components: Resources (prefabs built from classes, blank placeholders for art and sound),
-// Sprite, Texture2D, AudioClip, AudioSource (playing records and prints), Animator, ParticleSystem, Renderer, Collider2D, WWW, WWWForm.
+// Sprite, Texture2D, AudioClip, AudioSource (playing prints), Animator, ParticleSystem, Renderer, Collider2D, WWW, WWWForm.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -109,51 +109,30 @@ namespace UnityEngine
                 _loaded.Remove(key);
             }
         }
-
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            var op = new AsyncOperation();
-            op.Complete();
-            return op;
-        }
     }
 
+    // A blank placeholder, 2 by 2.
     public class Sprite : Object
     {
-        public Rect rect => new Rect(0f, 0f, texture.width, texture.height);
-        public Texture2D texture { get; } = new Texture2D(2, 2);
-    }
-
-    public class Texture : Object
-    {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
+        public Rect rect => new Rect(0f, 0f, 2f, 2f);
     }
 
     public enum TextureFormat
     {
-        Alpha8 = 1,
-        RGB24 = 3,
-        RGBA32 = 4
+        RGB24 = 3
     }
 
     // Pixels are kept (a read from the screen gives black: there is no screen); EncodeToPNG writes them as a real PNG.
-    public class Texture2D : Texture
+    public class Texture2D : Object
     {
-        private Color32[] _pixels;
-
-        public Texture2D() : this(2, 2)
-        {
-        }
-
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false)
-        {
-        }
+        private readonly int _width;
+        private readonly int _height;
+        private readonly Color32[] _pixels;
 
         public Texture2D(int width, int height, TextureFormat format, bool mipChain)
         {
-            this.width = width;
-            this.height = height;
+            _width = width;
+            _height = height;
             _pixels = new Color32[width * height];
         }
 
@@ -164,22 +143,12 @@ namespace UnityEngine
                 for (int x = 0; x < (int)source.width; x++)
                 {
                     int px = destX + x, py = destY + y;
-                    if (px < width && py < height)
+                    if (px < _width && py < _height)
                     {
-                        _pixels[py * width + px] = new Color32(0, 0, 0, 255);
+                        _pixels[py * _width + px] = new Color32(0, 0, 0, 255);
                     }
                 }
             }
-        }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            _pixels[y * width + x] = color;
-        }
-
-        public Color GetPixel(int x, int y)
-        {
-            return _pixels[y * width + x];
         }
 
         public void Apply()
@@ -189,12 +158,12 @@ namespace UnityEngine
         public byte[] EncodeToPNG()
         {
             var raw = new MemoryStream();
-            for (int y = height - 1; y >= 0; y--)
+            for (int y = _height - 1; y >= 0; y--)
             {
                 raw.WriteByte(0);
-                for (int x = 0; x < width; x++)
+                for (int x = 0; x < _width; x++)
                 {
-                    var p = _pixels[y * width + x];
+                    var p = _pixels[y * _width + x];
                     raw.Write(new[] { p.r, p.g, p.b, p.a }, 0, 4);
                 }
             }
@@ -207,8 +176,8 @@ namespace UnityEngine
             var png = new MemoryStream();
             png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
             var header = new byte[13];
-            WriteInt(header, 0, width);
-            WriteInt(header, 4, height);
+            WriteInt(header, 0, _width);
+            WriteInt(header, 4, _height);
             header[8] = 8;
             header[9] = 6;
             Chunk(png, "IHDR", header);
@@ -255,30 +224,20 @@ namespace UnityEngine
         public float length => kPlaceholderLength;
     }
 
-    // Nothing sounds here: Play records the clip and prints a line; the clip "plays" for its length on the clock.
+    // Nothing sounds here: Play prints a line; the clip "plays" for its length on the clock.
     public class AudioSource : Behaviour
     {
-        private static readonly List<string> _played = new List<string>();
         private bool _playing;
         private float _startTime;
-
-        // The names of the clips played since the last Player.Reset, in order.
-        public static IList<string> Played => _played;
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public bool mute { get; set; }
 
         public bool isPlaying
         {
             get { return _playing && clip != null && (loop || Time.time < _startTime + clip.length); }
-        }
-
-        internal static void Reset()
-        {
-            _played.Clear();
         }
 
         public void Play()
@@ -294,17 +253,7 @@ namespace UnityEngine
             }
             _playing = true;
             _startTime = Time.time + delay;
-            _played.Add(clip.name);
             Player.Print("Audio: play " + clip.name + (loop ? " (loop)" : "") + (delay > 0f ? " after " + delay + "s" : ""));
-        }
-
-        public void PlayOneShot(AudioClip oneShot)
-        {
-            if (oneShot != null)
-            {
-                _played.Add(oneShot.name);
-                Player.Print("Audio: play " + oneShot.name);
-            }
         }
 
         public void Stop()
@@ -315,11 +264,6 @@ namespace UnityEngine
         public void Pause()
         {
             _playing = false;
-        }
-
-        public void UnPause()
-        {
-            _playing = clip != null;
         }
     }
 
@@ -334,13 +278,11 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public int sortingOrder { get; set; }
-        public bool enabled { get; set; } = true;
     }
 
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
     }
 
     public class Collider2D : Behaviour
@@ -352,18 +294,10 @@ namespace UnityEngine
     {
         public WWW(string url)
         {
-            this.url = url;
         }
 
-        public WWW(string url, WWWForm form) : this(url)
-        {
-        }
-
-        public string url { get; private set; }
         public bool isDone => true;
         public string error => "no network here";
-        public string text => string.Empty;
-        public byte[] bytes => new byte[0];
 
         public static string EscapeURL(string s)
         {
@@ -375,23 +309,15 @@ namespace UnityEngine
         }
     }
 
+    // What a form holds goes nowhere here (the Facebook stand-in keeps no post's content).
     public class WWWForm
     {
-        private readonly Dictionary<string, string> _fields = new Dictionary<string, string>();
-
-        // What the form holds, for the other stand-ins that receive it (Facebook): text fields, and binary ones as "fileName (N bytes)".
-        public IDictionary<string, string> Fields => _fields;
-
         public void AddField(string fieldName, string value)
         {
-            _fields[fieldName] = value;
         }
 
         public void AddBinaryData(string fieldName, byte[] contents, string fileName)
         {
-            _fields[fieldName] = fileName + " (" + contents.Length + " bytes)";
         }
-
-        public byte[] data => Encoding.UTF8.GetBytes(string.Join("&", _fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value))));
     }
 }

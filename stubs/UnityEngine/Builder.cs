@@ -279,8 +279,6 @@ namespace UnityEngine
             var copy = new GameObject(source.name);
             map[source] = copy;
             map[source.transform] = copy.transform;
-            copy.tag = source.tag;
-            copy.layer = source.layer;
             if (!source.activeSelf)
             {
                 copy.SetActive(false);

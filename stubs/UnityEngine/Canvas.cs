@@ -3,9 +3,7 @@ namespace UnityEngine
 {
     public enum RenderMode
     {
-        ScreenSpaceOverlay = 0,
-        ScreenSpaceCamera = 1,
-        WorldSpace = 2
+        ScreenSpaceOverlay = 0
     }
 
     public sealed class Canvas : Behaviour
@@ -17,35 +15,9 @@ namespace UnityEngine
         [field: SerializeField]
         public bool overrideSorting { get; set; }
         [field: SerializeField]
-        public string sortingLayerName { get; set; } = "Default";
-        [field: SerializeField]
         public float scaleFactor { get; set; } = 1f;
         [field: SerializeField]
-        public float planeDistance { get; set; } = 100f;
-        [field: SerializeField]
         public Camera worldCamera { get; set; }
-
-        public bool isRootCanvas
-        {
-            get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; }
-        }
-
-        public Canvas rootCanvas
-        {
-            get
-            {
-                var root = this;
-                for (var t = transform.parent; t != null; t = t.parent)
-                {
-                    var c = t.GetComponent<Canvas>();
-                    if (c != null)
-                    {
-                        root = c;
-                    }
-                }
-                return root;
-            }
-        }
     }
 
     public sealed class CanvasGroup : Behaviour
@@ -56,7 +28,5 @@ namespace UnityEngine
         public bool interactable { get; set; } = true;
         [field: SerializeField]
         public bool blocksRaycasts { get; set; } = true;
-        [field: SerializeField]
-        public bool ignoreParentGroups { get; set; }
     }
 }

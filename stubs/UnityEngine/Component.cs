@@ -1,7 +1,6 @@
-// Stands in for Unity's Component, Behaviour and MonoBehaviour (coroutines, Invoke); the lifecycle itself runs in World.
+// Stands in for Unity's Component, Behaviour and MonoBehaviour (coroutines); the lifecycle itself runs in World.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -35,25 +34,9 @@ namespace UnityEngine
             }
         }
 
-        public string tag
-        {
-            get { return _gameObject.tag; }
-            set { _gameObject.tag = value; }
-        }
-
-        public bool CompareTag(string value)
-        {
-            return _gameObject.CompareTag(value);
-        }
-
         public T GetComponent<T>()
         {
             return _gameObject.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return _gameObject.GetComponent(type);
         }
 
         public T[] GetComponents<T>()
@@ -61,44 +44,9 @@ namespace UnityEngine
             return _gameObject.GetComponents<T>();
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            return _gameObject.GetComponents(type);
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            return _gameObject.GetComponentInChildren<T>();
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return _gameObject.GetComponentInChildren<T>(includeInactive);
-        }
-
-        public T[] GetComponentsInChildren<T>()
-        {
-            return _gameObject.GetComponentsInChildren<T>();
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return _gameObject.GetComponentsInChildren<T>(includeInactive);
-        }
-
         public T GetComponentInParent<T>()
         {
             return _gameObject.GetComponentInParent<T>();
-        }
-
-        public T[] GetComponentsInParent<T>()
-        {
-            return _gameObject.GetComponentsInParent<T>();
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            return _gameObject.GetComponentsInParent<T>(includeInactive);
         }
     }
 
@@ -144,13 +92,6 @@ namespace UnityEngine
         internal bool _started;
         internal bool _onDestroyCalled;
 
-        public bool useGUILayout { get; set; } = true;
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
-
         #region Coroutines
 
         public Coroutine StartCoroutine(IEnumerator routine)
@@ -167,80 +108,14 @@ namespace UnityEngine
             return Scheduler.Start(this, routine);
         }
 
-        public Coroutine StartCoroutine(string methodName)
-        {
-            return StartCoroutine(methodName, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            var method = World.FindMethod(GetType(), methodName, value == null ? 0 : 1);
-            if (method == null)
-            {
-                Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-                return null;
-            }
-            var routine = (IEnumerator)method.Invoke(this, value == null ? null : new[] { value });
-            var started = StartCoroutine(routine);
-            if (started != null)
-            {
-                started._methodName = methodName;
-            }
-            return started;
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            Scheduler.Stop(this, c => c._root == routine);
-        }
-
         public void StopCoroutine(Coroutine routine)
         {
             Scheduler.Stop(this, c => c == routine);
         }
 
-        public void StopCoroutine(string methodName)
-        {
-            Scheduler.Stop(this, c => c._methodName == methodName);
-        }
-
         public void StopAllCoroutines()
         {
             Scheduler.Stop(this, c => true);
-        }
-
-        #endregion
-
-        #region Invoke
-
-        public void Invoke(string methodName, float time)
-        {
-            Scheduler.Invoke(this, methodName, time, -1f);
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Scheduler.Invoke(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke()
-        {
-            Scheduler.CancelInvoke(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Scheduler.CancelInvoke(this, methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return Scheduler.IsInvoking(this, null);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Scheduler.IsInvoking(this, methodName);
         }
 
         #endregion

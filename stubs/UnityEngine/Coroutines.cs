@@ -1,4 +1,4 @@
-// Stands in for Unity's coroutines, yield instructions, AsyncOperation and Invoke timers, run on the simulated clock.
+// Stands in for Unity's coroutines, yield instructions and AsyncOperation, and times delayed destroys, on the simulated clock.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -23,43 +23,20 @@ namespace UnityEngine
     {
     }
 
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-
-        public object Current
-        {
-            get { return null; }
-        }
-
-        public bool MoveNext()
-        {
-            return keepWaiting;
-        }
-
-        public void Reset()
-        {
-        }
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour _owner;
-        internal IEnumerator _root;
         internal readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
         internal object _wait;
         internal float _waitUntil;
         internal int _yieldFrame;
         internal bool _done;
-        internal string _methodName;
     }
 
     public class AsyncOperation : YieldInstruction
     {
         private float _progress;
         private bool _isDone;
-
-        public event Action<AsyncOperation> completed;
 
         public float progress
         {
@@ -71,10 +48,6 @@ namespace UnityEngine
             get { return _isDone; }
         }
 
-        public bool allowSceneActivation { get; set; } = true;
-
-        public int priority { get; set; }
-
         internal void SetProgress(float value)
         {
             _progress = value;
@@ -84,11 +57,6 @@ namespace UnityEngine
         {
             _progress = 1f;
             _isDone = true;
-            var handler = completed;
-            if (handler != null)
-            {
-                World.Guard(() => handler(this));
-            }
         }
     }
 
@@ -96,10 +64,7 @@ namespace UnityEngine
     {
         private sealed class Timer
         {
-            public MonoBehaviour Owner;
-            public string Method;
             public float Due;
-            public float Repeat;
             public Action Action;
         }
 
@@ -116,7 +81,7 @@ namespace UnityEngine
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
-            var c = new Coroutine { _owner = owner, _root = routine };
+            var c = new Coroutine { _owner = owner };
             c._stack.Push(routine);
             _running.Add(c);
             Step(c);
@@ -234,34 +199,13 @@ namespace UnityEngine
             }
         }
 
-        internal static void Forget(MonoBehaviour owner)
-        {
-            Stop(owner, c => true);
-            _timers.RemoveAll(t => ReferenceEquals(t.Owner, owner));
-        }
-
         #endregion
 
         #region Timers
 
-        internal static void Invoke(MonoBehaviour owner, string method, float time, float repeat)
-        {
-            _timers.Add(new Timer { Owner = owner, Method = method, Due = Time.time + time, Repeat = repeat });
-        }
-
         internal static void After(float delay, Action action)
         {
-            _timers.Add(new Timer { Due = Time.time + delay, Repeat = -1f, Action = action });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
-        {
-            _timers.RemoveAll(t => ReferenceEquals(t.Owner, owner) && t.Method != null && (method == null || t.Method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return _timers.Exists(t => ReferenceEquals(t.Owner, owner) && t.Method != null && (method == null || t.Method == method));
+            _timers.Add(new Timer { Due = Time.time + delay, Action = action });
         }
 
         internal static void RunTimers()
@@ -272,22 +216,8 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (t.Repeat > 0f)
-                {
-                    t.Due += t.Repeat;
-                }
-                else
-                {
-                    _timers.Remove(t);
-                }
-                if (t.Action != null)
-                {
-                    World.Guard(t.Action);
-                }
-                else if (Object.IsAlive(t.Owner))
-                {
-                    World.Call(t.Owner, t.Method);
-                }
+                _timers.Remove(t);
+                World.Guard(t.Action);
             }
         }
 

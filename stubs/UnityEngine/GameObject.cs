@@ -21,15 +21,7 @@ namespace UnityEngine
         private bool _activeSelf = true;
         private readonly Transform _transform;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
-        public GameObject(string name) : this(name, Type.EmptyTypes)
-        {
-        }
-
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             this.name = name;
             _kind = World.NewObjectKind;
@@ -37,10 +29,6 @@ namespace UnityEngine
             _transform._gameObject = this;
             _components.Add(_transform);
             World.Register(this);
-            foreach (var type in components)
-            {
-                AddComponent(type);
-            }
         }
 
         public Transform transform
@@ -51,15 +39,6 @@ namespace UnityEngine
         public GameObject gameObject
         {
             get { return this; }
-        }
-
-        public string tag { get; set; } = "Untagged";
-
-        public int layer { get; set; }
-
-        public bool CompareTag(string value)
-        {
-            return tag == value;
         }
 
         #region Activity
@@ -131,12 +110,9 @@ namespace UnityEngine
             }
             foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (var required in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
+                if (!require.m_Type0.IsAbstract && GetComponent(require.m_Type0) == null)
                 {
-                    if (required != null && !required.IsAbstract && GetComponent(required) == null)
-                    {
-                        AddComponent(required);
-                    }
+                    AddComponent(require.m_Type0);
                 }
             }
             var component = (Component)Activator.CreateInstance(componentType, true);
@@ -167,11 +143,6 @@ namespace UnityEngine
             return null;
         }
 
-        public Component GetComponent(string type)
-        {
-            return _components.FirstOrDefault(c => IsAlive(c) && c.GetType().Name == type);
-        }
-
         public T[] GetComponents<T>()
         {
             return GetComponents(typeof(T)).Cast<T>().ToArray();
@@ -180,62 +151,6 @@ namespace UnityEngine
         public Component[] GetComponents(Type type)
         {
             return _components.Where(c => type.IsInstanceOfType(c) && IsAlive(c)).ToArray();
-        }
-
-        public void GetComponents<T>(List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponents<T>());
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            return GetComponentInChildren<T>(false);
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            return GetComponentInChildren(type, false);
-        }
-
-        public Component GetComponentInChildren(Type type, bool includeInactive)
-        {
-            return GetComponentsInChildren(type, includeInactive).FirstOrDefault();
-        }
-
-        public T[] GetComponentsInChildren<T>()
-        {
-            return GetComponentsInChildren<T>(false);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-        {
-            var found = new List<Component>();
-            CollectInChildren(type, includeInactive, found);
-            return found.ToArray();
-        }
-
-        private void CollectInChildren(Type type, bool includeInactive, List<Component> found)
-        {
-            if (!includeInactive && !activeInHierarchy)
-            {
-                return;
-            }
-            found.AddRange(GetComponents(type));
-            foreach (var child in _transform._children.ToArray())
-            {
-                child.gameObject.CollectInChildren(type, includeInactive, found);
-            }
         }
 
         public T GetComponentInParent<T>()
@@ -256,40 +171,12 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponentsInParent<T>()
-        {
-            return GetComponentsInParent<T>(false);
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            var found = new List<T>();
-            for (var t = _transform; t != null; t = t._parent)
-            {
-                if (includeInactive || t.gameObject.activeInHierarchy)
-                {
-                    found.AddRange(t.gameObject.GetComponents<T>());
-                }
-            }
-            return found.ToArray();
-        }
-
         #endregion
 
         // Finds an active object by name, or by a path "A/B" (matched at the end of the object's path).
         public static GameObject Find(string name)
         {
             return World.FindActive(name).FirstOrDefault();
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return World.LiveObjects().Where(go => go.activeInHierarchy && go.tag == tag).ToArray();
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectsWithTag(tag).FirstOrDefault();
         }
     }
 }

@@ -54,7 +54,6 @@ namespace UnityEngine
             GUI.Reset();
             Input.Clear();
             Application.Reset();
-            AudioSource.Reset();
             EventSystem.current = null;
             _pendingInput.Clear();
             Time.Reset();

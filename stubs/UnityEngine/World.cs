@@ -305,7 +305,7 @@ namespace UnityEngine
                 mb._onDestroyCalled = true;
                 Call(mb, "OnDestroy");
             }
-            Scheduler.Forget(mb);
+            Scheduler.Stop(mb, c => true);
         }
 
         internal static void FlushDestroys()
