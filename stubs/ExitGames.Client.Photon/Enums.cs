@@ -6,7 +6,7 @@ namespace ExitGames.Client.Photon
         Udp = 0
     }
 
-    // the level of a message to IPhotonPeerListener.DebugReturn (the stand-in sends none)
+    // the level of a debug message (the stand-in sends none)
     public enum DebugLevel : byte
     {
     }

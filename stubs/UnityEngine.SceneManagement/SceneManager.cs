@@ -1,32 +1,9 @@
 // Stands in for Unity's SceneManager: a scene is built from the root components the host registered for its name (Player.RegisterScene).
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode
-    {
-        Single = 0,
-        Additive = 1
-    }
-
-    public struct Scene
-    {
-        public string name { get; internal set; }
-        public bool isLoaded => !string.IsNullOrEmpty(name);
-
-        public bool IsValid()
-        {
-            return isLoaded;
-        }
-
-        public GameObject[] GetRootGameObjects()
-        {
-            return World.Roots().Where(go => go._kind == GameObject.Kind.Scene).ToArray();
-        }
-    }
-
     public static class SceneManager
     {
         private sealed class Load
@@ -37,14 +14,6 @@ namespace UnityEngine.SceneManagement
         }
 
         private static readonly List<Load> _pending = new List<Load>();
-        private static string _active = string.Empty;
-
-        public static event Action<Scene, LoadSceneMode> sceneLoaded;
-
-        public static Scene GetActiveScene()
-        {
-            return new Scene { name = _active };
-        }
 
         // Loads at the end of the current frame, as Unity does.
         public static void LoadScene(string sceneName)
@@ -79,7 +48,6 @@ namespace UnityEngine.SceneManagement
         internal static void Reset()
         {
             _pending.Clear();
-            _active = string.Empty;
         }
 
         internal static void ProcessLoads()
@@ -102,7 +70,6 @@ namespace UnityEngine.SceneManagement
         private static void Build(string sceneName)
         {
             World.DestroyScene();
-            _active = sceneName;
             var roots = Player.SceneRoots(sceneName).Select(type => Builder.Build(type, true)).ToArray();
             foreach (var root in roots)
             {
@@ -113,11 +80,6 @@ namespace UnityEngine.SceneManagement
                 World.Refresh(root);
             }
             Player.Print("Scene: " + sceneName);
-            var handler = sceneLoaded;
-            if (handler != null)
-            {
-                World.Guard(() => handler(GetActiveScene(), LoadSceneMode.Single));
-            }
         }
     }
 }

@@ -241,7 +241,7 @@ namespace UnityEngine
     {
         private const int kMaxCopyDepth = 8;
 
-        internal static GameObject Clone(GameObject source, Transform parent)
+        internal static GameObject Clone(GameObject source)
         {
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var previous = World.NewObjectKind;
@@ -263,14 +263,7 @@ namespace UnityEngine
                 World.NewObjectKind = previous;
             }
             root._kind = GameObject.Kind.Scene;
-            if (parent != null)
-            {
-                root.transform.SetParent(parent, false);
-            }
-            else
-            {
-                World.Refresh(root);
-            }
+            World.Refresh(root);
             return root;
         }
 
@@ -296,7 +289,6 @@ namespace UnityEngine
             var cr = (RectTransform)ct;
             cr.anchorMin = sr.anchorMin;
             cr.anchorMax = sr.anchorMax;
-            cr.pivot = sr.pivot;
             cr.sizeDelta = sr.sizeDelta;
             foreach (var c in source._components)
             {

@@ -1,4 +1,4 @@
-// Stands in for Unity's coroutines, yield instructions and AsyncOperation, and times delayed destroys, on the simulated clock.
+// Stands in for Unity's coroutines, yield instructions and AsyncOperation, run on the simulated clock.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -62,19 +62,11 @@ namespace UnityEngine
 
     internal static class Scheduler
     {
-        private sealed class Timer
-        {
-            public float Due;
-            public Action Action;
-        }
-
         private static readonly List<Coroutine> _running = new List<Coroutine>();
-        private static readonly List<Timer> _timers = new List<Timer>();
 
         internal static void Clear()
         {
             _running.Clear();
-            _timers.Clear();
         }
 
         #region Coroutines
@@ -196,28 +188,6 @@ namespace UnityEngine
                 {
                     Finish(c);
                 }
-            }
-        }
-
-        #endregion
-
-        #region Timers
-
-        internal static void After(float delay, Action action)
-        {
-            _timers.Add(new Timer { Due = Time.time + delay, Action = action });
-        }
-
-        internal static void RunTimers()
-        {
-            foreach (var t in _timers.ToArray())
-            {
-                if (t.Due > Time.time + 1e-5f || !_timers.Contains(t))
-                {
-                    continue;
-                }
-                _timers.Remove(t);
-                World.Guard(t.Action);
             }
         }
 

@@ -8,15 +8,7 @@ namespace UnityEngine
         private static readonly List<string> _drawn = new List<string>();
         internal static List<string> _lastDrawn = new List<string>();
         internal static string _pendingClick;
-        private static GUISkin _skin = new GUISkin();
-
-        public static GUISkin skin
-        {
-            get { return _skin; }
-            set { _skin = value ?? new GUISkin(); }
-        }
-
-        public static Color color { get; set; } = Color.white;
+        public static GUISkin skin { get; } = new GUISkin();
 
         internal static void Reset()
         {
@@ -68,7 +60,6 @@ namespace UnityEngine
 
         public static void Box(Rect position, string text) => Draw("box", text);
         public static void Label(Rect position, string text) => Draw("label", text);
-        public static void Label(Rect position, string text, GUIStyle style) => Draw("label", text);
         public static bool Button(Rect position, string text) => Press(text);
         public static bool Button(Rect position, string text, GUIStyle style) => Press(text);
 
@@ -85,8 +76,6 @@ namespace UnityEngine
         public static void EndArea() { }
         public static void BeginHorizontal() { }
         public static void EndHorizontal() { }
-        public static void BeginVertical() { }
-        public static void EndVertical() { }
         public static Vector2 BeginScrollView(Vector2 scrollPosition) => scrollPosition;
         public static void EndScrollView() { }
         public static void Label(string text) => GUI.Draw("label", text);
@@ -96,7 +85,6 @@ namespace UnityEngine
     public class GUIStyleState
     {
         public Color textColor { get; set; } = Color.black;
-        public Texture2D background { get; set; }
     }
 
     public class GUIStyle
@@ -119,39 +107,24 @@ namespace UnityEngine
         public GUIStyleState active { get; set; } = new GUIStyleState();
         public GUIStyleState focused { get; set; } = new GUIStyleState();
         public int fontSize { get; set; }
-        public bool wordWrap { get; set; }
     }
 
     public sealed class GUISkin : Object
     {
         public GUIStyle button { get; set; } = new GUIStyle();
-        public GUIStyle label { get; set; } = new GUIStyle();
-        public GUIStyle box { get; set; } = new GUIStyle();
-        public GUIStyle textField { get; set; } = new GUIStyle();
     }
 
-    public static class GUIUtility
-    {
-        public static string systemCopyBuffer { get; set; } = string.Empty;
-    }
-
+    // Nothing here reads the clipboard: copying keeps nothing.
     public class TextEditor
     {
-        private bool _selected;
-
         public string text { get; set; } = string.Empty;
 
         public void SelectAll()
         {
-            _selected = true;
         }
 
         public void Copy()
         {
-            if (_selected)
-            {
-                GUIUtility.systemCopyBuffer = text;
-            }
         }
     }
 }

@@ -18,11 +18,6 @@ namespace UnityEngine
             set { _name = value; }
         }
 
-        public int GetInstanceID()
-        {
-            return _id;
-        }
-
         internal static bool IsAlive(Object o)
         {
             return !ReferenceEquals(o, null) && !o._destroyed;
@@ -41,11 +36,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b)
         {
             return !(a == b);
-        }
-
-        public static implicit operator bool(Object o)
-        {
-            return IsAlive(o);
         }
 
         public override bool Equals(object other)
@@ -71,11 +61,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj)
         {
-            Destroy(obj, 0f);
-        }
-
-        public static void Destroy(Object obj, float t)
-        {
             if (!IsAlive(obj))
             {
                 return;
@@ -85,20 +70,7 @@ namespace UnityEngine
                 Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
                 return;
             }
-            World.DestroyLater(obj, t);
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            if (IsAlive(obj))
-            {
-                World.DestroyNow(obj);
-            }
-        }
-
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-        {
-            DestroyImmediate(obj);
+            World.DestroyLater(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)
@@ -120,76 +92,15 @@ namespace UnityEngine
 
         #region Instantiate
 
-        public static Object Instantiate(Object original)
+        // A copy of a GameObject (the only kind the game copies): its hierarchy, components and serialized fields.
+        public static T Instantiate<T>(T original) where T : Object
         {
-            return Instantiate(original, null, false);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Instantiate(original, parent, false);
-        }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            if (!IsAlive(original))
+            var source = original as GameObject;
+            if (!IsAlive(source))
             {
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }
-            var sourceGo = original as GameObject ?? (original as Component)?.gameObject;
-            if (sourceGo == null)
-            {
-                return World.CloneAsset(original);
-            }
-            var clone = Cloner.Clone(sourceGo, parent);
-            if (original is Component)
-            {
-                int index = sourceGo._components.IndexOf((Component)original);
-                return clone._components[index];
-            }
-            return clone;
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Instantiate(original, position, rotation, null);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            var result = Instantiate(original, parent, false);
-            var t = (result as GameObject)?.transform ?? (result as Component)?.transform;
-            if (t != null)
-            {
-                t.position = position;
-                t.rotation = rotation;
-            }
-            return result;
-        }
-
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return (T)Instantiate((Object)original, null, false);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent, false);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent, worldPositionStays);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Instantiate((Object)original, position, rotation, null);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, position, rotation, parent);
+            return (T)(Object)Cloner.Clone(source);
         }
 
         #endregion

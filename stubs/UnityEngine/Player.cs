@@ -74,7 +74,6 @@ namespace UnityEngine
             {
                 World.Guard((Action)handler);
             }
-            Scheduler.RunTimers();
             Scheduler.Resume(false);
             World.UpdatePass("LateUpdate");
             GUI.BeginPass();

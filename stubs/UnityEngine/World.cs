@@ -13,7 +13,7 @@ namespace UnityEngine
         private static readonly List<GameObject> _roots = new List<GameObject>();
         private static readonly List<MonoBehaviour> _behaviours = new List<MonoBehaviour>();
         private static readonly List<Object> _pendingDestroys = new List<Object>();
-        private static readonly Dictionary<(Type, string, int), MethodInfo> _methods = new Dictionary<(Type, string, int), MethodInfo>();
+        private static readonly Dictionary<(Type, string), MethodInfo> _methods = new Dictionary<(Type, string), MethodInfo>();
 
         // Kind given to new root objects: Asset while the stand-in builds a prefab or a scene, Scene otherwise.
         internal static GameObject.Kind NewObjectKind = GameObject.Kind.Scene;
@@ -146,9 +146,10 @@ namespace UnityEngine
             }
         }
 
-        internal static MethodInfo FindMethod(Type type, string name, int parameterCount)
+        // A magic method (no parameters) declared by the class or a base below MonoBehaviour.
+        private static MethodInfo FindMethod(Type type, string name)
         {
-            var key = (type, name, parameterCount);
+            var key = (type, name);
             MethodInfo found;
             if (_methods.TryGetValue(key, out found))
             {
@@ -157,7 +158,7 @@ namespace UnityEngine
             for (var t = type; t != null && t != typeof(MonoBehaviour) && found == null; t = t.BaseType)
             {
                 found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == parameterCount && !m.IsGenericMethodDefinition);
+                    .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == 0 && !m.IsGenericMethodDefinition);
             }
             _methods[key] = found;
             return found;
@@ -165,13 +166,13 @@ namespace UnityEngine
 
         internal static bool Has(MonoBehaviour mb, string name)
         {
-            return FindMethod(mb.GetType(), name, 0) != null;
+            return FindMethod(mb.GetType(), name) != null;
         }
 
         // Calls a magic method (private or public, found by reflection as Unity does); an exception is logged and the frame goes on.
-        internal static void Call(MonoBehaviour mb, string name, params object[] args)
+        internal static void Call(MonoBehaviour mb, string name)
         {
-            var method = FindMethod(mb.GetType(), name, args.Length);
+            var method = FindMethod(mb.GetType(), name);
             if (method == null)
             {
                 return;
@@ -179,7 +180,7 @@ namespace UnityEngine
             object result = null;
             try
             {
-                result = method.Invoke(mb, args.Length == 0 ? null : args);
+                result = method.Invoke(mb, null);
             }
             catch (TargetInvocationException e)
             {
@@ -213,13 +214,8 @@ namespace UnityEngine
 
         #region Destroy
 
-        internal static void DestroyLater(Object obj, float delay)
+        internal static void DestroyLater(Object obj)
         {
-            if (delay > 0f)
-            {
-                Scheduler.After(delay, () => Object.Destroy(obj));
-                return;
-            }
             if (!_pendingDestroys.Contains(obj))
             {
                 _pendingDestroys.Add(obj);
@@ -387,25 +383,17 @@ namespace UnityEngine
             }
         }
 
-        internal static void Broadcast(string method, params object[] args)
+        internal static void Broadcast(string method)
         {
             foreach (var mb in _behaviours.ToArray())
             {
-                if (Running(mb) && FindMethod(mb.GetType(), method, args.Length) != null)
+                if (Running(mb) && Has(mb, method))
                 {
-                    Call(mb, method, args);
+                    Call(mb, method);
                 }
             }
         }
 
         #endregion
-
-        // A copy of a non-GameObject asset (sprite, clip...).
-        internal static Object CloneAsset(Object original)
-        {
-            var copy = (Object)Activator.CreateInstance(original.GetType(), true);
-            copy.name = original.name;
-            return copy;
-        }
     }
 }
