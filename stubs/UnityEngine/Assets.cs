@@ -19,38 +19,28 @@ namespace UnityEngine
             _loaded.Clear();
         }
 
-        // A prefab when a MonoBehaviour class is named like the last segment of the path; else a blank sound (the game loads only sounds so).
+        // A blank sound (the game loads only sounds so).
         public static Object Load(string path)
         {
-            return Load(path, PrefabType(path) != null ? typeof(GameObject) : typeof(AudioClip));
+            return Load<AudioClip>(path);
         }
 
+        // A prefab (a GameObject) built from the MonoBehaviour class named like the last segment of the path; else a blank placeholder.
         public static T Load<T>(string path) where T : Object
         {
-            return Load(path, typeof(T)) as T;
-        }
-
-        public static Object Load(string path, Type systemTypeInstance)
-        {
-            if (typeof(GameObject) == systemTypeInstance || typeof(Component).IsAssignableFrom(systemTypeInstance))
+            if (typeof(T) == typeof(GameObject))
             {
-                var prefab = Prefab(path);
-                if (prefab == null || systemTypeInstance == typeof(GameObject))
-                {
-                    return prefab;
-                }
-                return prefab.GetComponent(systemTypeInstance);
+                return Prefab(path) as T;
             }
-            var key = systemTypeInstance.Name + ":" + path;
+            var key = typeof(T).Name + ":" + path;
             Object asset;
             if (!_loaded.TryGetValue(key, out asset) || !Object.IsAlive(asset))
             {
-                var type = systemTypeInstance == typeof(Object) || systemTypeInstance.IsAbstract ? typeof(AudioClip) : systemTypeInstance;
-                asset = (Object)Activator.CreateInstance(type, true);
+                asset = (Object)Activator.CreateInstance(typeof(T), true);
                 asset.name = path;
                 _loaded[key] = asset;
             }
-            return asset;
+            return (T)asset;
         }
 
         private static GameObject Prefab(string path)

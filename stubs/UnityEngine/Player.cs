@@ -268,7 +268,7 @@ namespace UnityEngine
         }
 
         // The one active object of that name (or path A/B); prints why not when there is none or more than one.
-        private static GameObject Target(string name, bool quiet = false)
+        private static GameObject Target(string name)
         {
             var found = World.FindActive(name);
             if (found.Count == 1)
@@ -279,7 +279,7 @@ namespace UnityEngine
             {
                 Print("ambiguous: " + name + " is " + string.Join(", ", found.Select(World.PathOf)));
             }
-            else if (!quiet)
+            else
             {
                 Print("no active object named " + name);
             }

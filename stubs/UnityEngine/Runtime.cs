@@ -46,9 +46,7 @@ namespace UnityEngine
         public static void Log(object message) => Write(LogType.Log, message);
         public static void LogWarning(object message) => Write(LogType.Warning, message);
         public static void LogError(object message) => Write(LogType.Error, message);
-        public static void LogException(Exception exception) => LogException(exception, null);
-
-        public static void LogException(Exception exception, Object context)
+        public static void LogException(Exception exception)
         {
             var frames = (exception.StackTrace ?? "").Split('\n');
             var frame = (frames.FirstOrDefault(f => !f.Trim().StartsWith("at System.")) ?? frames[0]).Trim();

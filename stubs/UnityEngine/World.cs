@@ -184,7 +184,7 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                Debug.LogException(e.InnerException ?? e, mb);
+                Debug.LogException(e.InnerException ?? e);
             }
             var routine = result as IEnumerator;
             if (routine != null && mb._gameObject.activeInHierarchy)
