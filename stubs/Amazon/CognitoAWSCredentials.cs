@@ -1,4 +1,4 @@
-// Stand-in for the AWS SDK's Amazon.CognitoIdentity.CognitoAWSCredentials: names the pool and region, reaches no service.
+// Stand-in for the AWS SDK's Amazon.CognitoIdentity.CognitoAWSCredentials: reaches no service.
 namespace Amazon.CognitoIdentity
 {
     public class CognitoAWSCredentials

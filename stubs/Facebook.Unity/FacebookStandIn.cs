@@ -1,5 +1,5 @@
-// Stand-in for Facebook's servers: the signed-in user, a small friend list (some play the game, some don't), app requests
-// and posts, all held in memory. Answers Graph paths ("me?fields=…", "me/apprequests", "{id}?fields=…") from that data.
+// Stand-in for Facebook's servers: the signed-in user, a small friend list (some play the game, some don't) and app
+// requests, all held in memory. Answers Graph paths ("me?fields=…", "me/apprequests", "{id}?fields=…") from that data.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

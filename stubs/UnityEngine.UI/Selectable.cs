@@ -1,5 +1,5 @@
-// Stands in for Unity's UI controls: Selectable, Toggle, Slider, InputField keep their state and raise their events
-// when the player clicks or types (or code sets them), honouring interactable and the CanvasGroups above them.
+// Stands in for Unity's UI controls: Selectable, Toggle, Slider, InputField keep their state; Toggle and InputField raise
+// their events when the player clicks or types (or code sets them), honouring interactable and the CanvasGroups above them.
 using System;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
