@@ -70,7 +70,7 @@ namespace UnityEngine.SceneManagement
         private static void Build(string sceneName)
         {
             World.DestroyScene();
-            var roots = Player.SceneRoots(sceneName).Select(type => Builder.Build(type, true)).ToArray();
+            var roots = Player.SceneRoots(sceneName).Select(type => Builder.Build(type)).ToArray();
             foreach (var root in roots)
             {
                 root._kind = GameObject.Kind.Scene;

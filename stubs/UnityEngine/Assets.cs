@@ -57,7 +57,7 @@ namespace UnityEngine
                 Debug.LogWarning("Resources.Load: no class to build the prefab " + path);
                 return null;
             }
-            var built = Builder.Build(type, true);
+            var built = Builder.Build(type);
             _loaded[key] = built;
             return built;
         }

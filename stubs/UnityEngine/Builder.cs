@@ -18,8 +18,8 @@ namespace UnityEngine
 
         private static readonly Dictionary<Type, FieldInfo[]> _fields = new Dictionary<Type, FieldInfo[]>();
 
-        // Builds a root object named after the type with that component, its fields filled; live (lifecycle runs) unless asPrefab.
-        internal static GameObject Build(Type componentType, bool asPrefab)
+        // Builds a root object named after the type with that component, its fields filled; an asset (no lifecycle) until the caller puts it in a scene.
+        internal static GameObject Build(Type componentType)
         {
             var previous = World.NewObjectKind;
             World.NewObjectKind = GameObject.Kind.Asset;
@@ -36,11 +36,6 @@ namespace UnityEngine
             finally
             {
                 World.NewObjectKind = previous;
-            }
-            if (!asPrefab)
-            {
-                go._kind = GameObject.Kind.Scene;
-                World.Refresh(go);
             }
             return go;
         }
