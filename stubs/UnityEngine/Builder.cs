@@ -18,8 +18,8 @@ namespace UnityEngine
 
         private static readonly Dictionary<Type, FieldInfo[]> _fields = new Dictionary<Type, FieldInfo[]>();
 
-        // Builds a root object named after the type with that component, its fields filled; live (lifecycle runs) unless asPrefab.
-        internal static GameObject Build(Type componentType, bool asPrefab)
+        // Builds a root object named after the type with that component, its fields filled; an asset (no lifecycle) until the caller puts it in a scene.
+        internal static GameObject Build(Type componentType)
         {
             var previous = World.NewObjectKind;
             World.NewObjectKind = GameObject.Kind.Asset;
@@ -36,11 +36,6 @@ namespace UnityEngine
             finally
             {
                 World.NewObjectKind = previous;
-            }
-            if (!asPrefab)
-            {
-                go._kind = GameObject.Kind.Scene;
-                World.Refresh(go);
             }
             return go;
         }
@@ -241,7 +236,7 @@ namespace UnityEngine
     {
         private const int kMaxCopyDepth = 8;
 
-        internal static GameObject Clone(GameObject source, Transform parent)
+        internal static GameObject Clone(GameObject source)
         {
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var previous = World.NewObjectKind;
@@ -263,14 +258,7 @@ namespace UnityEngine
                 World.NewObjectKind = previous;
             }
             root._kind = GameObject.Kind.Scene;
-            if (parent != null)
-            {
-                root.transform.SetParent(parent, false);
-            }
-            else
-            {
-                World.Refresh(root);
-            }
+            World.Refresh(root);
             return root;
         }
 
@@ -279,8 +267,6 @@ namespace UnityEngine
             var copy = new GameObject(source.name);
             map[source] = copy;
             map[source.transform] = copy.transform;
-            copy.tag = source.tag;
-            copy.layer = source.layer;
             if (!source.activeSelf)
             {
                 copy.SetActive(false);
@@ -298,7 +284,6 @@ namespace UnityEngine
             var cr = (RectTransform)ct;
             cr.anchorMin = sr.anchorMin;
             cr.anchorMax = sr.anchorMax;
-            cr.pivot = sr.pivot;
             cr.sizeDelta = sr.sizeDelta;
             foreach (var c in source._components)
             {

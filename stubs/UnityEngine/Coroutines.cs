@@ -1,4 +1,4 @@
-// Stands in for Unity's coroutines, yield instructions, AsyncOperation and Invoke timers, run on the simulated clock.
+// Stands in for Unity's coroutines, yield instructions and AsyncOperation, run on the simulated clock.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -23,43 +23,20 @@ namespace UnityEngine
     {
     }
 
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-
-        public object Current
-        {
-            get { return null; }
-        }
-
-        public bool MoveNext()
-        {
-            return keepWaiting;
-        }
-
-        public void Reset()
-        {
-        }
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour _owner;
-        internal IEnumerator _root;
         internal readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
         internal object _wait;
         internal float _waitUntil;
         internal int _yieldFrame;
         internal bool _done;
-        internal string _methodName;
     }
 
     public class AsyncOperation : YieldInstruction
     {
         private float _progress;
         private bool _isDone;
-
-        public event Action<AsyncOperation> completed;
 
         public float progress
         {
@@ -71,10 +48,6 @@ namespace UnityEngine
             get { return _isDone; }
         }
 
-        public bool allowSceneActivation { get; set; } = true;
-
-        public int priority { get; set; }
-
         internal void SetProgress(float value)
         {
             _progress = value;
@@ -84,39 +57,23 @@ namespace UnityEngine
         {
             _progress = 1f;
             _isDone = true;
-            var handler = completed;
-            if (handler != null)
-            {
-                World.Guard(() => handler(this));
-            }
         }
     }
 
     internal static class Scheduler
     {
-        private sealed class Timer
-        {
-            public MonoBehaviour Owner;
-            public string Method;
-            public float Due;
-            public float Repeat;
-            public Action Action;
-        }
-
         private static readonly List<Coroutine> _running = new List<Coroutine>();
-        private static readonly List<Timer> _timers = new List<Timer>();
 
         internal static void Clear()
         {
             _running.Clear();
-            _timers.Clear();
         }
 
         #region Coroutines
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
-            var c = new Coroutine { _owner = owner, _root = routine };
+            var c = new Coroutine { _owner = owner };
             c._stack.Push(routine);
             _running.Add(c);
             Step(c);
@@ -141,7 +98,7 @@ namespace UnityEngine
                 }
                 catch (Exception e)
                 {
-                    Debug.LogException(e, c._owner);
+                    Debug.LogException(e);
                     Finish(c);
                     return;
                 }
@@ -230,63 +187,6 @@ namespace UnityEngine
                 if (ReferenceEquals(c._owner, owner) && which(c))
                 {
                     Finish(c);
-                }
-            }
-        }
-
-        internal static void Forget(MonoBehaviour owner)
-        {
-            Stop(owner, c => true);
-            _timers.RemoveAll(t => ReferenceEquals(t.Owner, owner));
-        }
-
-        #endregion
-
-        #region Timers
-
-        internal static void Invoke(MonoBehaviour owner, string method, float time, float repeat)
-        {
-            _timers.Add(new Timer { Owner = owner, Method = method, Due = Time.time + time, Repeat = repeat });
-        }
-
-        internal static void After(float delay, Action action)
-        {
-            _timers.Add(new Timer { Due = Time.time + delay, Repeat = -1f, Action = action });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
-        {
-            _timers.RemoveAll(t => ReferenceEquals(t.Owner, owner) && t.Method != null && (method == null || t.Method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return _timers.Exists(t => ReferenceEquals(t.Owner, owner) && t.Method != null && (method == null || t.Method == method));
-        }
-
-        internal static void RunTimers()
-        {
-            foreach (var t in _timers.ToArray())
-            {
-                if (t.Due > Time.time + 1e-5f || !_timers.Contains(t))
-                {
-                    continue;
-                }
-                if (t.Repeat > 0f)
-                {
-                    t.Due += t.Repeat;
-                }
-                else
-                {
-                    _timers.Remove(t);
-                }
-                if (t.Action != null)
-                {
-                    World.Guard(t.Action);
-                }
-                else if (Object.IsAlive(t.Owner))
-                {
-                    World.Call(t.Owner, t.Method);
                 }
             }
         }

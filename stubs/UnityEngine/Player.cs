@@ -44,7 +44,7 @@ namespace UnityEngine
 
         #region Frames
 
-        // A fresh world: every object destroyed (DontDestroyOnLoad ones and prefabs too), clock at 0, PlayerPrefs and input cleared.
+        // A fresh world: every object destroyed (DontDestroyOnLoad ones and prefabs too), clock at 0, input cleared.
         public static void Reset()
         {
             World.DestroyAll();
@@ -52,10 +52,8 @@ namespace UnityEngine
             Resources.Clear();
             SceneManager.Reset();
             GUI.Reset();
-            PlayerPrefs.DeleteAll();
             Input.Clear();
             Application.Reset();
-            AudioSource.Reset();
             EventSystem.current = null;
             _pendingInput.Clear();
             Time.Reset();
@@ -76,7 +74,6 @@ namespace UnityEngine
             {
                 World.Guard((Action)handler);
             }
-            Scheduler.RunTimers();
             Scheduler.Resume(false);
             World.UpdatePass("LateUpdate");
             GUI.BeginPass();
@@ -271,7 +268,7 @@ namespace UnityEngine
         }
 
         // The one active object of that name (or path A/B); prints why not when there is none or more than one.
-        private static GameObject Target(string name, bool quiet = false)
+        private static GameObject Target(string name)
         {
             var found = World.FindActive(name);
             if (found.Count == 1)
@@ -282,7 +279,7 @@ namespace UnityEngine
             {
                 Print("ambiguous: " + name + " is " + string.Join(", ", found.Select(World.PathOf)));
             }
-            else if (!quiet)
+            else
             {
                 Print("no active object named " + name);
             }
@@ -307,7 +304,6 @@ namespace UnityEngine
                 return;
             }
             Input._mouseDown = true;
-            Input.mousePosition = go.transform.position;
             _pendingInput.Add(() => Pointer.Click(go));
         }
 
