@@ -22,7 +22,6 @@ namespace PokerKO.Server
         private readonly Dictionary<string, ServerPlayer> _players = new Dictionary<string, ServerPlayer>();
         private readonly List<ServerPeer> _peers = new List<ServerPeer>();
         private readonly List<ReceivedOperation> _received = new List<ReceivedOperation>();
-        private readonly DateTime _epoch = DateTime.UtcNow;
         private readonly DailyBonusConfig _dailyBonusConfig = new DailyBonusConfig();
         private readonly HourlyBonusConfig _hourlyBonusConfig = new HourlyBonusConfig();
         private readonly ExperienceConfig _experienceConfig = new ExperienceConfig();
@@ -42,10 +41,10 @@ namespace PokerKO.Server
 
         #region Settings
 
-        // the server's time: its start plus the engine clock
+        // the server's time: the wall clock
         public DateTime Now
         {
-            get { return _epoch.AddSeconds(UnityEngine.Time.time); }
+            get { return DateTime.UtcNow; }
         }
 
         public int ServerVersion { get; set; }

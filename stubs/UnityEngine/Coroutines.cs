@@ -1,4 +1,4 @@
-// Stands in for Unity's coroutines, yield instructions and AsyncOperation, run on the simulated clock.
+// Stands in for Unity's coroutines, yield instructions and AsyncOperation, run on the engine clock.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stands in for the Unity player: the frame loop on a simulated clock, a text screen and touch input (see shared/DESIGN.md, "The engine stand-in").
+// Stands in for the Unity player: the frame loop keeping pace with the wall clock, a text screen and touch input (see shared/DESIGN.md, "The engine stand-in").
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -20,6 +20,7 @@ namespace UnityEngine
 
         private static readonly Dictionary<string, Type[]> _scenes = new Dictionary<string, Type[]>();
         private static readonly List<Action> _pendingInput = new List<Action>();
+        private static readonly Dictionary<string, Func<string, string>> _commands = new Dictionary<string, Func<string, string>>();
         private static TextWriter _out;
         private static TextWriter _capture;
 
@@ -86,18 +87,31 @@ namespace UnityEngine
             Time.Tick();
         }
 
+        // Runs frames for that long on the wall clock, as the player did: the clock the game reads (DateTime.Now) moves with it.
         public static void Wait(float seconds)
         {
             int frames = (int)Math.Ceiling(seconds / kFrameTime - 1e-3);
+            var wallClock = System.Diagnostics.Stopwatch.StartNew();
             for (int i = 0; i < frames; i++)
             {
                 Frame();
+                var ahead = (i + 1) * kFrameTime - wallClock.Elapsed.TotalSeconds;
+                if (ahead > 0)
+                {
+                    System.Threading.Thread.Sleep(TimeSpan.FromSeconds(ahead));
+                }
             }
         }
 
         #endregion
 
         #region Text screen
+
+        // A command of the host's own (e.g. one that acts for another person through the server stand-in): its argument in, what it prints out.
+        public static void AddCommand(string name, Func<string, string> run)
+        {
+            _commands[name.ToLowerInvariant()] = run;
+        }
 
         internal static void Print(string line)
         {
@@ -208,6 +222,13 @@ namespace UnityEngine
                     Application._quitRequested = true;
                     return;
                 default:
+                    Func<string, string> run;
+                    if (_commands.TryGetValue(command, out run))
+                    {
+                        Print(run(parts.Length > 1 ? line.Substring(line.IndexOf(' ') + 1).Trim() : ""));
+                        Wait(kCommandTime);
+                        return;
+                    }
                     Print("commands: show | click NAME | drag NAME TO_NAME | type NAME TEXT | key NAME | wait SECONDS | quit");
                     return;
             }

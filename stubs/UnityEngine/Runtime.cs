@@ -1,4 +1,4 @@
-// Stands in for Unity's runtime services: Time (simulated clock), Debug (standard output), Application, Screen, SystemInfo, Input, Handheld, Camera.
+// Stands in for Unity's runtime services: Time (frames paced by the wall clock), Debug (standard output), Application, Screen, SystemInfo, Input, Handheld, Camera.
 using System;
 using System.Linq;
 using System.Collections.Generic;
