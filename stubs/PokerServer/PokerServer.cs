@@ -190,6 +190,15 @@ namespace PokerKO.Server
             return message;
         }
 
+        // pushes an event to the player, if online; message null for an event without payload
+        internal void SendEvent(ServerPlayer player, EventCode code, NetworkMessage message)
+        {
+            if (player != null && player.Peer != null)
+            {
+                player.Peer.SendEvent(new EventData { Code = (byte)code, Parameters = message != null ? TransferObject.Serialize(message) : new Dictionary<byte, object>() });
+            }
+        }
+
         private int SecondsUntil(DateTime time)
         {
             return Math.Max(0, (int)Math.Ceiling((time - Now).TotalSeconds));
