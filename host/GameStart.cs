@@ -1,7 +1,10 @@
 using PokerKO.Server;
+using PokerKO.UI.Components.Table;
 using PokerKO.UI.Game;
 using PokerKO.UI.LoadingScreen;
 using PokerKO.UI.Lobby;
+using PokerKO.UI.Lobby.Components.ChallengeableFriendItem;
+using PokerKO.UI.Lobby.Components.NonAppFriendItem;
 using PokerKO.UI.Tournament;
 using PokerKO.UI.Tutorial;
 using SyroLio.Core;
@@ -23,11 +26,20 @@ namespace PokerKO.Host
             Player.RegisterScene("Lobby", typeof(LobbySceneController));
             Player.RegisterScene("Game", typeof(GameSceneController));
             Player.RegisterScene("Tournament", typeof(TournamentSceneController));
+            RegisterPrefabValues();
 
             server = server ?? new PokerServer(AppModel.CurrentServerVersion);
             server.Register(ServerUrl());
             SceneManager.LoadScene(kFirstScene);
             return server;
+        }
+
+        // What Unity's editor set in the scenes and prefabs that the code doesn't give.
+        private static void RegisterPrefabValues()
+        {
+            // A table row of friends holds as many cells as its table has columns (UIService: 2 who don't play, 3 to challenge).
+            Player.RegisterPrefabValue(typeof(NonAppFriendItemCompositeCell), "CellArr", new TableCell[2]);
+            Player.RegisterPrefabValue(typeof(ChallengeableFriendItemCompositeCell), "CellArr", new TableCell[3]);
         }
 
         // The server URL setting: the saved model's, else the app's default.

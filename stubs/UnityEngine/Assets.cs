@@ -80,7 +80,7 @@ namespace UnityEngine
             return type;
         }
 
-        private static IEnumerable<Type> LoadableTypes(System.Reflection.Assembly assembly)
+        internal static IEnumerable<Type> LoadableTypes(System.Reflection.Assembly assembly)
         {
             try
             {

@@ -17,6 +17,8 @@ namespace UnityEngine
         internal const int kMaxFillDepth = 8;
 
         private static readonly Dictionary<Type, FieldInfo[]> _fields = new Dictionary<Type, FieldInfo[]>();
+        private static readonly Dictionary<(Type, Type), Type[]> _heldTypes = new Dictionary<(Type, Type), Type[]>();
+        private static readonly Dictionary<Assembly, HashSet<Type>> _fieldTypes = new Dictionary<Assembly, HashSet<Type>>();
 
         // Builds a root object named after the type with that component, its fields filled; an asset (no lifecycle) until the caller puts it in a scene.
         internal static GameObject Build(Type componentType)
@@ -30,7 +32,7 @@ namespace UnityEngine
                 var component = go.AddComponent(componentType);
                 if (component != null)
                 {
-                    Fill(component, go, 0, new List<Component> { component });
+                    FillAsEdited(component, go, 0, new List<Component> { component });
                 }
             }
             finally
@@ -126,9 +128,10 @@ namespace UnityEngine
                 if (element != null)
                 {
                     var list = value as IList;
+                    var held = HeldTypes(element, target.GetType());
                     if (list == null)
                     {
-                        int length = element.IsAbstract || element.IsInterface ? 0 : kDefaultCollectionLength;
+                        int length = element.IsAbstract || element.IsInterface ? held.Length : kDefaultCollectionLength;
                         list = type.IsArray ? Array.CreateInstance(element, length) : (IList)Activator.CreateInstance(type);
                         if (!type.IsArray)
                         {
@@ -141,9 +144,9 @@ namespace UnityEngine
                     }
                     for (int i = 0; i < list.Count; i++)
                     {
-                        if (IsMissing(list[i]))
+                        if (IsMissing(list[i]) && held.Length > 0)
                         {
-                            var made = Make(element, name + i, host, depth, chain);
+                            var made = Make(element, held[i % held.Length], name + i, host, depth, chain);
                             if (made != null)
                             {
                                 list[i] = made;
@@ -153,7 +156,8 @@ namespace UnityEngine
                 }
                 else if (IsMissing(value))
                 {
-                    var made = Make(type, name, host, depth, chain);
+                    var held = HeldTypes(type, target.GetType());
+                    var made = Make(type, held.Length == 1 ? held[0] : type, name, host, depth, chain);
                     if (made != null)
                     {
                         field.SetValue(target, made);
@@ -162,45 +166,108 @@ namespace UnityEngine
             }
         }
 
+        // Fills a component built here with what the host registered as set in Unity's editor for its type (Player.RegisterPrefabValue):
+        // its own fields first (an array given its length gets its slots filled), then, once its children are built, paths into them.
+        private static void FillAsEdited(Component component, GameObject host, int depth, List<Component> chain)
+        {
+            var values = Player.PrefabValues(component.GetType());
+            var nested = values.Where(pair => pair.Key.IndexOfAny(new[] { '.', '[' }) >= 0).ToArray();
+            foreach (var pair in values.Except(nested))
+            {
+                SetPath(component, pair.Key, pair.Value);
+            }
+            Fill(component, host, depth, chain);
+            foreach (var pair in nested)
+            {
+                SetPath(component, pair.Key, pair.Value);
+            }
+        }
+
+        // Sets the value at a path of serialized fields, "field", "field.field" or "field[i].field"; an array value is copied.
+        private static void SetPath(object target, string path, object value)
+        {
+            var parts = path.Split('.');
+            for (int p = 0; p < parts.Length && target != null; p++)
+            {
+                var part = parts[p];
+                int index = -1;
+                var bracket = part.IndexOf('[');
+                if (bracket >= 0)
+                {
+                    index = int.Parse(part.Substring(bracket + 1, part.Length - bracket - 2));
+                    part = part.Substring(0, bracket);
+                }
+                var field = SerializedFields(target.GetType()).FirstOrDefault(f => f.Name == part);
+                if (field == null)
+                {
+                    Debug.LogError("Player.RegisterPrefabValue: " + target.GetType().Name + " has no serialized field " + part);
+                    return;
+                }
+                if (p < parts.Length - 1 || index >= 0)
+                {
+                    var next = field.GetValue(target);
+                    if (index >= 0)
+                    {
+                        var list = (IList)next;
+                        if (p == parts.Length - 1)
+                        {
+                            list[index] = value;
+                            return;
+                        }
+                        next = list[index];
+                    }
+                    target = next;
+                    continue;
+                }
+                var array = value as Array;
+                field.SetValue(target, array != null ? array.Clone() : value);
+            }
+        }
+
         private static bool IsMissing(object value)
         {
             return value == null || (value is Object && !Object.IsAlive((Object)value));
         }
 
-        // Makes what a serialized field of this type would have held: a child object with the component, a plain child, a new instance.
-        // A field whose type is that of a component above it (a cell's table, a view's controller) gets that component.
-        private static object Make(Type type, string name, GameObject host, int depth, List<Component> chain)
+        // Makes what a serialized field declared as this type would have held (type: the one built, see HeldTypes): a child object
+        // with the component, a plain child, a new instance. A field whose type is that of a component above it (a cell's table,
+        // a view's controller) gets that component.
+        private static object Make(Type declared, Type type, string name, GameObject host, int depth, List<Component> chain)
         {
             if (type == typeof(string))
             {
                 return string.Empty;
             }
-            if (type.IsAbstract || type.IsInterface)
-            {
-                return null;
-            }
             if (type == typeof(GameObject))
             {
                 return NewChild(name, host);
             }
-            if (typeof(Component).IsAssignableFrom(type))
+            if (typeof(Component).IsAssignableFrom(declared))
             {
                 for (int i = chain.Count - 2; i >= 0; i--)
                 {
-                    if (type.IsInstanceOfType(chain[i]))
+                    if (declared.IsInstanceOfType(chain[i]))
                     {
                         return chain[i];
                     }
+                }
+                if (type.IsAbstract || type.IsInterface)
+                {
+                    return null;
                 }
                 var child = NewChild(name, host);
                 var component = child.AddComponent(type);
                 if (component != null && !(component is Transform))
                 {
                     chain.Add(component);
-                    Fill(component, child, depth + 1, chain);
+                    FillAsEdited(component, child, depth + 1, chain);
                     chain.RemoveAt(chain.Count - 1);
                 }
                 return component;
+            }
+            if (type.IsAbstract || type.IsInterface)
+            {
+                return null;
             }
             if (typeof(Object).IsAssignableFrom(type) || type.IsValueType || type.GetConstructor(Type.EmptyTypes) == null)
             {
@@ -209,6 +276,86 @@ namespace UnityEngine
             var instance = Activator.CreateInstance(type);
             Fill(instance, host, depth + 1, chain);
             return instance;
+        }
+
+        // The component types a field declared as `declared` held on an owner of that type: the prefab held the one the owner's code was
+        // written for. Of the declared type (if concrete) and its concrete subclasses in the owner's assembly, those nearest the owner:
+        // the longest namespace in common, then the longest start of the class name in common. The declared type when it is among them
+        // or when they are subclasses some field declares (they have their own places); else the nearest ones (an array of an abstract
+        // type holds one of each: a hand-rank's card presets).
+        private static Type[] HeldTypes(Type declared, Type owner)
+        {
+            Type[] held;
+            if (_heldTypes.TryGetValue((declared, owner), out held))
+            {
+                return held;
+            }
+            held = new[] { declared };
+            if (typeof(Component).IsAssignableFrom(declared) && !declared.IsSealed && declared.Assembly == owner.Assembly)
+            {
+                var candidates = Resources.LoadableTypes(owner.Assembly)
+                    .Where(t => declared.IsAssignableFrom(t) && !t.IsAbstract && !t.IsGenericTypeDefinition)
+                    .OrderBy(t => t.Name)
+                    .ToArray();
+                var nearest = candidates
+                    .GroupBy(t => (CommonLength(t.Namespace, owner.Namespace, '.'), CommonLength(t.Name, owner.Name, null)))
+                    .OrderByDescending(g => g.Key.Item1).ThenByDescending(g => g.Key.Item2)
+                    .Select(g => g.ToArray())
+                    .FirstOrDefault();
+                if (nearest != null && !nearest.Contains(declared) && (declared.IsAbstract || !nearest.Any(FieldTypes(owner.Assembly).Contains)))
+                {
+                    held = nearest;
+                }
+                else if (declared.IsAbstract)
+                {
+                    held = new Type[0];
+                }
+            }
+            else if (declared.IsAbstract || declared.IsInterface)
+            {
+                held = new Type[0];
+            }
+            _heldTypes[(declared, owner)] = held;
+            return held;
+        }
+
+        // The types the serialized fields of the assembly's components declare (an array's or list's element type).
+        private static HashSet<Type> FieldTypes(Assembly assembly)
+        {
+            HashSet<Type> types;
+            if (!_fieldTypes.TryGetValue(assembly, out types))
+            {
+                types = new HashSet<Type>(Resources.LoadableTypes(assembly)
+                    .Where(t => typeof(Component).IsAssignableFrom(t) && !t.IsGenericTypeDefinition)
+                    .SelectMany(SerializedFields)
+                    .Select(f => ElementType(f.FieldType) ?? f.FieldType));
+                _fieldTypes[assembly] = types;
+            }
+            return types;
+        }
+
+        // How many parts (split at separator) or, without one, characters two names begin with in common.
+        private static int CommonLength(string a, string b, char? separator)
+        {
+            a = a ?? "";
+            b = b ?? "";
+            if (separator == null)
+            {
+                int n = 0;
+                while (n < a.Length && n < b.Length && a[n] == b[n])
+                {
+                    n++;
+                }
+                return n;
+            }
+            var pa = a.Split(separator.Value);
+            var pb = b.Split(separator.Value);
+            int parts = 0;
+            while (parts < pa.Length && parts < pb.Length && pa[parts] == pb[parts])
+            {
+                parts++;
+            }
+            return parts;
         }
 
         private static GameObject NewChild(string name, GameObject host)

@@ -19,6 +19,7 @@ namespace UnityEngine
         private const float kCommandTime = 1f;
 
         private static readonly Dictionary<string, Type[]> _scenes = new Dictionary<string, Type[]>();
+        private static readonly Dictionary<Type, Dictionary<string, object>> _prefabValues = new Dictionary<Type, Dictionary<string, object>>();
         private static readonly List<Action> _pendingInput = new List<Action>();
         private static readonly Dictionary<string, Func<string, string>> _commands = new Dictionary<string, Func<string, string>>();
         private static TextWriter _out;
@@ -39,6 +40,25 @@ namespace UnityEngine
         {
             Type[] roots;
             return _scenes.TryGetValue(sceneName, out roots) ? roots : null;
+        }
+
+        // A value set in Unity's editor that the code doesn't give: every object built with that component (in a scene or a prefab) gets it
+        // at that path of serialized fields ("field", "field.field", "field[i].field"). An array gives the length; its empty slots are filled.
+        public static void RegisterPrefabValue(Type componentType, string fieldPath, object value)
+        {
+            Dictionary<string, object> values;
+            if (!_prefabValues.TryGetValue(componentType, out values))
+            {
+                values = new Dictionary<string, object>();
+                _prefabValues[componentType] = values;
+            }
+            values[fieldPath] = value;
+        }
+
+        internal static IReadOnlyDictionary<string, object> PrefabValues(Type componentType)
+        {
+            Dictionary<string, object> values;
+            return _prefabValues.TryGetValue(componentType, out values) ? values : (IReadOnlyDictionary<string, object>)new Dictionary<string, object>();
         }
 
         #endregion
