@@ -78,7 +78,7 @@ namespace PokerKO.Server
                 HourlyBonus = SecondsUntil(player.NextHourlyBonus),
                 ServerVersion = ServerVersion,
                 ConfigVersion = ConfigVersion,
-                Location = PlayerLocation.Lobby
+                Location = LocationOf(player)
             };
             // the configs go only to a client that has another version of them
             if (login.ConfigVersion != ConfigVersion)
@@ -124,13 +124,19 @@ namespace PokerKO.Server
 
         private NetworkMessage GetPersonProfile(ServerPeer peer, ServerPlayer player, NetworkMessage request)
         {
-            var message = Expect<GetPersonProfileMessage>(request);
-            var target = FindPlayer(message.PersonId);
-            if (target == null)
-            {
-                throw new OperationException((short)ErrorCode.PlayerNotFound, "no player " + message.PersonId);
-            }
+            var target = FindKnownPlayer(Expect<GetPersonProfileMessage>(request).PersonId);
             return new GetPersonProfileResponseMessage(target.Person) { Profile = target.Profile };
+        }
+
+        // the player of that id, else the operation is refused
+        private ServerPlayer FindKnownPlayer(string playerId)
+        {
+            var player = FindPlayer(playerId);
+            if (player == null)
+            {
+                throw new OperationException((short)ErrorCode.PlayerNotFound, "no player " + playerId);
+            }
+            return player;
         }
 
         private NetworkMessage UpdatePersonProfile(ServerPeer peer, ServerPlayer player, NetworkMessage request)

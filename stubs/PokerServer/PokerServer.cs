@@ -37,6 +37,7 @@ namespace PokerKO.Server
             ServerVersion = serverVersion;
             ConfigVersion = 1;
             AddAccountOperations();
+            AddTournamentOperations();
         }
 
         #region Settings
@@ -176,6 +177,7 @@ namespace PokerKO.Server
 
         public void Service()
         {
+            ServiceTournaments();
         }
 
         #endregion
