@@ -40,6 +40,10 @@ namespace PokerKO.Host
             // A table row of friends holds as many cells as its table has columns (UIService: 2 who don't play, 3 to challenge).
             Player.RegisterPrefabValue(typeof(NonAppFriendItemCompositeCell), "CellArr", new TableCell[2]);
             Player.RegisterPrefabValue(typeof(ChallengeableFriendItemCompositeCell), "CellArr", new TableCell[3]);
+
+            // The table's one remaining-cards panel and one joker panel, which the deck and the opponent's side name too.
+            Player.RegisterPrefabReference(typeof(GameSceneController), "View.RemainingCardsPanelController", "View.DeckController._remainingCardsPanelController");
+            Player.RegisterPrefabReference(typeof(GameSceneController), "View.JokerController", "View.EnemyCardPlayerController.JokerController");
         }
 
         // The server URL setting: the saved model's, else the app's default.

@@ -167,10 +167,12 @@ namespace UnityEngine
         }
 
         // Fills a component built here with what the host registered as set in Unity's editor for its type (Player.RegisterPrefabValue):
-        // its own fields first (an array given its length gets its slots filled), then, once its children are built, paths into them.
+        // its own fields first (an array given its length gets its slots filled), then, once its children are built, paths into them
+        // and the fields that name an object built elsewhere in it (Player.RegisterPrefabReference).
         private static void FillAsEdited(Component component, GameObject host, int depth, List<Component> chain)
         {
             var values = Player.PrefabValues(component.GetType());
+            var references = Player.PrefabReferences(component.GetType());
             var nested = values.Where(pair => pair.Key.IndexOfAny(new[] { '.', '[' }) >= 0).ToArray();
             foreach (var pair in values.Except(nested))
             {
@@ -181,47 +183,84 @@ namespace UnityEngine
             {
                 SetPath(component, pair.Key, pair.Value);
             }
+            foreach (var pair in references)
+            {
+                // the object built for the field goes: the prefab had only the other
+                var own = GetPath(component, pair.Key) as Component;
+                var shared = GetPath(component, pair.Value);
+                SetPath(component, pair.Key, shared);
+                if (own != null && own != shared && own.gameObject != host)
+                {
+                    World.DestroyNow(own.gameObject);
+                }
+            }
         }
 
-        // Sets the value at a path of serialized fields, "field", "field.field" or "field[i].field"; an array value is copied.
-        private static void SetPath(object target, string path, object value)
+        // The value at a path of serialized fields from target: "field", "field.field" or "field[i].field"; null where one is missing.
+        private static object GetPath(object target, string path)
         {
-            var parts = path.Split('.');
-            for (int p = 0; p < parts.Length && target != null; p++)
+            foreach (var part in path.Split('.'))
             {
-                var part = parts[p];
-                int index = -1;
-                var bracket = part.IndexOf('[');
-                if (bracket >= 0)
+                if (target == null)
                 {
-                    index = int.Parse(part.Substring(bracket + 1, part.Length - bracket - 2));
-                    part = part.Substring(0, bracket);
+                    return null;
                 }
-                var field = SerializedFields(target.GetType()).FirstOrDefault(f => f.Name == part);
+                int index;
+                var field = PathField(target, part, out index);
                 if (field == null)
                 {
-                    Debug.LogError("Player.RegisterPrefabValue: " + target.GetType().Name + " has no serialized field " + part);
-                    return;
+                    return null;
                 }
-                if (p < parts.Length - 1 || index >= 0)
+                target = field.GetValue(target);
+                if (index >= 0)
                 {
-                    var next = field.GetValue(target);
-                    if (index >= 0)
-                    {
-                        var list = (IList)next;
-                        if (p == parts.Length - 1)
-                        {
-                            list[index] = value;
-                            return;
-                        }
-                        next = list[index];
-                    }
-                    target = next;
-                    continue;
+                    target = ((IList)target)[index];
                 }
-                var array = value as Array;
+            }
+            return target;
+        }
+
+        // Sets the value at a path of serialized fields (see GetPath); an array value is copied.
+        private static void SetPath(object target, string path, object value)
+        {
+            var last = path.LastIndexOf('.');
+            if (last >= 0)
+            {
+                target = GetPath(target, path.Substring(0, last));
+            }
+            int index = -1;
+            var field = target == null ? null : PathField(target, path.Substring(last + 1), out index);
+            if (field == null)
+            {
+                return;
+            }
+            var array = value as Array;
+            if (index >= 0)
+            {
+                ((IList)field.GetValue(target))[index] = value;
+            }
+            else
+            {
                 field.SetValue(target, array != null ? array.Clone() : value);
             }
+        }
+
+        // The serialized field a part of a path names ("field" or "field[i]", index -1 without one); logs a part naming none.
+        private static FieldInfo PathField(object target, string part, out int index)
+        {
+            index = -1;
+            var bracket = part.IndexOf('[');
+            if (bracket >= 0)
+            {
+                index = int.Parse(part.Substring(bracket + 1, part.Length - bracket - 2));
+                part = part.Substring(0, bracket);
+            }
+            var field = SerializedFields(target.GetType()).FirstOrDefault(f => f.Name == part);
+            if (field == null)
+            {
+                Debug.LogError("Player.RegisterPrefabValue: " + target.GetType().Name + " has no serialized field " + part);
+            }
+            return field;
         }
 
         private static bool IsMissing(object value)

@@ -20,6 +20,7 @@ namespace UnityEngine
 
         private static readonly Dictionary<string, Type[]> _scenes = new Dictionary<string, Type[]>();
         private static readonly Dictionary<Type, Dictionary<string, object>> _prefabValues = new Dictionary<Type, Dictionary<string, object>>();
+        private static readonly Dictionary<Type, Dictionary<string, object>> _prefabReferences = new Dictionary<Type, Dictionary<string, object>>();
         private static readonly List<Action> _pendingInput = new List<Action>();
         private static readonly Dictionary<string, Func<string, string>> _commands = new Dictionary<string, Func<string, string>>();
         private static TextWriter _out;
@@ -46,19 +47,41 @@ namespace UnityEngine
         // at that path of serialized fields ("field", "field.field", "field[i].field"). An array gives the length; its empty slots are filled.
         public static void RegisterPrefabValue(Type componentType, string fieldPath, object value)
         {
-            Dictionary<string, object> values;
-            if (!_prefabValues.TryGetValue(componentType, out values))
-            {
-                values = new Dictionary<string, object>();
-                _prefabValues[componentType] = values;
-            }
-            values[fieldPath] = value;
+            Register(_prefabValues, componentType, fieldPath, value);
+        }
+
+        // Two fields that name one object in the prefab: in every object built with that component, the field at fieldPath names the
+        // object at path (the one built for it goes).
+        public static void RegisterPrefabReference(Type componentType, string fieldPath, string path)
+        {
+            Register(_prefabReferences, componentType, fieldPath, path);
         }
 
         internal static IReadOnlyDictionary<string, object> PrefabValues(Type componentType)
         {
+            return Registered(_prefabValues, componentType);
+        }
+
+        internal static IReadOnlyDictionary<string, string> PrefabReferences(Type componentType)
+        {
+            return Registered(_prefabReferences, componentType).ToDictionary(pair => pair.Key, pair => (string)pair.Value);
+        }
+
+        private static void Register(Dictionary<Type, Dictionary<string, object>> registry, Type componentType, string fieldPath, object value)
+        {
             Dictionary<string, object> values;
-            return _prefabValues.TryGetValue(componentType, out values) ? values : (IReadOnlyDictionary<string, object>)new Dictionary<string, object>();
+            if (!registry.TryGetValue(componentType, out values))
+            {
+                values = new Dictionary<string, object>();
+                registry[componentType] = values;
+            }
+            values[fieldPath] = value;
+        }
+
+        private static IReadOnlyDictionary<string, object> Registered(Dictionary<Type, Dictionary<string, object>> registry, Type componentType)
+        {
+            Dictionary<string, object> values;
+            return registry.TryGetValue(componentType, out values) ? values : new Dictionary<string, object>();
         }
 
         #endregion
