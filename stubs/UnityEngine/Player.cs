@@ -303,7 +303,7 @@ namespace UnityEngine
             {
                 return;
             }
-            text.Append(' ', level * 2).Append(go.name);
+            text.Append(' ', level * 2).Append(World.Label(go));
             var label = go.GetComponent<Text>();
             var input = go.GetComponent<InputField>();
             var toggle = go.GetComponent<Toggle>();
@@ -341,7 +341,7 @@ namespace UnityEngine
             }
             if (found.Count > 1)
             {
-                Print("ambiguous: " + name + " is " + string.Join(", ", found.Select(World.PathOf)));
+                Print("ambiguous: " + name + " is " + string.Join(", ", found.Select(World.LabelPath)));
             }
             else
             {

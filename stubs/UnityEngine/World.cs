@@ -74,21 +74,44 @@ namespace UnityEngine
             }
         }
 
-        internal static string PathOf(GameObject go)
-        {
-            var t = go.transform;
-            var path = t.name;
-            for (t = t._parent; t != null; t = t._parent)
-            {
-                path = t.name + "/" + path;
-            }
-            return path;
-        }
-
-        // Active objects named so, or whose path ends with the given "A/B".
+        // Active objects named so, or whose path ends with the given "A/B"; a name "A#N" is the Nth of the active siblings named A (see Label).
         internal static List<GameObject> FindActive(string nameOrPath)
         {
-            return LiveObjects().Where(go => go.activeInHierarchy && (go.name == nameOrPath || (nameOrPath.Contains("/") && ("/" + PathOf(go)).EndsWith("/" + nameOrPath)))).ToList();
+            var names = nameOrPath.Split('/');
+            return LiveObjects().Where(go => go.activeInHierarchy && EndsWith(go, names)).ToList();
+        }
+
+        private static bool EndsWith(GameObject go, string[] names)
+        {
+            var t = go.transform;
+            for (int i = names.Length - 1; i >= 0; i--, t = t._parent)
+            {
+                if (t == null || !(names[i] == t.name || names[i] == Label(t.gameObject)))
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        // What names an active object among its siblings: its name, with "#N" for the Nth when several active siblings have that name.
+        internal static string Label(GameObject go)
+        {
+            var parent = go.transform._parent;
+            var siblings = parent != null ? parent._children.Select(c => c.gameObject) : Roots();
+            var same = siblings.Where(o => o.name == go.name && o.activeInHierarchy).ToList();
+            return same.Count > 1 ? go.name + "#" + (same.IndexOf(go) + 1) : go.name;
+        }
+
+        // The path of labels that names an active object.
+        internal static string LabelPath(GameObject go)
+        {
+            var path = Label(go);
+            for (var t = go.transform._parent; t != null; t = t._parent)
+            {
+                path = Label(t.gameObject) + "/" + path;
+            }
+            return path;
         }
 
         #endregion

@@ -17,12 +17,15 @@ namespace PokerKO.Tests
             _game.Dispose();
         }
 
-        // A returning player in the lobby, the daily bonus taken and the Facebook window closed.
-        private void StartInTheLobby()
+        // A returning player of that level and chips in the lobby, the daily bonus taken and the Facebook window closed.
+        private void StartInTheLobby(int level = 0, int chips = 10000)
         {
             _game.SaveModel(new AppModel { PlayerID = "returning", TutorialFinished = true, GameSettings = new GameSettings() });
             _game.Start();
-            _game.Server.FindPlayer("returning").NextDailyBonus = _game.Server.Now.AddDays(1);
+            var player = _game.Server.FindPlayer("returning");
+            player.NextDailyBonus = _game.Server.Now.AddDays(1);
+            player.Person.Level = level;
+            player.Person.Chips = chips;
             _game.Start();
             _game.Do("click ExitButton");
         }
@@ -35,12 +38,30 @@ namespace PokerKO.Tests
             var output = _game.Do("click SettingsSubMenu") + _game.Do("click HandRankSubMenu/Button") + _game.Do("wait 1");
 
             // each row a composite cell holding its hand-rank cell, as many as the ranks the data provider gives
-            var rows = Regex.Matches(_game.Screen, "HandRankCompositeCell\\s+CellArr0\\s+RankImage\\s+Glow\\s+Name \"([^\"]+)\"")
+            var rows = Regex.Matches(_game.Screen, "HandRankCompositeCell#\\d+\\s+CellArr0\\s+RankImage\\s+Glow\\s+Name \"([^\"]+)\"")
                 .Select(m => m.Groups[1].Value).ToArray();
             Assert.Equal(14, rows.Length);
             Assert.Equal("ROYAL POKER KO", rows.First());
             Assert.Equal("HIGH CARD", rows.Last());
             Assert.DoesNotContain("Mismatching", output);
+        }
+
+        [Fact]
+        public void FrontTournamentCellOpensTheTournamentWindowWithItsTopInfo()
+        {
+            StartInTheLobby(20, 1000000);
+
+            // every tournament is open at level 20 and the buy-in paid: the scroll shows its front cell second, after the one behind it
+            var output = _game.Do("click TournamentScrollCell#2/Button") + _game.Do("wait 1");
+            var screen = _game.Screen;
+            output += _game.Do("click LobbyTournamentSubMenu/CloseButton") + _game.Do("wait 1");
+
+            Assert.Contains("Title \"RED ZAR TOURNAMENT\"", screen);
+            Assert.Contains("RuleSet \"LAST TWO ROWS CLOSED\"", screen);
+            Assert.Contains("TipInProgress \"Win the tournament 1 time to get the ring\"", screen);
+            Assert.Contains("Level \"LEVEL 20\"", screen.Substring(screen.IndexOf("LobbyTournamentSubMenu")));
+            Assert.DoesNotContain("Exception", output);
+            Assert.DoesNotContain("LobbyTournamentSubMenu", _game.Screen);
         }
     }
 }
