@@ -78,7 +78,7 @@ namespace DG.Tweening
             {
                 if (!tween.IsKilled && ReferenceEquals(tween.Target, target))
                 {
-                    tween.Kill(complete);
+                    tween.Terminate(complete);
                     killed++;
                 }
             }

@@ -1,4 +1,4 @@
-// Stand-in for DOTween's tween types (DG.Tweening.Tween, Tweener, Sequence, TweenCallback, Ease, RotateMode).
+// Stand-in for DOTween's tween types (DG.Tweening.Tween, Tweener, Sequence, TweenCallback, Ease, RotateMode, TweenExtensions.Kill).
 // A tween waits until Play() (the game was built with DOTween's auto-play off: HandRankController creates a tween
 // and plays it later), then moves its value over the duration on the engine clock and calls OnComplete.
 using System;
@@ -22,6 +22,18 @@ namespace DG.Tweening
         LocalAxisAdd
     }
 
+    // DOTween's TweenExtensions.Kill: an extension method, so a tween never made (null) is passed over.
+    public static class TweenExtensions
+    {
+        public static void Kill(this Tween t, bool complete = false)
+        {
+            if (t != null)
+            {
+                t.Terminate(complete);
+            }
+        }
+    }
+
     public abstract class Tween
     {
         internal object Target;
@@ -43,7 +55,7 @@ namespace DG.Tweening
             TweenManager.Add(this);
         }
 
-        public void Kill(bool complete = false)
+        internal void Terminate(bool complete)
         {
             if (IsKilled || Parent != null)
             {
@@ -93,7 +105,7 @@ namespace DG.Tweening
             if (_elapsed >= Duration && !IsComplete)
             {
                 Finish();
-                Kill();
+                Terminate(false);
             }
         }
 
