@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using PokerKO.Server;
 using PokerKO.UI.Components.Table;
 using PokerKO.UI.Game;
@@ -6,6 +8,7 @@ using PokerKO.UI.Lobby;
 using PokerKO.UI.Lobby.Components.ChallengeableFriendItem;
 using PokerKO.UI.Lobby.Components.NonAppFriendItem;
 using PokerKO.UI.Tournament;
+using PokerKO.UI.Tournament.Components.TournamentTree;
 using PokerKO.UI.Tutorial;
 using SyroLio.Core;
 using UnityEngine;
@@ -25,7 +28,7 @@ namespace PokerKO.Host
             Player.RegisterScene(kFirstScene, typeof(AppController), typeof(LoadingSceneController), typeof(TutorialManager));
             Player.RegisterScene("Lobby", typeof(LobbySceneController));
             Player.RegisterScene("Game", typeof(GameSceneController));
-            Player.RegisterScene("Tournament", typeof(TournamentSceneController));
+            Player.RegisterScene("Tournament", typeof(TournamentSceneController), typeof(Canvas));
             RegisterPrefabValues();
 
             server = server ?? new PokerServer(AppModel.CurrentServerVersion);
@@ -41,9 +44,25 @@ namespace PokerKO.Host
             Player.RegisterPrefabValue(typeof(NonAppFriendItemCompositeCell), "CellArr", new TableCell[2]);
             Player.RegisterPrefabValue(typeof(ChallengeableFriendItemCompositeCell), "CellArr", new TableCell[3]);
 
+            // The tournament trees: each half's rounds, of 2 and 1 matches for 8 players, of 4, 2 and 1 for 16 (then the final).
+            RegisterTournamentTree(typeof(TournamentTreeController8), 2, 1);
+            RegisterTournamentTree(typeof(TournamentTreeController16), 4, 2, 1);
+
             // The table's one remaining-cards panel and one joker panel, which the deck and the opponent's side name too.
             Player.RegisterPrefabReference(typeof(GameSceneController), "View.RemainingCardsPanelController", "View.DeckController._remainingCardsPanelController");
             Player.RegisterPrefabReference(typeof(GameSceneController), "View.JokerController", "View.EnemyCardPlayerController.JokerController");
+        }
+
+        private static void RegisterTournamentTree(Type tree, params int[] matchesByRound)
+        {
+            foreach (var half in new[] { "_left", "_right" })
+            {
+                Player.RegisterPrefabValue(tree, half, new TournamentRound[matchesByRound.Length]);
+                for (int i = 0; i < matchesByRound.Length; i++)
+                {
+                    Player.RegisterPrefabValue(tree, half + "[" + i + "]._matches", new List<TournamentMatchController>(new TournamentMatchController[matchesByRound[i]]));
+                }
+            }
         }
 
         // The server URL setting: the saved model's, else the app's default.

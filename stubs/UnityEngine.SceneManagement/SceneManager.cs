@@ -1,4 +1,5 @@
-// Stands in for Unity's SceneManager: a scene is built from the root components the host registered for its name (Player.RegisterScene).
+// Stands in for Unity's SceneManager: a scene is built from the root components the host registered for its name (Player.RegisterScene),
+// its canvases as the editor makes them.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -66,6 +67,21 @@ namespace UnityEngine.SceneManagement
             }
         }
 
+        // A scene's canvas (one not under another) carries what Unity's editor gives a new one: a CanvasScaler and a GraphicRaycaster.
+        private static void AddCanvasParts(GameObject go, bool underCanvas)
+        {
+            if (go.GetComponent<Canvas>() != null && !underCanvas)
+            {
+                go.AddComponent<UI.CanvasScaler>();
+                go.AddComponent<UI.GraphicRaycaster>();
+                underCanvas = true;
+            }
+            foreach (Transform child in go.transform)
+            {
+                AddCanvasParts(child.gameObject, underCanvas);
+            }
+        }
+
         // Destroys the previous scene's objects (not DontDestroyOnLoad ones), builds the new roots, then wakes them all.
         private static void Build(string sceneName)
         {
@@ -74,6 +90,7 @@ namespace UnityEngine.SceneManagement
             foreach (var root in roots)
             {
                 root._kind = GameObject.Kind.Scene;
+                AddCanvasParts(root, false);
             }
             foreach (var root in roots)
             {

@@ -168,7 +168,7 @@ namespace UnityEngine
 
         // Fills a component built here with what the host registered as set in Unity's editor for its type (Player.RegisterPrefabValue):
         // its own fields first (an array given its length gets its slots filled), then, once its children are built, paths into them
-        // and the fields that name an object built elsewhere in it (Player.RegisterPrefabReference).
+        // (what they hold filled in turn) and the fields that name an object built elsewhere in it (Player.RegisterPrefabReference).
         private static void FillAsEdited(Component component, GameObject host, int depth, List<Component> chain)
         {
             var values = Player.PrefabValues(component.GetType());
@@ -182,6 +182,12 @@ namespace UnityEngine
             foreach (var pair in nested)
             {
                 SetPath(component, pair.Key, pair.Value);
+                var last = pair.Key.LastIndexOf('.');
+                var owner = last >= 0 ? GetPath(component, pair.Key.Substring(0, last)) : component;
+                if (owner != null)
+                {
+                    Fill(owner, host, depth + 1, chain);
+                }
             }
             foreach (var pair in references)
             {
@@ -220,9 +226,24 @@ namespace UnityEngine
             return target;
         }
 
-        // Sets the value at a path of serialized fields (see GetPath); an array value is copied.
+        // Sets the value at a path of serialized fields (see GetPath); an array or list is copied.
         private static void SetPath(object target, string path, object value)
         {
+            var array = value as Array;
+            var list = value as IList;
+            if (array != null)
+            {
+                value = array.Clone();
+            }
+            else if (list != null)
+            {
+                var copy = (IList)Activator.CreateInstance(value.GetType());
+                foreach (var item in list)
+                {
+                    copy.Add(item);
+                }
+                value = copy;
+            }
             var last = path.LastIndexOf('.');
             if (last >= 0)
             {
@@ -234,14 +255,13 @@ namespace UnityEngine
             {
                 return;
             }
-            var array = value as Array;
             if (index >= 0)
             {
                 ((IList)field.GetValue(target))[index] = value;
             }
             else
             {
-                field.SetValue(target, array != null ? array.Clone() : value);
+                field.SetValue(target, value);
             }
         }
 
