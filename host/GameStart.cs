@@ -1,10 +1,14 @@
 using System;
 using System.Collections.Generic;
+using PokerKO.Configs;
+using PokerKO.Net.Messages.Chat;
 using PokerKO.Server;
 using PokerKO.UI.Components.Table;
 using PokerKO.UI.Game;
+using PokerKO.UI.Game.Components;
 using PokerKO.UI.LoadingScreen;
 using PokerKO.UI.Lobby;
+using PokerKO.UI.Lobby.Components;
 using PokerKO.UI.Lobby.Components.ChallengeableFriendItem;
 using PokerKO.UI.Lobby.Components.NonAppFriendItem;
 using PokerKO.UI.Tournament;
@@ -21,6 +25,8 @@ namespace PokerKO.Host
     public static class GameStart
     {
         public const string kFirstScene = "LoadingScreen";
+
+        private static readonly int[] kBetModifiers = { 1, 2, 3, 4, 5 };
 
         // Registers the scenes and the server stand-in under the app's server URL setting, and loads the first scene.
         public static PokerServer Start(PokerServer server = null)
@@ -48,9 +54,40 @@ namespace PokerKO.Host
             RegisterTournamentTree(typeof(TournamentTreeController8), 2, 1);
             RegisterTournamentTree(typeof(TournamentTreeController16), 4, 2, 1);
 
+            // The table's betting buttons bet 1 to 5 buy-ins (the bet modifiers the server offers); its chat panel offers each phrase and smiley.
+            for (int i = 0; i < kBetModifiers.Length; i++)
+            {
+                Player.RegisterPrefabValue(typeof(BettingController), "_buyInButtons[" + i + "]._buyInModifier", kBetModifiers[i]);
+            }
+            RegisterOneOfEach<ChatPhraseType>(typeof(ChatPanelController), "_chatPhraseControllers", typeof(ChatPhraseController), "_chatPhraseType");
+            RegisterOneOfEach<SmileyFaceType>(typeof(ChatPanelController), "_smileyFaceControllers", typeof(SmileyFaceController), "_smileyFaceType");
+
+            // The daily bonus window's sections, its 3 jokers and its animations hidden until shown; the store button's offer countdown
+            // shows with its offer.
+            Player.RegisterPrefabValue(typeof(DailyBonusWindowController), "_megaBonusObject.BonusType", DailyBonusStrings.BonusType.MegaBonus);
+            Player.RegisterPrefabValue(typeof(DailyBonusWindowController), "_friendsBonusObject.BonusType", DailyBonusStrings.BonusType.FriendsBonus);
+            Player.RegisterPrefabValue(typeof(DailyBonusWindowController), "_consecutiveDaysBonusObject.BonusType", DailyBonusStrings.BonusType.ConsecutiveBonus);
+            Player.RegisterPrefabValue(typeof(DailyBonusWindowController), "_jokers", new GameObject[3]);
+            foreach (var hidden in new[] { "_jokers[0]", "_jokers[1]", "_jokers[2]", "_coinsAnimation", "_arrowsAnimation" })
+            {
+                Player.RegisterPrefabInactive(typeof(DailyBonusWindowController), hidden);
+            }
+            Player.RegisterPrefabParent(typeof(StoreButtonController), "_offerCountdownText", "_storeButtonPromotion");
+
             // The table's one remaining-cards panel and one joker panel, which the deck and the opponent's side name too.
             Player.RegisterPrefabReference(typeof(GameSceneController), "View.RemainingCardsPanelController", "View.DeckController._remainingCardsPanelController");
             Player.RegisterPrefabReference(typeof(GameSceneController), "View.JokerController", "View.EnemyCardPlayerController.JokerController");
+        }
+
+        // An array of controllers holding one of each value of an enum, in order.
+        private static void RegisterOneOfEach<TEnum>(Type owner, string arrayField, Type controller, string valueField) where TEnum : Enum
+        {
+            var values = Enum.GetValues(typeof(TEnum));
+            Player.RegisterPrefabValue(owner, arrayField, Array.CreateInstance(controller, values.Length));
+            for (int i = 0; i < values.Length; i++)
+            {
+                Player.RegisterPrefabValue(owner, arrayField + "[" + i + "]." + valueField, values.GetValue(i));
+            }
         }
 
         private static void RegisterTournamentTree(Type tree, params int[] matchesByRound)

@@ -166,40 +166,59 @@ namespace UnityEngine
             }
         }
 
-        // Fills a component built here with what the host registered as set in Unity's editor for its type (Player.RegisterPrefabValue):
-        // its own fields first (an array given its length gets its slots filled), then, once its children are built, paths into them
-        // (what they hold filled in turn) and the fields that name an object built elsewhere in it (Player.RegisterPrefabReference).
+        // Fills a component built here with what the host registered as set in Unity's editor for its type (Player.RegisterPrefab*):
+        // the values of its own fields first (an array given its length gets its slots filled), then, once its children are built, values
+        // at paths into them (what they hold filled in turn), the fields that name an object built elsewhere in it, parents and inactive objects.
         private static void FillAsEdited(Component component, GameObject host, int depth, List<Component> chain)
         {
-            var values = Player.PrefabValues(component.GetType());
-            var references = Player.PrefabReferences(component.GetType());
-            var nested = values.Where(pair => pair.Key.IndexOfAny(new[] { '.', '[' }) >= 0).ToArray();
-            foreach (var pair in values.Except(nested))
+            var edits = Player.PrefabEdits(component.GetType());
+            var values = edits.Where(e => e.EditKind == PrefabEdit.Kind.Value).ToArray();
+            var nested = values.Where(e => e.Path.IndexOfAny(new[] { '.', '[' }) >= 0).ToArray();
+            foreach (var edit in values.Except(nested))
             {
-                SetPath(component, pair.Key, pair.Value);
+                SetPath(component, edit.Path, edit.Value);
             }
             Fill(component, host, depth, chain);
-            foreach (var pair in nested)
+            foreach (var edit in nested)
             {
-                SetPath(component, pair.Key, pair.Value);
-                var last = pair.Key.LastIndexOf('.');
-                var owner = last >= 0 ? GetPath(component, pair.Key.Substring(0, last)) : component;
+                SetPath(component, edit.Path, edit.Value);
+                var last = edit.Path.LastIndexOf('.');
+                var owner = last >= 0 ? GetPath(component, edit.Path.Substring(0, last)) : component;
                 if (owner != null)
                 {
-                    Fill(owner, host, depth + 1, chain);
+                    Fill(owner, owner is Component ? ((Component)owner).gameObject : host, depth + 1, chain);
                 }
             }
-            foreach (var pair in references)
+            foreach (var edit in edits)
             {
-                // the object built for the field goes: the prefab had only the other
-                var own = GetPath(component, pair.Key) as Component;
-                var shared = GetPath(component, pair.Value);
-                SetPath(component, pair.Key, shared);
-                if (own != null && own != shared && own.gameObject != host)
+                var path = edit.Value as string;
+                switch (edit.EditKind)
                 {
-                    World.DestroyNow(own.gameObject);
+                    case PrefabEdit.Kind.Reference:
+                        // the object built for the field goes: the prefab had only the other
+                        var own = GetPath(component, edit.Path) as Component;
+                        var shared = GetPath(component, path);
+                        SetPath(component, edit.Path, shared);
+                        if (own != null && own != shared && own.gameObject != host)
+                        {
+                            World.DestroyNow(own.gameObject);
+                        }
+                        break;
+                    case PrefabEdit.Kind.Parent:
+                        GameObjectAt(component, edit.Path)?.transform.SetParent(GameObjectAt(component, path)?.transform, false);
+                        break;
+                    case PrefabEdit.Kind.Inactive:
+                        GameObjectAt(component, edit.Path)?.SetActive(false);
+                        break;
                 }
             }
+        }
+
+        // The object at a path of serialized fields naming a GameObject or a component.
+        private static GameObject GameObjectAt(object target, string path)
+        {
+            var value = GetPath(target, path);
+            return value as GameObject ?? (value as Component)?.gameObject;
         }
 
         // The value at a path of serialized fields from target: "field", "field.field" or "field[i].field"; null where one is missing.
@@ -434,6 +453,29 @@ namespace UnityEngine
         }
 
         #endregion
+    }
+
+    // What the host registered as set in Unity's editor for a component type (see Player.RegisterPrefab*).
+    internal sealed class PrefabEdit
+    {
+        internal enum Kind
+        {
+            Value,
+            Reference,
+            Parent,
+            Inactive
+        }
+
+        internal readonly Kind EditKind;
+        internal readonly string Path;
+        internal readonly object Value;
+
+        internal PrefabEdit(Kind kind, string path, object value)
+        {
+            EditKind = kind;
+            Path = path;
+            Value = value;
+        }
     }
 
     // Instantiate: copies a hierarchy (same names, components, serialized fields), remapping references inside it to the copies.

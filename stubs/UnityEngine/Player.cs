@@ -19,8 +19,7 @@ namespace UnityEngine
         private const float kCommandTime = 1f;
 
         private static readonly Dictionary<string, Type[]> _scenes = new Dictionary<string, Type[]>();
-        private static readonly Dictionary<Type, Dictionary<string, object>> _prefabValues = new Dictionary<Type, Dictionary<string, object>>();
-        private static readonly Dictionary<Type, Dictionary<string, object>> _prefabReferences = new Dictionary<Type, Dictionary<string, object>>();
+        private static readonly Dictionary<Type, List<PrefabEdit>> _prefabEdits = new Dictionary<Type, List<PrefabEdit>>();
         private static readonly List<Action> _pendingInput = new List<Action>();
         private static readonly Dictionary<string, Func<string, string>> _commands = new Dictionary<string, Func<string, string>>();
         private static TextWriter _out;
@@ -43,45 +42,49 @@ namespace UnityEngine
             return _scenes.TryGetValue(sceneName, out roots) ? roots : null;
         }
 
-        // A value set in Unity's editor that the code doesn't give: every object built with that component (in a scene or a prefab) gets it
-        // at that path of serialized fields ("field", "field.field", "field[i].field"). An array gives the length; its empty slots are filled.
+        // What Unity's editor set in a scene or prefab that the code doesn't give, for every object built with that component; paths are
+        // of serialized fields from it: "field", "field.field", "field[i].field".
+
+        // A value at the path. An array or list gives the length; its empty slots are filled.
         public static void RegisterPrefabValue(Type componentType, string fieldPath, object value)
         {
-            Register(_prefabValues, componentType, fieldPath, value);
+            AddEdit(componentType, new PrefabEdit(PrefabEdit.Kind.Value, fieldPath, value));
         }
 
-        // Two fields that name one object in the prefab: in every object built with that component, the field at fieldPath names the
-        // object at path (the one built for it goes).
+        // Two fields that name one object: the field at fieldPath names the object at path (the one built for it goes).
         public static void RegisterPrefabReference(Type componentType, string fieldPath, string path)
         {
-            Register(_prefabReferences, componentType, fieldPath, path);
+            AddEdit(componentType, new PrefabEdit(PrefabEdit.Kind.Reference, fieldPath, path));
         }
 
-        internal static IReadOnlyDictionary<string, object> PrefabValues(Type componentType)
+        // The object at fieldPath is a child of the object at parentPath (shown and hidden with it).
+        public static void RegisterPrefabParent(Type componentType, string fieldPath, string parentPath)
         {
-            return Registered(_prefabValues, componentType);
+            AddEdit(componentType, new PrefabEdit(PrefabEdit.Kind.Parent, fieldPath, parentPath));
         }
 
-        internal static IReadOnlyDictionary<string, string> PrefabReferences(Type componentType)
+        // The object at fieldPath is kept inactive until the code shows it.
+        public static void RegisterPrefabInactive(Type componentType, string fieldPath)
         {
-            return Registered(_prefabReferences, componentType).ToDictionary(pair => pair.Key, pair => (string)pair.Value);
+            AddEdit(componentType, new PrefabEdit(PrefabEdit.Kind.Inactive, fieldPath, null));
         }
 
-        private static void Register(Dictionary<Type, Dictionary<string, object>> registry, Type componentType, string fieldPath, object value)
+        internal static IList<PrefabEdit> PrefabEdits(Type componentType)
         {
-            Dictionary<string, object> values;
-            if (!registry.TryGetValue(componentType, out values))
+            List<PrefabEdit> edits;
+            return _prefabEdits.TryGetValue(componentType, out edits) ? edits : new List<PrefabEdit>();
+        }
+
+        private static void AddEdit(Type componentType, PrefabEdit edit)
+        {
+            List<PrefabEdit> edits;
+            if (!_prefabEdits.TryGetValue(componentType, out edits))
             {
-                values = new Dictionary<string, object>();
-                registry[componentType] = values;
+                edits = new List<PrefabEdit>();
+                _prefabEdits[componentType] = edits;
             }
-            values[fieldPath] = value;
-        }
-
-        private static IReadOnlyDictionary<string, object> Registered(Dictionary<Type, Dictionary<string, object>> registry, Type componentType)
-        {
-            Dictionary<string, object> values;
-            return registry.TryGetValue(componentType, out values) ? values : new Dictionary<string, object>();
+            edits.RemoveAll(e => e.EditKind == edit.EditKind && e.Path == edit.Path);
+            edits.Add(edit);
         }
 
         #endregion
