@@ -205,7 +205,12 @@ namespace UnityEngine
                         }
                         break;
                     case PrefabEdit.Kind.Parent:
-                        GameObjectAt(component, edit.Path)?.transform.SetParent(GameObjectAt(component, path)?.transform, false);
+                        var child = GameObjectAt(component, edit.Path);
+                        var parent = GameObjectAt(component, path);
+                        if (child != null && parent != null)
+                        {
+                            child.transform.SetParent(parent.transform, false);
+                        }
                         break;
                     case PrefabEdit.Kind.Inactive:
                         GameObjectAt(component, edit.Path)?.SetActive(false);
@@ -297,7 +302,7 @@ namespace UnityEngine
             var field = SerializedFields(target.GetType()).FirstOrDefault(f => f.Name == part);
             if (field == null)
             {
-                Debug.LogError("Player.RegisterPrefabValue: " + target.GetType().Name + " has no serialized field " + part);
+                Debug.LogError("Player.RegisterPrefab*: " + target.GetType().Name + " has no serialized field " + part);
             }
             return field;
         }
