@@ -37,6 +37,9 @@ namespace PokerKO.Server
         // the player's match that MatchStart announced, until it is played
         public string AnnouncedMatchId { get; set; }
 
+        // the tree waits until then for its next step (a seat taken, a match announced or played)
+        public DateTime PausedUntil { get; set; }
+
         // the player is at the table for the announced match
         public bool IsPlayingMatch { get; set; }
 

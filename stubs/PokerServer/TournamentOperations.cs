@@ -59,6 +59,10 @@ namespace PokerKO.Server
         // how long the server takes to play a match between two stand-ins
         public TimeSpan StandInMatchDuration { get; set; } = TimeSpan.FromSeconds(15);
 
+        // the time a tree takes for a step of its own: each stand-in taking a seat after the player joined, the
+        // announcement of his match again when he comes back to the tree
+        public TimeSpan TournamentPace { get; set; } = TimeSpan.FromSeconds(0.5);
+
         // the tree the player is in, until he leaves it
         public ServerTournament FindTournament(string playerId)
         {
@@ -114,7 +118,7 @@ namespace PokerKO.Server
 
             player.Person.Chips -= info.BuyIn;
             player.Profile.FindRing(type).Participations++;
-            _tournaments.Add(new ServerTournament(info, player));
+            _tournaments.Add(new ServerTournament(info, player) { PausedUntil = Now + TournamentPace });
             return new JoinTournamentResponseMessage { Person = player.Person, Profile = player.Profile };
         }
 
@@ -147,6 +151,7 @@ namespace PokerKO.Server
             if (!tournament.IsPlayingMatch)
             {
                 tournament.AnnouncedMatchId = null;
+                tournament.PausedUntil = Now + TournamentPace;
             }
             return new TournamentUpdateMessage { Tournament = tournament.Tournament };
         }
@@ -190,10 +195,17 @@ namespace PokerKO.Server
         {
             foreach (var tournament in _tournaments.ToList())
             {
+                if (Now < tournament.PausedUntil)
+                {
+                    continue;
+                }
                 if (!tournament.IsFull)
                 {
-                    FillTournament(tournament);
-                    SendEvent(tournament.Player, EventCode.TournamentStart, new TournamentUpdateMessage { Tournament = tournament.Tournament });
+                    SeatStandIn(tournament);
+                    tournament.PausedUntil = Now + TournamentPace;
+                    SendEvent(tournament.Player, tournament.IsFull ? EventCode.TournamentStart : EventCode.TournamentUpdate,
+                              new TournamentUpdateMessage { Tournament = tournament.Tournament });
+                    continue;
                 }
 
                 var changed = false;
@@ -231,19 +243,13 @@ namespace PokerKO.Server
             }
         }
 
-        // the free seats go to stand-ins of the tournament's level who play no other tournament
-        private void FillTournament(ServerTournament tournament)
+        // the next free seat goes to a stand-in of the tournament's level who plays no other tournament
+        private void SeatStandIn(ServerTournament tournament)
         {
             var level = tournament.Info.LevelRequirement;
-            var free = _standIns
-                .Where(s => s.Person.Level >= level && !_tournaments.Any(t => !t.IsFinished && t.HasPlayer(s.Person.Id)))
-                .ToList();
-            while (!tournament.IsFull)
-            {
-                var standIn = free.FirstOrDefault() ?? CreateStandIn(level);
-                free.Remove(standIn);
-                tournament.Seat(standIn.Person.Id);
-            }
+            var standIn = _standIns.FirstOrDefault(s => s.Person.Level >= level && !_tournaments.Any(t => !t.IsFinished && t.HasPlayer(s.Person.Id)))
+                          ?? CreateStandIn(level);
+            tournament.Seat(standIn.Person.Id);
         }
 
         private ServerPlayer CreateStandIn(int level)

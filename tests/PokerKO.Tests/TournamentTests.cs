@@ -43,17 +43,23 @@ namespace PokerKO.Tests
         public void RestartedAppTakesThePlayerBackIntoTheTree()
         {
             var player = StartInLobby(10000);
+            // back while stand-ins still take their seats
             JoinRome();
+            Assert.False(_game.Server.FindTournament(kPlayerId).IsFull);
             var tournament = _game.Server.FindTournament(kPlayerId);
             Assert.NotNull(tournament);
+            var received = _game.Server.Received.Count;
 
-            _game.Start(4f);
+            _game.Start(5f);
 
             var screen = _game.Screen;
             Assert.Contains("TournamentTreeController8", screen);
             var opponent = _game.Server.FindPlayer(tournament.PlayerMatch.GetOpponent(kPlayerId));
             Assert.Contains("Name \"" + opponent.Person.Name + "\"", screen);
-            Assert.Contains(_game.Server.Received, r => r.Code == OperationCode.GetTournament);
+            // the tree again, its match announced again and the client ready for it
+            var sinceRestart = _game.Server.Received.Skip(received).Select(r => r.Code).ToList();
+            Assert.Contains(OperationCode.GetTournament, sinceRestart);
+            Assert.Contains(OperationCode.MatchReady, sinceRestart);
             Assert.Equal(0, player.Person.Chips);
         }
 
@@ -76,7 +82,6 @@ namespace PokerKO.Tests
         {
             _game.Do("click TournamentScrollCell#3/Button");
             _game.Do("click PlayButton/Button");
-            _game.Do("wait 2");
         }
     }
 }
