@@ -14,7 +14,6 @@ namespace AppStore
     public static class Billing
     {
         private static int _approvedPurchases;
-        private static int _transactions;
 
         // For a test: the next purchases (this many) are paid.
         public static void ApprovePurchases(int count)
@@ -29,7 +28,7 @@ namespace AppStore
             {
                 _approvedPurchases--;
                 result.IsSuccess = true;
-                result.TransactionId = "transaction-" + (++_transactions);
+                result.TransactionId = "transaction-" + Guid.NewGuid().ToString("N");
             }
             else
             {

@@ -8,6 +8,7 @@ using PokerKO.UI.Components;
 using PokerKO.UI.Lobby.Components;
 using PokerKO.UI.Lobby.Submenus;
 using PokerKO.Net;
+using PokerKO.Net.Commands;
 using PokerKO.Net.Messages;
 using PokerKO.Net.Messages.StorePurchase;
 
@@ -29,7 +30,11 @@ namespace PokerKO.UI.Lobby.States
 			Controller.View.TopPanelInfo.Model = Controller.Model.Player;
             foreach (var storePurchase in AppModel.Instance.StorePurchases)
             {
-                MonoSingleton<PokerApp>.Instance.StorePurchase(storePurchase);
+                MonoSingleton<PokerApp>.Instance.StorePurchase(storePurchase).AddResponder(new Responder<PokerRemoteCommand>(command =>
+                {
+                    AppModel.Instance.StorePurchases.Remove(storePurchase);
+                    AppModel.Instance.SetChanged();
+                }));
             }
 		    ApplyDailyBonusOrReady();
 		}
