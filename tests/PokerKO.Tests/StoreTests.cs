@@ -16,7 +16,7 @@ namespace PokerKO.Tests
     {
         private const string kPlayerId = "buyer";
         // the rows come in reverse: the second from the end is the $1.99 package
-        private const string kPrice199Row = "CellArr0/Button#5";
+        private const string kPrice199Row = "StoreItemCompositeCell#5/CellArr0/Button";
 
         private readonly GameRun _game = new GameRun();
 
