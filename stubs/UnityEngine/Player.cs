@@ -19,7 +19,7 @@ namespace UnityEngine
         private const float kCommandTime = 1f;
 
         private static readonly Dictionary<string, Type[]> _scenes = new Dictionary<string, Type[]>();
-        private static readonly Dictionary<Type, Dictionary<string, object>> _prefabValues = new Dictionary<Type, Dictionary<string, object>>();
+        private static readonly Dictionary<Type, List<PrefabEdit>> _prefabEdits = new Dictionary<Type, List<PrefabEdit>>();
         private static readonly List<Action> _pendingInput = new List<Action>();
         private static readonly Dictionary<string, Func<string, string>> _commands = new Dictionary<string, Func<string, string>>();
         private static TextWriter _out;
@@ -42,23 +42,49 @@ namespace UnityEngine
             return _scenes.TryGetValue(sceneName, out roots) ? roots : null;
         }
 
-        // A value set in Unity's editor that the code doesn't give: every object built with that component (in a scene or a prefab) gets it
-        // at that path of serialized fields ("field", "field.field", "field[i].field"). An array gives the length; its empty slots are filled.
+        // What Unity's editor set in a scene or prefab that the code doesn't give, for every object built with that component; paths are
+        // of serialized fields from it: "field", "field.field", "field[i].field".
+
+        // A value at the path. An array or list gives the length; its empty slots are filled.
         public static void RegisterPrefabValue(Type componentType, string fieldPath, object value)
         {
-            Dictionary<string, object> values;
-            if (!_prefabValues.TryGetValue(componentType, out values))
-            {
-                values = new Dictionary<string, object>();
-                _prefabValues[componentType] = values;
-            }
-            values[fieldPath] = value;
+            AddEdit(componentType, new PrefabEdit(PrefabEdit.Kind.Value, fieldPath, value));
         }
 
-        internal static IReadOnlyDictionary<string, object> PrefabValues(Type componentType)
+        // Two fields that name one object: the field at fieldPath names the object at path (the one built for it goes).
+        public static void RegisterPrefabReference(Type componentType, string fieldPath, string path)
         {
-            Dictionary<string, object> values;
-            return _prefabValues.TryGetValue(componentType, out values) ? values : (IReadOnlyDictionary<string, object>)new Dictionary<string, object>();
+            AddEdit(componentType, new PrefabEdit(PrefabEdit.Kind.Reference, fieldPath, path));
+        }
+
+        // The object at fieldPath is a child of the object at parentPath (shown and hidden with it).
+        public static void RegisterPrefabParent(Type componentType, string fieldPath, string parentPath)
+        {
+            AddEdit(componentType, new PrefabEdit(PrefabEdit.Kind.Parent, fieldPath, parentPath));
+        }
+
+        // The object at fieldPath is kept inactive until the code shows it.
+        public static void RegisterPrefabInactive(Type componentType, string fieldPath)
+        {
+            AddEdit(componentType, new PrefabEdit(PrefabEdit.Kind.Inactive, fieldPath, null));
+        }
+
+        internal static IList<PrefabEdit> PrefabEdits(Type componentType)
+        {
+            List<PrefabEdit> edits;
+            return _prefabEdits.TryGetValue(componentType, out edits) ? edits : new List<PrefabEdit>();
+        }
+
+        private static void AddEdit(Type componentType, PrefabEdit edit)
+        {
+            List<PrefabEdit> edits;
+            if (!_prefabEdits.TryGetValue(componentType, out edits))
+            {
+                edits = new List<PrefabEdit>();
+                _prefabEdits[componentType] = edits;
+            }
+            edits.RemoveAll(e => e.EditKind == edit.EditKind && e.Path == edit.Path);
+            edits.Add(edit);
         }
 
         #endregion
@@ -280,7 +306,7 @@ namespace UnityEngine
             {
                 return;
             }
-            text.Append(' ', level * 2).Append(go.name);
+            text.Append(' ', level * 2).Append(World.Label(go));
             var label = go.GetComponent<Text>();
             var input = go.GetComponent<InputField>();
             var toggle = go.GetComponent<Toggle>();
@@ -318,7 +344,7 @@ namespace UnityEngine
             }
             if (found.Count > 1)
             {
-                Print("ambiguous: " + name + " is " + string.Join(", ", found.Select(World.PathOf)));
+                Print("ambiguous: " + name + " is " + string.Join(", ", found.Select(World.LabelPath)));
             }
             else
             {
