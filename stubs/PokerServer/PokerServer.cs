@@ -28,6 +28,7 @@ namespace PokerKO.Server
         private readonly StakesConfig _stakesConfig = new StakesConfig();
         private readonly TournamentInfoConfig _tournamentInfoConfig = new TournamentInfoConfig();
         private readonly TextsConfig _textsConfig = new TextsConfig();
+        private readonly Random _random = new Random();
         private bool _isDown;
 
         // serverVersion: the version the server reports at login, the client's AppModel.CurrentServerVersion
@@ -37,6 +38,7 @@ namespace PokerKO.Server
             ServerVersion = serverVersion;
             ConfigVersion = 1;
             AddAccountOperations();
+            AddBonusOperations();
         }
 
         #region Settings

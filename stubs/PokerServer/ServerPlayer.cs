@@ -21,6 +21,9 @@ namespace PokerKO.Server
 
         public DateTime NextHourlyBonus { get; set; }
 
+        // the days in a row the daily bonus was collected, at most PokerServer.kMaxConsecutiveDays
+        public int ConsecutiveDays { get; set; }
+
         // the connection of the player, null while offline
         public ServerPeer Peer { get; set; }
 

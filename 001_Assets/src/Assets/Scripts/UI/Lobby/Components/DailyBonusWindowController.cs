@@ -254,6 +254,7 @@ namespace PokerKO.UI.Lobby.Components
                 OnWheelSpinningFinished();
             });
             AppModel.Instance.PlayerProfile.UpdateChipsAmount(AppModel.Instance.PlayerProfile.Stats.Chips + PopUpWindowModel.TotalChips);
+            AppModel.Instance.PlayerProfile.UpdateJokerAmount(AppModel.Instance.PlayerProfile.Jokers + PopUpWindowModel.Jokers);
             AppModel.Instance.PendingChips += PopUpWindowModel.TotalChips;
             AmazonAnalyticsController.Instance.DailyBonusCollected(collectDailyBonusResponseMessage);
             FirebaseAnalyticsController.Instance.DailyBonusCollected(collectDailyBonusResponseMessage);
