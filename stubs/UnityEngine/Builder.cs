@@ -166,62 +166,140 @@ namespace UnityEngine
             }
         }
 
-        // Fills a component built here with what the host registered as set in Unity's editor for its type (Player.RegisterPrefabValue):
-        // its own fields first (an array given its length gets its slots filled), then, once its children are built, paths into them.
+        // Fills a component built here with what the host registered as set in Unity's editor for its type (Player.RegisterPrefab*):
+        // the values of its own fields first (an array given its length gets its slots filled), then, once its children are built, values
+        // at paths into them (what they hold filled in turn), the fields that name an object built elsewhere in it, parents and inactive objects.
         private static void FillAsEdited(Component component, GameObject host, int depth, List<Component> chain)
         {
-            var values = Player.PrefabValues(component.GetType());
-            var nested = values.Where(pair => pair.Key.IndexOfAny(new[] { '.', '[' }) >= 0).ToArray();
-            foreach (var pair in values.Except(nested))
+            var edits = Player.PrefabEdits(component.GetType());
+            var values = edits.Where(e => e.EditKind == PrefabEdit.Kind.Value).ToArray();
+            var nested = values.Where(e => e.Path.IndexOfAny(new[] { '.', '[' }) >= 0).ToArray();
+            foreach (var edit in values.Except(nested))
             {
-                SetPath(component, pair.Key, pair.Value);
+                SetPath(component, edit.Path, edit.Value);
             }
             Fill(component, host, depth, chain);
-            foreach (var pair in nested)
+            foreach (var edit in nested)
             {
-                SetPath(component, pair.Key, pair.Value);
+                SetPath(component, edit.Path, edit.Value);
+                var last = edit.Path.LastIndexOf('.');
+                var owner = last >= 0 ? GetPath(component, edit.Path.Substring(0, last)) : component;
+                if (owner != null)
+                {
+                    Fill(owner, owner is Component ? ((Component)owner).gameObject : host, depth + 1, chain);
+                }
+            }
+            foreach (var edit in edits)
+            {
+                var path = edit.Value as string;
+                switch (edit.EditKind)
+                {
+                    case PrefabEdit.Kind.Reference:
+                        // the object built for the field goes: the prefab had only the other
+                        var own = GetPath(component, edit.Path) as Component;
+                        var shared = GetPath(component, path);
+                        SetPath(component, edit.Path, shared);
+                        if (own != null && own != shared && own.gameObject != host)
+                        {
+                            World.DestroyNow(own.gameObject);
+                        }
+                        break;
+                    case PrefabEdit.Kind.Parent:
+                        GameObjectAt(component, edit.Path)?.transform.SetParent(GameObjectAt(component, path)?.transform, false);
+                        break;
+                    case PrefabEdit.Kind.Inactive:
+                        GameObjectAt(component, edit.Path)?.SetActive(false);
+                        break;
+                }
             }
         }
 
-        // Sets the value at a path of serialized fields, "field", "field.field" or "field[i].field"; an array value is copied.
-        private static void SetPath(object target, string path, object value)
+        // The object at a path of serialized fields naming a GameObject or a component.
+        private static GameObject GameObjectAt(object target, string path)
         {
-            var parts = path.Split('.');
-            for (int p = 0; p < parts.Length && target != null; p++)
+            var value = GetPath(target, path);
+            return value as GameObject ?? (value as Component)?.gameObject;
+        }
+
+        // The value at a path of serialized fields from target: "field", "field.field" or "field[i].field"; null where one is missing.
+        private static object GetPath(object target, string path)
+        {
+            foreach (var part in path.Split('.'))
             {
-                var part = parts[p];
-                int index = -1;
-                var bracket = part.IndexOf('[');
-                if (bracket >= 0)
+                if (target == null)
                 {
-                    index = int.Parse(part.Substring(bracket + 1, part.Length - bracket - 2));
-                    part = part.Substring(0, bracket);
+                    return null;
                 }
-                var field = SerializedFields(target.GetType()).FirstOrDefault(f => f.Name == part);
+                int index;
+                var field = PathField(target, part, out index);
                 if (field == null)
                 {
-                    Debug.LogError("Player.RegisterPrefabValue: " + target.GetType().Name + " has no serialized field " + part);
-                    return;
+                    return null;
                 }
-                if (p < parts.Length - 1 || index >= 0)
+                target = field.GetValue(target);
+                if (index >= 0)
                 {
-                    var next = field.GetValue(target);
-                    if (index >= 0)
-                    {
-                        var list = (IList)next;
-                        if (p == parts.Length - 1)
-                        {
-                            list[index] = value;
-                            return;
-                        }
-                        next = list[index];
-                    }
-                    target = next;
-                    continue;
+                    target = ((IList)target)[index];
                 }
-                var array = value as Array;
-                field.SetValue(target, array != null ? array.Clone() : value);
             }
+            return target;
+        }
+
+        // Sets the value at a path of serialized fields (see GetPath); an array or list is copied.
+        private static void SetPath(object target, string path, object value)
+        {
+            var array = value as Array;
+            var list = value as IList;
+            if (array != null)
+            {
+                value = array.Clone();
+            }
+            else if (list != null)
+            {
+                var copy = (IList)Activator.CreateInstance(value.GetType());
+                foreach (var item in list)
+                {
+                    copy.Add(item);
+                }
+                value = copy;
+            }
+            var last = path.LastIndexOf('.');
+            if (last >= 0)
+            {
+                target = GetPath(target, path.Substring(0, last));
+            }
+            int index = -1;
+            var field = target == null ? null : PathField(target, path.Substring(last + 1), out index);
+            if (field == null)
+            {
+                return;
+            }
+            if (index >= 0)
+            {
+                ((IList)field.GetValue(target))[index] = value;
+            }
+            else
+            {
+                field.SetValue(target, value);
+            }
+        }
+
+        // The serialized field a part of a path names ("field" or "field[i]", index -1 without one); logs a part naming none.
+        private static FieldInfo PathField(object target, string part, out int index)
+        {
+            index = -1;
+            var bracket = part.IndexOf('[');
+            if (bracket >= 0)
+            {
+                index = int.Parse(part.Substring(bracket + 1, part.Length - bracket - 2));
+                part = part.Substring(0, bracket);
+            }
+            var field = SerializedFields(target.GetType()).FirstOrDefault(f => f.Name == part);
+            if (field == null)
+            {
+                Debug.LogError("Player.RegisterPrefabValue: " + target.GetType().Name + " has no serialized field " + part);
+            }
+            return field;
         }
 
         private static bool IsMissing(object value)
@@ -375,6 +453,29 @@ namespace UnityEngine
         }
 
         #endregion
+    }
+
+    // What the host registered as set in Unity's editor for a component type (see Player.RegisterPrefab*).
+    internal sealed class PrefabEdit
+    {
+        internal enum Kind
+        {
+            Value,
+            Reference,
+            Parent,
+            Inactive
+        }
+
+        internal readonly Kind EditKind;
+        internal readonly string Path;
+        internal readonly object Value;
+
+        internal PrefabEdit(Kind kind, string path, object value)
+        {
+            EditKind = kind;
+            Path = path;
+            Value = value;
+        }
     }
 
     // Instantiate: copies a hierarchy (same names, components, serialized fields), remapping references inside it to the copies.
