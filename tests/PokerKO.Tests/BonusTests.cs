@@ -61,6 +61,8 @@ namespace PokerKO.Tests
             Assert.Matches("BonusSections\\d " + rolled, screen);
             Assert.Equal(3, player.ConsecutiveDays);
             Assert.Equal(jokersBefore + 1, player.Person.Jokers);
+            Assert.Contains("Jokers0", screen);
+            Assert.DoesNotContain("Jokers1", screen);
             Assert.Equal(player.Person.Jokers, AppModel.Instance.PlayerProfile.Jokers);
 
             _game.Do("click DailyBonusWindowController/CollectButton");
