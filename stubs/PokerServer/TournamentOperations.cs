@@ -34,7 +34,6 @@ namespace PokerKO.Server
 
         private readonly List<ServerTournament> _tournaments = new List<ServerTournament>();
         private readonly List<ServerPlayer> _standIns = new List<ServerPlayer>();
-        private readonly Random _tournamentRandom = new Random();
 
         private void AddTournamentOperations()
         {
@@ -258,8 +257,8 @@ namespace PokerKO.Server
             var standIn = CreatePlayer("standin-" + (number + 1), new LoginMessage());
             standIn.Person.Name = kStandInNames[number % kStandInNames.Length] +
                                   (number < kStandInNames.Length ? string.Empty : " " + (number / kStandInNames.Length + 1));
-            standIn.Person.Avatar = kStandInAvatars[_tournamentRandom.Next(kStandInAvatars.Length)];
-            standIn.Person.Level = level + _tournamentRandom.Next(kStandInLevelSpread);
+            standIn.Person.Avatar = kStandInAvatars[_random.Next(kStandInAvatars.Length)];
+            standIn.Person.Level = level + _random.Next(kStandInLevelSpread);
             _standIns.Add(standIn);
             _players.Add(standIn.Person.Id, standIn);
             return standIn;
@@ -270,7 +269,7 @@ namespace PokerKO.Server
         {
             var deck = Enum.GetValues(typeof(CardSuit)).Cast<CardSuit>()
                 .SelectMany(suit => Enum.GetValues(typeof(CardNumber)).Cast<CardNumber>().Select(number => new Card(suit, number)))
-                .OrderBy(card => _tournamentRandom.Next())
+                .OrderBy(card => _random.Next())
                 .ToList();
             var hands1 = Enumerable.Range(0, Card.MAX_HANDS).Select(i => new HandRank(deck.Skip(i * 10).Take(5).ToList())).ToList();
             var hands2 = Enumerable.Range(0, Card.MAX_HANDS).Select(i => new HandRank(deck.Skip(i * 10 + 5).Take(5).ToList())).ToList();
@@ -279,7 +278,7 @@ namespace PokerKO.Server
             // a tie goes to the higher of one more card each
             while (score1 == score2)
             {
-                var draw = deck[_tournamentRandom.Next(deck.Count)].CompareTo(deck[_tournamentRandom.Next(deck.Count)]);
+                var draw = deck[_random.Next(deck.Count)].CompareTo(deck[_random.Next(deck.Count)]);
                 score1 += draw > 0 ? 1 : 0;
                 score2 += draw < 0 ? 1 : 0;
             }
