@@ -2,6 +2,7 @@
 using System;
 using System.Linq;
 using ExitGames.Client.Photon;
+using Facebook.Unity;
 using PokerKO.Domain;
 using PokerKO.Net;
 using PokerKO.Net.Messages;
@@ -76,6 +77,7 @@ namespace PokerKO.Server
                 Profile = player.Profile,
                 DailyBonus = SecondsUntil(player.NextDailyBonus),
                 HourlyBonus = SecondsUntil(player.NextHourlyBonus),
+                GiftCount = player.Gifts.Count,
                 ServerVersion = ServerVersion,
                 ConfigVersion = ConfigVersion,
                 Location = PlayerLocation.Lobby
@@ -93,16 +95,18 @@ namespace PokerKO.Server
             return response;
         }
 
+        // a Facebook player is named from Facebook and gets the chips the Facebook window promises
         private ServerPlayer CreatePlayer(string id, LoginMessage login)
         {
+            var facebookUser = login.IsFacebookPlayer ? FacebookStandIn.FindUser(login.PlayerFacebookId) : null;
             var person = new Person
             {
                 Id = id,
-                Name = "Player " + (_players.Count + 1),
+                Name = facebookUser != null ? facebookUser.Name : "Player " + (_players.Count + 1),
                 Avatar = login.IsFacebookPlayer ? AvatarType.Url : AvatarType.MaleWithHat,
                 PictureUrl = login.PictureUrl ?? string.Empty,
                 Email = login.Email ?? string.Empty,
-                Chips = kStartingChips,
+                Chips = kStartingChips + (login.IsFacebookPlayer ? AppConfig.GameConfig.ChipsForFacebookQuantity : 0),
                 Jokers = kStartingJokers,
                 Level = 0,
                 Ring = GameType.RomeCasino

@@ -1,5 +1,6 @@
 // Stand-in for the game's server: what the server keeps of one player.
 using System;
+using System.Collections.Generic;
 using ExitGames.Client.Photon;
 using PokerKO.Domain;
 
@@ -20,6 +21,17 @@ namespace PokerKO.Server
         public DateTime NextDailyBonus { get; set; }
 
         public DateTime NextHourlyBonus { get; set; }
+
+        // the ids of the player's friends who play, as the client told them (UpdateFriends)
+        public HashSet<string> Friends { get; } = new HashSet<string>();
+
+        // the gifts and gift requests others sent to this player, oldest first
+        public List<ServerGift> Gifts { get; } = new List<ServerGift>();
+
+        // when this player last sent a gift, and last asked for one, to each player (by id)
+        public Dictionary<string, DateTime> GiftsSent { get; } = new Dictionary<string, DateTime>();
+
+        public Dictionary<string, DateTime> GiftRequestsSent { get; } = new Dictionary<string, DateTime>();
 
         // the connection of the player, null while offline
         public ServerPeer Peer { get; set; }
