@@ -1,7 +1,9 @@
 // Stand-in for the Facebook SDK's Facebook.Unity.FB: init, login, Graph calls, app requests and sharing against
 // FacebookStandIn's in-memory data. Callbacks come on the next frame, as the SDK's do; nothing leaves the machine.
+// As the SDK caches its token, the session is kept in the app's data folder: Init restores it, LogOut forgets it.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 
@@ -9,6 +11,8 @@ namespace Facebook.Unity
 {
     public static class FB
     {
+        private const string kSessionFileName = "FacebookSession.txt";
+
         private static readonly List<Action> _pending = new List<Action>();
         private static bool _subscribed;
         private static GameObject _worldMarker;
@@ -38,6 +42,7 @@ namespace Facebook.Unity
             Dispatch(() =>
             {
                 _isInitialized = true;
+                AccessToken.CurrentAccessToken = AccessToken.CurrentAccessToken ?? LoadSession();
                 if (onInitComplete != null)
                 {
                     onInitComplete();
@@ -59,6 +64,7 @@ namespace Facebook.Unity
         {
             CheckWorld();
             AccessToken.CurrentAccessToken = null;
+            File.Delete(SessionPath);
         }
 
         // A post's form (its message, picture...) is not kept: the answer is the new post's id.
@@ -176,6 +182,7 @@ namespace Facebook.Unity
                 granted.AddRange(permissions ?? Enumerable.Empty<string>());
                 var token = new AccessToken(FacebookStandIn.Me.Id, granted.Distinct());
                 AccessToken.CurrentAccessToken = token;
+                File.WriteAllLines(SessionPath, new[] { token.UserId, string.Join(",", token.Permissions) });
                 result = new Result { AccessToken = token };
                 Console.WriteLine("[Facebook] logged in {0} with {1}", token.UserId, string.Join(",", token.Permissions));
             }
@@ -187,6 +194,23 @@ namespace Facebook.Unity
                     callback(result);
                 }
             });
+        }
+
+        private static string SessionPath
+        {
+            get { return Path.Combine(Application.persistentDataPath, kSessionFileName); }
+        }
+
+        // the session the last login kept: the user's id, then the granted permissions
+        private static AccessToken LoadSession()
+        {
+            if (!File.Exists(SessionPath))
+            {
+                return null;
+            }
+
+            var lines = File.ReadAllLines(SessionPath);
+            return new AccessToken(lines[0], lines[1].Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries));
         }
 
         private static Result NotInitialized()
