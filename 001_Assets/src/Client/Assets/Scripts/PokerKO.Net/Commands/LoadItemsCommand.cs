@@ -29,7 +29,7 @@ namespace PokerKO.Net.Commands
 		
 		protected void SetResult(int totalItemsCount, List<T> items)
 		{
-			Result = new LoadItemsCommandResult<T>(totalItemsCount, items, StartIndex, PageSize);
+			Result = new LoadItemsCommandResult<T>(totalItemsCount, items, StartIndex, StartIndex + PageSize);
 			FinishCommand(true);
 		}
 		

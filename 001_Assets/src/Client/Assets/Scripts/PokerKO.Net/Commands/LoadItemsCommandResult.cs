@@ -25,9 +25,9 @@ namespace PokerKO.Net.Commands
 			for(int i = 0; i <= localEndIndex; i++)
 			{
 				int index = startIndex + i;
-				if(index < items.Count)
+				if(i < items.Count)
 				{
-					dic.Add(index, items[index]);
+					dic.Add(index, items[i]);
 				}
 			}
 			return dic;

@@ -62,7 +62,7 @@ namespace PokerKO.Net.Commands
 				friendList.Add(user);
 			}
 			
-			SetResult(friendList.Count, friendList);
+			SetResult(AppModel.Instance.FacebookFriendList.AppFriendList.Count, friendList);
 		}
 
 		private void OnLoadFault(PokerRemoteCommand obj)
