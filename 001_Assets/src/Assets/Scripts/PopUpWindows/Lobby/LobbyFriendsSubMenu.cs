@@ -105,11 +105,12 @@ namespace PokerKO.UI.Lobby.Submenus
             this._appFriendsTable.CellsBecameVisible += this.AppFriendsTableCellsBecameVisible;
             this._nonAppFriendsTable.CellsBecameVisible += this.NonAppFriendsTableCellsBecameVisible;
 
+            _searchInputField.text = AppConfig.TextsConfig.Config.FriendsSubmenuStrings.Search;
+
             this._searchInputField.onValueChanged.AddListener(this.OnSearchInputValueChanged);
 
             this._searchInputField.onEndEdit.AddListener(this.OnSearchInputEditEnded);
 
-            _searchInputField.text = AppConfig.TextsConfig.Config.FriendsSubmenuStrings.Search;
             _inviteText.text = AppConfig.TextsConfig.Config.FriendsSubmenuStrings.Invite;
             _sendAllText.text = AppConfig.TextsConfig.Config.FriendsSubmenuStrings.SendAll;
             _askAllText.text = AppConfig.TextsConfig.Config.FriendsSubmenuStrings.AskAll;
