@@ -7,6 +7,9 @@ namespace PokerKO.Domain
 		[Field (0x04)]
 		public DateTime Date;
 
+		[Field (0x05)]
+		public int BuyIn;
+
 		public GameChallenge ()
 		{
 		}

@@ -6,14 +6,17 @@ using PokerKO.Net.Messages;
 using PokerKO.Net.Messages.Chat;
 using PokerKO.Net.Messages.GetPersonProfile;
 using PokerKO.Net.Messages.GetPersonProfiles;
+using PokerKO.Net.Messages.Gifts;
 using PokerKO.Net.Messages.JoinGame;
 using PokerKO.Net.Messages.JoinTournament;
+using PokerKO.Net.Messages.LoadGameChallenges;
 using PokerKO.Net.Messages.RemoveGameChallenge;
 using PokerKO.Net.Messages.SendGameChallenge;
 using PokerKO.Net.Messages.StorePurchase;
 using PokerKO.Net.Messages.Tournaments;
 using PokerKO.Net.Messages.Turn;
 using PokerKO.Net.Messages.UpdatePersonProfile;
+using PokerKO.UI.Game;
 using SyroLio.Core;
 using UnityEngine;
 
@@ -266,6 +269,13 @@ namespace PokerKO.Net
 				case EventCode.TournamentFinish:
 					TournamentMatchFinished?.Invoke(Decode<TournamentResultMessage>(parameters));
 					break;
+				case EventCode.GiftReceived:
+					AppModel.Instance.InboxCounter.SetInboxGiftItemsCount(Decode<GiftReceivedMessage>(parameters).TotalGiftsCount);
+					AppModel.Instance.InboxCounter.SetChanged();
+					break;
+				case EventCode.Challenge:
+					OnChallengesReceived(Decode<LoadGameChallengesResponseMessage>(parameters));
+					break;
 				case EventCode.InAppPurchaseConfirmed:
 					StorePurchaseApproved?.Invoke(Decode<StorePurchaseApprovedMessage>(parameters));
 					break;
@@ -276,6 +286,22 @@ namespace PokerKO.Net
 		}
 
 		#endregion
+
+		// the new challenges wait for the player's answer and in the inbox
+		private static void OnChallengesReceived(LoadGameChallengesResponseMessage message)
+		{
+			foreach (var challenge in message.Challenges)
+			{
+				var sender = new BasicUser();
+				sender.UpdateProfile(challenge.Sender);
+				var item = GameFactory.CreateChallengeItem(sender, challenge.GameChallenge.BuyIn);
+				item.Id = challenge.GameChallenge.Id;
+				AppModel.Instance.IncomingChallenges.AddChallenge(item);
+			}
+			AppModel.Instance.InboxCounter.SetInboxChallengeItemsCount(message.TotalCount);
+			AppModel.Instance.InboxCounter.SetChanged();
+			AppModel.Instance.IncomingChallenges.SetChanged();
+		}
 
 		private static T Decode<T>(System.Collections.Generic.Dictionary<byte, object> parameters) where T : NetworkMessage
 		{
