@@ -26,6 +26,7 @@ namespace PokerKO.Host
 
             server = server ?? new PokerServer(AppModel.CurrentServerVersion);
             server.Register(ServerUrl());
+            FriendCommands.Add(server);
             SceneManager.LoadScene(kFirstScene);
             return server;
         }

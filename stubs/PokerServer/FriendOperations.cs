@@ -57,14 +57,17 @@ namespace PokerKO.Server
             return Gift(friend, FindPlayer(playerId), isRequest);
         }
 
-        #endregion
-
-        // The Facebook stand-in's friends who play have played here already: players named from Facebook.
-        private void AddFacebookFriendPlayers()
+        // The Facebook stand-in's friends who play have played here: those who are no players yet become players,
+        // named from Facebook, with records of their own.
+        public void AddFacebookFriendPlayers()
         {
             var friends = FacebookStandIn.Friends.Where(friend => friend.PlaysGame).ToList();
             for (var i = 0; i < friends.Count; i++)
             {
+                if (FindPlayer(friends[i].Id) != null)
+                {
+                    continue;
+                }
                 var record = kFriendRecords[i % kFriendRecords.Length];
                 var player = CreatePlayer(friends[i].Id, new LoginMessage { PlayerFacebookId = friends[i].Id, Email = friends[i].Email });
                 player.Person.Level = record[0];
@@ -75,6 +78,8 @@ namespace PokerKO.Server
                 _players.Add(friends[i].Id, player);
             }
         }
+
+        #endregion
 
         private NetworkMessage UpdateFriends(ServerPeer peer, ServerPlayer player, NetworkMessage request)
         {
