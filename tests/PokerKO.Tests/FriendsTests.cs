@@ -56,15 +56,19 @@ namespace PokerKO.Tests
             _game.Do("click FriendsSubMenu/Button");
             _game.Do("wait 2");
 
-            var first = _game.Do("click SendButton");
-            var second = _game.Do("click SendButton");
-            Console.WriteLine(first + second);
+            _game.Do("click AppFriendItemCompositeCell#1/CellArr0/SendButton");
+            _game.Do("click AppFriendItemCompositeCell#1/CellArr0/SendButton");
+            // opened again, the row's SEND follows the server's flags
+            _game.Do("click LobbyFriendsSubMenu/CloseButton");
+            _game.Do("click FriendsSubMenu/Button");
+            _game.Do("wait 2");
+            _game.Do("click AppFriendItemCompositeCell#1/CellArr0/SendButton");
 
             var gift = Assert.Single(blake.Gifts);
             Assert.Equal(FacebookStandIn.Me.Id, gift.Sender.Person.Id);
             Assert.Equal(_game.Server.GeneralConfig.GiftChips, gift.Gift.Chips);
             Assert.False(gift.Gift.IsRequest);
-            Assert.Contains("not interactable", second);
+            Assert.Single(_game.Server.Received, r => r.Code == OperationCode.SendGift);
 
             _game.Server.FriendSendsGift(blake.Person.Id, FacebookStandIn.Me.Id, false);
             _game.Do("wait 1");
