@@ -33,6 +33,9 @@ namespace PokerKO.Server
 
         public Dictionary<string, DateTime> GiftRequestsSent { get; } = new Dictionary<string, DateTime>();
 
+        // the days in a row the daily bonus was collected, at most PokerServer.kMaxConsecutiveDays
+        public int ConsecutiveDays { get; set; }
+
         // the connection of the player, null while offline
         public ServerPeer Peer { get; set; }
 
