@@ -38,6 +38,7 @@ namespace PokerKO.Server
             ServerVersion = serverVersion;
             ConfigVersion = 1;
             AddAccountOperations();
+            AddFriendOperations();
             AddStoreOperations();
             AddBonusOperations();
             AddTournamentOperations();
