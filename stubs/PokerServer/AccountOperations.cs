@@ -26,7 +26,6 @@ namespace PokerKO.Server
             _handlers[OperationCode.UpdatePerson] = UpdatePerson;
             _handlers[OperationCode.UpdatePersonName] = UpdatePersonName;
             _handlers[OperationCode.Ping] = Ping;
-            _handlers[OperationCode.Quit] = Quit;
         }
 
         private NetworkMessage Login(ServerPeer peer, ServerPlayer current, NetworkMessage request)
@@ -177,12 +176,6 @@ namespace PokerKO.Server
             var response = new PingResponseMessage(Expect<PingMessage>(request));
             response.ServerTicks = Now.Ticks;
             return response;
-        }
-
-        // the player leaves the game, tournament or tutorial for the lobby
-        private NetworkMessage Quit(ServerPeer peer, ServerPlayer player, NetworkMessage request)
-        {
-            return new ResponseMessage("back in the lobby");
         }
     }
 }

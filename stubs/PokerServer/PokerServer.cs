@@ -37,6 +37,7 @@ namespace PokerKO.Server
             ServerVersion = serverVersion;
             ConfigVersion = 1;
             AddAccountOperations();
+            AddMatchOperations();
         }
 
         #region Settings
@@ -176,6 +177,7 @@ namespace PokerKO.Server
 
         public void Service()
         {
+            ServiceMatches();
         }
 
         #endregion
@@ -191,7 +193,7 @@ namespace PokerKO.Server
         }
 
         // pushes an event to the player, if online; message null for an event without payload
-        internal void SendEvent(ServerPlayer player, EventCode code, NetworkMessage message)
+        internal void SendEvent(ServerPlayer player, EventCode code, TransferObject message)
         {
             if (player != null && player.Peer != null)
             {

@@ -28,5 +28,11 @@ namespace PokerKO.Server
         {
             get { return Peer != null; }
         }
+
+        // a person the server plays for (an opponent, a friend, a tournament player): no client ever moves for him
+        public bool IsServerPlayed { get; set; }
+
+        // the match he sits at, null in the lobby
+        public Match Match { get; set; }
     }
 }

@@ -158,6 +158,7 @@ namespace PokerKO.UI.Game.Components
 		{
 			CurrentBet = 2*matchSettings.BuyIn;
 			BuyIn = matchSettings.BuyIn;
+			AvailableBetModifiers = new List<int>();
 		}
 
 		public bool RaiseAvailable

@@ -60,6 +60,10 @@ namespace PokerKO.UI.Game.Components.HandRanks {
 
 		public HandRankCard()
 		{
+			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.HighCard, kSilverCardName);
+			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.OnePair, kSilverCardName);
+			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.TwoPairs, kSilverCardName);
+			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.FullHouse, kSilverCardName);
 			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.Flush, kVioletCardName);
 			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.Straight, kGreenCardName);
 			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.ThreeOfKind, kBlueCardName);
@@ -75,7 +79,7 @@ namespace PokerKO.UI.Game.Components.HandRanks {
 		protected override void OnReleaseResources()
 		{
 			base.OnReleaseResources();
-			_sequence.Kill (false);
+			_sequence?.Kill (false);
 		}
 
 		#endregion
