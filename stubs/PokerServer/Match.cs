@@ -69,7 +69,7 @@ namespace PokerKO.Server
 
         private readonly PokerServer _server;
         private readonly Queue<Card> _deck;
-        private DateTime _serverMoveTime;
+        private DateTime _turnStartTime;
 
         public Match(PokerServer server, GameType type, int buyIn, int[] closedRows, ServerPlayer first, ServerPlayer second, IEnumerable<Card> deck)
         {
@@ -281,7 +281,7 @@ namespace PokerKO.Server
                 return;
             }
             var isServerPlayed = Mover.Player.IsServerPlayed;
-            if (_server.Now >= (isServerPlayed ? _serverMoveTime : TurnEndTime + kTurnGrace))
+            if (_server.Now >= (isServerPlayed ? _turnStartTime + _server.ServerMoveTime : TurnEndTime + kTurnGrace))
             {
                 if (Phase == MatchPhase.Playing)
                 {
@@ -351,8 +351,8 @@ namespace PokerKO.Server
         private void StartTurn(MatchSide mover)
         {
             Mover = mover;
-            TurnEndTime = _server.Now + _server.TurnTime;
-            _serverMoveTime = _server.Now + _server.ServerMoveTime;
+            _turnStartTime = _server.Now;
+            TurnEndTime = _turnStartTime + _server.TurnTime;
         }
 
         private void NextTurn()

@@ -113,7 +113,7 @@ namespace PokerKO.Tests
             Connect();
         }
 
-        private static void Connect()
+        internal static void Connect()
         {
             bool? connected = null;
             PokerApp.Instance.Connect().AddResponder(new Responder<StateCommand>(c => connected = true, c => connected = false));
@@ -121,7 +121,7 @@ namespace PokerKO.Tests
             Assert.True(connected);
         }
 
-        private static PokerRemoteCommand Run(AsyncToken<PokerRemoteCommand> token)
+        internal static PokerRemoteCommand Run(AsyncToken<PokerRemoteCommand> token)
         {
             PokerRemoteCommand done = null;
             token.AddResponder(new Responder<PokerRemoteCommand>(c => done = c, c => done = c));

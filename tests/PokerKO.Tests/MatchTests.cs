@@ -1,0 +1,293 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using PokerKO.Configs;
+using PokerKO.Domain;
+using PokerKO.Net;
+using PokerKO.Net.Commands;
+using PokerKO.Net.Messages;
+using PokerKO.Net.Messages.Login;
+using PokerKO.Net.Messages.Turn;
+using PokerKO.Server;
+using PokerKO.TO;
+using SyroLio.Core;
+using UnityEngine;
+using Xunit;
+using Match = PokerKO.Server.Match;
+
+namespace PokerKO.Tests
+{
+    // Quick play and a match at the table against the server stand-in's opponent; then the match's rules, through the
+    // game's connection (PokerApp) alone or between two players the server plays.
+    public class MatchTests : IDisposable
+    {
+        private readonly GameRun _game = new GameRun();
+        private readonly List<HandTurnResponseMessage> _turns = new List<HandTurnResponseMessage>();
+        private readonly List<BettingTurnResponseMessage> _bets = new List<BettingTurnResponseMessage>();
+        private GameOverMessage _gameOver;
+
+        public void Dispose()
+        {
+            _game.Dispose();
+        }
+
+        [Fact]
+        public void QuickPlayMatchGoesFromTheLobbyThroughThePlacementsABetAndTheShowdownBackToTheLobby()
+        {
+            var user = EnterLobby("quick");
+            _game.Server.ServerMoveTime = TimeSpan.FromSeconds(0.1);
+            _game.Do("click PlayNowSubMenu/Button");
+            _game.Do("click IncreaseBuyInButton");
+            _game.Do("click PlayButton/Button");
+            WaitUntil(() => user.Match != null, 5);
+            var match = user.Match;
+            var side = match.SideOf(user);
+            Assert.Equal(1000, match.BuyIn);
+            Assert.Equal(GameType.QuickPlay, match.Info.Type);
+
+            for (int placed = 1; placed <= 20; placed++)
+            {
+                WaitUntil(() => match.Mover == side && match.Phase == MatchPhase.Playing, 10);
+                _game.Do("wait 0.3");
+                _game.Do("drag DraggableDeckCard UserCardPlayerController/HandControllers" + FreeHand(match, side));
+                Assert.Equal(5 + placed, side.Hands.Sum(hand => hand.Count));
+            }
+            WaitUntil(() => match.Mover == side && match.Phase == MatchPhase.Betting, 10);
+            _game.Do("wait 1");
+            _game.Do("click BettingController/CheckButton/Button");
+            WaitUntil(() => _game.Screen.Contains("ResultText"), 40);
+
+            var over = side.GameOver;
+            var other = match.Other(side);
+            var handsWon = Enumerable.Range(0, Match.kHands).Count(i => Rank(side.Hands[i]).CompareTo(Rank(other.Hands[i])) > 0);
+            Assert.Equal(handsWon + (over.DrawResult != null && over.DrawResult.IsUserVictory ? 1 : 0), over.UserScore);
+            Assert.Contains(string.Format("ScoreText \"{0} : {1}\"", over.UserScore, over.OpponentScore), _game.Screen);
+            Assert.Equal(over.IsVictory ? 2000 : 0, over.ChipReward);
+            Assert.Equal(10000 - 1000 + over.ChipReward, user.Person.Chips);
+
+            _game.Do("click LobbyButton/Button");
+            _game.Do("wait 3");
+            var lobby = _game.Screen;
+            Assert.Contains(string.Format("Wallet \"<color=#00E6FFFF>$</color> {0:N0}\"", user.Person.Chips), lobby);
+            Assert.Contains("Level \"LEVEL " + user.Person.Level + "\"", lobby);
+            Assert.Null(user.Match);
+            Assert.Contains(_game.Server.Received, r => r.Code == OperationCode.Quit);
+        }
+
+        [Fact]
+        public void ForfeitAtTheTableLosesTheBuyInToTheOpponent()
+        {
+            var user = EnterLobby("forfeiting");
+            _game.Do("click PlayNowSubMenu/Button");
+            _game.Do("click PlayButton/Button");
+            WaitUntil(() => user.Match != null && user.Match.Phase != MatchPhase.Created, 10);
+            var opponent = user.Match.Other(user.Match.SideOf(user)).Player;
+            var opponentChips = opponent.Person.Chips;
+
+            _game.Do("click View/LobbyButton");
+            _game.Do("click ConfirmButton");
+            _game.Do("wait 3");
+
+            Assert.Contains("ResultText \"YOU LOST\"", _game.Screen);
+            Assert.Equal(10000 - 500, user.Person.Chips);
+            Assert.Equal(1, user.Person.Losses);
+            Assert.Equal(opponentChips + 1000, opponent.Person.Chips);
+            Assert.Equal(1, opponent.Person.Wins);
+        }
+
+        [Fact]
+        public void TurnOutOfTurnOrIntoAHandThatHasItsRowsCardIsRefused()
+        {
+            _game.Server.ServerMoveTime = TimeSpan.FromHours(1);
+            var user = SitAtTable();
+            var match = user.Match;
+            var side = match.SideOf(user);
+            if (match.Mover == side)
+            {
+                NetworkTests.Run(PokerApp.Instance.Turn(0, 0, TurnType.Normal));
+            }
+
+            Assert.Equal(PokerReturnCode.InvalidGameId, NetworkTests.Run(PokerApp.Instance.Turn(1, 0, TurnType.Normal)).Response.ReturnCode);
+
+            _game.Server.ServerMoveTime = TimeSpan.Zero;
+            PlaceUntil(side, () => side.Hands[0].Count == 2 && match.Mover == side);
+            Assert.Equal(PokerReturnCode.InvalidGameId, NetworkTests.Run(PokerApp.Instance.Turn(0, 0, TurnType.Normal)).Response.ReturnCode);
+            Assert.True(NetworkTests.Run(PokerApp.Instance.Turn(1, 0, TurnType.Normal)).FinishedWithSuccess);
+            Assert.Equal(new[] { 2, 2, 1, 1, 1 }, side.Hands.Select(hand => hand.Count));
+        }
+
+        [Fact]
+        public void FoldAtTheBettingTurnGivesThePotToTheOpponent()
+        {
+            _game.Server.ServerMoveTime = TimeSpan.Zero;
+            var user = SitAtTable();
+            var match = user.Match;
+            var side = match.SideOf(user);
+            var opponent = match.Other(side).Player;
+            var opponentChips = opponent.Person.Chips;
+
+            PlaceUntil(side, () => match.Phase == MatchPhase.Betting && match.Mover == side);
+            Assert.True(NetworkTests.Run(PokerApp.Instance.Turn(0, AppConfig.GameConfig.FoldBetModifier, TurnType.Bet)).FinishedWithSuccess);
+            NetworkTests.Run(PokerApp.Instance.Execute(OperationCode.Ready));
+
+            var fold = _bets.Last();
+            Assert.True(fold.IsUserTurn);
+            Assert.Equal(AppConfig.GameConfig.FoldBetModifier, fold.BetModifier);
+            Assert.True(_gameOver.IsForfeit);
+            Assert.False(_gameOver.IsVictory);
+            Assert.Equal(0, _gameOver.ChipReward);
+            Assert.Equal(10000 - 500, user.Person.Chips);
+            Assert.Equal(opponentChips + 1000, opponent.Person.Chips);
+            Assert.Equal(1, opponent.Person.Wins);
+        }
+
+        [Fact]
+        public void TurnThatRunsOutIsSkippedByTheServer()
+        {
+            _game.Server.ServerMoveTime = TimeSpan.Zero;
+            _game.Server.TurnTime = TimeSpan.Zero;
+            var user = SitAtTable();
+            var side = user.Match.SideOf(user);
+
+            for (int i = 0; i < 30 && !_turns.Any(turn => turn.IsUserTurn); i++)
+            {
+                Player.Wait(0.1f);
+            }
+
+            var skip = _turns.Single(turn => turn.IsUserTurn);
+            Assert.True(skip.IsSkip);
+            Assert.Equal(0, skip.Hand);
+            Assert.Equal(2, side.Hands[0].Count);
+            Assert.DoesNotContain(_game.Server.Received, r => r.Code == OperationCode.Turn);
+        }
+
+        [Fact]
+        public void ShowdownScoresEachHandByHandRankAndATieGoesToTheDrawCard()
+        {
+            var first = StandIn("first");
+            var second = StandIn("second");
+            _game.Server.ServerMoveTime = TimeSpan.Zero;
+            _game.Server.Deal = () => DeckOf(
+                new[] { "AS AH AD AC KS", "QD QC JS JH 3S", "9S 9H 5H 7H 2D", "9C 8C 7C 6C 5C", "2S 4S 6S 8S 10S" },
+                new[] { "KH KD KC QS QH", "3H 3D 3C 5S 7S", "JD JC 5D 7D 2C", "10D 10C 9D 8D 4D", "2H 4H 6H 8H 10H" },
+                "4C", "6D");
+
+            var match = _game.Server.StartMatch(GameType.RomeCasino, 0, new[] { 4 }, first, second);
+            for (int i = 0; i < 100 && !match.IsOver; i++)
+            {
+                _game.Server.Service();
+            }
+
+            // four of a kind and a straight flush win, three of a kind and the higher pair lose, equal flushes score nobody: 2 : 2, the 6 beats the 4
+            var over = match.Sides[0].GameOver;
+            Assert.Equal(2, over.UserScore);
+            Assert.Equal(3, over.OpponentScore);
+            Assert.Equal(CardNumber.Four, over.DrawResult.Player.Number);
+            Assert.Equal(CardNumber.Six, over.DrawResult.Opponent.Number);
+            Assert.False(over.DrawResult.IsUserVictory);
+            Assert.True(match.Sides[1].GameOver.DrawResult.IsUserVictory);
+            Assert.Equal(5, over.Cards.Length);
+            var config = new ExperienceConfig();
+            foreach (var side in match.Sides)
+            {
+                Assert.Equal(side.Hands.Sum(hand => config.ExperiencePerHand[Rank(hand).Type]), side.GameOver.ExperiencePoints);
+            }
+            Assert.Equal(HandRankType.StraightFlush, HandRankTO.Convert(first.Person.HighestHand).Type);
+            Assert.Equal(1, second.Person.Wins);
+            Assert.Equal(1, first.Person.Losses);
+        }
+
+        // a returning player in the lobby, the daily bonus taken, the Facebook window closed
+        private ServerPlayer EnterLobby(string playerId)
+        {
+            _game.SaveModel(new AppModel { PlayerID = playerId, TutorialFinished = true, GameSettings = new GameSettings() });
+            _game.Start();
+            var user = _game.Server.FindPlayer(playerId);
+            user.NextDailyBonus = _game.Server.Now.AddDays(1);
+            _game.Start();
+            _game.Do("click ExitButton");
+            return user;
+        }
+
+        private void WaitUntil(Func<bool> condition, int seconds)
+        {
+            for (int i = 0; i < 5 * seconds && !condition(); i++)
+            {
+                _game.Do("wait 0.2");
+            }
+            Assert.True(condition());
+        }
+
+        // the game's connection alone: logged in, at a quick-play table with the deal done and the turns started
+        private ServerPlayer SitAtTable()
+        {
+            _game.Server.Register(AppModel.Instance.ServerUrl);
+            NetworkTests.Connect();
+            NetworkTests.Run(PokerApp.Instance.Execute(OperationCode.Login, new LoginMessage { PlayerId = "rules" }));
+            PokerApp.Instance.HandTurnFinished += _turns.Add;
+            PokerApp.Instance.BettingTurnFinished += _bets.Add;
+            PokerApp.Instance.GameOver += over => _gameOver = over;
+            NetworkTests.Run(PokerApp.Instance.Join(500));
+            NetworkTests.Run(PokerApp.Instance.Execute(OperationCode.Ready));
+            NetworkTests.Run(PokerApp.Instance.Execute(OperationCode.Ready));
+            return _game.Server.FindPlayer("rules");
+        }
+
+        // the user places each card in his first hand with room in the row, until done
+        private static void PlaceUntil(MatchSide side, Func<bool> done)
+        {
+            var match = side.Player.Match;
+            for (int i = 0; i < 1000 && !done(); i++)
+            {
+                if (match.Mover == side && match.Phase == MatchPhase.Playing)
+                {
+                    NetworkTests.Run(PokerApp.Instance.Turn(FreeHand(match, side), 0, TurnType.Normal));
+                }
+                else
+                {
+                    Player.Frame();
+                }
+            }
+            Assert.True(done());
+        }
+
+        private static int FreeHand(Match match, MatchSide side)
+        {
+            return Array.FindIndex(side.Hands, hand => hand.Count <= match.Row);
+        }
+
+        private static HandRank Rank(List<Card> hand)
+        {
+            return new HandRank(hand.ToList());
+        }
+
+        private static ServerPlayer StandIn(string id)
+        {
+            return new ServerPlayer(new Person { Id = id, Name = id }, new PersonProfile()) { IsServerPlayed = true };
+        }
+
+        // the deck that gives each side these hands (cards in row order) when both place in their first free hand
+        private static List<Card> DeckOf(string[] first, string[] second, params string[] drawCards)
+        {
+            var hands = new[] { first, second }.Select(side => side.Select(hand => hand.Split(' ').Select(CardOf).ToArray()).ToArray()).ToArray();
+            var deck = new List<Card>();
+            for (int row = 0; row < Match.kRows; row++)
+            {
+                for (int hand = 0; hand < Match.kHands; hand++)
+                {
+                    deck.Add(hands[0][hand][row]);
+                    deck.Add(hands[1][hand][row]);
+                }
+            }
+            deck.AddRange(drawCards.Select(CardOf));
+            return deck;
+        }
+
+        // "10S": ten of spades
+        private static Card CardOf(string text)
+        {
+            var numbers = new[] { "2", "3", "4", "5", "6", "7", "8", "9", "10", "J", "Q", "K", "A" };
+            return new Card((CardSuit)"SHDC".IndexOf(text[text.Length - 1]), (CardNumber)Array.IndexOf(numbers, text.Substring(0, text.Length - 1)));
+        }
+    }
+}
