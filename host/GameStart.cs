@@ -30,6 +30,7 @@ namespace PokerKO.Host
 
             server = server ?? new PokerServer(AppModel.CurrentServerVersion);
             server.Register(ServerUrl());
+            MatchCommands.Add(server);
             SceneManager.LoadScene(kFirstScene);
             return server;
         }
