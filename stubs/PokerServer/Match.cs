@@ -48,6 +48,9 @@ namespace PokerKO.Server
 
         public bool HasBet { get; set; }
 
+        // turns the server played for the side's client when its time ran out
+        public int Skips { get; set; }
+
         public bool WantsReplay { get; set; }
 
         // this side's result, once the match is over
@@ -60,6 +63,8 @@ namespace PokerKO.Server
         public const int kRows = 5;
         public const int kFold = -1;
         public const int kJokersForPerfectWin = 1;
+        // "If you skip another turn, you lose" (GameSceneStrings.SkipTurnWarningText)
+        public const int kSkipsAllowed = 1;
         // what the client shows of a closed row's card of the opponent
         public static readonly Card kHiddenCard = new Card(CardSuit.Clubs, CardNumber.Two);
         private const int kLastTurn = 2 * kHands * (kRows - 1);
@@ -283,7 +288,11 @@ namespace PokerKO.Server
             var isServerPlayed = Mover.Player.IsServerPlayed;
             if (_server.Now >= (isServerPlayed ? _turnStartTime + _server.ServerMoveTime : TurnEndTime + kTurnGrace))
             {
-                if (Phase == MatchPhase.Playing)
+                if (Phase == MatchPhase.Playing && !isServerPlayed && ++Mover.Skips > kSkipsAllowed)
+                {
+                    Forfeit(Mover.Player);
+                }
+                else if (Phase == MatchPhase.Playing)
                 {
                     Place(Mover, Array.FindIndex(Mover.Hands, hand => hand.Count <= Row), !isServerPlayed);
                 }

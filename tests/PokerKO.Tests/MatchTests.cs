@@ -32,7 +32,7 @@ namespace PokerKO.Tests
         [Fact]
         public void QuickPlayMatchGoesFromTheLobbyThroughThePlacementsABetAndTheShowdownBackToTheLobby()
         {
-            var user = EnterLobby("quick");
+            var user = EnterLobby("quick", 99);
             _game.Server.ServerMoveTime = TimeSpan.FromSeconds(0.1);
             _game.Do("click PlayNowSubMenu/Button");
             _game.Do("click IncreaseBuyInButton");
@@ -52,7 +52,8 @@ namespace PokerKO.Tests
             }
             WaitUntil(() => match.Mover == side && match.Phase == MatchPhase.Betting, 10);
             _game.Do("wait 1");
-            _game.Do("click BettingController/CheckButton/Button");
+            _game.Do("click BettingController/RaiseButton/Button");
+            _game.Do("click BuyInButtons0/Button/Button");
             WaitUntil(() => _game.Screen.Contains("ResultText"), 40);
 
             var over = side.GameOver;
@@ -60,8 +61,12 @@ namespace PokerKO.Tests
             var handsWon = Enumerable.Range(0, Match.kHands).Count(i => Rank(side.Hands[i]).CompareTo(Rank(other.Hands[i])) > 0);
             Assert.Equal(handsWon + (over.DrawResult != null && over.DrawResult.IsUserVictory ? 1 : 0), over.UserScore);
             Assert.Contains(string.Format("ScoreText \"{0} : {1}\"", over.UserScore, over.OpponentScore), _game.Screen);
-            Assert.Equal(over.IsVictory ? 2000 : 0, over.ChipReward);
-            Assert.Equal(10000 - 1000 + over.ChipReward, user.Person.Chips);
+            // the buy-ins and one buy-in raised and called
+            Assert.Equal(over.IsVictory ? 4000 : 0, over.ChipReward);
+            Assert.Equal(10000 - 2000 + over.ChipReward, user.Person.Chips);
+            Assert.Equal(1, user.Person.Level);
+            // level 1 opens the first tournament
+            WaitUntil(() => _game.Screen.Contains("LevelUpWithTournamentWindowController"), 15);
 
             _game.Do("click LobbyButton/Button");
             _game.Do("wait 3");
@@ -140,7 +145,7 @@ namespace PokerKO.Tests
         }
 
         [Fact]
-        public void TurnThatRunsOutIsSkippedByTheServer()
+        public void TurnThatRunsOutIsSkippedByTheServerAndTheNextOneLoses()
         {
             _game.Server.ServerMoveTime = TimeSpan.Zero;
             _game.Server.TurnTime = TimeSpan.Zero;
@@ -156,6 +161,14 @@ namespace PokerKO.Tests
             Assert.True(skip.IsSkip);
             Assert.Equal(0, skip.Hand);
             Assert.Equal(2, side.Hands[0].Count);
+
+            for (int i = 0; i < 30 && _gameOver == null; i++)
+            {
+                Player.Wait(0.1f);
+            }
+            Assert.True(_gameOver.IsForfeit);
+            Assert.Single(_turns, turn => turn.IsUserTurn);
+            Assert.Equal(1, user.Person.Losses);
             Assert.DoesNotContain(_game.Server.Received, r => r.Code == OperationCode.Turn);
         }
 
@@ -195,13 +208,14 @@ namespace PokerKO.Tests
             Assert.Equal(1, first.Person.Losses);
         }
 
-        // a returning player in the lobby, the daily bonus taken, the Facebook window closed
-        private ServerPlayer EnterLobby(string playerId)
+        // a returning player in the lobby (with that much experience), the daily bonus taken, the Facebook window closed
+        private ServerPlayer EnterLobby(string playerId, int experience = 0)
         {
             _game.SaveModel(new AppModel { PlayerID = playerId, TutorialFinished = true, GameSettings = new GameSettings() });
             _game.Start();
             var user = _game.Server.FindPlayer(playerId);
             user.NextDailyBonus = _game.Server.Now.AddDays(1);
+            user.Person.Experience = experience;
             _game.Start();
             _game.Do("click ExitButton");
             return user;

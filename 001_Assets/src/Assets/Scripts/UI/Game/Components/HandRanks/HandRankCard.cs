@@ -79,7 +79,7 @@ namespace PokerKO.UI.Game.Components.HandRanks {
 		protected override void OnReleaseResources()
 		{
 			base.OnReleaseResources();
-			_sequence?.Kill (false);
+			_sequence.Kill (false);
 		}
 
 		#endregion
