@@ -161,6 +161,19 @@ namespace PokerKO.Server
             return kBetModifiers.Where(m => (call + m) * BuyIn <= side.Player.Person.Chips && m * BuyIn <= other.Player.Person.Chips).ToArray();
         }
 
+        public bool IsClosed(int row)
+        {
+            return Info.ClosedRowsIndexArray.Contains(row);
+        }
+
+        // the card as a side sees it: in a closed row its own face down, the opponent's a placeholder
+        public Card Shown(Card card, int row, bool isOwn)
+        {
+            var shown = new Card(IsClosed(row) && !isOwn ? kHiddenCard : card);
+            shown.IsOpen = !IsClosed(row);
+            return shown;
+        }
+
         #endregion
 
         #region Moves
@@ -308,19 +321,6 @@ namespace PokerKO.Server
         private static OperationException Refused(string why)
         {
             return new OperationException(PokerReturnCode.InvalidGameId, why);
-        }
-
-        private bool IsClosed(int row)
-        {
-            return Info.ClosedRowsIndexArray.Contains(row);
-        }
-
-        // the card as a side sees it: in a closed row its own face down, the opponent's a placeholder
-        private Card Shown(Card card, int row, bool isOwn)
-        {
-            var shown = new Card(IsClosed(row) && !isOwn ? kHiddenCard : card);
-            shown.IsOpen = !IsClosed(row);
-            return shown;
         }
 
         private void Advance()

@@ -30,7 +30,6 @@ namespace PokerKO.Server
         {
             TurnTime = TimeSpan.FromSeconds(kTurnSeconds);
             ServerMoveTime = TimeSpan.FromSeconds(1.5);
-            Deal = () => Match.ShuffledDeck(_random);
 
             _handlers[OperationCode.JoinToGame] = JoinToGame;
             _handlers[OperationCode.Ready] = (peer, player, request) => InMatch(player, match => match.Ready(player));
@@ -50,9 +49,6 @@ namespace PokerKO.Server
         // how long the server's players think before they move
         public TimeSpan ServerMoveTime { get; set; }
 
-        // the deck of the next match, in the order it is drawn (see Match): a shuffle
-        public Func<IEnumerable<Card>> Deal { get; set; }
-
         internal ExperienceConfig ExperienceConfig
         {
             get { return _experienceConfig; }
@@ -67,10 +63,11 @@ namespace PokerKO.Server
             get { return _matches; }
         }
 
-        // seats the two at a new match (the first side moves first) and tells their clients
-        public Match StartMatch(GameType type, int buyIn, int[] closedRows, ServerPlayer first, ServerPlayer second)
+        // seats the two at a new match (the first side moves first) and tells their clients; the deck in the order it
+        // is drawn (see Match), a shuffle unless given (e.g. a scripted deal)
+        public Match StartMatch(GameType type, int buyIn, int[] closedRows, ServerPlayer first, ServerPlayer second, IEnumerable<Card> deck = null)
         {
-            var match = new Match(this, type, buyIn, closedRows, first, second, Deal());
+            var match = new Match(this, type, buyIn, closedRows, first, second, deck ?? Match.ShuffledDeck(_random));
             _matches.Add(match);
             match.Start();
             return match;

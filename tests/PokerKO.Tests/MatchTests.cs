@@ -178,12 +178,12 @@ namespace PokerKO.Tests
             var first = StandIn("first");
             var second = StandIn("second");
             _game.Server.ServerMoveTime = TimeSpan.Zero;
-            _game.Server.Deal = () => DeckOf(
+            var deck = DeckOf(
                 new[] { "AS AH AD AC KS", "QD QC JS JH 3S", "9S 9H 5H 7H 2D", "9C 8C 7C 6C 5C", "2S 4S 6S 8S 10S" },
                 new[] { "KH KD KC QS QH", "3H 3D 3C 5S 7S", "JD JC 5D 7D 2C", "10D 10C 9D 8D 4D", "2H 4H 6H 8H 10H" },
                 "4C", "6D");
 
-            var match = _game.Server.StartMatch(GameType.RomeCasino, 0, new[] { 4 }, first, second);
+            var match = _game.Server.StartMatch(GameType.RomeCasino, 0, new[] { 4 }, first, second, deck);
             for (int i = 0; i < 100 && !match.IsOver; i++)
             {
                 _game.Server.Service();
