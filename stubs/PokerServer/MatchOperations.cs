@@ -121,7 +121,7 @@ namespace PokerKO.Server
             var opponent = CreateOpponent(player.Person, buyIn);
             var userFirst = _random.Next(2) == 0;
             StartMatch(GameType.QuickPlay, buyIn, kQuickPlayClosedRows, userFirst ? player : opponent, userFirst ? opponent : player);
-            return new JoinGameResponseMessage(opponent.Person.Id);
+            return new JoinGameResponseMessage(opponent.Person.Id) { Message = "playing " + opponent.Person.Name };
         }
 
         // a stand-in person near the player's level, with chips for any bet, kept as a player
