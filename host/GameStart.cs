@@ -60,6 +60,8 @@ namespace PokerKO.Host
             {
                 Player.RegisterPrefabValue(typeof(BettingController), "_buyInButtons[" + i + "]._buyInModifier", kBetModifiers[i]);
             }
+            // The betting panel shows only in a betting turn.
+            Player.RegisterPrefabInactive(typeof(GameSceneController), "View.BettingController");
             RegisterOneOfEach<ChatPhraseType>(typeof(ChatPanelController), "_chatPhraseControllers", typeof(ChatPhraseController), "_chatPhraseType");
             RegisterOneOfEach<SmileyFaceType>(typeof(ChatPanelController), "_smileyFaceControllers", typeof(SmileyFaceController), "_smileyFaceType");
 

@@ -242,7 +242,7 @@ namespace PokerKO.Server
         }
 
         // a joker shows the player one hidden card of the opponent
-        public RevealedCard Reveal(ServerPlayer player, JokerMessage joker)
+        public void Reveal(ServerPlayer player, JokerMessage joker)
         {
             var side = SideOf(player);
             var hand = joker.HandIndex >= 0 && joker.HandIndex < kHands ? Other(side).Hands[joker.HandIndex] : null;
@@ -251,9 +251,7 @@ namespace PokerKO.Server
                 throw Refused("no hidden card to reveal there");
             }
             side.Player.Person.Jokers--;
-            var revealed = new RevealedCard(new Card(hand[joker.CardIndex]) { IsOpen = true }, joker.HandIndex, joker.CardIndex);
-            _server.SendEvent(player, EventCode.Joker, revealed);
-            return revealed;
+            _server.SendEvent(player, EventCode.Joker, Revealed(Other(side), joker.HandIndex, joker.CardIndex));
         }
 
         // a client's message goes to the other client; the server's player answers a phrase with thanks and a smiley with its like
@@ -524,8 +522,13 @@ namespace PokerKO.Server
         {
             return Enumerable.Range(0, kHands)
                 .SelectMany(hand => Info.ClosedRowsIndexArray.Where(row => row < side.Hands[hand].Count)
-                    .Select(row => new RevealedCard(new Card(side.Hands[hand][row]) { IsOpen = true }, hand, row)))
+                    .Select(row => Revealed(side, hand, row)))
                 .ToArray();
+        }
+
+        private static RevealedCard Revealed(MatchSide side, int hand, int row)
+        {
+            return new RevealedCard(new Card(side.Hands[hand][row]) { IsOpen = true }, hand, row);
         }
     }
 }
