@@ -39,6 +39,7 @@ namespace PokerKO.Host
 
             server = server ?? new PokerServer(AppModel.CurrentServerVersion);
             server.Register(ServerUrl());
+            FriendCommands.Add(server);
             MatchCommands.Add(server);
             SceneManager.LoadScene(kFirstScene);
             return server;

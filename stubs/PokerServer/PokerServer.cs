@@ -39,6 +39,7 @@ namespace PokerKO.Server
             ConfigVersion = 1;
             AddAccountOperations();
             AddMatchOperations();
+            AddFriendOperations();
             AddStoreOperations();
             AddBonusOperations();
         }
