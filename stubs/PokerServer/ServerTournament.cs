@@ -1,5 +1,5 @@
 // Stand-in for the game's server: one tournament tree it runs, the player who joined it (stand-in opponents fill the
-// other seats) and what it keeps of the matches in play.
+// other seats) and the table matches its tree matches are played at.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,7 +11,7 @@ namespace PokerKO.Server
 {
     public sealed class ServerTournament
     {
-        private readonly Dictionary<string, DateTime> _serverMatchEnds = new Dictionary<string, DateTime>();
+        private readonly Dictionary<string, Match> _tables = new Dictionary<string, Match>();
 
         public ServerTournament(TournamentInfo info, ServerPlayer player)
         {
@@ -37,11 +37,8 @@ namespace PokerKO.Server
         // the player's match that MatchStart announced, until it is played
         public string AnnouncedMatchId { get; set; }
 
-        // the tree waits until then for its next step (a seat taken, a match announced or played)
+        // the tree waits until then for its next step (a seat taken, a match announced)
         public DateTime PausedUntil { get; set; }
-
-        // the player is at the table for the announced match
-        public bool IsPlayingMatch { get; set; }
 
         // the player forfeited: his opponents win without playing
         public bool IsForfeited { get; set; }
@@ -49,7 +46,7 @@ namespace PokerKO.Server
         // the champion has had his prize
         public bool IsCrowned { get; set; }
 
-        public IEnumerable<Match> FirstRound
+        public IEnumerable<Domain.Match> FirstRound
         {
             get { return Tournament.Left[0].Matches.Concat(Tournament.Right[0].Matches); }
         }
@@ -65,7 +62,7 @@ namespace PokerKO.Server
         }
 
         // the player's match with both seats taken and not played yet, else null
-        public Match PlayerMatch
+        public Domain.Match PlayerMatch
         {
             get { return ReadyMatches().FirstOrDefault(m => m.HasPlayer(PlayerId)); }
         }
@@ -83,25 +80,44 @@ namespace PokerKO.Server
         }
 
         // the matches whose two players are known and that are not played yet, in play order
-        public IEnumerable<Match> ReadyMatches()
+        public IEnumerable<Domain.Match> ReadyMatches()
         {
             return Tournament.AllMatches().Where(m => !m.IsFinished && !string.IsNullOrEmpty(m.Player1) && !string.IsNullOrEmpty(m.Player2));
         }
 
-        // a match between two stand-ins ends this long after it is first asked about
-        public bool IsServerMatchDue(Match match, DateTime now, TimeSpan duration)
+        // the table the tree's match is played at, null before it starts
+        public Match TableOf(Domain.Match match)
         {
-            DateTime end;
-            if (!_serverMatchEnds.TryGetValue(match.Id, out end))
-            {
-                end = now + duration;
-                _serverMatchEnds[match.Id] = end;
-            }
-            return now >= end;
+            Match table;
+            return _tables.TryGetValue(match.Id, out table) ? table : null;
         }
 
-        // records a played match and moves its winner on: to the half's next round, to the final after the half's last
-        public void Finish(Match match, int player1Score, int player2Score, HandRankTO player1Hand, HandRankTO player2Hand)
+        public void PlayAt(Domain.Match match, Match table)
+        {
+            _tables[match.Id] = table;
+        }
+
+        // records a played match from its table's result (a forfeit as a plain win) and moves its winner on: to the
+        // half's next round, to the final after the half's last
+        public void Finish(Domain.Match match, Match table)
+        {
+            var result = table.Sides.First(side => side.Player.Person.Id == match.Player1).GameOver;
+            if (result.IsForfeit || result.IsEnemyForfeit)
+            {
+                FinishByForfeit(match, result.IsForfeit ? match.Player1 : match.Player2);
+                return;
+            }
+            Finish(match, result.UserScore, result.OpponentScore, result.UserHighestHand, result.OpponentHighestHand);
+        }
+
+        // the other player wins a match the loser does not play
+        public void FinishByForfeit(Domain.Match match, string loser)
+        {
+            var score = AppConfig.GameConfig.MinimalVictoryScore;
+            Finish(match, match.Player2 == loser ? score : 0, match.Player1 == loser ? score : 0, null, null);
+        }
+
+        private void Finish(Domain.Match match, int player1Score, int player2Score, HandRankTO player1Hand, HandRankTO player2Hand)
         {
             match.Player1Score = player1Score;
             match.Player2Score = player2Score;
@@ -132,14 +148,7 @@ namespace PokerKO.Server
             }
         }
 
-        // the other player wins a match the loser does not play
-        public void FinishByForfeit(Match match, string loser)
-        {
-            var score = AppConfig.GameConfig.MinimalVictoryScore;
-            Finish(match, match.Player2 == loser ? score : 0, match.Player1 == loser ? score : 0, null, null);
-        }
-
-        private static void SetSeat(Match match, bool isFirst, string playerId)
+        private static void SetSeat(Domain.Match match, bool isFirst, string playerId)
         {
             if (isFirst)
             {

@@ -12,28 +12,15 @@ using PokerKO.Net.Messages.JoinTournament;
 using PokerKO.Net.Messages.Login;
 using PokerKO.Net.Messages.Tournaments;
 using PokerKO.TO;
+using PokerKO.UI.Game;
 
 namespace PokerKO.Server
 {
     public sealed partial class PokerServer
     {
         private const int kLeaderboardSize = 10;
-        private const int kStandInLevelSpread = 5;
-
-        private static readonly string[] kStandInNames =
-        {
-            "Marco", "Giulia", "Lorenzo", "Sofia", "Hiro", "Mei", "Omar", "Layla",
-            "Ivan", "Nadia", "Diego", "Elena", "Kofi", "Amara", "Liam", "Yuki"
-        };
-
-        private static readonly AvatarType[] kStandInAvatars =
-        {
-            AvatarType.MaleWithHat, AvatarType.MaleBold, AvatarType.FemaleCurlyHair, AvatarType.FemaleShortHair,
-            AvatarType.Asian, AvatarType.Femme
-        };
 
         private readonly List<ServerTournament> _tournaments = new List<ServerTournament>();
-        private readonly List<ServerPlayer> _standIns = new List<ServerPlayer>();
 
         private void AddTournamentOperations()
         {
@@ -55,12 +42,12 @@ namespace PokerKO.Server
 
         #region Control (host and tests)
 
-        // how long the server takes to play a match between two stand-ins
-        public TimeSpan StandInMatchDuration { get; set; } = TimeSpan.FromSeconds(15);
-
         // the time a tree takes for a step of its own: each stand-in taking a seat after the player joined, the
         // announcement of his match again when he comes back to the tree
         public TimeSpan TournamentPace { get; set; } = TimeSpan.FromSeconds(0.5);
+
+        // the deck of the player's next tournament match, in the order it is drawn (see Match); a shuffle when null
+        public IEnumerable<Card> NextTournamentDeck { get; set; }
 
         // the tree the player is in, until he leaves it
         public ServerTournament FindTournament(string playerId)
@@ -70,9 +57,11 @@ namespace PokerKO.Server
 
         #endregion
 
+        // in the tree while not at a table
         private PlayerLocation LocationOf(ServerPlayer player)
         {
-            return FindTournament(player.Person.Id) != null ? PlayerLocation.TournamentTree : PlayerLocation.Lobby;
+            var isAtTable = player.Match != null && !player.Match.IsOver;
+            return FindTournament(player.Person.Id) != null && !isAtTable ? PlayerLocation.TournamentTree : PlayerLocation.Lobby;
         }
 
         #region Operations
@@ -130,11 +119,12 @@ namespace PokerKO.Server
                 throw new OperationException((short)ErrorCode.PlayerNotFound, "not in a tournament");
             }
             var match = tournament.PlayerMatch;
-            if (match == null || match.Id != tournament.AnnouncedMatchId || tournament.IsPlayingMatch)
+            if (match == null || match.Id != tournament.AnnouncedMatchId || tournament.TableOf(match) != null)
             {
                 throw new OperationException((short)ErrorCode.TournamentNotStarted, "no match ready");
             }
-            tournament.IsPlayingMatch = true;
+            tournament.PlayAt(match, StartTournamentMatch(tournament, match, NextTournamentDeck));
+            NextTournamentDeck = null;
             return new ResponseMessage("match ready");
         }
 
@@ -147,7 +137,8 @@ namespace PokerKO.Server
                 throw new OperationException((short)ErrorCode.PlayerNotFound, "not in a tournament");
             }
             // the match announced before he left is announced again
-            if (!tournament.IsPlayingMatch)
+            var match = tournament.PlayerMatch;
+            if (match != null && tournament.TableOf(match) == null)
             {
                 tournament.AnnouncedMatchId = null;
                 tournament.PausedUntil = Now + TournamentPace;
@@ -189,7 +180,8 @@ namespace PokerKO.Server
             tournament.Player = null;
         }
 
-        // each tree: seated, its ready matches announced or played, the player told of each change
+        // each tree: a seat taken by a stand-in at each step until it is full, then its ready matches played (the
+        // player's announced, played when he is ready), the player told of each change
         private void ServiceTournaments()
         {
             foreach (var tournament in _tournaments.ToList())
@@ -210,13 +202,19 @@ namespace PokerKO.Server
                 var changed = false;
                 foreach (var match in tournament.ReadyMatches().ToList())
                 {
-                    if (!match.HasPlayer(tournament.PlayerId))
+                    var table = tournament.TableOf(match);
+                    if (table != null)
                     {
-                        if (tournament.IsServerMatchDue(match, Now, StandInMatchDuration))
+                        if (table.IsOver)
                         {
-                            PlayStandInMatch(tournament, match);
+                            tournament.Finish(match, table);
+                            TellPlayerResult(tournament, match);
                             changed = true;
                         }
+                    }
+                    else if (!match.HasPlayer(tournament.PlayerId))
+                    {
+                        tournament.PlayAt(match, StartTournamentMatch(tournament, match));
                     }
                     else if (tournament.IsForfeited)
                     {
@@ -242,82 +240,49 @@ namespace PokerKO.Server
             }
         }
 
-        // the next free seat goes to a stand-in of the tournament's level who plays no other tournament
+        // a stand-in near the player's level takes the next seat, under a name no one else has in the tree while names last
         private void SeatStandIn(ServerTournament tournament)
         {
-            var level = tournament.Info.LevelRequirement;
-            var standIn = _standIns.FirstOrDefault(s => s.Person.Level >= level && !_tournaments.Any(t => !t.IsFinished && t.HasPlayer(s.Person.Id)))
-                          ?? CreateStandIn(level);
+            var standIn = CreateOpponent(FindPlayer(tournament.PlayerId).Person, 0);
+            var taken = tournament.FirstRound.SelectMany(m => new[] { m.Player1, m.Player2 }).Select(FindPlayer).Where(p => p != null).Select(p => p.Person.Name);
+            standIn.Person.Name = kOpponentNames.Except(taken).OrderBy(name => _random.Next()).DefaultIfEmpty(standIn.Person.Name).First();
             tournament.Seat(standIn.Person.Id);
         }
 
-        private ServerPlayer CreateStandIn(int level)
+        // a table match of the tree's two players, without buy-in, the tournament's rows closed, the upper seat first;
+        // the deck in the order it is drawn (see Match), a shuffle unless given
+        private Match StartTournamentMatch(ServerTournament tournament, Domain.Match match, IEnumerable<Card> deck = null)
         {
-            var number = _standIns.Count;
-            var standIn = CreatePlayer("standin-" + (number + 1), new LoginMessage());
-            standIn.Person.Name = kStandInNames[number % kStandInNames.Length] +
-                                  (number < kStandInNames.Length ? string.Empty : " " + (number / kStandInNames.Length + 1));
-            standIn.Person.Avatar = kStandInAvatars[_random.Next(kStandInAvatars.Length)];
-            standIn.Person.Level = level + _random.Next(kStandInLevelSpread);
-            _standIns.Add(standIn);
-            _players.Add(standIn.Person.Id, standIn);
-            return standIn;
+            return StartMatch(tournament.Info.Type, 0, GameService.GetClosedRowsByTournamentType(tournament.Info.Type).ToArray(),
+                              FindPlayer(match.Player1), FindPlayer(match.Player2), deck);
         }
 
-        // two stand-ins play: five hands each dealt from a shuffled deck, hand against hand by HandRank
-        private void PlayStandInMatch(ServerTournament tournament, Match match)
+        // after his match the player hears how the tournament goes on for him, before his table's result:
+        // TournamentFinish with the prize for the champion, MatchFinish otherwise (finished when knocked out)
+        private void TellPlayerResult(ServerTournament tournament, Domain.Match match)
         {
-            var deck = Enum.GetValues(typeof(CardSuit)).Cast<CardSuit>()
-                .SelectMany(suit => Enum.GetValues(typeof(CardNumber)).Cast<CardNumber>().Select(number => new Card(suit, number)))
-                .OrderBy(card => _random.Next())
-                .ToList();
-            var hands1 = Enumerable.Range(0, Card.MAX_HANDS).Select(i => new HandRank(deck.Skip(i * 10).Take(5).ToList())).ToList();
-            var hands2 = Enumerable.Range(0, Card.MAX_HANDS).Select(i => new HandRank(deck.Skip(i * 10 + 5).Take(5).ToList())).ToList();
-            var score1 = hands1.Where((hand, i) => hand.CompareTo(hands2[i]) > 0).Count();
-            var score2 = hands2.Where((hand, i) => hand.CompareTo(hands1[i]) > 0).Count();
-            // a tie goes to the higher of one more card each
-            while (score1 == score2)
-            {
-                var draw = deck[_random.Next(deck.Count)].CompareTo(deck[_random.Next(deck.Count)]);
-                score1 += draw > 0 ? 1 : 0;
-                score2 += draw < 0 ? 1 : 0;
-            }
-            tournament.Finish(match, score1, score2, new HandRankTO(hands1.Max()), new HandRankTO(hands2.Max()));
-        }
-
-        // the player's match at the table ended: the tree moves on, the player hears of his round before the GameOver
-        private void FinishPlayerMatch(ServerTournament tournament, int playerScore, int opponentScore, HandRankTO playerHand, HandRankTO opponentHand)
-        {
-            var match = tournament.PlayerMatch;
-            tournament.IsPlayingMatch = false;
-            if (match == null)
+            if (!match.HasPlayer(tournament.PlayerId))
             {
                 return;
             }
-            var isPlayer1 = match.Player1 == tournament.PlayerId;
-            tournament.Finish(match, isPlayer1 ? playerScore : opponentScore, isPlayer1 ? opponentScore : playerScore,
-                              isPlayer1 ? playerHand : opponentHand, isPlayer1 ? opponentHand : playerHand);
-            var champion = CrownChampion(tournament);
-
             var player = FindPlayer(tournament.PlayerId);
-            var won = match.Winner == tournament.PlayerId;
+            var isChampion = CrownChampion(tournament) == player;
             var bestHand = tournament.Tournament.GetBestHand(tournament.PlayerId);
             var result = new TournamentResultMessage
             {
                 Tournament = tournament.Tournament,
                 Person = player.Person,
                 Profile = player.Profile,
-                ChipReward = champion == player ? tournament.Info.Prize : 0,
-                ExperiencePoints = champion == player ? tournament.Info.Experience : 0,
-                IsFinished = !won || champion == player,
+                ChipReward = isChampion ? tournament.Info.Prize : 0,
+                ExperiencePoints = isChampion ? tournament.Info.Experience : 0,
+                IsFinished = match.Winner != tournament.PlayerId || isChampion,
                 UserHighestHandRank = bestHand != null ? new HandRankTO(bestHand) : null
             };
             if (result.IsFinished)
             {
                 tournament.Result = result;
             }
-            SendEvent(tournament.Player, champion == player ? EventCode.TournamentFinish : EventCode.MatchFinish, result);
-            SendEvent(tournament.Player, EventCode.TournamentUpdate, new TournamentUpdateMessage { Tournament = tournament.Tournament });
+            SendEvent(tournament.Player, isChampion ? EventCode.TournamentFinish : EventCode.MatchFinish, result);
         }
 
         // once the final is played, its winner gets the prize, the experience and a victory on the ring
@@ -343,21 +308,6 @@ namespace PokerKO.Server
                 ring.Progress = 0;
             }
             return champion;
-        }
-
-        // experience on the current level, carried over to the next levels as ExperienceConfig sets them
-        private void AddExperience(Person person, int points)
-        {
-            if (person.Level >= _experienceConfig.MaxLevel)
-            {
-                return;
-            }
-            person.Experience += points;
-            while (person.Level < _experienceConfig.MaxLevel && person.Experience >= _experienceConfig.GetLevelUpExperience(person.Level))
-            {
-                person.Experience -= _experienceConfig.GetLevelUpExperience(person.Level);
-                person.Level++;
-            }
         }
     }
 }
