@@ -81,6 +81,38 @@ namespace PokerKO.Tests
         }
 
         [Fact]
+        public void PlayerWhoLeavesTheTreeForfeitsAndTheChampionLeadsTheBoard()
+        {
+            var player = StartInLobby(20000);
+            _game.Server.TournamentPace = TimeSpan.FromSeconds(1);
+            _game.Server.ServerMoveTime = TimeSpan.Zero;
+            JoinRome();
+            var tournament = _game.Server.FindTournament(kPlayerId);
+
+            // back while the tree fills, and sure
+            _game.Do("click BackButton");
+            _game.Do("click ConfirmButton");
+            Assert.False(tournament.IsFull);
+            Assert.Contains("LobbySceneController", _game.Screen);
+            Assert.Null(_game.Server.FindTournament(kPlayerId));
+            WaitUntil(() => tournament.IsFinished, 20);
+
+            // the opponent won the first round without playing, the buy-in stays with the tournament
+            var first = tournament.Tournament.GetMatches(kPlayerId).Single();
+            Assert.Equal(first.GetOpponent(kPlayerId), first.Winner);
+            Assert.Equal(AppConfig.GameConfig.MinimalVictoryScore, first.Player2Score);
+            Assert.Equal(10000, player.Person.Chips);
+            Assert.Equal(0, player.Profile.FindRing(GameType.RomeCasino).Victories);
+
+            // the stand-in champion has the tournament's one victory on the leaderboard
+            var champion = _game.Server.FindPlayer(tournament.Tournament.Final.Winner).Person;
+            _game.Do("click TournamentScrollCell#3/Button");
+            _game.Do("wait 1");
+            Assert.Contains("Name \"" + champion.Name + "\"", _game.Screen);
+            Assert.Contains("Wins \"1 wins\"", _game.Screen);
+        }
+
+        [Fact]
         public void JoinBelowTheTournamentsLevelIsRefusedAndCostsNothing()
         {
             var player = StartInLobby(20000);
