@@ -40,6 +40,7 @@ namespace PokerKO.Host
             server = server ?? new PokerServer(AppModel.CurrentServerVersion);
             server.Register(ServerUrl());
             MatchCommands.Add(server);
+            RejoinCommands.Add(server);
             SceneManager.LoadScene(kFirstScene);
             return server;
         }

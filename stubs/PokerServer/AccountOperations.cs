@@ -77,7 +77,7 @@ namespace PokerKO.Server
                 HourlyBonus = SecondsUntil(player.NextHourlyBonus),
                 ServerVersion = ServerVersion,
                 ConfigVersion = ConfigVersion,
-                Location = PlayerLocation.Lobby
+                Location = LocationOf(player)
             };
             // the configs go only to a client that has another version of them
             if (login.ConfigVersion != ConfigVersion)

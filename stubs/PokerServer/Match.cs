@@ -206,6 +206,14 @@ namespace PokerKO.Server
             Advance();
         }
 
+        // a client back at the table (GetGame) goes on from the match's state, without the Readys it missed
+        public void Rejoin(ServerPlayer player)
+        {
+            var side = SideOf(player);
+            side.ReadyCount = Math.Max(side.ReadyCount, 2);
+            Advance();
+        }
+
         public void Place(ServerPlayer player, int hand)
         {
             var side = SideOf(player);
@@ -335,9 +343,10 @@ namespace PokerKO.Server
             }
         }
 
+        // a side away (offline) doesn't hold the match up
         private bool IsEveryoneReady(int count)
         {
-            return Sides.All(side => side.Player.IsServerPlayed || side.ReadyCount >= count);
+            return Sides.All(side => side.Player.IsServerPlayed || !side.Player.IsOnline || side.ReadyCount >= count);
         }
 
         private void Deal()

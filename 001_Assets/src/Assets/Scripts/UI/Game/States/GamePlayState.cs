@@ -48,7 +48,7 @@ namespace PokerKO.UI.Game.States
             else
             {
                 var message = args[0] as Net.Messages.GetGame.GetGameResponseMessage;
-                ProcessUpcomingState(message.TurnWait, message.RemainingTurnTime);
+                ProcessUpcomingState(message.TurnWait, message.RemainingTurnTime * 1000);
             }
         }
 
