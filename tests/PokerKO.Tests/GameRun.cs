@@ -2,10 +2,12 @@ using System;
 using System.IO;
 using ExitGames.Client.Photon;
 using Facebook.Unity;
+using PokerKO.Domain;
 using PokerKO.Host;
 using PokerKO.Server;
 using SyroLio.Core;
 using UnityEngine;
+using Xunit;
 
 namespace PokerKO.Tests
 {
@@ -38,6 +40,29 @@ namespace PokerKO.Tests
             Player.Reset();
             GameStart.Start(Server);
             return Do("wait " + seconds);
+        }
+
+        // a returning player in the lobby (with that much experience), the daily bonus taken, the Facebook window closed
+        public ServerPlayer EnterLobby(string playerId, int experience = 0)
+        {
+            SaveModel(new AppModel { PlayerID = playerId, TutorialFinished = true, GameSettings = new GameSettings() });
+            Start();
+            var player = Server.FindPlayer(playerId);
+            player.NextDailyBonus = Server.Now.AddDays(1);
+            player.Person.Experience = experience;
+            Start();
+            Do("click ExitButton");
+            return player;
+        }
+
+        // runs the game until the condition holds, at most that many seconds
+        public void WaitUntil(Func<bool> condition, int seconds)
+        {
+            for (int i = 0; i < 5 * seconds && !condition(); i++)
+            {
+                Do("wait 0.2");
+            }
+            Assert.True(condition());
         }
 
         public string Do(string command)
