@@ -41,6 +41,7 @@ namespace PokerKO.Host
             server.Register(ServerUrl());
             MatchCommands.Add(server);
             RejoinCommands.Add(server);
+            FriendCommands.Add(server);
             SceneManager.LoadScene(kFirstScene);
             return server;
         }
