@@ -1,3 +1,4 @@
+using System;
 using PokerKO.Server;
 using PokerKO.UI.Game;
 using PokerKO.UI.LoadingScreen;
@@ -16,6 +17,9 @@ namespace PokerKO.Host
     {
         public const string kFirstScene = "LoadingScreen";
 
+        // The setting that gives each player the server creates this permission level (the debug panel above 0).
+        public const string kPermissionLevelVariable = "POKERKO_PERMISSION_LEVEL";
+
         // Registers the scenes and the server stand-in under the app's server URL setting, and loads the first scene.
         public static PokerServer Start(PokerServer server = null)
         {
@@ -25,6 +29,11 @@ namespace PokerKO.Host
             Player.RegisterScene("Tournament", typeof(TournamentSceneController));
 
             server = server ?? new PokerServer(AppModel.CurrentServerVersion);
+            int permissionLevel;
+            if (int.TryParse(Environment.GetEnvironmentVariable(kPermissionLevelVariable), out permissionLevel))
+            {
+                server.NewPlayerPermissionLevel = permissionLevel;
+            }
             server.Register(ServerUrl());
             SceneManager.LoadScene(kFirstScene);
             return server;

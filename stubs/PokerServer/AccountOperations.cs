@@ -68,6 +68,10 @@ namespace PokerKO.Server
             {
                 player.Person.PictureUrl = login.PictureUrl;
             }
+            if (!string.IsNullOrEmpty(login.DeviceToken))
+            {
+                player.DeviceToken = login.DeviceToken;
+            }
 
             var response = new LoginResponseMessage(player.Person)
             {
@@ -78,7 +82,8 @@ namespace PokerKO.Server
                 HourlyBonus = SecondsUntil(player.NextHourlyBonus),
                 ServerVersion = ServerVersion,
                 ConfigVersion = ConfigVersion,
-                Location = PlayerLocation.Lobby
+                Location = PlayerLocation.Lobby,
+                AccountPermissionLevel = player.PermissionLevel
             };
             // the configs go only to a client that has another version of them
             if (login.ConfigVersion != ConfigVersion)
@@ -118,7 +123,8 @@ namespace PokerKO.Server
             return new ServerPlayer(person, profile)
             {
                 NextDailyBonus = Now,
-                NextHourlyBonus = Now
+                NextHourlyBonus = Now,
+                PermissionLevel = NewPlayerPermissionLevel
             };
         }
 
@@ -150,6 +156,7 @@ namespace PokerKO.Server
         private NetworkMessage UpdatePerson(ServerPeer peer, ServerPlayer player, NetworkMessage request)
         {
             var message = Expect<UpdatePersonMessage>(request);
+            RequirePermission(player);
             var old = player.Person;
             player.Person = new Person(message.Person)
             {

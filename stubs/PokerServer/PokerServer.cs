@@ -37,6 +37,7 @@ namespace PokerKO.Server
             ServerVersion = serverVersion;
             ConfigVersion = 1;
             AddAccountOperations();
+            AddDiagnosticOperations();
         }
 
         #region Settings

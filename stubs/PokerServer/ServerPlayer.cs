@@ -21,6 +21,12 @@ namespace PokerKO.Server
 
         public DateTime NextHourlyBonus { get; set; }
 
+        // the login's AccountPermissionLevel: above 0 opens the debug panel and the debug operations
+        public int PermissionLevel { get; set; }
+
+        // the push token the device sent at its last login, null if none
+        public string DeviceToken { get; set; }
+
         // the connection of the player, null while offline
         public ServerPeer Peer { get; set; }
 
