@@ -24,6 +24,12 @@ namespace ExitGames.Client.Photon
 
         public PeerStateValue PeerState { get; private set; }
 
+        // the address of the last Connect
+        public string ServerAddress
+        {
+            get { return _address; }
+        }
+
         public bool Connect(string serverAddress, string applicationName)
         {
             if (PeerState != PeerStateValue.Disconnected || string.IsNullOrEmpty(serverAddress))

@@ -9,9 +9,16 @@ namespace PokerKO.Net.Commands
 		{
 			base.OnStart(args);
 
-			if (App.IsConnected)
+			if (App.IsConnected && App.Peer.ServerAddress == AppModel.Instance.ServerUrl)
 			{
 				FinishCommand(true);
+				return;
+			}
+			if (App.IsConnected)
+			{
+				// the model names another server now: leave this one, the caller's next connect reaches that one
+				App.Peer.Disconnect();
+				FinishCommand(false);
 				return;
 			}
 
