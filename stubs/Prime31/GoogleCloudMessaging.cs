@@ -1,24 +1,65 @@
 // Stand-in for Prime31's Google Cloud Messaging plugin (Android push notifications). There is no push service here:
-// a registration is printed, and no token ever comes (the game's registration command times out).
+// each registration is recorded and printed; a token comes (after the frame's Update pass, as the plugin's callback
+// does) only when a test's own call set DeviceToken, else none (the game's registration command times out).
 using System;
+using System.Collections.Generic;
+using UnityEngine;
 
 namespace Prime31
 {
     public static class GoogleCloudMessaging
     {
+        private static readonly List<string> _registrations = new List<string>();
+
+        // the sender ids registered for, in order
+        public static IList<string> Registrations
+        {
+            get { return _registrations; }
+        }
+
+        // the token the push service gives this device at its registration; null: none comes
+        public static string DeviceToken { get; set; }
+
         public static void register(string gcmSenderId)
         {
-            Console.WriteLine("[GoogleCloudMessaging] register {0}: no push service here", gcmSenderId);
+            _registrations.Add(gcmSenderId);
+            Console.WriteLine("[GoogleCloudMessaging] register {0}: {1}", gcmSenderId, DeviceToken != null ? "token " + DeviceToken : "no push service here");
+            if (DeviceToken != null)
+            {
+                Player.Updated += DeliverToken;
+            }
+        }
+
+        // back to no registration and no token
+        public static void Reset()
+        {
+            _registrations.Clear();
+            DeviceToken = null;
+            Player.Updated -= DeliverToken;
+        }
+
+        private static void DeliverToken()
+        {
+            Player.Updated -= DeliverToken;
+            if (DeviceToken != null)
+            {
+                GoogleCloudMessagingManager.RaiseRegistrationSucceeded(DeviceToken);
+            }
         }
     }
 
     public static class GoogleCloudMessagingManager
     {
-        // Raised with the device's push token once registered: never, here.
-        public static event Action<string> registrationSucceededEvent
+        // Raised with the device's push token once registered.
+        public static event Action<string> registrationSucceededEvent;
+
+        internal static void RaiseRegistrationSucceeded(string token)
         {
-            add { }
-            remove { }
+            var handler = registrationSucceededEvent;
+            if (handler != null)
+            {
+                handler(token);
+            }
         }
     }
 }

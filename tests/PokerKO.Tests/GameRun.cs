@@ -4,6 +4,7 @@ using ExitGames.Client.Photon;
 using Facebook.Unity;
 using PokerKO.Host;
 using PokerKO.Server;
+using Prime31;
 using SyroLio.Core;
 using UnityEngine;
 
@@ -65,6 +66,7 @@ namespace PokerKO.Tests
             Player.Reset();
             PhotonServers.Clear();
             FacebookStandIn.Reset();
+            GoogleCloudMessaging.Reset();
         }
     }
 }

@@ -1,10 +1,12 @@
 using PokerKO.Configs;
+using PokerKO.Net.RemotePushNotifications.Commands;
 using SyroLio.Core;
 
 namespace PokerKO.States
 {
-    // The application's first state: loads the configs saved at the last login and the sound settings,
-    // then reports the application ready. The login follows (ApplyLoginState, asked by the scene).
+    // The application's first state: loads the configs saved at the last login and the sound settings, registers
+    // for push notifications (a token that comes goes with the login), then reports the application ready.
+    // The login follows (ApplyLoginState, asked by the scene).
     public sealed class AppInitializeState : AppState
     {
         public AppInitializeState()
@@ -18,6 +20,7 @@ namespace PokerKO.States
             Controller.IsLoggedIn = false;
             LoadConfigs();
             MonoSingleton<SoundManager>.Instance.IsSoundEffectEnabled = Controller.Model.GameSettings.SoundOn;
+            MonoCommand.Execute<RegisterForPushNotificationsCommand>();
 
             Controller.SetInitialized();
         }
