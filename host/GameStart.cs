@@ -47,6 +47,7 @@ namespace PokerKO.Host
                 server.NewPlayerPermissionLevel = permissionLevel;
             }
             server.Register(ServerUrl());
+            FriendCommands.Add(server);
             SceneManager.LoadScene(kFirstScene);
             return server;
         }
