@@ -33,11 +33,12 @@ namespace PokerKO.Server
             RequirePermission(player);
             if (message.ResetGiftsCooldown)
             {
-                ResetGiftsCooldown(player);
+                player.GiftsSent.Clear();
+                player.GiftRequestsSent.Clear();
             }
             if (message.ResetGifts)
             {
-                ResetGifts(player);
+                player.Gifts.Clear();
             }
             if (message.ResetChallenges)
             {
@@ -54,12 +55,7 @@ namespace PokerKO.Server
             return new ResponseMessage("server settings changed");
         }
 
-        // Hooks for the state the gifts and challenges keep (in their own partial files): the player may send
-        // gifts again at once; the player's gifts are gone; the player's challenges are gone.
-        partial void ResetGiftsCooldown(ServerPlayer player);
-
-        partial void ResetGifts(ServerPlayer player);
-
+        // A hook for the state the challenges keep (in their own partial file): the player's challenges are gone.
         partial void ResetChallenges(ServerPlayer player);
     }
 }
