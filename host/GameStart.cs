@@ -48,6 +48,7 @@ namespace PokerKO.Host
             }
             server.Register(ServerUrl());
             FriendCommands.Add(server);
+            MatchCommands.Add(server);
             SceneManager.LoadScene(kFirstScene);
             return server;
         }
@@ -68,6 +69,8 @@ namespace PokerKO.Host
             {
                 Player.RegisterPrefabValue(typeof(BettingController), "_buyInButtons[" + i + "]._buyInModifier", kBetModifiers[i]);
             }
+            // The betting panel shows only in a betting turn.
+            Player.RegisterPrefabInactive(typeof(GameSceneController), "View.BettingController");
             RegisterOneOfEach<ChatPhraseType>(typeof(ChatPanelController), "_chatPhraseControllers", typeof(ChatPhraseController), "_chatPhraseType");
             RegisterOneOfEach<SmileyFaceType>(typeof(ChatPanelController), "_smileyFaceControllers", typeof(SmileyFaceController), "_smileyFaceType");
 
