@@ -239,7 +239,8 @@ namespace UnityEngine
             Wait(kCommandTime);
         }
 
-        // The active objects of the loaded scene and of DontDestroyOnLoad as a tree, then what OnGUI drew.
+        // The active objects of the loaded scene and of DontDestroyOnLoad as a tree (with texts, inputs, toggles, slider values
+        // and the sprites code set), then what OnGUI drew.
         private static string ScreenText()
         {
             var text = new StringBuilder();
@@ -265,6 +266,7 @@ namespace UnityEngine
             var input = go.GetComponent<InputField>();
             var toggle = go.GetComponent<Toggle>();
             var slider = go.GetComponent<Slider>();
+            var image = go.GetComponent<Image>();
             if (label != null)
             {
                 text.Append(" \"").Append(label.text).Append('"');
@@ -280,6 +282,10 @@ namespace UnityEngine
             if (slider != null)
             {
                 text.Append(" value ").Append(slider.value.ToString("0.##", CultureInfo.InvariantCulture));
+            }
+            if (image != null && image.enabled && image.sprite != null)
+            {
+                text.Append(" sprite ").Append(image.sprite.name);
             }
             text.AppendLine();
             foreach (Transform child in go.transform)

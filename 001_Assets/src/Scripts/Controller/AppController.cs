@@ -39,6 +39,7 @@ namespace PokerKO
                     _model = LoadModel();
                     _model.Save();
                     _model.AddObserver(this);
+                    _model.GameSettings.AddObserver(this);
                 }
                 return _model;
             }
@@ -95,10 +96,10 @@ namespace PokerKO
             Ready.SafeInvoke();
         }
 
-        // AppModel.SetChanged keeps the model
+        // AppModel.SetChanged keeps the model, and so does GameSettings.SetChanged (the settings window's toggles)
         public void OnObservableChanged(Observable observable)
         {
-            if (observable == _model)
+            if (observable == _model || observable == _model.GameSettings)
             {
                 _model.Save();
             }

@@ -42,8 +42,11 @@ namespace SyroLio.Net.Mail
             string email = string.Empty;
             for (int i = 0; i < sendMailCommandParams.ReceiverList.Count; i++)
             {
+                if (i > 0)
+                {
+                    email += ",";
+                }
                 email += sendMailCommandParams.ReceiverList[i];
-                email += ",";
             }
             email = MyEscapeURL(email);
 
