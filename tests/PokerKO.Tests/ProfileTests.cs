@@ -1,0 +1,138 @@
+using System;
+using System.Linq;
+using PokerKO.Domain;
+using PokerKO.Net;
+using PokerKO.Net.Messages.UpdatePersonProfile;
+using PokerKO.Server;
+using PokerKO.UI.Game;
+using Xunit;
+
+namespace PokerKO.Tests
+{
+    // The profile as the server keeps it, the avatar choice, and the settings saved with the model.
+    public class ProfileTests : IDisposable
+    {
+        private const string kPlayerId = "profiled";
+
+        private readonly GameRun _game = new GameRun();
+
+        public void Dispose()
+        {
+            _game.Dispose();
+        }
+
+        [Fact]
+        public void ProfileShowsWhatTheServerKeeps()
+        {
+            var player = PlayedHereBefore();
+            var person = player.Person;
+            person.Wins = 12;
+            person.Losses = 7;
+            person.HandsWon = 40;
+            person.HandsLost = 31;
+            person.PerfectWins = 2;
+            person.ConsecutiveWins = 3;
+            person.TotalChipsWon = 56000;
+            person.HighestWin = 9000;
+            person.Level = 2;
+            person.Experience = 150;
+            player.Profile.FindRing(GameType.GoldenDragonCasino).Victories = 4;
+            BackInTheLobby();
+
+            _game.Do("click ProfileSubMenu");
+            _game.Do("wait 1");
+
+            var screen = _game.Screen;
+            Assert.Contains("W:L</color> 12/7", screen);
+            Assert.Contains("Hands W:L</color> 40/31", screen);
+            Assert.Contains("5:0</color> 2/0", screen);
+            Assert.Contains("Wins in a row</color> 3", screen);
+            Assert.Contains("Chips won</color> 56K", screen);
+            Assert.Contains("Highest win</color> 9,000", screen);
+            Assert.Contains("Tournament wins</color> 4", screen);
+            Assert.Contains("ExperienceSlider value 150", screen);
+            Assert.Contains("ExperienceRequirementText \"200 XP\"", screen);
+        }
+
+        [Fact]
+        public void ChosenAvatarReachesTheServerAndTheLobby()
+        {
+            PlayedHereBefore();
+            BackInTheLobby();
+            _game.Do("click ProfileSubMenu");
+            _game.Do("click AvatarSelectionButton");
+
+            _game.Do("click AvatarItemCell#6");
+            _game.Do("click ConfirmButton");
+
+            var update = (UpdatePersonProfileMessage)_game.Server.Received.Last(r => r.Code == OperationCode.UpdatePersonProfile).Message;
+            Assert.Equal(AvatarType.Asian, update.Avatar);
+            Assert.Equal(AvatarType.Asian, _game.Server.FindPlayer(kPlayerId).Person.Avatar);
+            _game.Do("click CloseButton");
+            Assert.Contains("UserPicture sprite AvatarAsian", _game.Screen);
+        }
+
+        [Fact]
+        public void SoundOffSurvivesARestart()
+        {
+            PlayedHereBefore();
+            BackInTheLobby();
+            _game.Do("click SettingsSubMenu");
+
+            _game.Do("click SoundToggle");
+            Assert.Contains("SoundToggleText \"OFF\"", _game.Screen);
+
+            var output = BackInTheLobby();
+            output += _game.Do("click SettingsSubMenu");
+            Assert.Contains("SoundToggle [ ]", _game.Screen);
+            Assert.DoesNotContain("Audio: play", output);
+        }
+
+        [Fact]
+        public void SupportMailGoesToTheSupportAddressAlone()
+        {
+            PlayedHereBefore();
+            BackInTheLobby();
+            _game.Do("click SettingsSubMenu");
+
+            var output = _game.Do("click SupportButton/Button");
+
+            Assert.Contains("OpenURL: mailto:support%40grandtable.example?subject=Support%20Request&body=", output);
+        }
+
+        [Fact]
+        public void ServerRefusesARingNotWon()
+        {
+            var player = PlayedHereBefore();
+            BackInTheLobby();
+            player.Profile.FindRing(GameType.GoldenDragonCasino).Level = 1;
+
+            AppModel.Instance.PlayerProfile.SetActiveRing(GameType.GoldenDragonCasino, 2);
+            GameService.UpdateRemoteProfile();
+            _game.Do("wait 1");
+            Assert.Equal(GameType.RomeCasino, player.Person.Ring);
+
+            AppModel.Instance.PlayerProfile.SetActiveRing(GameType.GoldenDragonCasino, 1);
+            GameService.UpdateRemoteProfile();
+            _game.Do("wait 1");
+            Assert.Equal(GameType.GoldenDragonCasino, player.Person.Ring);
+            Assert.Equal(1, player.Person.RingLevel);
+        }
+
+        // A player who has played here already and took today's daily bonus.
+        private ServerPlayer PlayedHereBefore()
+        {
+            _game.SaveModel(new AppModel { PlayerID = kPlayerId, TutorialFinished = true, GameSettings = new GameSettings { SoundOn = true } });
+            _game.Start();
+            var player = _game.Server.FindPlayer(kPlayerId);
+            player.NextDailyBonus = _game.Server.Now.AddDays(1);
+            return player;
+        }
+
+        // The game started again, in the lobby with the Facebook window closed; what it printed.
+        private string BackInTheLobby()
+        {
+            return _game.Start() + _game.Do("key Escape");
+        }
+    }
+}
