@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using PokerKO.Domain;
 using PokerKO.Net;
 using PokerKO.Net.Messages.UpdatePersonProfile;
 using PokerKO.Server;
+using PokerKO.TO;
 using PokerKO.UI.Game;
 using Xunit;
 
@@ -34,13 +36,17 @@ namespace PokerKO.Tests
             person.ConsecutiveWins = 3;
             person.TotalChipsWon = 56000;
             person.HighestWin = 9000;
+            person.HighestHand = new HandRankTO(new HandRank(new List<Card>
+            {
+                new Card(CardSuit.Spades, CardNumber.King), new Card(CardSuit.Hearts, CardNumber.King), new Card(CardSuit.Clubs, CardNumber.King),
+                new Card(CardSuit.Diamonds, CardNumber.King), new Card(CardSuit.Hearts, CardNumber.Four)
+            }));
             person.Level = 2;
             person.Experience = 150;
             player.Profile.FindRing(GameType.GoldenDragonCasino).Victories = 4;
             BackInTheLobby();
 
             _game.Do("click ProfileSubMenu");
-            _game.Do("wait 1");
 
             var screen = _game.Screen;
             Assert.Contains("W:L</color> 12/7", screen);
@@ -48,7 +54,8 @@ namespace PokerKO.Tests
             Assert.Contains("5:0</color> 2/0", screen);
             Assert.Contains("Wins in a row</color> 3", screen);
             Assert.Contains("Chips won</color> 56K", screen);
-            Assert.Contains("Highest win</color> 9,000", screen);
+            Assert.Contains("Highest win</color> 9K", screen);
+            Assert.Contains("BaseText sprite RankBaseNameFourOfKind", screen);
             Assert.Contains("Tournament wins</color> 4", screen);
             Assert.Contains("ExperienceSlider value 150", screen);
             Assert.Contains("ExperienceRequirementText \"200 XP\"", screen);
