@@ -13,7 +13,8 @@ namespace PokerKO.Configs
 		[Field(0)]
 		public Dictionary<int, int> ExperiencePointsForLevel;
 
-		// experience for a won hand; the low ranks earn none
+		// experience for a won hand, for every rank (the hand-rank info lists them, a won high rank flies its experience);
+		// the low ranks earn none
 		[Field(1)]
 		public Dictionary<HandRankType, int> ExperiencePerHand;
 
@@ -37,7 +38,11 @@ namespace PokerKO.Configs
 				{HandRankType.FullHouse, 8},
 				{HandRankType.FourOfKind, 10},
 				{HandRankType.StraightFlush, 15},
-				{HandRankType.RoyalFlush, 20}
+				{HandRankType.RoyalFlush, 20},
+				{HandRankType.FiveOfAKind, 25},
+				{HandRankType.PokerKO, 30},
+				{HandRankType.FiveOfAKindKO, 40},
+				{HandRankType.RoyalPokerKO, 50}
 			};
 			BuyInChipsPerExperiencePoint = 1000;
 			ExperienceForPerfectWin = 50;
