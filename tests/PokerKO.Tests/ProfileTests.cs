@@ -69,7 +69,7 @@ namespace PokerKO.Tests
             _game.Do("click ProfileSubMenu");
             _game.Do("click AvatarSelectionButton");
 
-            _game.Do("click AvatarItemCell#6");
+            _game.Do("click AvatarItemCompositeCell#6/CellArr0/Button");
             _game.Do("click ConfirmButton");
 
             var update = (UpdatePersonProfileMessage)_game.Server.Received.Last(r => r.Code == OperationCode.UpdatePersonProfile).Message;
