@@ -11,7 +11,7 @@ using Xunit;
 
 namespace PokerKO.Tests
 {
-    // The profile as the server keeps it, the avatar choice, and the settings saved with the model.
+    // The profile as the server keeps it, the avatar and ring choices, the settings saved with the model, the support mail.
     public class ProfileTests : IDisposable
     {
         private const string kPlayerId = "profiled";
@@ -72,11 +72,36 @@ namespace PokerKO.Tests
             _game.Do("click AvatarItemCompositeCell#6/CellArr0/Button");
             _game.Do("click ConfirmButton");
 
-            var update = (UpdatePersonProfileMessage)_game.Server.Received.Last(r => r.Code == OperationCode.UpdatePersonProfile).Message;
+            var update = LastProfileUpdate();
             Assert.Equal(AvatarType.Asian, update.Avatar);
             Assert.Equal(AvatarType.Asian, _game.Server.FindPlayer(kPlayerId).Person.Avatar);
             _game.Do("click CloseButton");
             Assert.Contains("UserPicture sprite AvatarAsian", _game.Screen);
+        }
+
+        [Fact]
+        public void ChosenRingReachesTheServer()
+        {
+            var player = PlayedHereBefore();
+            var zen = player.Profile.FindRing(GameType.GoldenDragonCasino);
+            zen.Level = 2;
+            zen.Victories = 3;
+            zen.Participations = 5;
+            BackInTheLobby();
+            _game.Do("click ProfileSubMenu");
+            _game.Do("click TournamentStatsCompositeCell#2/CellArr0/Button");
+            Assert.Contains("Wins</color> 3 times", _game.Screen);
+            Assert.Contains("Played</color> 5 times", _game.Screen);
+
+            _game.Do("click TournamentRingInfoCompositeCell#2/CellArr0/Button");
+            _game.Do("click ConfirmButton");
+
+            var update = LastProfileUpdate();
+            Assert.Equal(GameType.GoldenDragonCasino, update.Ring);
+            Assert.Equal(2, update.RingLevel);
+            Assert.Equal(GameType.GoldenDragonCasino, player.Person.Ring);
+            Assert.Equal(2, player.Person.RingLevel);
+            Assert.Contains("UserRingPicture sprite RingGoldenDragonCasino2", _game.Screen);
         }
 
         [Fact]
@@ -111,19 +136,16 @@ namespace PokerKO.Tests
         public void ServerRefusesARingNotWon()
         {
             var player = PlayedHereBefore();
-            BackInTheLobby();
             player.Profile.FindRing(GameType.GoldenDragonCasino).Level = 1;
 
             AppModel.Instance.PlayerProfile.SetActiveRing(GameType.GoldenDragonCasino, 2);
             GameService.UpdateRemoteProfile();
             _game.Do("wait 1");
-            Assert.Equal(GameType.RomeCasino, player.Person.Ring);
 
-            AppModel.Instance.PlayerProfile.SetActiveRing(GameType.GoldenDragonCasino, 1);
-            GameService.UpdateRemoteProfile();
-            _game.Do("wait 1");
-            Assert.Equal(GameType.GoldenDragonCasino, player.Person.Ring);
-            Assert.Equal(1, player.Person.RingLevel);
+            var update = LastProfileUpdate();
+            Assert.Equal(2, update.RingLevel);
+            Assert.Equal(GameType.RomeCasino, player.Person.Ring);
+            Assert.Equal(0, player.Person.RingLevel);
         }
 
         // A player who has played here already and took today's daily bonus.
@@ -134,6 +156,11 @@ namespace PokerKO.Tests
             var player = _game.Server.FindPlayer(kPlayerId);
             player.NextDailyBonus = _game.Server.Now.AddDays(1);
             return player;
+        }
+
+        private UpdatePersonProfileMessage LastProfileUpdate()
+        {
+            return (UpdatePersonProfileMessage)_game.Server.Received.Last(r => r.Code == OperationCode.UpdatePersonProfile).Message;
         }
 
         // The game started again, in the lobby with the Facebook window closed; what it printed.
