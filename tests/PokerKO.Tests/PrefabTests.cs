@@ -38,7 +38,7 @@ namespace PokerKO.Tests
             var output = _game.Do("click SettingsSubMenu") + _game.Do("click HandRankSubMenu/Button") + _game.Do("wait 1");
 
             // each row a composite cell holding its hand-rank cell, as many as the ranks the data provider gives
-            var rows = Regex.Matches(_game.Screen, "HandRankCompositeCell#\\d+\\s+CellArr0\\s+RankImage\\s+Glow\\s+Name \"([^\"]+)\"")
+            var rows = Regex.Matches(_game.Screen, "HandRankCompositeCell#\\d+\\s+CellArr0\\s+RankImage(?: sprite \\S+)?\\s+Glow\\s+Name \"([^\"]+)\"")
                 .Select(m => m.Groups[1].Value).ToArray();
             Assert.Equal(14, rows.Length);
             Assert.Equal("ROYAL POKER KO", rows.First());
