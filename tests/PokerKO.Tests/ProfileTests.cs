@@ -39,7 +39,7 @@ namespace PokerKO.Tests
             person.HighestHand = new HandRankTO(new HandRank(new List<Card>
             {
                 new Card(CardSuit.Spades, CardNumber.King), new Card(CardSuit.Hearts, CardNumber.King), new Card(CardSuit.Clubs, CardNumber.King),
-                new Card(CardSuit.Diamonds, CardNumber.King), new Card(CardSuit.Hearts, CardNumber.Four)
+                new Card(CardSuit.Spades, CardNumber.Four), new Card(CardSuit.Hearts, CardNumber.Four)
             }));
             person.Level = 2;
             person.Experience = 150;
@@ -55,7 +55,8 @@ namespace PokerKO.Tests
             Assert.Contains("Wins in a row</color> 3", screen);
             Assert.Contains("Chips won</color> 56K", screen);
             Assert.Contains("Highest win</color> 9K", screen);
-            Assert.Contains("BaseText sprite RankBaseNameFourOfKind", screen);
+            Assert.Contains("BaseText sprite RankBaseNameFullHouse", screen);
+            Assert.Contains("ForeGround sprite RankCardBackGolden", screen);
             Assert.Contains("Tournament wins</color> 4", screen);
             Assert.Contains("ExperienceSlider value 150", screen);
             Assert.Contains("ExperienceRequirementText \"200 XP\"", screen);

@@ -60,16 +60,16 @@ namespace PokerKO.UI.Game.Components.HandRanks {
 
 		public HandRankCard()
 		{
-			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.Flush, kVioletCardName);
-			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.Straight, kGreenCardName);
-			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.ThreeOfKind, kBlueCardName);
-			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.FourOfKind, kSilverCardName);
-			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.StraightFlush, kSilverCardName);
-			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.FiveOfAKind, kSilverCardName);
+			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.HighCard, kVioletCardName);
+			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.OnePair, kGreenCardName);
+			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.TwoPairs, kBlueCardName);
+			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.ThreeOfKind, kSilverCardName);
+			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.Straight, kSilverCardName);
+			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.Flush, kSilverCardName);
+			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.FullHouse, kGoldenCardName);
+			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.FourOfKind, kGoldenCardName);
+			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.StraightFlush, kGoldenCardName);
 			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.RoyalFlush, kGoldenCardName);
-			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.PokerKO, kGoldenCardName);
-			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.FiveOfAKindKO, kGoldenCardName);
-			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.RoyalPokerKO, kGoldenCardName);
 		}
 
 		protected override void OnReleaseResources()
