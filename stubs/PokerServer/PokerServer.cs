@@ -38,6 +38,7 @@ namespace PokerKO.Server
             ServerVersion = serverVersion;
             ConfigVersion = 1;
             AddAccountOperations();
+            AddMatchOperations();
             AddFriendOperations();
             AddStoreOperations();
             AddBonusOperations();
@@ -180,6 +181,7 @@ namespace PokerKO.Server
 
         public void Service()
         {
+            ServiceMatches();
         }
 
         #endregion
@@ -195,7 +197,7 @@ namespace PokerKO.Server
         }
 
         // pushes an event to the player, if online; message null for an event without payload
-        internal void SendEvent(ServerPlayer player, EventCode code, NetworkMessage message)
+        internal void SendEvent(ServerPlayer player, EventCode code, TransferObject message)
         {
             if (player != null && player.Peer != null)
             {

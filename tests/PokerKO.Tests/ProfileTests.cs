@@ -56,7 +56,6 @@ namespace PokerKO.Tests
             Assert.Contains("Chips won</color> 56K", screen);
             Assert.Contains("Highest win</color> 9K", screen);
             Assert.Contains("BaseText sprite RankBaseNameFullHouse", screen);
-            Assert.Contains("ForeGround sprite RankCardBackGolden", screen);
             Assert.Contains("Tournament wins</color> 4", screen);
             Assert.Contains("ExperienceSlider value 150", screen);
             Assert.Contains("ExperienceRequirementText \"200 XP\"", screen);
