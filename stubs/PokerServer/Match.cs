@@ -130,6 +130,13 @@ namespace PokerKO.Server
             get { return Phase == MatchPhase.Over; }
         }
 
+        // the tutorial's turns last as long as its client shows them, a skipped turn never loses, and its result
+        // brings a player of level 0 to level 1
+        public bool IsTutorial
+        {
+            get { return Info.Type == GameType.Tutorial; }
+        }
+
         public MatchSide SideOf(ServerPlayer player)
         {
             return Sides.FirstOrDefault(side => side.Player == player);
@@ -301,7 +308,7 @@ namespace PokerKO.Server
             var isServerPlayed = Mover.Player.IsServerPlayed;
             if (_server.Now >= (isServerPlayed ? _turnStartTime + _server.ServerMoveTime : TurnEndTime + kTurnGrace))
             {
-                if (Phase == MatchPhase.Playing && !isServerPlayed && ++Mover.Skips > kSkipsAllowed)
+                if (Phase == MatchPhase.Playing && !isServerPlayed && !IsTutorial && ++Mover.Skips > kSkipsAllowed)
                 {
                     Forfeit(Mover.Player);
                 }
@@ -361,7 +368,7 @@ namespace PokerKO.Server
         {
             Mover = mover;
             _turnStartTime = _server.Now;
-            TurnEndTime = _turnStartTime + _server.TurnTime;
+            TurnEndTime = _turnStartTime + (IsTutorial ? TimeSpan.FromSeconds(AppConfig.GameConfig.MaxTutorialTurnDuration) : _server.TurnTime);
         }
 
         private void NextTurn()
@@ -476,6 +483,10 @@ namespace PokerKO.Server
                 var jokers = isPerfect ? kJokersForPerfectWin : 0;
                 var experience = BuyIn / config.BuyInChipsPerExperiencePoint + (isPerfect ? config.ExperienceForPerfectWin : 0)
                     + (ranks == null ? 0 : ranks[i].Sum(rank => config.ExperiencePerHand.TryGetValue(rank.Type, out var points) ? points : 0));
+                if (IsTutorial && person.Level == 0)
+                {
+                    experience = Math.Max(experience, config.GetLevelUpExperience(0) - person.Experience);
+                }
 
                 person.Chips += chips;
                 person.Jokers += jokers;

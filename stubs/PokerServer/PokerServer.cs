@@ -41,6 +41,7 @@ namespace PokerKO.Server
             AddMatchOperations();
             AddStoreOperations();
             AddBonusOperations();
+            AddTutorialOperations();
         }
 
         #region Settings

@@ -44,5 +44,6 @@ namespace PokerKO.Net
         GetStoreItems = 40,
         StorePurchase = 41,
         GetGame = 42,
+        QuitTutorial = 43,
     }
 }

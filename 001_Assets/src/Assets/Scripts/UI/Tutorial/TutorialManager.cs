@@ -36,11 +36,11 @@ namespace PokerKO.UI.Tutorial
 
 		private readonly List<HandRankType> _handRanks = new List<HandRankType>
 		{
-			HandRankType.TwoPairs,
 			HandRankType.ThreeOfKind,
-			HandRankType.Flush,
 			HandRankType.ThreeOfKind,
-			HandRankType.Straight
+			HandRankType.Straight,
+			HandRankType.ThreeOfKind,
+			HandRankType.Flush
 		};
 		
 		private readonly List<Type> _states = new List<Type>

@@ -69,7 +69,7 @@ namespace PokerKO.UI.Tutorial.States
 				foreach (var handController in _relocatedHandControllers)
 				{
 					handController.transform.SetParent(
-						_gameSceneController.View.UserCardPlayerController.transform);
+						_gameSceneController.View.EnemyCardPlayerController.transform);
 					handController.transform.SetAsLastSibling();
 				}
 			}

@@ -317,7 +317,7 @@ namespace PokerKO.UI.Submenus
             UIManager.ShowBlocker();
             TweenableWindow.interactable = false;
             PokerApp.Instance.GameCreated += OnGameCreated;
-            PokerApp.Instance.Execute(OperationCode.Quit);
+            PokerApp.Instance.Execute(OperationCode.QuitTutorial);
 
             ExecuteAfterDelay(5f, OnJoinTimedOut);
         }
