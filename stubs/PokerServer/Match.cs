@@ -130,8 +130,8 @@ namespace PokerKO.Server
             get { return Phase == MatchPhase.Over; }
         }
 
-        // the tutorial's turns last as long as its client shows them, a skipped turn never loses, and its result
-        // brings a player of level 0 to level 1
+        // the tutorial's turns last PokerServer.TutorialTurnTime, a skipped turn never loses, and its result brings a
+        // player of level 0 to level 1
         public bool IsTutorial
         {
             get { return Info.Type == GameType.Tutorial; }
@@ -368,7 +368,7 @@ namespace PokerKO.Server
         {
             Mover = mover;
             _turnStartTime = _server.Now;
-            TurnEndTime = _turnStartTime + (IsTutorial ? TimeSpan.FromSeconds(AppConfig.GameConfig.MaxTutorialTurnDuration) : _server.TurnTime);
+            TurnEndTime = _turnStartTime + (IsTutorial ? _server.TutorialTurnTime : _server.TurnTime);
         }
 
         private void NextTurn()

@@ -1,5 +1,6 @@
 // Stand-in for the game's server: the tutorial, a new player's first match (the lobby's QUICK PLAY, and again the
 // settings' TUTORIAL) against a stand-in opponent, dealt as the client's TutorialManager teaches it.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using ExitGames.Client.Photon;
@@ -26,10 +27,15 @@ namespace PokerKO.Server
 
         private void AddTutorialOperations()
         {
+            TutorialTurnTime = TimeSpan.FromSeconds(AppConfig.GameConfig.MaxTutorialTurnDuration);
+
             _handlers[OperationCode.JoinToTutorial] = JoinToTutorial;
             // the settings' TUTORIAL: the tutorial again
             _handlers[OperationCode.QuitTutorial] = JoinToTutorial;
         }
+
+        // how long a client has for a tutorial turn (as long as the client's tutorial shows it) before the server skips it
+        public TimeSpan TutorialTurnTime { get; set; }
 
         // a tutorial game, the player first, against a stand-in opponent
         private NetworkMessage JoinToTutorial(ServerPeer peer, ServerPlayer player, NetworkMessage request)
