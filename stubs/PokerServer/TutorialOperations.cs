@@ -34,8 +34,12 @@ namespace PokerKO.Server
             _handlers[OperationCode.QuitTutorial] = JoinToTutorial;
         }
 
+        #region Settings
+
         // how long a client has for a tutorial turn (as long as the client's tutorial shows it) before the server skips it
         public TimeSpan TutorialTurnTime { get; set; }
+
+        #endregion
 
         // a tutorial game, the player first, against a stand-in opponent
         private NetworkMessage JoinToTutorial(ServerPeer peer, ServerPlayer player, NetworkMessage request)

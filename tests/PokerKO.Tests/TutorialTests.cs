@@ -46,6 +46,8 @@ namespace PokerKO.Tests
                     _game.Do("click JokerController/JokerButton/Button");
                     Assert.Contains("FirstLineText \"CLICK A CARD\"", _game.Screen);
                     _game.Do("click TutorialCanvas/HandControllers0/JokerButton");
+                    Assert.Contains(_game.Server.Received, r => r.Code == OperationCode.Joker);
+                    Assert.Equal(2, user.Person.Jokers);
                 }
                 _game.Do("drag DraggableDeckCard UserCardPlayerController/HandControllers" + HandFor(match, side));
                 Assert.Equal(5 + turn, side.Hands.Sum(hand => hand.Count));
@@ -60,8 +62,6 @@ namespace PokerKO.Tests
             Assert.Equal("YOUR OPPONENT CAN'T SEE ", steps[16]);
             Assert.Equal("CLICK A JOKER", steps[18]);
             Assert.Equal(new[] { 5, 7, 8, 9, 10, 12, 13, 14, 15, 17, 19, 20 }, steps.Where(step => step.Value == "").Select(step => step.Key));
-            Assert.Contains(_game.Server.Received, r => r.Code == OperationCode.Joker);
-            Assert.Equal(2, user.Person.Jokers);
 
             // the tutorial's hands win the showdown, and the result brings the new player to level 1
             WaitUntil(() => _game.Screen.Contains("ResultText"), 40);
