@@ -44,6 +44,7 @@ namespace PokerKO.Server
             AddBonusOperations();
             AddRejoinOperations();
             AddDiagnosticOperations();
+            AddTutorialOperations();
         }
 
         #region Settings
