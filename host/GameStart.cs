@@ -26,6 +26,9 @@ namespace PokerKO.Host
     {
         public const string kFirstScene = "LoadingScreen";
 
+        // The setting that gives each player the server creates this permission level (the debug panel above 0).
+        public const string kPermissionLevelVariable = "POKERKO_PERMISSION_LEVEL";
+
         private static readonly int[] kBetModifiers = { 1, 2, 3, 4, 5 };
 
         // Registers the scenes and the server stand-in under the app's server URL setting, and loads the first scene.
@@ -38,9 +41,15 @@ namespace PokerKO.Host
             RegisterPrefabValues();
 
             server = server ?? new PokerServer(AppModel.CurrentServerVersion);
+            int permissionLevel;
+            if (int.TryParse(Environment.GetEnvironmentVariable(kPermissionLevelVariable), out permissionLevel))
+            {
+                server.NewPlayerPermissionLevel = permissionLevel;
+            }
             server.Register(ServerUrl());
             FriendCommands.Add(server);
             MatchCommands.Add(server);
+            RejoinCommands.Add(server);
             SceneManager.LoadScene(kFirstScene);
             return server;
         }

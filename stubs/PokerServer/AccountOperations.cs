@@ -68,6 +68,10 @@ namespace PokerKO.Server
             {
                 player.Person.PictureUrl = login.PictureUrl;
             }
+            if (!string.IsNullOrEmpty(login.DeviceToken))
+            {
+                player.DeviceToken = login.DeviceToken;
+            }
 
             var response = new LoginResponseMessage(player.Person)
             {
@@ -79,7 +83,8 @@ namespace PokerKO.Server
                 GiftCount = player.Gifts.Count,
                 ServerVersion = ServerVersion,
                 ConfigVersion = ConfigVersion,
-                Location = LocationOf(player)
+                Location = LocationOf(player),
+                AccountPermissionLevel = player.PermissionLevel
             };
             // the configs go only to a client that has another version of them
             if (login.ConfigVersion != ConfigVersion)
@@ -121,7 +126,8 @@ namespace PokerKO.Server
             return new ServerPlayer(person, profile)
             {
                 NextDailyBonus = Now,
-                NextHourlyBonus = Now
+                NextHourlyBonus = Now,
+                PermissionLevel = NewPlayerPermissionLevel
             };
         }
 
@@ -145,6 +151,12 @@ namespace PokerKO.Server
         private NetworkMessage UpdatePersonProfile(ServerPeer peer, ServerPlayer player, NetworkMessage request)
         {
             var message = Expect<UpdatePersonProfileMessage>(request);
+            // a ring is worn once won: its level at most the levels won in that tournament (0: no ring)
+            var ring = player.Profile.FindRing(message.Ring);
+            if (message.RingLevel > 0 && (ring == null || message.RingLevel > ring.Level))
+            {
+                throw new OperationException((short)ErrorCode.AccessDenied, string.Format("ring {0} {1} not won", message.Ring, message.RingLevel));
+            }
             if (!string.IsNullOrEmpty(message.Name))
             {
                 player.Person.Name = message.Name;
@@ -159,6 +171,7 @@ namespace PokerKO.Server
         private NetworkMessage UpdatePerson(ServerPeer peer, ServerPlayer player, NetworkMessage request)
         {
             var message = Expect<UpdatePersonMessage>(request);
+            RequirePermission(player);
             var old = player.Person;
             player.Person = new Person(message.Person)
             {

@@ -130,6 +130,13 @@ namespace PokerKO.Server
             get { return Phase == MatchPhase.Over; }
         }
 
+        // the tutorial's turns last PokerServer.TutorialTurnTime, a skipped turn never loses, and its result brings a
+        // player of level 0 to level 1
+        public bool IsTutorial
+        {
+            get { return Info.Type == GameType.Tutorial; }
+        }
+
         public MatchSide SideOf(ServerPlayer player)
         {
             return Sides.FirstOrDefault(side => side.Player == player);
@@ -203,6 +210,14 @@ namespace PokerKO.Server
             {
                 _server.SendEvent(player, EventCode.GameOver, side.GameOver);
             }
+            Advance();
+        }
+
+        // a client back at the table (GetGame) goes on from the match's state, without the Readys it missed
+        public void Rejoin(ServerPlayer player)
+        {
+            var side = SideOf(player);
+            side.ReadyCount = Math.Max(side.ReadyCount, 2);
             Advance();
         }
 
@@ -299,7 +314,7 @@ namespace PokerKO.Server
             var isServerPlayed = Mover.Player.IsServerPlayed;
             if (_server.Now >= (isServerPlayed ? _turnStartTime + _server.ServerMoveTime : TurnEndTime + kTurnGrace))
             {
-                if (Phase == MatchPhase.Playing && !isServerPlayed && ++Mover.Skips > kSkipsAllowed)
+                if (Phase == MatchPhase.Playing && !isServerPlayed && !IsTutorial && ++Mover.Skips > kSkipsAllowed)
                 {
                     Forfeit(Mover.Player);
                 }
@@ -333,9 +348,10 @@ namespace PokerKO.Server
             }
         }
 
+        // a side away (offline) doesn't hold the match up
         private bool IsEveryoneReady(int count)
         {
-            return Sides.All(side => side.Player.IsServerPlayed || side.ReadyCount >= count);
+            return Sides.All(side => side.Player.IsServerPlayed || !side.Player.IsOnline || side.ReadyCount >= count);
         }
 
         private void Deal()
@@ -359,7 +375,7 @@ namespace PokerKO.Server
         {
             Mover = mover;
             _turnStartTime = _server.Now;
-            TurnEndTime = _turnStartTime + _server.TurnTime;
+            TurnEndTime = _turnStartTime + (IsTutorial ? _server.TutorialTurnTime : _server.TurnTime);
         }
 
         private void NextTurn()
@@ -474,6 +490,10 @@ namespace PokerKO.Server
                 var jokers = isPerfect ? kJokersForPerfectWin : 0;
                 var experience = BuyIn / config.BuyInChipsPerExperiencePoint + (isPerfect ? config.ExperienceForPerfectWin : 0)
                     + (ranks == null ? 0 : ranks[i].Sum(rank => config.ExperiencePerHand.TryGetValue(rank.Type, out var points) ? points : 0));
+                if (IsTutorial && person.Level == 0)
+                {
+                    experience = Math.Max(experience, config.GetLevelUpExperience(0) - person.Experience);
+                }
 
                 person.Chips += chips;
                 person.Jokers += jokers;

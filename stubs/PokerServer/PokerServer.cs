@@ -42,6 +42,9 @@ namespace PokerKO.Server
             AddFriendOperations();
             AddStoreOperations();
             AddBonusOperations();
+            AddRejoinOperations();
+            AddDiagnosticOperations();
+            AddTutorialOperations();
             AddTournamentOperations();
         }
 

@@ -9,7 +9,6 @@ using PokerKO.Net;
 using PokerKO.Net.Messages;
 using PokerKO.Net.Messages.GetPersonProfiles;
 using PokerKO.Net.Messages.JoinTournament;
-using PokerKO.Net.Messages.Login;
 using PokerKO.Net.Messages.Tournaments;
 using PokerKO.TO;
 using PokerKO.UI.Game;
@@ -56,13 +55,6 @@ namespace PokerKO.Server
         }
 
         #endregion
-
-        // in the tree while not at a table
-        private PlayerLocation LocationOf(ServerPlayer player)
-        {
-            var isAtTable = player.Match != null && !player.Match.IsOver;
-            return FindTournament(player.Person.Id) != null && !isAtTable ? PlayerLocation.TournamentTree : PlayerLocation.Lobby;
-        }
 
         #region Operations
 
