@@ -24,7 +24,6 @@ namespace PokerKO.Server
         private static readonly AvatarType[] kOpponentAvatars = { AvatarType.MaleWithHat, AvatarType.MaleBold, AvatarType.FemaleCurlyHair, AvatarType.FemaleShortHair, AvatarType.Asian, AvatarType.Femme };
 
         private readonly List<Match> _matches = new List<Match>();
-        private readonly Random _random = new Random();
 
         private void AddMatchOperations()
         {
