@@ -77,6 +77,7 @@ namespace PokerKO.Server
                 DailyBonus = SecondsUntil(player.NextDailyBonus),
                 HourlyBonus = SecondsUntil(player.NextHourlyBonus),
                 GiftCount = player.Gifts.Count,
+                ChallengeCount = player.Challenges.Count,
                 ServerVersion = ServerVersion,
                 ConfigVersion = ConfigVersion,
                 Location = PlayerLocation.Lobby

@@ -70,6 +70,7 @@ namespace PokerKO.Server
                 }
                 var record = kFriendRecords[i % kFriendRecords.Length];
                 var player = CreatePlayer(friends[i].Id, new LoginMessage { PlayerFacebookId = friends[i].Id, Email = friends[i].Email });
+                player.IsServerPlayed = true;
                 player.Person.Level = record[0];
                 player.Person.Wins = record[1];
                 player.Person.Losses = record[2];

@@ -160,20 +160,22 @@ namespace PokerKO.Server
         // another match with the same opponent and stake, once both asked for it
         private NetworkMessage PlayAgain(ServerPeer peer, ServerPlayer player, NetworkMessage request)
         {
-            return InMatch(player, match =>
+            return InMatch(player, match => PlayAgain(player, match));
+        }
+
+        private void PlayAgain(ServerPlayer player, Match match)
+        {
+            if (!match.PlayAgain(player))
             {
-                if (!match.PlayAgain(player))
-                {
-                    return;
-                }
-                if (match.Sides.Any(side => side.Player.Person.Chips < match.BuyIn))
-                {
-                    SendEvent(player, EventCode.Terminate, null);
-                    return;
-                }
-                var sides = match.Sides.OrderBy(side => _random.Next()).Select(side => side.Player).ToArray();
-                StartMatch(match.Info.Type, match.BuyIn, match.Info.ClosedRowsIndexArray, sides[0], sides[1]);
-            });
+                return;
+            }
+            if (match.Sides.Any(side => side.Player.Person.Chips < match.BuyIn))
+            {
+                SendEvent(player, EventCode.Terminate, null);
+                return;
+            }
+            var sides = match.Sides.OrderBy(side => _random.Next()).Select(side => side.Player).ToArray();
+            StartMatch(match.Info.Type, match.BuyIn, match.Info.ClosedRowsIndexArray, sides[0], sides[1]);
         }
 
         // the player leaves the game, tournament or tutorial for the lobby: a match not over is forfeited

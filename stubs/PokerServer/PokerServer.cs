@@ -42,6 +42,7 @@ namespace PokerKO.Server
             AddFriendOperations();
             AddStoreOperations();
             AddBonusOperations();
+            AddChallengeOperations();
         }
 
         #region Settings

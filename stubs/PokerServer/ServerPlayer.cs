@@ -33,21 +33,33 @@ namespace PokerKO.Server
 
         public Dictionary<string, DateTime> GiftRequestsSent { get; } = new Dictionary<string, DateTime>();
 
+        // the challenges others sent to this player, not answered yet, oldest first
+        public List<ServerChallenge> Challenges { get; } = new List<ServerChallenge>();
+
         // the days in a row the daily bonus was collected, at most PokerServer.kMaxConsecutiveDays
         public int ConsecutiveDays { get; set; }
 
         // the connection of the player, null while offline
         public ServerPeer Peer { get; set; }
 
+        // a person the server plays for is online unless away
         public bool IsOnline
         {
-            get { return Peer != null; }
+            get { return Peer != null || (IsServerPlayed && !IsAway); }
         }
+
+        public bool IsAway { get; set; }
 
         // a person the server plays for (an opponent, a friend, a tournament player): no client ever moves for him
         public bool IsServerPlayed { get; set; }
 
         // the match he sits at, null in the lobby
         public Match Match { get; set; }
+
+        // online and at no table (a person the server plays for leaves a finished match at once)
+        public bool IsFree
+        {
+            get { return IsOnline && (Match == null || (IsServerPlayed && Match.IsOver)); }
+        }
     }
 }
