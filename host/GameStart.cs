@@ -39,8 +39,8 @@ namespace PokerKO.Host
 
             server = server ?? new PokerServer(AppModel.CurrentServerVersion);
             server.Register(ServerUrl());
-            MatchCommands.Add(server);
             FriendCommands.Add(server);
+            MatchCommands.Add(server);
             SceneManager.LoadScene(kFirstScene);
             return server;
         }
