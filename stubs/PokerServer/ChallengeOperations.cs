@@ -124,6 +124,8 @@ namespace PokerKO.Server
             {
                 throw new OperationException((short)ErrorCode.AccessDenied, "no stake of " + buyIn + " for this player");
             }
+            // a challenge back (the inbox's accept) answers the receiver's challenges to the sender
+            sender.Challenges.RemoveAll(each => each.Sender == receiver);
             var challenge = new ServerChallenge(new GameChallenge { Id = (++_lastChallengeId).ToString(), Date = Now, BuyIn = buyIn }, sender);
             receiver.Challenges.Add(challenge);
             if (receiver.IsServerPlayed && MayPlay(sender, receiver, buyIn))

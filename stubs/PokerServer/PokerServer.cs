@@ -43,6 +43,7 @@ namespace PokerKO.Server
             AddStoreOperations();
             AddBonusOperations();
             AddChallengeOperations();
+            AddInboxOperations();
         }
 
         #region Settings
