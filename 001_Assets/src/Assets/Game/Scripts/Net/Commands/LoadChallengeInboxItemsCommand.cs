@@ -16,7 +16,7 @@ namespace PokerKO.Net.Commands
 		{
 			base.OnStart(args);
 
-			MonoSingleton<PokerApp>.Instance.Execute(OperationCode.LoadGameChallenges, new LoadGameChallengesMessage(StartIndex, PageSize))
+			MonoSingleton<PokerApp>.Instance.Execute(OperationCode.LoadGameChallenges, new LoadGameChallengesMessage(StartIndex, PageSize + 1))
 				.AddResponder(new Responder<PokerRemoteCommand>(OnLoadSuccess, OnLoadFault));
 		}
 		private void OnLoadSuccess(PokerRemoteCommand obj)

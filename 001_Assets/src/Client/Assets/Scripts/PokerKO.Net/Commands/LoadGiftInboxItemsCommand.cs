@@ -18,7 +18,7 @@ namespace PokerKO.Net.Commands
 		{
 			base.OnStart(args);
 			var command = PokerApp.Instance
-				.Execute(OperationCode.GetGifts, new GetGiftsMessage(StartIndex, PageSize))
+				.Execute(OperationCode.GetGifts, new GetGiftsMessage(StartIndex, PageSize + 1))
 					.AddResponder(new Responder<PokerRemoteCommand>(OnLoadSuccess, OnLoadFault));
 		}
 		#endregion
