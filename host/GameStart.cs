@@ -11,6 +11,7 @@ using PokerKO.UI.Lobby;
 using PokerKO.UI.Lobby.Components;
 using PokerKO.UI.Lobby.Components.ChallengeableFriendItem;
 using PokerKO.UI.Lobby.Components.NonAppFriendItem;
+using PokerKO.UI.Lobby.Submenus;
 using PokerKO.UI.Tournament;
 using PokerKO.UI.Tournament.Components.TournamentTree;
 using PokerKO.UI.Tutorial;
@@ -77,6 +78,8 @@ namespace PokerKO.Host
                 Player.RegisterPrefabInactive(typeof(DailyBonusWindowController), hidden);
             }
             Player.RegisterPrefabParent(typeof(StoreButtonController), "_offerCountdownText", "_storeButtonPromotion");
+            // The inbox's coins burst out only when a gift is collected.
+            Player.RegisterPrefabInactive(typeof(LobbyInboxSubMenu), "_coins");
 
             // The table's one remaining-cards panel and one joker panel, which the deck and the opponent's side name too.
             Player.RegisterPrefabReference(typeof(GameSceneController), "View.RemainingCardsPanelController", "View.DeckController._remainingCardsPanelController");
