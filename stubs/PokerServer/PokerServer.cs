@@ -45,6 +45,7 @@ namespace PokerKO.Server
             AddChallengeOperations();
             AddRejoinOperations();
             AddDiagnosticOperations();
+            AddTutorialOperations();
             AddInboxOperations();
         }
 
