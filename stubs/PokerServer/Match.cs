@@ -350,7 +350,9 @@ namespace PokerKO.Server
                 _server.SendEvent(side.Player, EventCode.Dealing, new DealingMessage
                 {
                     PlayerCards = side.Hands.Select(hand => Shown(hand[0], 0, true)).ToArray(),
-                    OpponentCards = Other(side).Hands.Select(hand => Shown(hand[0], 0, false)).ToArray()
+                    OpponentCards = Other(side).Hands.Select(hand => Shown(hand[0], 0, false)).ToArray(),
+                    PlayerWins = side.Player.Wins(Other(side).Player),
+                    OpponentWins = Other(side).Player.Wins(side.Player)
                 });
             }
         }
@@ -463,6 +465,7 @@ namespace PokerKO.Server
                 scores[drawCards[0].CompareTo(drawCards[1]) > 0 || (drawCards[0].Number == drawCards[1].Number && drawCards[0].Suit < drawCards[1].Suit) ? 0 : 1]++;
             }
             var winner = gaveUp != null ? Other(gaveUp) : Sides[scores[0] > scores[1] ? 0 : 1];
+            winner.Player.WinsAgainst[Other(winner).Player.Person.Id] = winner.Player.Wins(Other(winner).Player) + 1;
             for (int i = 0; i < 2; i++)
             {
                 var side = Sides[i];

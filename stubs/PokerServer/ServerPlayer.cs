@@ -36,6 +36,15 @@ namespace PokerKO.Server
         // the challenges others sent to this player, not answered yet, oldest first
         public List<ServerChallenge> Challenges { get; } = new List<ServerChallenge>();
 
+        // the matches this player won against each other player (by id), shown at a friend's table
+        public Dictionary<string, int> WinsAgainst { get; } = new Dictionary<string, int>();
+
+        public int Wins(ServerPlayer opponent)
+        {
+            int wins;
+            return WinsAgainst.TryGetValue(opponent.Person.Id, out wins) ? wins : 0;
+        }
+
         // the days in a row the daily bonus was collected, at most PokerServer.kMaxConsecutiveDays
         public int ConsecutiveDays { get; set; }
 

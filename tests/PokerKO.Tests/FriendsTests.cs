@@ -24,7 +24,7 @@ namespace PokerKO.Tests
         [Fact]
         public void ConnectedPlayerSeesTheFriendsWhoPlayAndWhoDontAndStaysConnected()
         {
-            ConnectReturningPlayer();
+            _game.ConnectReturningPlayer();
 
             var me = _game.Server.FindPlayer(FacebookStandIn.Me.Id);
             Assert.True(me.IsOnline);
@@ -51,7 +51,7 @@ namespace PokerKO.Tests
         [Fact]
         public void GiftSentToAFriendOnceAndOneReceivedFromAFriend()
         {
-            ConnectReturningPlayer();
+            _game.ConnectReturningPlayer();
             var blake = _game.Server.FindPlayer("100000000000002");
             _game.Do("click FriendsSubMenu/Button");
             _game.Do("wait 2");
@@ -80,7 +80,7 @@ namespace PokerKO.Tests
         [Fact]
         public void SendAllSkipsTheFriendWhoHadAGiftAndAFriendAsksOnlyOnceBeforeTheCooldown()
         {
-            ConnectReturningPlayer();
+            _game.ConnectReturningPlayer();
             var me = _game.Server.FindPlayer(FacebookStandIn.Me.Id);
             me.GiftsSent["100000000000002"] = _game.Server.Now.AddHours(-1);
             _game.Do("click FriendsSubMenu/Button");
@@ -106,7 +106,7 @@ namespace PokerKO.Tests
                 FacebookStandIn.Friends.Add(new FacebookStandIn.User("1000000000000" + i, "Friend " + i, string.Empty, true));
             }
             _game.Server.AddFacebookFriendPlayers();
-            ConnectReturningPlayer();
+            _game.ConnectReturningPlayer();
 
             _game.Do("click FriendsSubMenu/Button");
             var screen = FriendsWindow();
@@ -124,19 +124,6 @@ namespace PokerKO.Tests
         {
             _game.Do("wait 2");
             return Regex.Replace(_game.Screen, "</?color[^>]*>", string.Empty);
-        }
-
-        // A returning player (no daily bonus due) connects Facebook in the window the lobby opens.
-        private void ConnectReturningPlayer()
-        {
-            _game.SaveModel(new AppModel { PlayerID = "returning", TutorialFinished = true, GameSettings = new GameSettings() });
-            _game.Start(2f);
-            _game.Server.FindPlayer("returning").NextDailyBonus = _game.Server.Now.AddDays(1);
-            _game.Start(2f);
-            Assert.Contains("FacebookConnectWindowController", _game.Screen);
-
-            _game.Do("click LoginButton");
-            _game.Do("wait 2");
         }
     }
 }

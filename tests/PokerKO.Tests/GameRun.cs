@@ -2,10 +2,12 @@ using System;
 using System.IO;
 using ExitGames.Client.Photon;
 using Facebook.Unity;
+using PokerKO.Domain;
 using PokerKO.Host;
 using PokerKO.Server;
 using SyroLio.Core;
 using UnityEngine;
+using Xunit;
 
 namespace PokerKO.Tests
 {
@@ -38,6 +40,29 @@ namespace PokerKO.Tests
             Player.Reset();
             GameStart.Start(Server);
             return Do("wait " + seconds);
+        }
+
+        // A returning player (no daily bonus due) connects Facebook in the window the lobby opens.
+        public void ConnectReturningPlayer()
+        {
+            SaveModel(new AppModel { PlayerID = "returning", TutorialFinished = true, GameSettings = new GameSettings() });
+            Start(2f);
+            Server.FindPlayer("returning").NextDailyBonus = Server.Now.AddDays(1);
+            Start(2f);
+            Assert.Contains("FacebookConnectWindowController", Screen);
+
+            Do("click LoginButton");
+            Do("wait 2");
+        }
+
+        // runs the clock until the condition holds, at most the given seconds
+        public void WaitUntil(Func<bool> condition, int seconds)
+        {
+            for (int i = 0; i < 5 * seconds && !condition(); i++)
+            {
+                Do("wait 0.2");
+            }
+            Assert.True(condition());
         }
 
         public string Do(string command)
