@@ -48,6 +48,12 @@ namespace PokerKO.Server
         // the days in a row the daily bonus was collected, at most PokerServer.kMaxConsecutiveDays
         public int ConsecutiveDays { get; set; }
 
+        // the login's AccountPermissionLevel: above 0 opens the debug panel and the debug operations
+        public int PermissionLevel { get; set; }
+
+        // the push token the device sent at its last login, null if none
+        public string DeviceToken { get; set; }
+
         // the connection of the player, null while offline
         public ServerPeer Peer { get; set; }
 

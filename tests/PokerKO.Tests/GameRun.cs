@@ -5,6 +5,7 @@ using Facebook.Unity;
 using PokerKO.Domain;
 using PokerKO.Host;
 using PokerKO.Server;
+using Prime31;
 using SyroLio.Core;
 using UnityEngine;
 using Xunit;
@@ -90,6 +91,7 @@ namespace PokerKO.Tests
             Player.Reset();
             PhotonServers.Clear();
             FacebookStandIn.Reset();
+            GoogleCloudMessaging.Reset();
         }
     }
 }
