@@ -37,7 +37,7 @@ namespace PokerKO.Tests
             _game.Do("click PlayNowSubMenu/Button");
             _game.Do("click IncreaseBuyInButton");
             _game.Do("click PlayButton/Button");
-            WaitUntil(() => user.Match != null, 5);
+            _game.WaitUntil(() => user.Match != null, 5);
             var match = user.Match;
             var side = match.SideOf(user);
             Assert.Equal(1000, match.BuyIn);
@@ -45,16 +45,16 @@ namespace PokerKO.Tests
 
             for (int placed = 1; placed <= 20; placed++)
             {
-                WaitUntil(() => match.Mover == side && match.Phase == MatchPhase.Playing, 10);
+                _game.WaitUntil(() => match.Mover == side && match.Phase == MatchPhase.Playing, 10);
                 _game.Do("wait 0.3");
                 _game.Do("drag DraggableDeckCard UserCardPlayerController/HandControllers" + FreeHand(match, side));
                 Assert.Equal(5 + placed, side.Hands.Sum(hand => hand.Count));
             }
-            WaitUntil(() => match.Mover == side && match.Phase == MatchPhase.Betting, 10);
+            _game.WaitUntil(() => match.Mover == side && match.Phase == MatchPhase.Betting, 10);
             _game.Do("wait 1");
             _game.Do("click BettingController/RaiseButton/Button");
             _game.Do("click BuyInButtons0/Button/Button");
-            WaitUntil(() => _game.Screen.Contains("ResultText"), 40);
+            _game.WaitUntil(() => _game.Screen.Contains("ResultText"), 40);
 
             var over = side.GameOver;
             var other = match.Other(side);
@@ -66,7 +66,7 @@ namespace PokerKO.Tests
             Assert.Equal(10000 - 2000 + over.ChipReward, user.Person.Chips);
             Assert.Equal(1, user.Person.Level);
             // level 1 opens the first tournament
-            WaitUntil(() => _game.Screen.Contains("LevelUpWithTournamentWindowController"), 15);
+            _game.WaitUntil(() => _game.Screen.Contains("LevelUpWithTournamentWindowController"), 15);
 
             _game.Do("click LobbyButton/Button");
             _game.Do("wait 3");
@@ -83,7 +83,7 @@ namespace PokerKO.Tests
             var user = EnterLobby("forfeiting");
             _game.Do("click PlayNowSubMenu/Button");
             _game.Do("click PlayButton/Button");
-            WaitUntil(() => user.Match != null && user.Match.Phase != MatchPhase.Created, 10);
+            _game.WaitUntil(() => user.Match != null && user.Match.Phase != MatchPhase.Created, 10);
             var opponent = user.Match.Other(user.Match.SideOf(user)).Player;
             var opponentChips = opponent.Person.Chips;
 
@@ -219,15 +219,6 @@ namespace PokerKO.Tests
             _game.Start();
             _game.Do("click ExitButton");
             return user;
-        }
-
-        private void WaitUntil(Func<bool> condition, int seconds)
-        {
-            for (int i = 0; i < 5 * seconds && !condition(); i++)
-            {
-                _game.Do("wait 0.2");
-            }
-            Assert.True(condition());
         }
 
         // the game's connection alone: logged in, at a quick-play table with the deal done and the turns started
