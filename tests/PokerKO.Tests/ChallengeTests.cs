@@ -68,7 +68,7 @@ namespace PokerKO.Tests
         }
 
         [Fact]
-        public void DeclinedChallengeLeavesTheInboxAndAFriendGoneMeanwhileIsBusy()
+        public void DeclinedChallengeLeavesTheInboxAFriendGoneMeanwhileIsBusyAndOneWhileAwayWaits()
         {
             Connect();
             var challenge = _game.Server.FriendChallenges(kCasey, _me.Person.Id, 0);
@@ -89,6 +89,13 @@ namespace PokerKO.Tests
             Assert.Contains("Opponent is busy", _game.Screen);
             Assert.Null(_me.Match);
             Assert.Empty(_me.Challenges);
+
+            // one sent while the player is away waits in the inbox: the next login counts it
+            _game.Server.DropPlayer(_me.Person.Id);
+            _game.Server.FriendChallenges(kCasey, _me.Person.Id, 0);
+            _me.NextDailyBonus = _game.Server.Now.AddDays(1);
+            _game.Start(2f);
+            Assert.Contains("Count \"1\"", _game.Screen);
         }
 
         [Fact]
