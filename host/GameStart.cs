@@ -49,6 +49,7 @@ namespace PokerKO.Host
             server.Register(ServerUrl());
             FriendCommands.Add(server);
             MatchCommands.Add(server);
+            RejoinCommands.Add(server);
             SceneManager.LoadScene(kFirstScene);
             return server;
         }

@@ -42,7 +42,9 @@ namespace PokerKO.Server
             AddFriendOperations();
             AddStoreOperations();
             AddBonusOperations();
+            AddRejoinOperations();
             AddDiagnosticOperations();
+            AddTutorialOperations();
             AddChallengeOperations();
         }
 

@@ -46,17 +46,26 @@ namespace PokerKO.Tests
         // A returning player (no daily bonus due) connects Facebook in the window the lobby opens.
         public void ConnectReturningPlayer()
         {
-            SaveModel(new AppModel { PlayerID = "returning", TutorialFinished = true, GameSettings = new GameSettings() });
-            Start(2f);
-            Server.FindPlayer("returning").NextDailyBonus = Server.Now.AddDays(1);
-            Start(2f);
-            Assert.Contains("FacebookConnectWindowController", Screen);
-
-            Do("click LoginButton");
+            EnterLobby("returning", 0, "LoginButton");
             Do("wait 2");
         }
 
-        // runs the clock until the condition holds, at most the given seconds
+        // a returning player in the lobby (with that much experience), the daily bonus taken, the Facebook window
+        // closed with that button
+        public ServerPlayer EnterLobby(string playerId, int experience = 0, string facebookButton = "ExitButton")
+        {
+            SaveModel(new AppModel { PlayerID = playerId, TutorialFinished = true, GameSettings = new GameSettings() });
+            Start();
+            var player = Server.FindPlayer(playerId);
+            player.NextDailyBonus = Server.Now.AddDays(1);
+            player.Person.Experience = experience;
+            Start();
+            Assert.Contains("FacebookConnectWindowController", Screen);
+            Do("click " + facebookButton);
+            return player;
+        }
+
+        // runs the game until the condition holds, at most that many seconds
         public void WaitUntil(Func<bool> condition, int seconds)
         {
             for (int i = 0; i < 5 * seconds && !condition(); i++)

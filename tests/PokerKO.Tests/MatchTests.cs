@@ -32,7 +32,7 @@ namespace PokerKO.Tests
         [Fact]
         public void QuickPlayMatchGoesFromTheLobbyThroughThePlacementsABetAndTheShowdownBackToTheLobby()
         {
-            var user = EnterLobby("quick", 99);
+            var user = _game.EnterLobby("quick", 99);
             _game.Server.ServerMoveTime = TimeSpan.FromSeconds(0.1);
             _game.Do("click PlayNowSubMenu/Button");
             _game.Do("click IncreaseBuyInButton");
@@ -80,7 +80,7 @@ namespace PokerKO.Tests
         [Fact]
         public void ForfeitAtTheTableLosesTheBuyInToTheOpponent()
         {
-            var user = EnterLobby("forfeiting");
+            var user = _game.EnterLobby("forfeiting");
             _game.Do("click PlayNowSubMenu/Button");
             _game.Do("click PlayButton/Button");
             _game.WaitUntil(() => user.Match != null && user.Match.Phase != MatchPhase.Created, 10);
@@ -208,19 +208,6 @@ namespace PokerKO.Tests
             Assert.Equal(1, first.Person.Losses);
         }
 
-        // a returning player in the lobby (with that much experience), the daily bonus taken, the Facebook window closed
-        private ServerPlayer EnterLobby(string playerId, int experience = 0)
-        {
-            _game.SaveModel(new AppModel { PlayerID = playerId, TutorialFinished = true, GameSettings = new GameSettings() });
-            _game.Start();
-            var user = _game.Server.FindPlayer(playerId);
-            user.NextDailyBonus = _game.Server.Now.AddDays(1);
-            user.Person.Experience = experience;
-            _game.Start();
-            _game.Do("click ExitButton");
-            return user;
-        }
-
         // the game's connection alone: logged in, at a quick-play table with the deal done and the turns started
         private ServerPlayer SitAtTable()
         {
@@ -254,7 +241,8 @@ namespace PokerKO.Tests
             Assert.True(done());
         }
 
-        private static int FreeHand(Match match, MatchSide side)
+        // the first hand of the side with room in this row
+        internal static int FreeHand(Match match, MatchSide side)
         {
             return Array.FindIndex(side.Hands, hand => hand.Count <= match.Row);
         }
