@@ -117,7 +117,7 @@ namespace PokerKO.Tests
             Assert.True(game.TurnWait.IsUserTurn);
             Assert.Equal(match.UpcomingCard.ToString(), game.UpcomingCard.ToString());
             Assert.Null(game.UpcomingOpponentCard);
-            Assert.InRange(game.RemainingTurnTime, PokerServer.kTurnSeconds - 2, PokerServer.kTurnSeconds);
+            Assert.InRange(game.RemainingTurnTime, (int)_game.Server.TutorialTurnTime.TotalSeconds - 2, (int)_game.Server.TutorialTurnTime.TotalSeconds);
             Assert.Equal(5 + 1, game.OpponentHands.Sum(hand => hand.Cards.Length));
             Assert.True(game.OpponentHands.Single(hand => hand.Cards.Length == 2).Cards[1].IsOpen);
         }
