@@ -54,6 +54,12 @@ namespace PokerKO.Server
 
         #endregion
 
+        // the debug panel's reset: the player's inbox of challenges is empty
+        partial void ResetChallenges(ServerPlayer player)
+        {
+            player.Challenges.Clear();
+        }
+
         // the asked friends who play and whose names hold the filter, with their online state and level
         private NetworkMessage LoadChallengeableFriends(ServerPeer peer, ServerPlayer player, NetworkMessage request)
         {

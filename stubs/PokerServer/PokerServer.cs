@@ -42,10 +42,10 @@ namespace PokerKO.Server
             AddFriendOperations();
             AddStoreOperations();
             AddBonusOperations();
-            AddChallengeOperations();
             AddRejoinOperations();
             AddDiagnosticOperations();
             AddTutorialOperations();
+            AddChallengeOperations();
             AddInboxOperations();
         }
 

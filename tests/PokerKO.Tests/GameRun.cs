@@ -43,8 +43,16 @@ namespace PokerKO.Tests
             return Do("wait " + seconds);
         }
 
-        // a returning player in the lobby (with that much experience), the daily bonus taken, the Facebook window closed
-        public ServerPlayer EnterLobby(string playerId, int experience = 0)
+        // A returning player (no daily bonus due) connects Facebook in the window the lobby opens.
+        public void ConnectReturningPlayer()
+        {
+            EnterLobby("returning", 0, "LoginButton");
+            Do("wait 2");
+        }
+
+        // a returning player in the lobby (with that much experience), the daily bonus taken, the Facebook window
+        // closed with that button
+        public ServerPlayer EnterLobby(string playerId, int experience = 0, string facebookButton = "ExitButton")
         {
             SaveModel(new AppModel { PlayerID = playerId, TutorialFinished = true, GameSettings = new GameSettings() });
             Start();
@@ -52,7 +60,8 @@ namespace PokerKO.Tests
             player.NextDailyBonus = Server.Now.AddDays(1);
             player.Person.Experience = experience;
             Start();
-            Do("click ExitButton");
+            Assert.Contains("FacebookConnectWindowController", Screen);
+            Do("click " + facebookButton);
             return player;
         }
 
