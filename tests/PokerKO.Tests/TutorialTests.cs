@@ -64,7 +64,7 @@ namespace PokerKO.Tests
             Assert.Equal(new[] { 5, 7, 8, 9, 10, 12, 13, 14, 15, 17, 19, 20 }, steps.Where(step => step.Value == "").Select(step => step.Key));
 
             // the tutorial's hands win the showdown, and the result brings the new player to level 1
-            WaitUntil(() => _game.Screen.Contains("ResultText"), 40);
+            _game.WaitUntil(() => _game.Screen.Contains("ResultText"), 40);
             Assert.Contains("ResultText \"YOU WON\"", _game.Screen);
             Assert.True(side.GameOver.UserScore >= 3);
             Assert.Equal(1, user.Person.Level);
@@ -110,7 +110,7 @@ namespace PokerKO.Tests
 
             _game.Do("click SettingsSubMenu");
             _game.Do("click TutorialButton/Button");
-            WaitUntil(() => _game.Screen.Contains("StartButton"), 15);
+            _game.WaitUntil(() => _game.Screen.Contains("StartButton"), 15);
 
             Assert.Contains(_game.Server.Received, r => r.Code == OperationCode.QuitTutorial);
             Assert.Equal(GameType.Tutorial, user.Match.Info.Type);
@@ -147,7 +147,7 @@ namespace PokerKO.Tests
         {
             _game.Server.ServerMoveTime = TimeSpan.FromSeconds(0.1);
             _game.Do("click PlayNowSubMenu/Button");
-            WaitUntil(() => _game.Screen.Contains("StartButton"), 15);
+            _game.WaitUntil(() => _game.Screen.Contains("StartButton"), 15);
             Assert.Contains(_game.Server.Received, r => r.Code == OperationCode.JoinToTutorial);
             var user = _game.Server.FindPlayer(AppModel.Instance.PlayerID);
             _game.Do("click StartButton/Button");
@@ -156,7 +156,7 @@ namespace PokerKO.Tests
 
         private void WaitForTurn(Match match, MatchSide side)
         {
-            WaitUntil(() => match.Mover == side && match.Phase == MatchPhase.Playing, 10);
+            _game.WaitUntil(() => match.Mover == side && match.Phase == MatchPhase.Playing, 10);
             _game.Do("wait 0.3");
         }
 
@@ -185,15 +185,6 @@ namespace PokerKO.Tests
             var canvas = Array.FindIndex(lines, line => line.Trim() == "TutorialCanvas");
             var tutorialMessage = lines.Skip(canvas + 1).SkipWhile(line => !(line.Trim().StartsWith("Tutorial") && line.Trim().EndsWith("MessageController"))).Skip(1).FirstOrDefault();
             return tutorialMessage == null ? "" : tutorialMessage.Split('"')[1];
-        }
-
-        private void WaitUntil(Func<bool> condition, int seconds)
-        {
-            for (int i = 0; i < 5 * seconds && !condition(); i++)
-            {
-                _game.Do("wait 0.2");
-            }
-            Assert.True(condition());
         }
     }
 }
