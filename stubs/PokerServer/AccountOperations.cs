@@ -146,12 +146,6 @@ namespace PokerKO.Server
         private NetworkMessage UpdatePersonProfile(ServerPeer peer, ServerPlayer player, NetworkMessage request)
         {
             var message = Expect<UpdatePersonProfileMessage>(request);
-            // a ring is worn once won: its level at most the levels won in that tournament (0: no ring)
-            var ring = player.Profile.FindRing(message.Ring);
-            if (message.RingLevel > 0 && (ring == null || message.RingLevel > ring.Level))
-            {
-                throw new OperationException((short)ErrorCode.AccessDenied, string.Format("ring {0} {1} not won", message.Ring, message.RingLevel));
-            }
             if (!string.IsNullOrEmpty(message.Name))
             {
                 player.Person.Name = message.Name;

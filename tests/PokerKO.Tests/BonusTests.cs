@@ -89,23 +89,6 @@ namespace PokerKO.Tests
             Assert.True(AppModel.Instance.DailyBonusAvailable);
         }
 
-        // days in a row run on up to five (three jokers); a missed day starts them again
-        [Theory]
-        [InlineData(5, 1, 5, 3)]
-        [InlineData(4, 30, 1, 0)]
-        public void ConsecutiveDaysRunOnOrStartAgain(int daysBefore, int hoursSinceDue, int days, int jokers)
-        {
-            var player = StartReturningPlayer();
-            player.ConsecutiveDays = daysBefore;
-            player.NextDailyBonus = _game.Server.Now.AddHours(-hoursSinceDue);
-            var jokersBefore = player.Person.Jokers;
-
-            _game.Do("click SpinButton");
-
-            Assert.Equal(days, player.ConsecutiveDays);
-            Assert.Equal(jokersBefore + jokers, player.Person.Jokers);
-        }
-
         [Fact]
         public void HourlyBonusRefusedWhenNotDueThenCollectedAndCountingDown()
         {

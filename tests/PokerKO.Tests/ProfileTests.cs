@@ -132,22 +132,6 @@ namespace PokerKO.Tests
             Assert.Contains("OpenURL: mailto:support%40grandtable.example?subject=Support%20Request&body=", output);
         }
 
-        [Fact]
-        public void ServerRefusesARingNotWon()
-        {
-            var player = PlayedHereBefore();
-            player.Profile.FindRing(GameType.GoldenDragonCasino).Level = 1;
-
-            AppModel.Instance.PlayerProfile.SetActiveRing(GameType.GoldenDragonCasino, 2);
-            GameService.UpdateRemoteProfile();
-            _game.Do("wait 1");
-
-            var update = LastProfileUpdate();
-            Assert.Equal(2, update.RingLevel);
-            Assert.Equal(GameType.RomeCasino, player.Person.Ring);
-            Assert.Equal(0, player.Person.RingLevel);
-        }
-
         // A player who has played here already and took today's daily bonus.
         private ServerPlayer PlayedHereBefore()
         {

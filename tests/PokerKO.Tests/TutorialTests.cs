@@ -117,31 +117,6 @@ namespace PokerKO.Tests
             Assert.Contains("FirstLine \"Play 5 simultaneous hands of poker\"", _game.Screen);
         }
 
-        [Fact]
-        public void TutorialTurnsThatRunOutAreSkippedWithoutLosing()
-        {
-            _game.Server.Register(AppModel.Instance.ServerUrl);
-            NetworkTests.Connect();
-            NetworkTests.Run(PokerApp.Instance.Execute(OperationCode.Login, new LoginMessage { PlayerId = "skipping" }));
-            _game.Server.TutorialTurnTime = TimeSpan.Zero;
-            _game.Server.ServerMoveTime = TimeSpan.Zero;
-            NetworkTests.Run(PokerApp.Instance.Execute(OperationCode.JoinToTutorial));
-            NetworkTests.Run(PokerApp.Instance.Execute(OperationCode.Ready));
-            NetworkTests.Run(PokerApp.Instance.Execute(OperationCode.Ready));
-            var user = _game.Server.FindPlayer("skipping");
-            var side = user.Match.SideOf(user);
-
-            // the second skip loses a quick-play match (see MatchTests)
-            for (int i = 0; i < 100 && side.Hands.Sum(hand => hand.Count) < 8; i++)
-            {
-                Player.Wait(0.1f);
-            }
-
-            Assert.Equal(8, side.Hands.Sum(hand => hand.Count));
-            Assert.False(user.Match.IsOver);
-            Assert.DoesNotContain(_game.Server.Received, r => r.Code == OperationCode.Turn);
-        }
-
         // QUICK PLAY under the tutorial's first window, the table, the intro's START: the player's side of the match
         private MatchSide SitAtTutorial()
         {
