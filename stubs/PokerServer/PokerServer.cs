@@ -45,6 +45,8 @@ namespace PokerKO.Server
             AddRejoinOperations();
             AddDiagnosticOperations();
             AddTutorialOperations();
+            AddChallengeOperations();
+            AddInboxOperations();
             AddTournamentOperations();
         }
 
