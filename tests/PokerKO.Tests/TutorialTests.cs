@@ -65,8 +65,10 @@ namespace PokerKO.Tests
 
             // the tutorial's hands win the showdown, and the result brings the new player to level 1
             _game.WaitUntil(() => _game.Screen.Contains("ResultText"), 40);
-            Assert.Contains("ResultText \"YOU WON\"", _game.Screen);
             Assert.True(side.GameOver.UserScore >= 3);
+            // hands 1 and 3 are dealt at random: winning them too is a perfect win
+            var strings = AppConfig.TextsConfig.Config.GameResultStrings;
+            Assert.Contains("ResultText \"" + (side.GameOver.IsPerfectVictory ? strings.PerfectWinCaption : strings.WinCaption) + "\"", _game.Screen);
             Assert.Equal(1, user.Person.Level);
             _game.Do("click LobbyButton/Button");
             _game.Do("wait 3");
