@@ -89,6 +89,12 @@ namespace PokerKO.Host
             Player.RegisterPrefabParent(typeof(StoreButtonController), "_offerCountdownText", "_storeButtonPromotion");
             // The inbox's coins burst out only when a gift is collected.
             Player.RegisterPrefabInactive(typeof(LobbyInboxSubMenu), "_coins");
+            // The players' stats show their level in white after a cyan caption, as the wallet shows its caption.
+            foreach (var stats in new[] { typeof(LobbyPlayNowPlayerStatsController), typeof(LobbyProfilePlayerStatsController), typeof(ExtendedPlayerStatsController), typeof(PokerKO.UI.Tournament.Components.TournamentPlayerStatsController) })
+            {
+                Player.RegisterPrefabValue(stats, "_levelCaptionColor", AppConfig.ColorsConfig.Cyan);
+                Player.RegisterPrefabValue(stats, "_levelColor", Color.white);
+            }
 
             // The table's one remaining-cards panel and one joker panel, which the deck and the opponent's side name too.
             Player.RegisterPrefabReference(typeof(GameSceneController), "View.RemainingCardsPanelController", "View.DeckController._remainingCardsPanelController");

@@ -73,12 +73,12 @@ namespace SyroLio.UI
     }
 
     // A component showing a model: setting Model applies it (OnApplyModel, then OnModelChanged when not null) and
-    // observes it, so that every SetChanged of the model calls OnModelChanged. A component not started yet applies
-    // its model when it starts, after OnStart.
+    // observes it, so that every SetChanged of the model calls OnModelChanged. A component not started yet shows
+    // its model (OnModelChanged) when it starts, after OnStart.
     public abstract class MGComponentWithModel<T> : MGComponent, IObserver where T : Observable
     {
         private T _model;
-        private bool _applyPending;
+        private bool _changePending;
         private bool? _activatedWithModel;
 
         public T Model
@@ -102,13 +102,14 @@ namespace SyroLio.UI
                     Observe(value);
                 }
 
+                OnApplyModel(value);
                 if (IsStarted)
                 {
-                    Apply(value);
+                    Changed(value);
                 }
                 else
                 {
-                    _applyPending = true;
+                    _changePending = true;
                 }
             }
         }
@@ -154,16 +155,15 @@ namespace SyroLio.UI
         private protected override void OnStarted()
         {
             base.OnStarted();
-            if (_applyPending)
+            if (_changePending)
             {
-                _applyPending = false;
-                Apply(_model);
+                _changePending = false;
+                Changed(_model);
             }
         }
 
-        private void Apply(T model)
+        private void Changed(T model)
         {
-            OnApplyModel(model);
             if (model != null && _model == model)
             {
                 OnModelChanged(model);
