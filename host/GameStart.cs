@@ -30,8 +30,6 @@ namespace PokerKO.Host
         // The setting that gives each player the server creates this permission level (the debug panel above 0).
         public const string kPermissionLevelVariable = "POKERKO_PERMISSION_LEVEL";
 
-        private static readonly int[] kBetModifiers = { 1, 2, 3, 4, 5 };
-
         // Registers the scenes and the server stand-in under the app's server URL setting, and loads the first scene.
         public static PokerServer Start(PokerServer server = null)
         {
@@ -67,9 +65,9 @@ namespace PokerKO.Host
             RegisterTournamentTree(typeof(TournamentTreeController16), 4, 2, 1);
 
             // The table's betting buttons bet 1 to 5 buy-ins (the bet modifiers the server offers); its chat panel offers each phrase and smiley.
-            for (int i = 0; i < kBetModifiers.Length; i++)
+            for (int i = 0; i < Match.kBetModifiers.Length; i++)
             {
-                Player.RegisterPrefabValue(typeof(BettingController), "_buyInButtons[" + i + "]._buyInModifier", kBetModifiers[i]);
+                Player.RegisterPrefabValue(typeof(BettingController), "_buyInButtons[" + i + "]._buyInModifier", Match.kBetModifiers[i]);
             }
             // The betting panel shows only in a betting turn.
             Player.RegisterPrefabInactive(typeof(GameSceneController), "View.BettingController");

@@ -33,12 +33,7 @@ namespace PokerKO.Server
         // SendGameChallenge is (an unknown player, a stake the friend can't pay).
         public ServerChallenge FriendChallenges(string friendId, string playerId, int buyIn)
         {
-            var friend = FindPlayer(friendId);
-            if (friend == null)
-            {
-                throw new OperationException((short)ErrorCode.PlayerNotFound, "no player " + friendId);
-            }
-            return Challenge(friend, FindPlayer(playerId), buyIn);
+            return Challenge(FindKnownPlayer(friendId), FindPlayer(playerId), buyIn);
         }
 
         // The player the server plays for asks his opponent at their finished match to play again.
@@ -53,12 +48,6 @@ namespace PokerKO.Server
         }
 
         #endregion
-
-        // the debug panel's reset: the player's inbox of challenges is empty
-        partial void ResetChallenges(ServerPlayer player)
-        {
-            player.Challenges.Clear();
-        }
 
         // the asked friends who play and whose names hold the filter, with their online state and level
         private NetworkMessage LoadChallengeableFriends(ServerPeer peer, ServerPlayer player, NetworkMessage request)

@@ -42,7 +42,7 @@ namespace PokerKO.Server
             }
             if (message.ResetChallenges)
             {
-                ResetChallenges(player);
+                player.Challenges.Clear();
             }
             if (message.ResetDailyBonusTimer)
             {
@@ -54,8 +54,5 @@ namespace PokerKO.Server
             }
             return new ResponseMessage("server settings changed");
         }
-
-        // A hook for the state the challenges keep (in their own partial file): the player's challenges are gone.
-        partial void ResetChallenges(ServerPlayer player);
     }
 }

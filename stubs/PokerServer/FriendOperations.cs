@@ -49,12 +49,7 @@ namespace PokerKO.Server
         // game's SendGift is (an unknown player, or again before the cooldown).
         public ServerGift FriendSendsGift(string friendId, string playerId, bool isRequest)
         {
-            var friend = FindPlayer(friendId);
-            if (friend == null)
-            {
-                throw new OperationException((short)ErrorCode.PlayerNotFound, "no player " + friendId);
-            }
-            return Gift(friend, FindPlayer(playerId), isRequest);
+            return Gift(FindKnownPlayer(friendId), FindPlayer(playerId), isRequest);
         }
 
         // The Facebook stand-in's friends who play have played here: those who are no players yet become players,
@@ -159,7 +154,7 @@ namespace PokerKO.Server
                 Id = (++_lastGiftId).ToString(),
                 IsRequest = isRequest,
                 Chips = isRequest ? 0 : _generalConfig.GiftChips
-            }, sender, Now);
+            }, sender);
             receiver.Gifts.Add(gift);
             SendEvent(receiver, EventCode.GiftReceived, new GiftReceivedMessage(receiver.Gifts.Count));
             return gift;
@@ -183,18 +178,15 @@ namespace PokerKO.Server
     // a gift of chips, or a request for one, in the receiver's inbox
     public sealed class ServerGift
     {
-        public ServerGift(Gift gift, ServerPlayer sender, DateTime date)
+        public ServerGift(Gift gift, ServerPlayer sender)
         {
             Gift = gift;
             Sender = sender;
-            Date = date;
         }
 
         // as the game's messages carry it: Id, IsRequest, Chips
         public Gift Gift { get; private set; }
 
         public ServerPlayer Sender { get; private set; }
-
-        public DateTime Date { get; private set; }
     }
 }

@@ -68,7 +68,8 @@ namespace PokerKO.Server
         // what the client shows of a closed row's card of the opponent
         public static readonly Card kHiddenCard = new Card(CardSuit.Clubs, CardNumber.Two);
         private const int kLastTurn = 2 * kHands * (kRows - 1);
-        private static readonly int[] kBetModifiers = { 1, 2, 3, 4, 5 };
+        // the bets a betting turn offers, in buy-ins
+        public static readonly int[] kBetModifiers = { 1, 2, 3, 4, 5 };
         private static readonly TimeSpan kTurnGrace = TimeSpan.FromSeconds(1);
         private static readonly DateTime kUnixEpoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 

@@ -18,7 +18,7 @@ namespace PokerKO.Server
     public sealed partial class PokerServer
     {
         public const int kTurnSeconds = 20;
-        // the last row is dealt face down in quick play
+        // the last row is dealt face down in quick play (and in the tutorial)
         private static readonly int[] kQuickPlayClosedRows = { 4 };
         private static readonly string[] kOpponentNames = { "Alex", "Maria", "Viktor", "Lena", "Omar", "Sofia", "Jonas", "Ines" };
         private static readonly AvatarType[] kOpponentAvatars = { AvatarType.MaleWithHat, AvatarType.MaleBold, AvatarType.FemaleCurlyHair, AvatarType.FemaleShortHair, AvatarType.Asian, AvatarType.Femme };
@@ -189,9 +189,11 @@ namespace PokerKO.Server
             StartMatch(match.Info.Type, match.BuyIn, match.Info.ClosedRowsIndexArray, sides[0], sides[1]);
         }
 
-        // the player leaves the game, tournament or tutorial for the lobby: a match not over is forfeited
+        // the player leaves the game, tournament or tutorial for the lobby: a match not over is forfeited, and so is a
+        // tournament left before its end
         private NetworkMessage Quit(ServerPeer peer, ServerPlayer player, NetworkMessage request)
         {
+            LeaveTournament(player);
             var match = player.Match;
             if (match != null)
             {

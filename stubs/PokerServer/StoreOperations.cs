@@ -30,16 +30,6 @@ namespace PokerKO.Server
             _handlers[OperationCode.StorePurchase] = StorePurchase;
         }
 
-        #region Control (host and tests)
-
-        // the chips store of a level, as the server keeps it
-        public StoreConfigItem[] StoreItems(int level)
-        {
-            return _storeItemsByLevel[level];
-        }
-
-        #endregion
-
         private NetworkMessage GetStoreItems(ServerPeer peer, ServerPlayer player, NetworkMessage request)
         {
             return new GetStoreItemsResponseMessage(FindStore(player, Expect<GetStoreItemsMessage>(request).StoreType));
@@ -72,7 +62,7 @@ namespace PokerKO.Server
             {
                 throw new OperationException((short)ErrorCode.AccessDenied, "no " + storeType + " store");
             }
-            return StoreItems(player.Person.Level);
+            return _storeItemsByLevel[player.Person.Level];
         }
     }
 }

@@ -29,14 +29,6 @@ namespace PokerKO.Server
             _handlers[OperationCode.GetTournament] = GetTournament;
             _handlers[OperationCode.GetTournamentResult] = GetTournamentResult;
             _handlers[OperationCode.GetPersonProfiles] = GetPersonProfiles;
-
-            // leaving the tree before the end forfeits the tournament
-            var quit = _handlers[OperationCode.Quit];
-            _handlers[OperationCode.Quit] = (peer, player, request) =>
-            {
-                LeaveTournament(player);
-                return quit(peer, player, request);
-            };
         }
 
         #region Control (host and tests)

@@ -12,8 +12,6 @@ namespace PokerKO.Server
 {
     public sealed partial class PokerServer
     {
-        // the last row is dealt face down, as in quick play
-        private static readonly int[] kTutorialClosedRows = { 4 };
         // the tutorial's hands (TutorialManager.PopulateTutorialHands), card i in row i; a card of them goes only to its
         // own hand on the client
         private static readonly Dictionary<int, Card[]> kTutorialHands = new Dictionary<int, Card[]>
@@ -48,7 +46,7 @@ namespace PokerKO.Server
             {
                 throw new OperationException(PokerReturnCode.InvalidGameId, "already at a table");
             }
-            StartMatch(GameType.Tutorial, 0, kTutorialClosedRows, player, CreateOpponent(player.Person, 0), TutorialDeck());
+            StartMatch(GameType.Tutorial, 0, kQuickPlayClosedRows, player, CreateOpponent(player.Person, 0), TutorialDeck());
             return null;
         }
 
