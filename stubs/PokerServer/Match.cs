@@ -13,6 +13,7 @@ using PokerKO.Net.Messages.Joker;
 using PokerKO.Net.Messages.RemoveGameChallenge;
 using PokerKO.Net.Messages.Turn;
 using PokerKO.TO;
+using SyroLio.Extentions;
 
 namespace PokerKO.Server
 {
@@ -59,9 +60,9 @@ namespace PokerKO.Server
 
     public sealed class Match
     {
-        public const int kHands = 5;
-        public const int kRows = 5;
-        public const int kFold = -1;
+        public const int kHands = AppConfig.GameConfig.MaxHands;
+        public const int kRows = AppConfig.GameConfig.MaxCardsInHand;
+        public const int kFold = AppConfig.GameConfig.FoldBetModifier;
         public const int kJokersForPerfectWin = 1;
         // "If you skip another turn, you lose" (GameSceneStrings.SkipTurnWarningText)
         public const int kSkipsAllowed = 1;
@@ -71,7 +72,6 @@ namespace PokerKO.Server
         // the bets a betting turn offers, in buy-ins
         public static readonly int[] kBetModifiers = { 1, 2, 3, 4, 5 };
         private static readonly TimeSpan kTurnGrace = TimeSpan.FromSeconds(1);
-        private static readonly DateTime kUnixEpoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
         private readonly PokerServer _server;
         private readonly Queue<Card> _deck;
@@ -157,7 +157,7 @@ namespace PokerKO.Server
                 IsUserTurn = side == Mover,
                 UpcomingStateType = isBetting ? UpcomingStateType.BettingTurn : UpcomingStateType.NormalTurn,
                 BetModifiers = isBetting && side == Mover ? BetModifiers(side) : new int[0],
-                TurnEndTime = (TurnEndTime - kUnixEpoch).TotalSeconds
+                TurnEndTime = TurnEndTime.ToUnixTimestamp()
             };
         }
 

@@ -17,7 +17,6 @@ namespace PokerKO.Server
 {
     public sealed partial class PokerServer
     {
-        public const int kTurnSeconds = 20;
         // the last row is dealt face down in quick play (and in the tutorial)
         private static readonly int[] kQuickPlayClosedRows = { 4 };
         private static readonly string[] kOpponentNames = { "Alex", "Maria", "Viktor", "Lena", "Omar", "Sofia", "Jonas", "Ines" };
@@ -27,7 +26,7 @@ namespace PokerKO.Server
 
         private void AddMatchOperations()
         {
-            TurnTime = TimeSpan.FromSeconds(kTurnSeconds);
+            TurnTime = TimeSpan.FromSeconds(AppConfig.GameConfig.MaxTurnDuration);
             ServerMoveTime = TimeSpan.FromSeconds(1.5);
 
             _handlers[OperationCode.JoinToGame] = JoinToGame;

@@ -67,11 +67,6 @@ namespace PokerKO.Server
             get { return ReadyMatches().FirstOrDefault(m => m.HasPlayer(PlayerId)); }
         }
 
-        public bool HasPlayer(string playerId)
-        {
-            return FirstRound.Any(m => m.HasPlayer(playerId));
-        }
-
         // takes the next free seat of the first round
         public void Seat(string playerId)
         {

@@ -97,11 +97,7 @@ namespace PokerKO.Server
         // the player is at the table for the match MatchStart announced
         private NetworkMessage MatchReady(ServerPeer peer, ServerPlayer player, NetworkMessage request)
         {
-            var tournament = FindTournament(player.Person.Id);
-            if (tournament == null)
-            {
-                throw new OperationException((short)ErrorCode.PlayerNotFound, "not in a tournament");
-            }
+            var tournament = FindPlayerTournament(player);
             var match = tournament.PlayerMatch;
             if (match == null || match.Id != tournament.AnnouncedMatchId || tournament.TableOf(match) != null)
             {
@@ -115,11 +111,7 @@ namespace PokerKO.Server
         // the tree, for a player who comes back to it
         private NetworkMessage GetTournament(ServerPeer peer, ServerPlayer player, NetworkMessage request)
         {
-            var tournament = FindTournament(player.Person.Id);
-            if (tournament == null)
-            {
-                throw new OperationException((short)ErrorCode.PlayerNotFound, "not in a tournament");
-            }
+            var tournament = FindPlayerTournament(player);
             // the match announced before he left is announced again
             var match = tournament.PlayerMatch;
             if (match != null && tournament.TableOf(match) == null)
@@ -132,11 +124,7 @@ namespace PokerKO.Server
 
         private NetworkMessage GetTournamentResult(ServerPeer peer, ServerPlayer player, NetworkMessage request)
         {
-            var tournament = FindTournament(player.Person.Id);
-            if (tournament == null)
-            {
-                throw new OperationException((short)ErrorCode.PlayerNotFound, "not in a tournament");
-            }
+            var tournament = FindPlayerTournament(player);
             if (tournament.Result == null)
             {
                 throw new OperationException((short)ErrorCode.NoResult, "still playing");
@@ -153,9 +141,20 @@ namespace PokerKO.Server
 
         #endregion
 
+        // the player's tournament, else the operation is refused
+        private ServerTournament FindPlayerTournament(ServerPlayer player)
+        {
+            var tournament = FindTournament(player.Person.Id);
+            if (tournament == null)
+            {
+                throw new OperationException((short)ErrorCode.PlayerNotFound, "not in a tournament");
+            }
+            return tournament;
+        }
+
         private void LeaveTournament(ServerPlayer player)
         {
-            var tournament = player != null ? FindTournament(player.Person.Id) : null;
+            var tournament = FindTournament(player.Person.Id);
             if (tournament == null)
             {
                 return;
