@@ -1,7 +1,8 @@
 // Stand-in for the game's server: the chips store (the packages of the player's level) and the purchases the app
-// store was paid for.
+// store was paid for (its receipt checked with the store).
 using System.Collections.Generic;
 using System.Linq;
+using AppStore;
 using ExitGames.Client.Photon;
 using PokerKO.Domain;
 using PokerKO.Net;
@@ -40,9 +41,9 @@ namespace PokerKO.Server
         {
             var purchase = Expect<StorePurchaseMessage>(request);
             var item = FindStore(player, purchase.StoreType).FirstOrDefault(i => i.StorePriceType == purchase.PriceType);
-            if (item == null || string.IsNullOrEmpty(purchase.TransactionId))
+            if (item == null || !Billing.WasPaid(purchase.TransactionId))
             {
-                throw new OperationException((short)ErrorCode.AccessDenied, "no package of price type " + purchase.PriceType + " or no transaction");
+                throw new OperationException((short)ErrorCode.AccessDenied, "no package of price type " + purchase.PriceType + " or no paid transaction");
             }
             if (!_storeTransactions.Add(purchase.TransactionId))
             {

@@ -6,6 +6,7 @@ using PokerKO.Net;
 using PokerKO.Net.Messages.StorePurchase;
 using PokerKO.Server;
 using SyroLio.InApp;
+using UnityEngine;
 using Xunit;
 
 namespace PokerKO.Tests
@@ -68,21 +69,27 @@ namespace PokerKO.Tests
         }
 
         [Fact]
-        public void UnconfirmedPurchaseIsSentAtTheNextLobbyEntryAndCountedOnce()
+        public void UnconfirmedPurchaseIsSentAtTheNextLobbyEntryAndCountedOnceAndAnUnpaidOneNever()
         {
-            var unconfirmed = new StorePurchaseMessage((int)InAppProductType.Price099, StoreType.Chips, "transaction-lost", "USD", 0.99);
-            SavePlayer(unconfirmed);
+            Billing.ApprovePurchases(1);
+            string transactionId = null;
+            Billing.Purchase("Price099", paid => transactionId = paid.TransactionId);
+            Player.Frame();
+            var unconfirmed = new StorePurchaseMessage((int)InAppProductType.Price099, StoreType.Chips, transactionId, "USD", 0.99);
+            var unpaid = new StorePurchaseMessage((int)InAppProductType.Price4999, StoreType.Chips, "transaction-made-up", "USD", 49.99);
+            SavePlayer(unconfirmed, unpaid);
             _game.Start();
 
-            Assert.Single(_game.Server.Received, r => r.Code == OperationCode.StorePurchase);
+            Assert.Equal(2, _game.Server.Received.Count(r => r.Code == OperationCode.StorePurchase));
             Assert.Equal(PokerServer.kStartingChips + 5000, _game.Server.FindPlayer(kPlayerId).Person.Chips);
-            Assert.Empty(_game.SavedModel.StorePurchases);
+            Assert.Equal(PokerServer.kStartingJokers, _game.Server.FindPlayer(kPlayerId).Person.Jokers);
+            Assert.Equal("transaction-made-up", _game.SavedModel.StorePurchases.Single().TransactionId);
 
             // its confirmation lost again: the server had it, so it adds nothing; the client forgets it all the same
             SavePlayer(unconfirmed);
             _game.Start();
 
-            Assert.Equal(2, _game.Server.Received.Count(r => r.Code == OperationCode.StorePurchase));
+            Assert.Equal(3, _game.Server.Received.Count(r => r.Code == OperationCode.StorePurchase));
             Assert.Equal(PokerServer.kStartingChips + 5000, _game.Server.FindPlayer(kPlayerId).Person.Chips);
             Assert.Empty(_game.SavedModel.StorePurchases);
         }

@@ -115,13 +115,13 @@ namespace PokerKO.UI.Submenus
             MonoLog.LogWarning(MonoLogChannel.Game,
                 string.Format("trying to buy id = {0}", storeItemCell.CellModel.ProductType));
 
+            InAppController.Instance.MakePurchase(storeItemCell.CellModel.ProductType).AsyncToken.AddResponder(
+                new Responder<StateCommand>(OnPurchaseSuccess, OnPurchaseFault));
+
             foreach (TableCell cell in _table.GetVisibleViewsList())
             {
                 cell.Clicked -= OnStoreItemClicked;
             }
-
-            InAppController.Instance.MakePurchase(storeItemCell.CellModel.ProductType).AsyncToken.AddResponder(
-                new Responder<StateCommand>(OnPurchaseSuccess, OnPurchaseFault));
         }
 
         private void OnPurchaseSuccess(StateCommand obj)
