@@ -9,6 +9,7 @@ using PokerKO.UI.Game.Components;
 using PokerKO.UI.LoadingScreen;
 using PokerKO.UI.Lobby;
 using PokerKO.UI.Lobby.Components;
+using PokerKO.UI.Lobby.Components.AppFriendItem;
 using PokerKO.UI.Lobby.Components.ChallengeableFriendItem;
 using PokerKO.UI.Lobby.Components.NonAppFriendItem;
 using PokerKO.UI.Lobby.Submenus;
@@ -85,10 +86,17 @@ namespace PokerKO.Host
                 Player.RegisterPrefabInactive(typeof(DailyBonusWindowController), hidden);
             }
             Player.RegisterPrefabParent(typeof(StoreButtonController), "_offerCountdownText", "_storeButtonPromotion");
+            // The play-now window's stake controls and its caption, hidden with their panels.
+            foreach (var stakeControl in new[] { "PlayButton", "IncreaseBuyInButton", "DecreaseBuyInButton", "BuyInText" })
+            {
+                Player.RegisterPrefabParent(typeof(LobbyPlayNowSubMenuView), stakeControl, "BuyInPlayPanel");
+            }
+            Player.RegisterPrefabParent(typeof(LobbyPlayNowSubMenuView), "Caption", "TitleGameObject");
             // The inbox's coins burst out only when a gift is collected.
             Player.RegisterPrefabInactive(typeof(LobbyInboxSubMenu), "_coins");
             // The players' stats show their level in white after a cyan caption, as the wallet shows its caption.
-            foreach (var stats in new[] { typeof(LobbyPlayNowPlayerStatsController), typeof(LobbyProfilePlayerStatsController), typeof(ExtendedPlayerStatsController), typeof(PokerKO.UI.Tournament.Components.TournamentPlayerStatsController) })
+            foreach (var stats in new[] { typeof(LobbyPlayNowPlayerStatsController), typeof(LobbyProfilePlayerStatsController), typeof(ExtendedPlayerStatsController), typeof(PokerKO.UI.Tournament.Components.TournamentPlayerStatsController),
+                typeof(GameScenePlayerStatsController), typeof(AppFriendStatsController) })
             {
                 Player.RegisterPrefabValue(stats, "_levelCaptionColor", AppConfig.ColorsConfig.Cyan);
                 Player.RegisterPrefabValue(stats, "_levelColor", Color.white);

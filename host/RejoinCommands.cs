@@ -3,8 +3,8 @@ using UnityEngine;
 
 namespace PokerKO.Host
 {
-    // The host's command for a dropped connection: the server drops the user's client, which logs in again (and goes
-    // back to his table while his match runs).
+    // The host's commands for a dropped connection: the server drops the user's client, which logs in again (and goes
+    // back to his table while his match runs); and for the app killed and opened again while the server runs on.
     public static class RejoinCommands
     {
         public static void Add(PokerServer server)
@@ -18,6 +18,12 @@ namespace PokerKO.Host
                 }
                 server.DropPlayer(player.Person.Id);
                 return "the connection of " + player.Person.Name + " is dropped";
+            });
+            Player.AddCommand("restart", arg =>
+            {
+                Player.Reset();
+                GameStart.Start(server);
+                return "the app starts again";
             });
         }
     }

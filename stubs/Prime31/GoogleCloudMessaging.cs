@@ -1,6 +1,6 @@
 // Stand-in for Prime31's Google Cloud Messaging plugin (Android push notifications). There is no push service here:
-// each registration is recorded and printed; a token comes (after the frame's Update pass, as the plugin's callback
-// does) only when a test's own call set DeviceToken, else none (the game's registration command times out).
+// each registration is recorded and printed, and the device's token comes after the frame's Update pass, as the
+// plugin's callback does: one the stand-in makes for this device at its first registration.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -17,17 +17,15 @@ namespace Prime31
             get { return _registrations; }
         }
 
-        // the token the push service gives this device at its registration; null: none comes
-        public static string DeviceToken { get; set; }
+        // the token the push service gave this device at its first registration
+        public static string DeviceToken { get; private set; }
 
         public static void register(string gcmSenderId)
         {
             _registrations.Add(gcmSenderId);
-            Console.WriteLine("[GoogleCloudMessaging] register {0}: {1}", gcmSenderId, DeviceToken != null ? "token " + DeviceToken : "no push service here");
-            if (DeviceToken != null)
-            {
-                Player.Updated += DeliverToken;
-            }
+            DeviceToken = DeviceToken ?? "device-" + Guid.NewGuid().ToString("N");
+            Console.WriteLine("[GoogleCloudMessaging] register {0}: token {1}", gcmSenderId, DeviceToken);
+            Player.Updated += DeliverToken;
         }
 
         // back to no registration and no token
@@ -41,10 +39,7 @@ namespace Prime31
         private static void DeliverToken()
         {
             Player.Updated -= DeliverToken;
-            if (DeviceToken != null)
-            {
-                GoogleCloudMessagingManager.RaiseRegistrationSucceeded(DeviceToken);
-            }
+            GoogleCloudMessagingManager.RaiseRegistrationSucceeded(DeviceToken);
         }
     }
 

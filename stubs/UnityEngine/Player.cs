@@ -221,8 +221,8 @@ namespace UnityEngine
                 case "":
                     return;
                 case "show":
-                    Wait(kCommandTime);
                     Print(ScreenText());
+                    Wait(kCommandTime);
                     return;
                 case "click":
                     if (arg != null)

@@ -96,14 +96,13 @@ namespace PokerKO.Tests
         [Fact]
         public void PushTokenThatCameGoesWithTheLogin()
         {
-            GoogleCloudMessaging.DeviceToken = "device-token-1";
-
             _game.Start();
 
             Assert.Single(GoogleCloudMessaging.Registrations);
             var login = (LoginMessage)_game.Server.Received.First(r => r.Code == OperationCode.Login).Message;
-            Assert.Equal("device-token-1", login.DeviceToken);
-            Assert.Equal("device-token-1", _game.Server.FindPlayer(login.PlayerId).DeviceToken);
+            Assert.NotNull(login.DeviceToken);
+            Assert.Equal(GoogleCloudMessaging.DeviceToken, login.DeviceToken);
+            Assert.Equal(login.DeviceToken, _game.Server.FindPlayer(login.PlayerId).DeviceToken);
         }
     }
 }

@@ -37,6 +37,7 @@ namespace PokerKO.Tests
             Assert.Contains("Name \"Blake Cart", screen);
             Assert.Contains("Name \"Casey Dunn\"", screen);
             Assert.Contains("Level \"Lvl.12\"", screen);
+            Assert.Contains("Level \"<color=#00E6FFFF>LEVEL</color> <color=#FFFFFFFF>12</color>\"", _game.Screen);
             Assert.Contains("Name \"Emery Fly", screen);
             Assert.Contains("Name \"Finley Gra", screen);
             Assert.Contains("Name \"Harper Hay", screen);

@@ -37,6 +37,7 @@ namespace PokerKO.Tests
             _game.Do("click PlayNowSubMenu/Button");
             _game.Do("click IncreaseBuyInButton");
             _game.Do("click PlayButton/Button");
+            Assert.DoesNotContain("BuyInText", _game.Screen);
             _game.WaitUntil(() => user.Match != null, 5);
             var match = user.Match;
             var side = match.SideOf(user);
@@ -51,7 +52,7 @@ namespace PokerKO.Tests
                 Assert.Equal(5 + placed, side.Hands.Sum(hand => hand.Count));
             }
             _game.WaitUntil(() => match.Mover == side && match.Phase == MatchPhase.Betting, 10);
-            _game.Do("wait 1");
+            Assert.Contains("Level \"<color=#00E6FFFF>LEVEL</color> <color=#FFFFFFFF>0</color>\"", _game.Screen);
             _game.Do("click BettingController/RaiseButton/Button");
             _game.Do("click BuyInButtons0/Button/Button");
             _game.WaitUntil(() => _game.Screen.Contains("ResultText"), 40);
