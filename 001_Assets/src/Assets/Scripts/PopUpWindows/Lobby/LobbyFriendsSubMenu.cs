@@ -19,7 +19,6 @@ using UnityEngine.UI;
 
 namespace PokerKO.UI.Lobby.Submenus
 {
-    using Table = PokerKO.UI.Components.Table.Table;
     public sealed class LobbyFriendsSubMenu : PopUpWindowControllerWithModel<LobbyFriendsSubMenuModel>
     {
         [SerializeField]

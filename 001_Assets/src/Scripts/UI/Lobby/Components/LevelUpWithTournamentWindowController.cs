@@ -48,7 +48,7 @@ namespace PokerKO.UI.Lobby.Components
 		protected override void OnPopUpWindowModelChanged(LevelUpWindowModel model)
 		{
 			base.OnPopUpWindowModelChanged(model);
-			this._levelUpTable.sprite = UnityEngine.Resources.Load<Sprite>(string.Format(AppConfig.StringsConfig.kLevelUpTableNameFormat, model.TournamentTypeUnlocked));
+			this._levelUpTable.sprite = Resources.Load<Sprite>(string.Format(AppConfig.StringsConfig.kLevelUpTableNameFormat, model.TournamentTypeUnlocked));
 			TournamentInfo tournamentInfo = AppConfig.TournamentInfoConfig.Config.TournamentInfoByType[model.TournamentTypeUnlocked];
 			this._tournamentUnlockText.text = string.Format(AppConfig.TextsConfig.Config.LevelUpStrings.TournamentUnlock, AppConfig.TextsConfig.Config.TournamentTextInfo[model.TournamentTypeUnlocked].Name).ToUpper();
 			this._tournamentIcon = (TournamentIconController)PrefabFactory.CreateInstance(AppConfig.TournamentConfig.IconControllerTypeByTournamentType[model.TournamentTypeUnlocked]);

@@ -67,7 +67,7 @@ namespace PokerKO.UI.Lobby.Submenus
 
         // Tournament stats table
         [SerializeField]
-        private PokerKO.UI.Components.Table.Table _table;
+        private Table _table;
         #endregion
 
 

@@ -33,7 +33,7 @@ namespace PokerKO.UI.Lobby.Submenus
         [SerializeField]
         private Image _underlineImage;
         [SerializeField]
-        private PokerKO.UI.Components.Table.Table _table;
+        private Table _table;
 
         #endregion
 

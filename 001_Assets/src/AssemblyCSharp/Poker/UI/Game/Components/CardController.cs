@@ -74,7 +74,7 @@ namespace PokerKO.UI.Game.Components
 
             foreach (ExtendedImage image in _suits)
             {
-                image.Image.sprite = UnityEngine.Resources.Load<Sprite>(model.Card.Suit.ToString());
+                image.Image.sprite = Resources.Load<Sprite>(model.Card.Suit.ToString());
             }
 
             _baseFront.color = model.IsInactive ? _inactiveColor : (Color32) Color.white;

@@ -17,7 +17,7 @@ namespace PokerKO.UI.Game.Components
 
         public void SetBet(int modifier)
         {
-            _image.Image.sprite = UnityEngine.Resources.Load<Sprite>(string.Format(kBetNameFormat, modifier));
+            _image.Image.sprite = Resources.Load<Sprite>(string.Format(kBetNameFormat, modifier));
         }
     }
 }

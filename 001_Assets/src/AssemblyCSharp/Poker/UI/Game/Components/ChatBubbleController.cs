@@ -31,7 +31,7 @@ namespace PokerKO.UI.Game.Components
             gameObject.SetActive(true);
             _text.text = string.Empty;
             _image.Image.enabled = true;
-            _image.Image.sprite = UnityEngine.Resources.Load<Sprite>(smileyFace.ToString());
+            _image.Image.sprite = Resources.Load<Sprite>(smileyFace.ToString());
         }
 	}
 }

@@ -18,7 +18,6 @@ using UnityEngine;
 
 namespace PokerKO.UI.Game.States
 {
-	using Resources = UnityEngine.Resources;
 	public class GameInitState : GameState
 	{
 		protected override void OnStart(object[] args)

@@ -14,7 +14,6 @@ using LinqTools;
 
 namespace PokerKO.UI.Game.States
 {
-    using Resources = UnityEngine.Resources;
     public class GameRejoinState : GameState
     {
         private const int kMinimalUserTurnTimeForReconnect = 5;

@@ -286,7 +286,7 @@ namespace PokerKO.UI.Lobby.Components
             _friendsBonusObject.Sign.SetActive(true);
             for (int i = 0; i < PopUpWindowModel.ConsecutiveDaysCount; i++)
             {
-                _consecutiveDays[i].Image.sprite = UnityEngine.Resources.Load<Sprite>(string.Format("D{0}On", i + 1));
+                _consecutiveDays[i].Image.sprite = Resources.Load<Sprite>(string.Format("D{0}On", i + 1));
             }
             AnimateText(_consecutiveDaysBonusObject, PopUpWindowModel.ConsecutiveDaysChips, ShowSum);
         }

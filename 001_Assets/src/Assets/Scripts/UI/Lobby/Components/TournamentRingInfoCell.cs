@@ -8,7 +8,6 @@ using PokerKO.Domain;
 
 namespace PokerKO.UI.Lobby.Components.TournamentRingInfo
 {
-	using Resources = UnityEngine.Resources;
 	public sealed class TournamentRingInfoCell : TableCellController<TournamentRingInfoCellModel>
 	{
 		#region Inspector fields

@@ -16,7 +16,6 @@ using UnityEngine.UI;
 
 namespace PokerKO.UI.Tournament
 {
-    using Resources = UnityEngine.Resources;
     [UISceneName("Tournament")]
     [WaitForAppReadyTrigger]
     public sealed class TournamentSceneController : UIPokerKOSceneController<TournamentStrategy>

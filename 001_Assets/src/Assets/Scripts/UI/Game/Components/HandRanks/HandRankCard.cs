@@ -10,7 +10,6 @@ using DG.Tweening;
 
 
 namespace PokerKO.UI.Game.Components.HandRanks {
-	using Resources = UnityEngine.Resources;
 
 	public sealed class HandRankCard : MGComponent {
 		#region Editor Properties

@@ -110,7 +110,7 @@ namespace PokerKO.UI.Lobby.Components.ShopItem
             this._jokerGradient.StartColor = PriceColorMap[cellModel.SpecialSaleType][0];
             this._jokerGradient.EndColor = PriceColorMap[cellModel.SpecialSaleType][1] ;
 
-            _chipsImage.sprite = UnityEngine.Resources.Load<Sprite>(string.Format(kChipsImageNameFormat, cellModel.ChipsSaleItemType));
+            _chipsImage.sprite = Resources.Load<Sprite>(string.Format(kChipsImageNameFormat, cellModel.ChipsSaleItemType));
             _background.sprite = BackgroundImageMap[cellModel.SpecialSaleType];
             _saleImageView.SetSaleType(cellModel.IsSpecialOffer ? SpecialSaleType.SpecialOffer : cellModel.SpecialSaleType);
             _buttonText.text = cellModel.NewPrice;

@@ -36,7 +36,7 @@ namespace PokerKO.UI.Lobby.Submenus
         [SerializeField] private ExtendedButton _challengesTabButton;
         [SerializeField] private Image _challengesTabImage;
         [SerializeField] private ExtendedButton _closeButton;
-        [SerializeField] private PokerKO.UI.Components.Table.Table _table;
+        [SerializeField] private Table _table;
         [SerializeField] private EmptyInboxIndicator _emptyInboxIndicator;
         
         private InboxChallengeItemsDataProvider _inboxChallengeItemsDataProvider;

@@ -11,7 +11,6 @@ using UnityEngine.UI;
 
 namespace PokerKO.UI.Game.Components
 {
-	using Resources = UnityEngine.Resources;
 	/// <summary>
 	/// Displays hand rank for specified <see cref="Hand"/>.
 	/// </summary>

@@ -16,7 +16,7 @@ namespace PokerKO.UI.Submenus
         private ExtendedButton _closeButton;
         
         [SerializeField]
-        private PokerKO.UI.Components.Table.Table _table;
+        private Table _table;
 
         protected override void OnStart()
         {

@@ -30,7 +30,7 @@ namespace PokerKO.UI.Lobby.Submenus.TournamentSubMenu
         private RingsPanelController _ringsPanelController;
 
         [SerializeField]
-        private PokerKO.UI.Components.Table.Table _table;
+        private Table _table;
 
         [SerializeField]
         private Text _buyIn;
@@ -158,7 +158,7 @@ namespace PokerKO.UI.Lobby.Submenus.TournamentSubMenu
             _titleUnderline.color = tournamentColor;
             _infoLine.color = tournamentColor;
             _topPlayerLine.color = tournamentColor;
-            _background.sprite = UnityEngine.Resources.Load<Sprite>(string.Format(AppConfig.StringsConfig.kTournamentBackgroundNameFormat,
+            _background.sprite = Resources.Load<Sprite>(string.Format(AppConfig.StringsConfig.kTournamentBackgroundNameFormat,
                                                                 model.GameType));
         }
 

@@ -21,7 +21,7 @@ namespace PokerKO.UI.Lobby.Submenus.TournamentSubMenu
             string boxName = string.Format(AppConfig.StringsConfig.kRingImageNameFormat,
                                            type,
                                            index + 1);
-            Sprite newSprite = UnityEngine.Resources.Load<Sprite>(boxName);
+            Sprite newSprite = Resources.Load<Sprite>(boxName);
 
             _ringImage.Image.sprite = newSprite;
             _ringMask.Image.sprite = newSprite;

@@ -68,7 +68,7 @@ namespace PokerKO.UI.Lobby.Submenus.TournamentSubMenu {
             string nextBoxName = string.Format(AppConfig.StringsConfig.kRingImageNameFormat,
                                                model.Type,
                                                nextLevel);
-            Sprite nextBoxSprite = UnityEngine.Resources.Load<Sprite>(nextBoxName);
+            Sprite nextBoxSprite = Resources.Load<Sprite>(nextBoxName);
 
             _boxRing.Image.sprite = nextBoxSprite;
             _boxRingGlow.color = tournamentColor;

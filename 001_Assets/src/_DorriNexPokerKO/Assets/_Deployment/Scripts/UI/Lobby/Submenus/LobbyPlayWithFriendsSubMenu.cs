@@ -31,7 +31,7 @@ namespace PokerKO.UI.Lobby.Submenus
         [SerializeField] Image _selectAllCheckImage;
         [SerializeField] ExtendedButton _challengeButton;
         [SerializeField] InputField _searchInputField;
-        [SerializeField] PokerKO.UI.Components.Table.Table _table;
+        [SerializeField] Table _table;
 
         PopUpWindowController _informationWindow;
 

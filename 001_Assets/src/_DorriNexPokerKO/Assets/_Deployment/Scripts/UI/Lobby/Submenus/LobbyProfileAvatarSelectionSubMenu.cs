@@ -13,7 +13,7 @@ namespace PokerKO.UI.Lobby.Submenus
     public sealed class LobbyProfileAvatarSelectionSubMenu : PopUpWindowController
     {
         [SerializeField]
-        PokerKO.UI.Components.Table.Table _table;
+        Table _table;
         [SerializeField]
         Text _avatarSelectionText;
         [SerializeField]

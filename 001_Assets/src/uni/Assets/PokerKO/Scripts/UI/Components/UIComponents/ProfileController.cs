@@ -68,7 +68,7 @@ namespace PokerKO.UI.Components
             if (_userRing.activeSelf)
             {
                 var ringName = string.Format(AppConfig.StringsConfig.kRingImageNameFormat, model.Ring.ActiveRingType, model.Ring.ActiveRingLevel);
-                _userRingPicture.Image.sprite = UnityEngine.Resources.Load<Sprite>(ringName);
+                _userRingPicture.Image.sprite = Resources.Load<Sprite>(ringName);
             }
         }
 

@@ -80,7 +80,7 @@ namespace PokerKO.UI.Tournament.Components.TournamentResult
             int ringLevelForImage = model.RingWasUpgraded ? model.Ring.Level : Math.Min(AppConfig.TournamentConfig.RingLevelsQuantity, model.Ring.Level + 1);
 
             var imageName = string.Format(AppConfig.StringsConfig.kRingImageNameFormat, model.Ring.Type, ringLevelForImage);
-            var ringImage = UnityEngine.Resources.Load<Sprite>(imageName);
+            var ringImage = Resources.Load<Sprite>(imageName);
 
             _ring.Image.sprite = ringImage;
             _ringProgressBar.value = model.IsMaxLevelRing ?

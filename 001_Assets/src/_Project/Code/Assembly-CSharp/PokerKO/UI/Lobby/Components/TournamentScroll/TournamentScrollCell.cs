@@ -96,7 +96,7 @@ namespace PokerKO.UI.Lobby.Components.TournamentScroll
             _levelRequirementText.text = string.Format(AppConfig.TextsConfig.Config.LobbySceneStrings.TournamentScrollLevel, tournamentInfo.LevelRequirement);
 
             var ringImageName = string.Format(AppConfig.StringsConfig.kRingImageNameFormat, model.GameType, Math.Min(model.Ring.Level + 1, AppConfig.TournamentConfig.RingLevelsQuantity));
-            _ringImage.Image.sprite = UnityEngine.Resources.Load<Sprite>(ringImageName);
+            _ringImage.Image.sprite = Resources.Load<Sprite>(ringImageName);
 
             foreach (var graphic in _colorableElements)
             {

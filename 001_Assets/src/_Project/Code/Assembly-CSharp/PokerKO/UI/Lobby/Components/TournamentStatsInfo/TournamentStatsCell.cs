@@ -42,7 +42,7 @@ namespace PokerKO.UI.Lobby.Components.TournamentStatsInfo
             var ringImageName = string.Format(AppConfig.StringsConfig.kRingImageNameFormat, cellModel.Stats.Type, imageRingLevel);
             _dropDownIcon.gameObject.SetActive(!cellModel.IsLockedRing);
             _ringGlowImage.gameObject.SetActive(!cellModel.IsLockedRing);
-            _ringImage.Image.sprite = UnityEngine.Resources.Load<Sprite>(ringImageName);
+            _ringImage.Image.sprite = Resources.Load<Sprite>(ringImageName);
             _ringImage.Image.color = cellModel.IsLockedRing ? AppConfig.ColorsConfig.kLoserHandColor : (Color32)Color.white;
             _ringName.color = cellModel.IsLockedRing ? AppConfig.ColorsConfig.kLoserHandColor : (Color32)Color.white;
 
