@@ -83,7 +83,7 @@ namespace PokerKO.UI.Components
 
         protected void InitiateDrag(PointerEventData eventData)
         {
-            var canvas = SyroLio.UI.GameObjectUtils.FindInParents<Canvas>(gameObject);
+            var canvas = gameObject.FindInParents<Canvas>();
 
             if (canvas == null)
             {
