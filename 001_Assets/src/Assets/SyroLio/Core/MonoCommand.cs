@@ -26,7 +26,7 @@ namespace SyroLio.Core
         internal abstract void Run(object[] args);
 
         // Removes the finished command (and the GameObject made for it).
-        private protected void DestroyCommand()
+        protected void DestroyCommand()
         {
             if (_ownsGameObject)
             {

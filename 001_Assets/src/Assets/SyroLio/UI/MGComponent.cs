@@ -46,11 +46,11 @@ namespace SyroLio.UI
             OnReleaseResources();
         }
 
-        private protected virtual void OnAwake()
+        protected virtual void OnAwake()
         {
         }
 
-        private protected virtual void OnStarted()
+        protected virtual void OnStarted()
         {
         }
 
@@ -143,7 +143,7 @@ namespace SyroLio.UI
             }
         }
 
-        private protected override void OnAwake()
+        protected override void OnAwake()
         {
             base.OnAwake();
             if (IsActivatedWithModel && _model == null)
@@ -152,7 +152,7 @@ namespace SyroLio.UI
             }
         }
 
-        private protected override void OnStarted()
+        protected override void OnStarted()
         {
             base.OnStarted();
             if (_changePending)
@@ -170,12 +170,12 @@ namespace SyroLio.UI
             }
         }
 
-        private protected virtual void Observe(T model)
+        protected virtual void Observe(T model)
         {
             model.AddObserver(this);
         }
 
-        private protected virtual void Unobserve(T model)
+        protected virtual void Unobserve(T model)
         {
             model.RemoveObserver(this);
         }
@@ -197,7 +197,7 @@ namespace SyroLio.UI
             get { return null; }
         }
 
-        private protected override void Observe(T model)
+        protected override void Observe(T model)
         {
             base.Observe(model);
             if (ObserverView != null)
@@ -206,7 +206,7 @@ namespace SyroLio.UI
             }
         }
 
-        private protected override void Unobserve(T model)
+        protected override void Unobserve(T model)
         {
             base.Unobserve(model);
             if (ObserverView != null)

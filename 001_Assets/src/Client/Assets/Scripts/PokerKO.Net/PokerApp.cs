@@ -189,7 +189,7 @@ namespace PokerKO.Net
 
 		public void OnOperationResponse(OperationResponse operationResponse)
 		{
-			ResponseReceived?.Invoke(operationResponse);
+			ResponseReceived.SafeInvoke(operationResponse);
 		}
 
 		public void OnStatusChanged(StatusCode statusCode)
@@ -199,18 +199,18 @@ namespace PokerKO.Net
 				case StatusCode.Connect:
 					_connecting = false;
 					_connected = true;
-					ConnectFinished?.Invoke(true);
+					ConnectFinished.SafeInvoke(true);
 					break;
 				case StatusCode.Disconnect:
 					if (_connecting)
 					{
 						_connecting = false;
-						ConnectFinished?.Invoke(false);
+						ConnectFinished.SafeInvoke(false);
 					}
 					if (_connected)
 					{
 						_connected = false;
-						Disconnected?.Invoke();
+						Disconnected.SafeInvoke();
 					}
 					break;
 				default:
@@ -225,49 +225,49 @@ namespace PokerKO.Net
 			switch ((EventCode)eventData.Code)
 			{
 				case EventCode.GameCreated:
-					GameCreated?.Invoke(Decode<GameCreatedMessage>(parameters));
+					GameCreated.SafeInvoke(Decode<GameCreatedMessage>(parameters));
 					break;
 				case EventCode.Dealing:
-					Dealing?.Invoke(Decode<DealingMessage>(parameters));
+					Dealing.SafeInvoke(Decode<DealingMessage>(parameters));
 					break;
 				case EventCode.DeckCards:
-					DeckCards?.Invoke(Decode<DeckCardsMessage>(parameters));
+					DeckCards.SafeInvoke(Decode<DeckCardsMessage>(parameters));
 					break;
 				case EventCode.TurnWait:
-					PlayerTurn?.Invoke(Decode<TurnWaitMessage>(parameters));
+					PlayerTurn.SafeInvoke(Decode<TurnWaitMessage>(parameters));
 					break;
 				case EventCode.Turn:
-					HandTurnFinished?.Invoke(Decode<HandTurnResponseMessage>(parameters));
+					HandTurnFinished.SafeInvoke(Decode<HandTurnResponseMessage>(parameters));
 					break;
 				case EventCode.Bet:
-					BettingTurnFinished?.Invoke(Decode<BettingTurnResponseMessage>(parameters));
+					BettingTurnFinished.SafeInvoke(Decode<BettingTurnResponseMessage>(parameters));
 					break;
 				case EventCode.GameOver:
-					GameOver?.Invoke(Decode<GameOverMessage>(parameters));
+					GameOver.SafeInvoke(Decode<GameOverMessage>(parameters));
 					break;
 				case EventCode.ChatMessage:
-					GameChatMessageReceived?.Invoke(Decode<GameChatMessage>(parameters));
+					GameChatMessageReceived.SafeInvoke(Decode<GameChatMessage>(parameters));
 					break;
 				case EventCode.Joker:
 					// the card the joker revealed, sent as a plain transfer object
-					JokerUsageApproved?.Invoke(TransferObject.Deserialize<RevealedCard>(parameters));
+					JokerUsageApproved.SafeInvoke(TransferObject.Deserialize<RevealedCard>(parameters));
 					break;
 				case EventCode.PlayAgain:
-					PlayAgainRequest?.Invoke(Decode<RemoveGameChallengeMessage>(parameters));
+					PlayAgainRequest.SafeInvoke(Decode<RemoveGameChallengeMessage>(parameters));
 					break;
 				case EventCode.Terminate:
-					Terminated?.Invoke();
+					Terminated.SafeInvoke();
 					break;
 				case EventCode.TournamentStart:
 				case EventCode.TournamentUpdate:
-					TournamentUpdated?.Invoke(Decode<TournamentUpdateMessage>(parameters));
+					TournamentUpdated.SafeInvoke(Decode<TournamentUpdateMessage>(parameters));
 					break;
 				case EventCode.MatchStart:
-					TournamentMatchReady?.Invoke();
+					TournamentMatchReady.SafeInvoke();
 					break;
 				case EventCode.MatchFinish:
 				case EventCode.TournamentFinish:
-					TournamentMatchFinished?.Invoke(Decode<TournamentResultMessage>(parameters));
+					TournamentMatchFinished.SafeInvoke(Decode<TournamentResultMessage>(parameters));
 					break;
 				case EventCode.GiftReceived:
 					AppModel.Instance.InboxCounter.SetInboxGiftItemsCount(Decode<GiftReceivedMessage>(parameters).TotalGiftsCount);
@@ -277,7 +277,7 @@ namespace PokerKO.Net
 					OnChallengesReceived(Decode<LoadGameChallengesResponseMessage>(parameters));
 					break;
 				case EventCode.InAppPurchaseConfirmed:
-					StorePurchaseApproved?.Invoke(Decode<StorePurchaseApprovedMessage>(parameters));
+					StorePurchaseApproved.SafeInvoke(Decode<StorePurchaseApprovedMessage>(parameters));
 					break;
 				default:
 					Debug.Log("PokerApp: event " + (EventCode)eventData.Code + " not handled");
