@@ -105,6 +105,12 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Rect rect => new Rect(0f, 0f, 2f, 2f);
+
+        // A sprite of a texture is a blank placeholder too (nothing is drawn here).
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+        {
+            return new Sprite();
+        }
     }
 
     public enum TextureFormat
@@ -125,6 +131,9 @@ namespace UnityEngine
             _height = height;
             _pixels = new Color32[width * height];
         }
+
+        public int width => _width;
+        public int height => _height;
 
         public void ReadPixels(Rect source, int destX, int destY)
         {
@@ -288,6 +297,9 @@ namespace UnityEngine
 
         public bool isDone => true;
         public string error => "no network here";
+
+        // No image came: as Unity's for data that is no image, a small texture (blank here).
+        public Texture2D texture => new Texture2D(8, 8, TextureFormat.RGB24, false);
 
         public static string EscapeURL(string s)
         {

@@ -5,8 +5,9 @@ namespace PokerKO.UI.Components
     using UnityEngine.UI;
 
     /// <summary>
-    /// A Facebook profile picture: shows the default picture at once and asks for the user's picture by its url
-    /// (or by the user's Facebook id). Enabling and disabling the component shows and hides the picture.
+    /// A Facebook profile picture: shows the default picture at once, asks for the user's picture by its url
+    /// (or by the user's Facebook id) and shows it once downloaded. Enabling and disabling the component shows and hides
+    /// the picture.
     /// </summary>
     public sealed class FacebookPictureComponent : MonoBehaviour
     {
@@ -74,6 +75,11 @@ namespace PokerKO.UI.Components
                 {
                     // the default picture stays
                     Debug.LogWarning(string.Format("FacebookPictureComponent: {0}: {1}", url, www.error));
+                }
+                else
+                {
+                    var texture = www.texture;
+                    Image.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
                 }
             }
         }
