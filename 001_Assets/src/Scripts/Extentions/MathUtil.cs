@@ -4,9 +4,7 @@ namespace PokerKO
 {
     public static class MathUtil
     {
-        private const int kSeed = 0;
-
-        private static readonly Random _random = new Random(kSeed);
+        private static readonly Random _random = new Random();
 
         // A random integer from min to max, both included.
         public static int random(int min, int max)
