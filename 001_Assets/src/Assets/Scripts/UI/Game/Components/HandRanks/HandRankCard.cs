@@ -59,10 +59,10 @@ namespace PokerKO.UI.Game.Components.HandRanks {
 
 		public HandRankCard()
 		{
-			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.HighCard, kSilverCardName);
-			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.OnePair, kSilverCardName);
-			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.TwoPairs, kSilverCardName);
-			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.FullHouse, kSilverCardName);
+			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.HighCard, kVioletCardName);
+			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.OnePair, kGreenCardName);
+			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.TwoPairs, kBlueCardName);
+			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.FullHouse, kGoldenCardName);
 			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.Flush, kVioletCardName);
 			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.Straight, kGreenCardName);
 			_cardBackNameMap.Add (PokerKO.Domain.HandRankType.ThreeOfKind, kBlueCardName);
