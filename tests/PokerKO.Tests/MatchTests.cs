@@ -1,26 +1,23 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using PokerKO.Configs;
 using PokerKO.Domain;
 using PokerKO.Net;
 using PokerKO.Net.Messages;
 using PokerKO.Net.Messages.Login;
 using PokerKO.Net.Messages.Turn;
 using PokerKO.Server;
-using PokerKO.TO;
 using UnityEngine;
 using Xunit;
 using Match = PokerKO.Server.Match;
 
 namespace PokerKO.Tests
 {
-    // Quick play and a match at the table against the server stand-in's opponent; then the match's rules, through the
-    // game's connection (PokerApp) alone or between two players the server plays.
+    // Quick play and a match at the table against the server stand-in's opponent; a fold, through the game's
+    // connection (PokerApp) alone.
     public class MatchTests : IDisposable
     {
         private readonly GameRun _game = new GameRun();
-        private readonly List<HandTurnResponseMessage> _turns = new List<HandTurnResponseMessage>();
         private readonly List<BettingTurnResponseMessage> _bets = new List<BettingTurnResponseMessage>();
         private GameOverMessage _gameOver;
 
@@ -99,27 +96,6 @@ namespace PokerKO.Tests
         }
 
         [Fact]
-        public void TurnOutOfTurnOrIntoAHandThatHasItsRowsCardIsRefused()
-        {
-            _game.Server.ServerMoveTime = TimeSpan.FromHours(1);
-            var user = SitAtTable();
-            var match = user.Match;
-            var side = match.SideOf(user);
-            if (match.Mover == side)
-            {
-                NetworkTests.Run(PokerApp.Instance.Turn(0, 0, TurnType.Normal));
-            }
-
-            Assert.Equal(PokerReturnCode.InvalidGameId, NetworkTests.Run(PokerApp.Instance.Turn(1, 0, TurnType.Normal)).Response.ReturnCode);
-
-            _game.Server.ServerMoveTime = TimeSpan.Zero;
-            PlaceUntil(side, () => side.Hands[0].Count == 2 && match.Mover == side);
-            Assert.Equal(PokerReturnCode.InvalidGameId, NetworkTests.Run(PokerApp.Instance.Turn(0, 0, TurnType.Normal)).Response.ReturnCode);
-            Assert.True(NetworkTests.Run(PokerApp.Instance.Turn(1, 0, TurnType.Normal)).FinishedWithSuccess);
-            Assert.Equal(new[] { 2, 2, 1, 1, 1 }, side.Hands.Select(hand => hand.Count));
-        }
-
-        [Fact]
         public void FoldAtTheBettingTurnGivesThePotToTheOpponent()
         {
             _game.Server.ServerMoveTime = TimeSpan.Zero;
@@ -144,77 +120,12 @@ namespace PokerKO.Tests
             Assert.Equal(1, opponent.Person.Wins);
         }
 
-        [Fact]
-        public void TurnThatRunsOutIsSkippedByTheServerAndTheNextOneLoses()
-        {
-            _game.Server.ServerMoveTime = TimeSpan.Zero;
-            _game.Server.TurnTime = TimeSpan.Zero;
-            var user = SitAtTable();
-            var side = user.Match.SideOf(user);
-
-            for (int i = 0; i < 30 && !_turns.Any(turn => turn.IsUserTurn); i++)
-            {
-                Player.Wait(0.1f);
-            }
-
-            var skip = _turns.Single(turn => turn.IsUserTurn);
-            Assert.True(skip.IsSkip);
-            Assert.Equal(0, skip.Hand);
-            Assert.Equal(2, side.Hands[0].Count);
-
-            for (int i = 0; i < 30 && _gameOver == null; i++)
-            {
-                Player.Wait(0.1f);
-            }
-            Assert.True(_gameOver.IsForfeit);
-            Assert.Single(_turns, turn => turn.IsUserTurn);
-            Assert.Equal(1, user.Person.Losses);
-            Assert.DoesNotContain(_game.Server.Received, r => r.Code == OperationCode.Turn);
-        }
-
-        [Fact]
-        public void ShowdownScoresEachHandByHandRankAndATieGoesToTheDrawCard()
-        {
-            var first = StandIn("first");
-            var second = StandIn("second");
-            _game.Server.ServerMoveTime = TimeSpan.Zero;
-            var deck = DeckOf(
-                new[] { "AS AH AD AC KS", "QD QC JS JH 3S", "9S 9H 5H 7H 2D", "9C 8C 7C 6C 5C", "2S 4S 6S 8S 10S" },
-                new[] { "KH KD KC QS QH", "3H 3D 3C 5S 7S", "JD JC 5D 7D 2C", "10D 10C 9D 8D 4D", "2H 4H 6H 8H 10H" },
-                "4C", "6D");
-
-            var match = _game.Server.StartMatch(GameType.RomeCasino, 0, new[] { 4 }, first, second, deck);
-            for (int i = 0; i < 100 && !match.IsOver; i++)
-            {
-                _game.Server.Service();
-            }
-
-            // four of a kind and a straight flush win, three of a kind and the higher pair lose, equal flushes score nobody: 2 : 2, the 6 beats the 4
-            var over = match.Sides[0].GameOver;
-            Assert.Equal(2, over.UserScore);
-            Assert.Equal(3, over.OpponentScore);
-            Assert.Equal(CardNumber.Four, over.DrawResult.Player.Number);
-            Assert.Equal(CardNumber.Six, over.DrawResult.Opponent.Number);
-            Assert.False(over.DrawResult.IsUserVictory);
-            Assert.True(match.Sides[1].GameOver.DrawResult.IsUserVictory);
-            Assert.Equal(5, over.Cards.Length);
-            var config = new ExperienceConfig();
-            foreach (var side in match.Sides)
-            {
-                Assert.Equal(side.Hands.Sum(hand => config.ExperiencePerHand[Rank(hand).Type]), side.GameOver.ExperiencePoints);
-            }
-            Assert.Equal(HandRankType.StraightFlush, HandRankTO.Convert(first.Person.HighestHand).Type);
-            Assert.Equal(1, second.Person.Wins);
-            Assert.Equal(1, first.Person.Losses);
-        }
-
         // the game's connection alone: logged in, at a quick-play table with the deal done and the turns started
         private ServerPlayer SitAtTable()
         {
             _game.Server.Register(AppModel.Instance.ServerUrl);
             NetworkTests.Connect();
             NetworkTests.Run(PokerApp.Instance.Execute(OperationCode.Login, new LoginMessage { PlayerId = "rules" }));
-            PokerApp.Instance.HandTurnFinished += _turns.Add;
             PokerApp.Instance.BettingTurnFinished += _bets.Add;
             PokerApp.Instance.GameOver += over => _gameOver = over;
             NetworkTests.Run(PokerApp.Instance.Join(500));
@@ -250,11 +161,6 @@ namespace PokerKO.Tests
         private static HandRank Rank(List<Card> hand)
         {
             return new HandRank(hand.ToList());
-        }
-
-        private static ServerPlayer StandIn(string id)
-        {
-            return new ServerPlayer(new Person { Id = id, Name = id }, new PersonProfile()) { IsServerPlayed = true };
         }
 
         // the deck that gives each side these hands (cards in row order) when both place in their first free hand

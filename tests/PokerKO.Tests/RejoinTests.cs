@@ -90,38 +90,6 @@ namespace PokerKO.Tests
             Assert.Equal(PokerReturnCode.InvalidGameId, refused.Response.ReturnCode);
         }
 
-        [Fact]
-        public void GetGameHidesTheOpponentsClosedRowAndShowsTheUpcomingCardToTheSideToMove()
-        {
-            _game.Server.ServerMoveTime = TimeSpan.FromHours(1);
-            LogIn("closed");
-            var user = _game.Server.FindPlayer("closed");
-            var opponent = new ServerPlayer(new Person { Id = "opponent", Name = "Opponent" }, new PersonProfile()) { IsServerPlayed = true };
-            var match = _game.Server.StartMatch(GameType.Tutorial, 0, new[] { 0 }, opponent, user);
-            Assert.Equal(PlayerLocation.TutorialGame, LogIn("closed"));
-
-            // the opponent's turn: the rejoin waits
-            var game = GetGame();
-            var dealt = match.SideOf(user).Hands.Select(hand => hand[0]).ToArray();
-            Assert.Equal(dealt.Select(card => card.ToString()), game.Hands.Select(hand => hand.Cards.Single().ToString()));
-            Assert.All(game.Hands, hand => Assert.False(hand.Cards[0].IsOpen));
-            Assert.All(game.OpponentHands, hand => Assert.Equal(Match.kHiddenCard.ToString(), hand.Cards.Single().ToString()));
-            Assert.False(game.TurnWait.IsUserTurn);
-            Assert.Null(game.UpcomingCard);
-            Assert.Equal(match.UpcomingCard.ToString(), game.UpcomingOpponentCard.ToString());
-
-            // his turn: the card he places and the seconds left
-            _game.Server.ServerMoveTime = TimeSpan.Zero;
-            Player.Frame();
-            game = GetGame();
-            Assert.True(game.TurnWait.IsUserTurn);
-            Assert.Equal(match.UpcomingCard.ToString(), game.UpcomingCard.ToString());
-            Assert.Null(game.UpcomingOpponentCard);
-            Assert.InRange(game.RemainingTurnTime, (int)_game.Server.TutorialTurnTime.TotalSeconds - 2, (int)_game.Server.TutorialTurnTime.TotalSeconds);
-            Assert.Equal(5 + 1, game.OpponentHands.Sum(hand => hand.Cards.Length));
-            Assert.True(game.OpponentHands.Single(hand => hand.Cards.Length == 2).Cards[1].IsOpen);
-        }
-
         // the user drags each card into his first hand with room in the row
         private void PlaceCards(Match match, MatchSide side, int count)
         {

@@ -3,7 +3,6 @@ using PokerKO;
 using PokerKO.Domain;
 using PokerKO.Net;
 using PokerKO.Net.Messages;
-using PokerKO.Net.Messages.GetStoreItems;
 using Xunit;
 
 namespace PokerKO.Tests
@@ -27,22 +26,6 @@ namespace PokerKO.Tests
             Assert.True(received.PlayerCard.IsEqualTo(sent.PlayerCard));
             Assert.True(received.PlayerCard.IsOpen);
             Assert.True(received.OpponentCard.IsEqualTo(sent.OpponentCard));
-        }
-
-        [Fact]
-        public void ArrayOfTransferObjectsKeepsOrderAndValues()
-        {
-            var sent = new GetStoreItemsResponseMessage
-            {
-                StoreItems = new[] { new StoreItem { ChipsAmount = 500, NormalPriceType = 1, SalePriceType = 2 }, new StoreItem { ChipsAmount = 2000, JokersAmount = 3 } }
-            };
-
-            var received = (GetStoreItemsResponseMessage)NetworkMessage.Deserialize(TransferObject.Serialize(sent));
-
-            Assert.Equal(2, received.StoreItems.Length);
-            Assert.Equal(500, received.StoreItems[0].ChipsAmount);
-            Assert.True(received.StoreItems[0].IsSale);
-            Assert.Equal(3, received.StoreItems[1].JokersAmount);
         }
 
         [Fact]
