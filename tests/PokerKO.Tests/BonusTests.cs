@@ -20,16 +20,14 @@ namespace PokerKO.Tests
             _game.Dispose();
         }
 
-        // a returning player whose hourly bonus is due (a new player on the server has both due); without the daily
-        // bonus due, the lobby is ready at once
+        // a returning player whose hourly bonus is due (a new player on the server has both due); with the daily bonus
+        // due again, the next start shows its wheel
         private ServerPlayer StartReturningPlayer(bool dailyBonusDue = true)
         {
-            _game.SaveModel(new AppModel { PlayerID = "bonus", TutorialFinished = true, GameSettings = new GameSettings() });
-            _game.Start();
-            var player = _game.Server.FindPlayer("bonus");
-            if (!dailyBonusDue)
+            var player = _game.EnterLobby("bonus");
+            if (dailyBonusDue)
             {
-                player.NextDailyBonus = _game.Server.Now.AddDays(1);
+                player.NextDailyBonus = _game.Server.Now;
                 _game.Start();
             }
             return player;

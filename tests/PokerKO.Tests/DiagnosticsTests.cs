@@ -25,22 +25,11 @@ namespace PokerKO.Tests
             _game.Dispose();
         }
 
-        // a returning player whose daily bonus is not due, started again
-        private ServerPlayer StartReturningPlayer(string playerId)
-        {
-            _game.SaveModel(new AppModel { PlayerID = playerId, TutorialFinished = true, GameSettings = new GameSettings() });
-            _game.Start(2f);
-            var player = _game.Server.FindPlayer(playerId);
-            player.NextDailyBonus = _game.Server.Now.AddDays(1);
-            _game.Start();
-            return player;
-        }
-
         [Fact]
         public void PanelWithThePermissionAddsChipsAndResetsTheDailyBonus()
         {
             Environment.SetEnvironmentVariable(GameStart.kPermissionLevelVariable, "1");
-            var player = StartReturningPlayer("tester");
+            var player = _game.EnterLobby("tester");
             var screen = _game.Screen;
             Assert.DoesNotContain(kWheel, screen);
             Assert.Contains("GUI label \"Version:3.1.3\"", screen);

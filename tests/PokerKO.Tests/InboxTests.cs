@@ -97,13 +97,11 @@ namespace PokerKO.Tests
             Assert.Equal("0", LobbyCounter());
         }
 
-        // A returning player (no daily bonus due) finds in the lobby what the friends did while he was away, past the
-        // Facebook window.
+        // A returning player (no daily bonus due) finds in the lobby, at his next start, what the friends did
+        // meanwhile, past the Facebook window.
         private void StartReturningPlayer(Action whileAway)
         {
-            _game.SaveModel(new AppModel { PlayerID = kPlayerId, TutorialFinished = true, GameSettings = new GameSettings() });
-            _game.Start(2f);
-            _game.Server.FindPlayer(kPlayerId).NextDailyBonus = _game.Server.Now.AddDays(1);
+            _game.EnterLobby(kPlayerId);
             whileAway();
             _game.Start(2f);
             _game.Do("click ExitButton");

@@ -17,23 +17,10 @@ namespace PokerKO.Tests
             _game.Dispose();
         }
 
-        // A returning player of that level and chips in the lobby, the daily bonus taken and the Facebook window closed.
-        private void StartInTheLobby(int level = 0, int chips = 10000)
-        {
-            _game.SaveModel(new AppModel { PlayerID = "returning", TutorialFinished = true, GameSettings = new GameSettings() });
-            _game.Start();
-            var player = _game.Server.FindPlayer("returning");
-            player.NextDailyBonus = _game.Server.Now.AddDays(1);
-            player.Person.Level = level;
-            player.Person.Chips = chips;
-            _game.Start();
-            _game.Do("click ExitButton");
-        }
-
         [Fact]
         public void HandRankInfoShowsItsRowsThroughTheTable()
         {
-            StartInTheLobby();
+            _game.EnterLobby("returning");
 
             var output = _game.Do("click SettingsSubMenu") + _game.Do("click HandRankSubMenu/Button") + _game.Do("wait 1");
 
@@ -49,7 +36,11 @@ namespace PokerKO.Tests
         [Fact]
         public void FrontTournamentCellOpensTheTournamentWindowWithItsTopInfo()
         {
-            StartInTheLobby(20, 1000000);
+            var player = _game.EnterLobby("returning");
+            player.Person.Level = 20;
+            player.Person.Chips = 1000000;
+            _game.Start();
+            _game.Do("click ExitButton");
 
             // every tournament is open at level 20 and the buy-in paid: the scroll shows its front cell second, after the one behind it
             var output = _game.Do("click TournamentScrollCell#2/Button") + _game.Do("wait 1");

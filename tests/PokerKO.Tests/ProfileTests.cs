@@ -26,7 +26,7 @@ namespace PokerKO.Tests
         [Fact]
         public void ProfileShowsWhatTheServerKeeps()
         {
-            var player = PlayedHereBefore();
+            var player = _game.EnterLobby(kPlayerId);
             var person = player.Person;
             person.Wins = 12;
             person.Losses = 7;
@@ -64,8 +64,7 @@ namespace PokerKO.Tests
         [Fact]
         public void ChosenAvatarReachesTheServerAndTheLobby()
         {
-            PlayedHereBefore();
-            BackInTheLobby();
+            _game.EnterLobby(kPlayerId);
             _game.Do("click ProfileSubMenu");
             _game.Do("click AvatarSelectionButton");
 
@@ -82,7 +81,7 @@ namespace PokerKO.Tests
         [Fact]
         public void ChosenRingReachesTheServer()
         {
-            var player = PlayedHereBefore();
+            var player = _game.EnterLobby(kPlayerId);
             var zen = player.Profile.FindRing(GameType.GoldenDragonCasino);
             zen.Level = 2;
             zen.Victories = 3;
@@ -107,7 +106,11 @@ namespace PokerKO.Tests
         [Fact]
         public void SoundOffSurvivesARestart()
         {
-            PlayedHereBefore();
+            _game.EnterLobby(kPlayerId);
+            // the sound on, as the app has it at its first start
+            var model = _game.SavedModel;
+            model.GameSettings.SoundOn = true;
+            _game.SaveModel(model);
             BackInTheLobby();
             _game.Do("click SettingsSubMenu");
 
@@ -123,23 +126,12 @@ namespace PokerKO.Tests
         [Fact]
         public void SupportMailGoesToTheSupportAddressAlone()
         {
-            PlayedHereBefore();
-            BackInTheLobby();
+            _game.EnterLobby(kPlayerId);
             _game.Do("click SettingsSubMenu");
 
             var output = _game.Do("click SupportButton/Button");
 
             Assert.Contains("OpenURL: mailto:support%40grandtable.example?subject=Support%20Request&body=", output);
-        }
-
-        // A player who has played here already and took today's daily bonus.
-        private ServerPlayer PlayedHereBefore()
-        {
-            _game.SaveModel(new AppModel { PlayerID = kPlayerId, TutorialFinished = true, GameSettings = new GameSettings { SoundOn = true } });
-            _game.Start();
-            var player = _game.Server.FindPlayer(kPlayerId);
-            player.NextDailyBonus = _game.Server.Now.AddDays(1);
-            return player;
         }
 
         private UpdatePersonProfileMessage LastProfileUpdate()

@@ -97,11 +97,7 @@ namespace PokerKO.Tests
         // a returning player whose daily bonus is collected: the lobby, past the Facebook window, then GET CHIPS
         private void OpenStore()
         {
-            SavePlayer();
-            _game.Start();
-            _game.Server.FindPlayer(kPlayerId).NextDailyBonus = _game.Server.Now.AddDays(1);
-            _game.Start();
-            _game.Do("click ExitButton");
+            _game.EnterLobby(kPlayerId);
             _game.Do("click StoreSubMenuButton");
         }
     }

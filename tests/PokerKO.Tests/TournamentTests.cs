@@ -159,12 +159,9 @@ namespace PokerKO.Tests
         // a returning player of level 1 in the lobby (the Facebook window closed) with these chips
         private ServerPlayer StartInLobby(int chips)
         {
-            _game.SaveModel(new AppModel { PlayerID = kPlayerId, TutorialFinished = true, GameSettings = new GameSettings() });
-            _game.Start();
-            var player = _game.Server.FindPlayer(kPlayerId);
+            var player = _game.EnterLobby(kPlayerId);
             player.Person.Level = 1;
             player.Person.Chips = chips;
-            player.NextDailyBonus = _game.Server.Now.AddDays(1);
             _game.Start();
             _game.Do("click ExitButton");
             return player;
