@@ -59,6 +59,24 @@ namespace PokerKO.Tests
             Assert.Equal(10000 - 500 + over.ChipReward, user.Person.Chips);
         }
 
+        // a new start during the tutorial comes back to its table and its steps
+        [Fact]
+        public void TutorialStartedAgainComesBackToItsTableAndItsSteps()
+        {
+            _game.Start();
+            _game.Do("click PlayNowSubMenu/Button");
+            _game.WaitUntil(() => _game.Screen.Contains("StartButton"), 15);
+            _game.Do("click StartButton/Button");
+            var user = _game.Server.FindPlayer(AppModel.Instance.PlayerID);
+            var match = user.Match;
+            var table = TableBeforeLeaving(match, match.SideOf(user));
+
+            _game.Start(3);
+
+            Assert.Equal(table, TableShown());
+            Assert.Contains("FirstLine \"Play 5 simultaneous hands of poker\"", _game.Screen);
+        }
+
         [Fact]
         public void MatchOfAPlayerAwayRunsOnHisTurnsAreSkippedAndHeComesBackToItsResultUntilHeQuits()
         {
