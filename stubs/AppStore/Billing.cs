@@ -29,7 +29,7 @@ namespace AppStore
         // Whether the store was paid for that transaction (a receipt's check).
         public static bool WasPaid(string transactionId)
         {
-            return transactionId != null && _paidTransactions.Contains(transactionId);
+            return _paidTransactions.Contains(transactionId);
         }
 
         public static void Purchase(string productId, Action<PurchaseResult> callback)
