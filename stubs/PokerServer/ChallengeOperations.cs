@@ -1,5 +1,5 @@
 // Stand-in for the game's server: challenges between friends. The friends one may challenge (LoadChallengeableFriends),
-// the challenges (SendGameChallenge) kept in the receiver's inbox until accepted (RemoveGameChallenge) or declined
+// the challenges (SendGameChallenge) kept in the receiver's inbox until accepted (AcceptGameChallenge) or declined
 // (Decline), and a friend's asking to play again at the table. A friend the server plays for accepts when both are free.
 using System;
 using System.Linq;
@@ -23,7 +23,7 @@ namespace PokerKO.Server
         {
             _handlers[OperationCode.LoadChallengeableFriends] = LoadChallengeableFriends;
             _handlers[OperationCode.SendGameChallenge] = SendGameChallenge;
-            _handlers[OperationCode.RemoveGameChallenge] = AcceptGameChallenge;
+            _handlers[OperationCode.AcceptGameChallenge] = AcceptGameChallenge;
             _handlers[OperationCode.Decline] = DeclineGameChallenge;
         }
 

@@ -67,6 +67,12 @@ namespace UnityEngine
         English = 10
     }
 
+    public enum RuntimePlatform
+    {
+        IPhonePlayer = 8,
+        Android = 11
+    }
+
     public static class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
@@ -90,6 +96,9 @@ namespace UnityEngine
         }
 
         public static SystemLanguage systemLanguage => SystemLanguage.English;
+
+        // The player here runs the game's Android build (its pushes come through Google Cloud Messaging).
+        public static RuntimePlatform platform => RuntimePlatform.Android;
 
         // Nothing is opened here.
         public static void OpenURL(string url)

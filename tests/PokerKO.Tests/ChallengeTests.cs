@@ -37,6 +37,13 @@ namespace PokerKO.Tests
             Assert.Equal(3, load.FriendIds.Length);
             // online first
             Assert.Equal(2, _game.Screen.Split("OnlineIndicator").Length - 1);
+            // a search typed before the window closed leaves no filter when it opens again
+            _game.Do("type SearchInputField Blake");
+            _game.Do("click LobbyPlayWithFriendsSubMenu/CloseButton");
+            _game.Do("click PlayWithFriendsSubMenu/Button");
+            _game.Do("wait 2");
+            Assert.Equal("", ((LoadChallengeableFriendsMessage)_game.Server.Received.Last(r => r.Code == OperationCode.LoadChallengeableFriends).Message).Filter);
+            Assert.Equal(2, _game.Screen.Split("OnlineIndicator").Length - 1);
 
             _game.Do("click ChallengeableFriendItemCompositeCell#1/CellArr0/Toggle");
             _game.Do("click ChallengeButton");
@@ -62,7 +69,7 @@ namespace PokerKO.Tests
 
             _game.Do("click ConfirmButton");
 
-            Assert.Equal(challenge.Challenge.Id, ((RemoveGameChallengeMessage)_game.Server.Received.Last(r => r.Code == OperationCode.RemoveGameChallenge).Message).ChallengeId);
+            Assert.Equal(challenge.Challenge.Id, ((RemoveGameChallengeMessage)_game.Server.Received.Last(r => r.Code == OperationCode.AcceptGameChallenge).Message).ChallengeId);
             AtTableWith(kBlake);
             Assert.Empty(_me.Challenges);
         }

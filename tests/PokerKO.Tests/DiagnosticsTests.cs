@@ -91,6 +91,7 @@ namespace PokerKO.Tests
             var login = (LoginMessage)_game.Server.Received.First(r => r.Code == OperationCode.Login).Message;
             Assert.NotNull(login.DeviceToken);
             Assert.Equal(GoogleCloudMessaging.DeviceToken, login.DeviceToken);
+            Assert.Equal(DevicePlatform.Android, login.DevicePlatform);
             Assert.Equal(login.DeviceToken, _game.Server.FindPlayer(login.PlayerId).DeviceToken);
         }
     }

@@ -118,6 +118,7 @@ namespace PokerKO.Tests
             var player = StartInLobby(20000);
             _game.Do("click TournamentScrollCell#3/Button");
             Assert.Contains("COLOSSEUM TOURNAMENT", _game.Screen);
+            Assert.Contains("SpecialInfoPanel", _game.Screen);
 
             // the server knows the player one level lower than the lobby showed
             player.Person.Level = 0;

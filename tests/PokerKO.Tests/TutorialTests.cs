@@ -47,6 +47,8 @@ namespace PokerKO.Tests
                     Assert.Contains("FirstLineText \"CLICK A CARD\"", _game.Screen);
                     _game.Do("click TutorialCanvas/HandControllers0/JokerButton");
                     Assert.Contains(_game.Server.Received, r => r.Code == OperationCode.Joker);
+                    // the joker control goes back from the tutorial's canvas
+                    Assert.Null(GameObject.Find("TutorialCanvas/JokerController"));
                     Assert.Equal(2, user.Person.Jokers);
                 }
                 _game.Do("drag DraggableDeckCard UserCardPlayerController/HandControllers" + HandFor(match, side));

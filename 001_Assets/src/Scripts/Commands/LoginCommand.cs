@@ -46,7 +46,8 @@ namespace PokerKO.Commands
                 PlayerFacebookId = AppModel.Instance.PlayerFBID,
                 Email = AppModel.Instance.Email,
                 PictureUrl = url,
-                DevicePlatform = PokerKO.Domain.DevicePlatform.Editor,
+                DevicePlatform = Application.platform == RuntimePlatform.Android ? PokerKO.Domain.DevicePlatform.Android
+                    : Application.platform == RuntimePlatform.IPhonePlayer ? PokerKO.Domain.DevicePlatform.iOS : PokerKO.Domain.DevicePlatform.Editor,
                 DeviceToken = AppModel.Instance.DeviceToken,
                 ConfigVersion = AppModel.Instance.ServerConfigVersion
                 

@@ -42,12 +42,13 @@ namespace PokerKO.UI.Game.Components
 
         private float _initialHorizontalPos;
 
-        private readonly Dictionary<CardSuit, RemainingCardView[]> _cardArrayMap;
+        private Dictionary<CardSuit, RemainingCardView[]> _cardArrayMap;
 
         public ExtendedButton Button { get { return _button; } }
 
-        public RemainingCardsPanelController()
+        protected override void OnAwake()
         {
+            base.OnAwake();
             _cardArrayMap = new Dictionary<CardSuit, RemainingCardView[]>()
             {
                 { CardSuit.Hearts,   _remainingHearts },

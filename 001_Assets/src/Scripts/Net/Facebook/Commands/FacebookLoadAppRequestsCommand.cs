@@ -34,7 +34,7 @@ namespace SyroLio.Net.Facebook.Commands
                     {
                         var dictionary = (Dictionary<string, object>)requestList[i];
 
-                        string requestData = (string)dictionary["data"];
+                        string requestData = dictionary.ContainsKey("data") ? (string)dictionary["data"] : null;
                         string requestId = (string)dictionary["id"];
 
                         object fromObject;

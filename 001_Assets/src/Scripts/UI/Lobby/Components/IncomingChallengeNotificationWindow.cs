@@ -94,7 +94,7 @@ namespace PokerKO.UI.Lobby.Components
 			MonoSingleton<PokerApp>.Instance.GameCreated -= new Action<GameCreatedMessage>(this.OnGameCreated);
 			MonoSingleton<PokerApp>.Instance.GameCreated += new Action<GameCreatedMessage>(this.OnGameCreated);
 			AppModel.Instance.InboxCounter.DecrementInboxChallengeItemsCount();
-			MonoSingleton<PokerApp>.Instance.Execute(OperationCode.RemoveGameChallenge, new RemoveGameChallengeMessage(this._latestChallenge.Id)).AddResponder(new Responder<PokerRemoteCommand>(new Action<PokerRemoteCommand>(this.OnAcceptedChallengeProcessed), new Action<PokerRemoteCommand>(this.OnAcceptedChallengeProcessed)));
+			MonoSingleton<PokerApp>.Instance.Execute(OperationCode.AcceptGameChallenge, new RemoveGameChallengeMessage(this._latestChallenge.Id)).AddResponder(new Responder<PokerRemoteCommand>(new Action<PokerRemoteCommand>(this.OnAcceptedChallengeProcessed), new Action<PokerRemoteCommand>(this.OnAcceptedChallengeProcessed)));
 		}
 
 		private void OnCancelButtonClicked()

@@ -19,7 +19,7 @@ namespace PokerKO.Net.Commands
 
 		private void OnRequestProcessed(PokerRemoteCommand command)
 		{
-			if (!command.FinishedWithSuccess && !IsRunning)
+			if (!command.FinishedWithSuccess || !IsRunning)
 			{
 				FinishCommand(false);
 				return;

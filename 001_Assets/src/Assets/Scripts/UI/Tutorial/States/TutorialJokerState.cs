@@ -11,6 +11,7 @@ namespace PokerKO.UI.Tutorial.States
 	{
 		private const float kJokerTimeOut = 15f;
 		private GameSceneController _gameSceneController;
+		private UnityEngine.Transform _jokerControllerParent;
 
 		private readonly System.Collections.Generic.List<HandController> _relocatedHandControllers =
 			new System.Collections.Generic.List<HandController>();
@@ -37,6 +38,7 @@ namespace PokerKO.UI.Tutorial.States
 				_gameSceneController.View.SelectHandMessageController.gameObject.SetActive(false);
 				Controller.ShowCustomTutorialMessage<TutorialUseJokerMessageController>();
 
+				_jokerControllerParent = _gameSceneController.View.JokerController.transform.parent;
 				_gameSceneController.View.JokerController.transform.SetParent(Controller.TutorialCanvas.transform);
 				_gameSceneController.View.JokerController.transform.SetAsLastSibling();
 
@@ -60,6 +62,10 @@ namespace PokerKO.UI.Tutorial.States
 			if (null != _gameSceneController)
 			{
 				_gameSceneController.View.SelectHandMessageController.gameObject.SetActive(false);
+				if (null != _jokerControllerParent)
+				{
+					_gameSceneController.View.JokerController.transform.SetParent(_jokerControllerParent);
+				}
 				_gameSceneController.View.EnemyCardPlayerController.JokerController.JokerButton.Button.interactable =
 					false;
 				_gameSceneController.View.EnemyCardPlayerController.JokerUsed -= OnJokerUseInitiated;

@@ -57,11 +57,13 @@ namespace SyroLio.Net.Facebook.Commands
                     FB.LogInWithPublishPermissions(_commandParams.PublishPermissions, (i) => { OnFBLoggedIn(i); });
                     break;
                 case LoginPermissionsType.WithReadPublishPermissions:
-                    if (!FacebookController.HasPermissions(_commandParams.PublishPermissions.ToArray()))
+                    _publishPermissionsLoginFinished = FacebookController.HasPermissions(_commandParams.PublishPermissions.ToArray());
+                    _readPermissionsLoginFinished = FacebookController.HasPermissions(_commandParams.ReadPermissions.ToArray());
+                    if (!_publishPermissionsLoginFinished)
                     {
                         FB.LogInWithPublishPermissions(_commandParams.PublishPermissions, (i) => { OnFBDoublePermissionsLoggedIn(i, false); });
                     }
-                    if (!FacebookController.HasPermissions(_commandParams.ReadPermissions.ToArray()))
+                    if (!_readPermissionsLoginFinished)
                     {
                         FB.LogInWithReadPermissions(_commandParams.ReadPermissions, (i) => { OnFBDoublePermissionsLoggedIn(i, true); });
                     }

@@ -55,7 +55,7 @@ namespace PokerKO.UI.Lobby.Submenus.TournamentSubMenu
             _specialInfo.text = AppConfig.TextsConfig.Config.TournamentTextInfo[type].AdditionalInfo;
             _caption.text = AppConfig.TextsConfig.Config.TournamentInfoStrings.TournamentInfo;
 
-            _specialInfoPanel.SetActive(_specialInfo.text == string.Empty);
+            _specialInfoPanel.SetActive(_specialInfo.text != string.Empty);
         }
 
         #endregion

@@ -41,6 +41,7 @@ namespace PokerKO.UI.Lobby.Submenus
             _closeButton.PointerClick.AddListener(Close);
             _selectAllButton.Button.PointerClick.AddListener(OnSelectAllButtonClicked);
             _challengeButton.PointerClick.AddListener(OnChallengeButtonClicked);
+            _searchInputField.onValueChanged.RemoveListener(OnSearchInputValueChanged);
             _searchInputField.onValueChanged.AddListener(OnSearchInputValueChanged);
             _searchInputField.onEndEdit.AddListener(OnSearchInputEditEnded);
             _table.CellsBecameVisible += ChallengeableFriendsTableCellsBecameVisible;
@@ -69,7 +70,9 @@ namespace PokerKO.UI.Lobby.Submenus
             float alpha = PopUpWindowModel.SelectAllButtonSelectionState ? 1.0f : kSelectAllCheckDisabledAlpha;
             _selectAllCheckImage.color = new UnityEngine.Color(1.0f,1.0f,1.0f, alpha);
             _selectAllButton.Text.text = PopUpWindowModel.SelectAllButtonSelectionState ? AppConfig.TextsConfig.Config.FriendsSubmenuStrings.UnSelectAll : AppConfig.TextsConfig.Config.FriendsSubmenuStrings.SelectAll;
+            _searchInputField.onValueChanged.RemoveListener(OnSearchInputValueChanged);
             _searchInputField.text = AppConfig.TextsConfig.Config.PlayWithFriendsSubmenuStrings.Search;
+            _searchInputField.onValueChanged.AddListener(OnSearchInputValueChanged);
             var cmd = MonoCommand.ExecuteOn<WaitForFriendListLoadCommand>(gameObject, PopUpWindowModel.FacebookFriendList);
             cmd.AsyncToken.AddResponder(new Responder<StateCommand>(c => OnFriendListLoaded(PopUpWindowModel)));
         }
@@ -101,7 +104,9 @@ namespace PokerKO.UI.Lobby.Submenus
             {
                 return;
             }
+            _searchInputField.onValueChanged.RemoveListener(OnSearchInputValueChanged);
             _searchInputField.text = AppConfig.TextsConfig.Config.PlayWithFriendsSubmenuStrings.Search;
+            _searchInputField.onValueChanged.AddListener(OnSearchInputValueChanged);
             var cmd = MonoCommand.ExecuteOn<WaitForFriendListLoadCommand>(gameObject, model.FacebookFriendList);
             cmd.AsyncToken.AddResponder(new Responder<StateCommand>(c => OnFriendListLoaded(model)));
         }
