@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using Net.Messages.UpdateFriends;
 using PokerKO;
 using PokerKO.Domain;
 using PokerKO.Net;
@@ -26,6 +28,38 @@ namespace PokerKO.Tests
             Assert.True(received.PlayerCard.IsEqualTo(sent.PlayerCard));
             Assert.True(received.PlayerCard.IsOpen);
             Assert.True(received.OpponentCard.IsEqualTo(sent.OpponentCard));
+        }
+
+        [Fact]
+        public void ListNotSetIsLeftOutAndTheOtherListArrives()
+        {
+            var sent = new UpdateFriendsMessage { AddedFriends = new List<string> { "friend" } };
+
+            var received = (UpdateFriendsMessage)NetworkMessage.Deserialize(TransferObject.Serialize(sent));
+
+            Assert.Null(received.RemovedFriends);
+            Assert.Equal(new[] { "friend" }, received.AddedFriends);
+        }
+
+        // no message of the game has such a field yet
+        private sealed class DatesAndSuits : TransferObject
+        {
+            [Field(0)] public DateTime[] Dates;
+            [Field(1)] public List<CardSuit> Suits;
+        }
+
+        [Fact]
+        public void DatesAndEnumsInCollectionsGoAsSimpleTypesAndComeBack()
+        {
+            var date = new DateTime(2020, 1, 2, 3, 4, 5, DateTimeKind.Utc);
+
+            var data = TransferObject.Serialize(new DatesAndSuits { Dates = new[] { date }, Suits = new List<CardSuit> { CardSuit.Hearts } });
+            var received = TransferObject.Deserialize<DatesAndSuits>(data);
+
+            Assert.Equal(date.ToFileTimeUtc(), ((Dictionary<byte, object>)data[0])[0]);
+            Assert.Equal("Hearts", ((Dictionary<byte, object>)data[1])[0]);
+            Assert.Equal(date, received.Dates[0]);
+            Assert.Equal(CardSuit.Hearts, received.Suits[0]);
         }
 
         [Fact]

@@ -121,6 +121,9 @@ namespace PokerKO.Domain
 			Id = other.Id;
 			Name = other.Name;
 			Avatar = other.Avatar;
+			PictureUrl = other.PictureUrl;
+			Email = other.Email;
+			CurrentConsecutiveWins = other.CurrentConsecutiveWins;
 			Experience = other.Experience;
 			Jokers = other.Jokers;
 			Chips = other.Chips;

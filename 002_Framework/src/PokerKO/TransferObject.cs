@@ -62,7 +62,7 @@ namespace PokerKO
 							var arrayDictionary = new Dictionary<byte, object> ();
 							for (int i = 0; i < Math.Min (array.Length, 0xff); i++) {
 								var item = array.GetValue (i);
-								arrayDictionary.Add ((byte)i, SerializeValue (item, item.GetType ()));
+								arrayDictionary.Add ((byte)i, item == null ? null : SerializeValue (item, item.GetType ()));
 							}
 							dictionary.Add (fieldAttribute.Index, arrayDictionary);
 						}
@@ -72,8 +72,8 @@ namespace PokerKO
 							var collectionDictionary = new Dictionary<byte, object> ();
 							foreach (var key in collection.Keys) {
 								var item = collection[key];
-								var index = Convert.ToByte (key);
 								if (NumericTypes.Contains (key.GetType ()) || key.GetType ().IsEnum) {
+									var index = Convert.ToByte (key);
 									collectionDictionary.Add (index, SerializeValue (item, item.GetType ()));
 								}
 							}
@@ -82,12 +82,14 @@ namespace PokerKO
 						}
 					} else if (IsGenericList (fieldInfo.FieldType)) {
 						var list = (IList)value;
-						var listDictionary = new Dictionary<byte, object> ();
-						for (int i = 0; i < list.Count; i++) {
-							var item = list [i];
-							listDictionary.Add ((byte)i, SerializeValue (item, item.GetType ()));
+						if (list != null) {
+							var listDictionary = new Dictionary<byte, object> ();
+							for (int i = 0; i < list.Count; i++) {
+								var item = list [i];
+								listDictionary.Add ((byte)i, SerializeValue (item, item.GetType ()));
+							}
+							dictionary.Add (fieldAttribute.Index, listDictionary);
 						}
-						dictionary.Add (fieldAttribute.Index, listDictionary);
 					} else if (fieldInfo.FieldType == typeof(DateTime)) {
 						dictionary.Add (fieldAttribute.Index, ((DateTime)value).ToFileTimeUtc ());
 					} else
@@ -104,7 +106,7 @@ namespace PokerKO
 			if (type.IsSubclassOf (typeof(TransferObject))) {
 				result = Serialize ((TransferObject)item);
 				// value is based on sockets data type, it can contains only simple types
-			} else if (type.IsValueType || type == typeof(string)) {
+			} else if ((type.IsValueType && type != typeof(DateTime) && !type.IsEnum) || type == typeof(string)) {
 				result = item;
 			} else if (type == typeof(DateTime)) {
 				result = ((DateTime)item).ToFileTimeUtc ();
@@ -116,7 +118,7 @@ namespace PokerKO
 					var arrayDictionary = new Dictionary<byte, object> ();
 					for (int i = 0; i < Math.Min (array.Length, 0xff); i++) {
 						var element = array.GetValue (i);
-						arrayDictionary.Add ((byte)i, SerializeValue (element, element.GetType ()));
+						arrayDictionary.Add ((byte)i, element == null ? null : SerializeValue (element, element.GetType ()));
 					}
 					result = arrayDictionary;
 				}
@@ -126,8 +128,8 @@ namespace PokerKO
 					var collectionDictionary = new Dictionary<byte, object> ();
 					foreach (var key in collection.Keys) {
 						var collectionValue = collection [key];
-						var index = Convert.ToByte (key);
 						if (NumericTypes.Contains (key.GetType ()) || key.GetType ().IsEnum) {
+							var index = Convert.ToByte (key);
 							collectionDictionary.Add (index, SerializeValue (collectionValue, collectionValue.GetType ()));
 						}
 					}
@@ -144,6 +146,18 @@ namespace PokerKO
 			}
 			
 			return result;
+		}
+
+		// reads back an element that SerializeValue wrote as a simple type
+		private static object DeserializeValue (object value, Type type)
+		{
+			if (type.IsEnum) {
+				return Enum.Parse (type, value.ToString ());
+			}
+			if (type == typeof(DateTime)) {
+				return DateTime.FromFileTimeUtc ((long)value);
+			}
+			return value;
 		}
 
 		public static TransferObject Deserialize (Type type, Dictionary<byte, object> data)
@@ -181,13 +195,13 @@ namespace PokerKO
 						var collection = (Dictionary<byte, object>)data [fieldAttribute.Index];
 						var array = Array.CreateInstance (fieldInfo.FieldType.GetElementType (), collection.Count);
 						foreach (var key in collection.Keys) {
-							if (fieldInfo.FieldType.GetElementType ().IsSubclassOf (typeof(TransferObject))) {
+							if (collection [key] != null && fieldInfo.FieldType.GetElementType ().IsSubclassOf (typeof(TransferObject))) {
 								var item = (TransferObject)Activator.CreateInstance (fieldInfo.FieldType.GetElementType ());
 								ApplyFields (item, (Dictionary<byte, object>)collection [key]);
 								array.SetValue (item, key);
 							} else if (fieldInfo.FieldType.GetElementType ().IsValueType ||
 								           fieldInfo.FieldType.GetElementType () == typeof(string)) {
-								array.SetValue (collection [key], key);
+								array.SetValue (DeserializeValue (collection [key], fieldInfo.FieldType.GetElementType ()), key);
 							}
 						}
 						fieldInfo.SetValue (transferObject, array);
@@ -209,7 +223,7 @@ namespace PokerKO
 							var values = collectionDictionary.Values.ToList ();
 							for (int i = 0; i < collectionDictionary.Count; i++) {
 								var key = keyType.IsEnum ? Enum.ToObject (keyType, keys[i]) : Convert.ChangeType (keys[i], keyType);
-								var item = Convert.ChangeType (values [i], valueType);
+								var item = Convert.ChangeType (DeserializeValue (values [i], valueType), valueType);
 								collection.Add (key, item);
 							}
 						}
@@ -224,7 +238,7 @@ namespace PokerKO
 								ApplyFields (item, (Dictionary<byte, object>)collectionDictionary [key]);
 								collection.Add (item);
 							} else if (itemType.IsValueType || itemType == typeof(string)) {
-								collection.Add (collectionDictionary [key]);
+								collection.Add (DeserializeValue (collectionDictionary [key], itemType));
 							}
 						}
 						fieldInfo.SetValue (transferObject, collection);
