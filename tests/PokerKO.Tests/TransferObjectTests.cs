@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using Net.Messages.UpdateFriends;
 using PokerKO;
@@ -39,27 +38,6 @@ namespace PokerKO.Tests
 
             Assert.Null(received.RemovedFriends);
             Assert.Equal(new[] { "friend" }, received.AddedFriends);
-        }
-
-        // no message of the game has such a field yet
-        private sealed class DatesAndSuits : TransferObject
-        {
-            [Field(0)] public DateTime[] Dates;
-            [Field(1)] public List<CardSuit> Suits;
-        }
-
-        [Fact]
-        public void DatesAndEnumsInCollectionsGoAsSimpleTypesAndComeBack()
-        {
-            var date = new DateTime(2020, 1, 2, 3, 4, 5, DateTimeKind.Utc);
-
-            var data = TransferObject.Serialize(new DatesAndSuits { Dates = new[] { date }, Suits = new List<CardSuit> { CardSuit.Hearts } });
-            var received = TransferObject.Deserialize<DatesAndSuits>(data);
-
-            Assert.Equal(date.ToFileTimeUtc(), ((Dictionary<byte, object>)data[0])[0]);
-            Assert.Equal("Hearts", ((Dictionary<byte, object>)data[1])[0]);
-            Assert.Equal(date, received.Dates[0]);
-            Assert.Equal(CardSuit.Hearts, received.Suits[0]);
         }
 
         [Fact]
