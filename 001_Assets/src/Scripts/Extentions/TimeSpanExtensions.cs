@@ -6,9 +6,9 @@ namespace SyroLio.Extentions
     {        
         public static string ToTimeString(this TimeSpan timeSpan)
         {            
-            if (timeSpan.Hours > 0)
+            if (timeSpan.TotalHours >= 1)
             {
-                return string.Format("{0}:{1}:{2}", FormatTimeInt(timeSpan.Hours), FormatTimeInt(timeSpan.Minutes), FormatTimeInt(timeSpan.Seconds));
+                return string.Format("{0}:{1}:{2}", FormatTimeInt((int)timeSpan.TotalHours), FormatTimeInt(timeSpan.Minutes), FormatTimeInt(timeSpan.Seconds));
             }
             else
             {                

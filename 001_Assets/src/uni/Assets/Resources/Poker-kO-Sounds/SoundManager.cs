@@ -6,10 +6,12 @@ using System;
 public sealed class SFXToken
 {
     private readonly AudioSource _audioSource;
+    private readonly AudioClip _clip;
 
     public SFXToken(AudioSource audioSource)
     {
         this._audioSource = audioSource;
+        this._clip = audioSource.clip;
     }
 
     public float ClipDuration { get { return this._audioSource.clip.length; } }
@@ -26,7 +28,7 @@ public sealed class SFXToken
 
     public void Release()
     {
-        if (null == this._audioSource)
+        if (null == this._audioSource || this._audioSource.clip != this._clip)
         {
             return;
         }

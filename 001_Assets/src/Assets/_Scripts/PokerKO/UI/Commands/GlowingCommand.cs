@@ -78,7 +78,9 @@ namespace PokerKO.UI.Commands
 
         private void DoFading()
         {
-            float timeToFadeSeconds = MathUtil.random(_commandParams.Duration * (1 - kRandomizeDelta), _commandParams.Duration * (1 + kRandomizeDelta));
+            float timeToFadeSeconds = _commandParams.RandomizeTime
+                ? MathUtil.random(_commandParams.Duration * (1 - kRandomizeDelta), _commandParams.Duration * (1 + kRandomizeDelta))
+                : _commandParams.Duration;
             timeToFadeSeconds = Mathf.Max(0f, timeToFadeSeconds);
 
             _fadeSequence = DOTween.Sequence();

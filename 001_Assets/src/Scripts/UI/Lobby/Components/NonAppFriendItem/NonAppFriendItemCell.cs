@@ -59,7 +59,12 @@ namespace PokerKO.UI.Lobby.Components.NonAppFriendItem
 		public void SetSelected(bool isSelected)
 		{
 			CellModel.IsSelected = isSelected;
+			this._toggle.onValueChanged.RemoveListener(new UnityEngine.Events.UnityAction<bool>(this.OnToggleClickedHandler));
 			_toggle.isOn = isSelected;
+			if (IsStarted)
+			{
+				this._toggle.onValueChanged.AddListener(new UnityEngine.Events.UnityAction<bool>(this.OnToggleClickedHandler));
+			}
 			_profileGlow.enabled = CellModel.IsSelected;
 		}
 

@@ -51,7 +51,7 @@ namespace PokerKO.UI.Tournament.States
 
             if (_tournamentResultMessage.Tournament.Final.IsFinished)
             {
-                Controller.View.WinnerFacebookAvatar.gameObject.SetActive(false);
+                Controller.View.WinnerFacebookAvatar.enabled = false;
                 Controller.View.WinnerAvatarImage.Image.enabled = false;
                 Controller.View.WinnerAvatarGameobject.SetActive(true);
 

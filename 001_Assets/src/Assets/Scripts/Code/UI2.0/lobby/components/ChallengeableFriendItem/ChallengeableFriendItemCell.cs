@@ -110,7 +110,12 @@ namespace PokerKO.UI.Lobby.Components.ChallengeableFriendItem
         public void SetSelected(bool isSelected)
         {
             CellModel.IsSelected = isSelected;
+            _toggle.onValueChanged.RemoveListener(OnToggleClickedHandler);
             _toggle.isOn = isSelected;
+            if (IsStarted)
+            {
+                _toggle.onValueChanged.AddListener(OnToggleClickedHandler);
+            }
             _profileGlow.enabled = CellModel.IsSelected;
         }
 

@@ -23,7 +23,11 @@ namespace PokerKO.UI.Components
             {
                 if (_image == null)
                 {
-                    _image = GetComponent<Image>() ?? gameObject.AddComponent<Image>();
+                    _image = GetComponent<Image>();
+                    if (_image == null)
+                    {
+                        _image = gameObject.AddComponent<Image>();
+                    }
                 }
                 return _image;
             }
