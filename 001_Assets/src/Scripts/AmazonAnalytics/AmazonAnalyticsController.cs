@@ -164,12 +164,12 @@ namespace PokerKO.Components.AmazonAnalytics
 
         public void GameResult(Net.Messages.GameOverMessage gameOverMessage, MatchSettings matchSettings)
         {
-            var winsCount = Math.Min(gameOverMessage.UserScore, gameOverMessage.OpponentScore);
-            var losesCount = Math.Max(gameOverMessage.OpponentScore, gameOverMessage.UserScore);
+            var winsCount = gameOverMessage.UserScore;
+            var losesCount = gameOverMessage.OpponentScore;
 
             LogEvent(AmazonAnalyticsEventType.GameResult,
                 new KeyValuePair<AmazonAnalyticsEventParameterType, object>(AmazonAnalyticsEventParameterType.GameResultScore,
-                    string.Format("{0}-{1}", losesCount, winsCount)),
+                    string.Format("{0}-{1}", winsCount, losesCount)),
                 new KeyValuePair<AmazonAnalyticsEventParameterType, object>(AmazonAnalyticsEventParameterType.BotLevel,
                     matchSettings.AiLevel));
         }

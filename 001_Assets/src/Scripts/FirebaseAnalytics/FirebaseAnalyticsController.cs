@@ -95,10 +95,10 @@ namespace PokerKO.Components.FirebaseAnalytics
 
         public void GameResult(GameOverMessage gameOverMessage, MatchSettings matchSettings)
         {
-            var winsCount = Math.Min(gameOverMessage.UserScore, gameOverMessage.OpponentScore);
-            var losesCount = Math.Max(gameOverMessage.OpponentScore, gameOverMessage.UserScore);
+            var winsCount = gameOverMessage.UserScore;
+            var losesCount = gameOverMessage.OpponentScore;
 
-            LogEvent("game_result", new Parameter("game_result_score", string.Format("{0}-{1}", losesCount, winsCount)),
+            LogEvent("game_result", new Parameter("game_result_score", string.Format("{0}-{1}", winsCount, losesCount)),
                 Number("bot_level", matchSettings.AiLevel));
         }
 

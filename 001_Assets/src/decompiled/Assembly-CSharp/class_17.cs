@@ -73,7 +73,10 @@ namespace PokerKO.UI.Game.Components
 
 		protected override void OnAndroidBackButtonDown()
 		{
-			OnResultsButtonClicked();
+			if (!_resultTriggered)
+			{
+				OnResultsButtonClicked();
+			}
 		}
 
 		private void OnResultsButtonClicked()

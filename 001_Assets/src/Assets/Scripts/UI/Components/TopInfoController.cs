@@ -59,6 +59,8 @@ namespace PokerKO.UI.Components
 
         public void WalletBalanceIncreaseAnimation(int amount, float animationDuration)
         {
+            if (_chipsTweener != null)
+                _chipsTweener.Kill(true);
             var currentChips = Model.Stats.Chips;
 
             _chipsTweener = DOTween.To(() => currentChips, x => currentChips = x, currentChips + amount, animationDuration)

@@ -89,6 +89,11 @@ namespace PokerKO.UI.Game.Commands
                     UIManager.Load(typeof(LobbySceneController));
                 }
             }
+            else if (UIManager.CurrentSceneController is GameSceneController)
+            {
+                PokerApp.Instance.JokerUsageApproved -= OnJokerUsageApproved;
+                Controller.JokerController.JokerButton.Button.PointerClick.AddListener(OnJokerEnabledClicked);
+            }
         }
 
         private void OnJokerUsageApproved(RevealedCard obj)

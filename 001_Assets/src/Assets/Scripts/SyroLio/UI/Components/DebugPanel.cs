@@ -645,7 +645,10 @@ namespace PokerKO.UI.Debugs
             if (DrawHalfSizedButton("Perfect win anim", i++))
             {
                 var controller = UIManager.CurrentSceneController as GameSceneController;
-                controller.View.PerfectVictoryController.Animate();
+                if (null != controller)
+                {
+                    controller.View.PerfectVictoryController.Animate();
+                }
             }
             if (DrawHalfSizedButton("Survery test", i++))
             {

@@ -73,7 +73,7 @@ namespace PokerKO.UI.Game.Components {
 
 		public void AddCardsFromHand(Hand other)
 		{
-			Cards.Clear ();
+			ClearHand ();
 
 			for (int i = 0; i < other.Cards.Count; ++i) {
 				AddCard (other.Cards [i]);

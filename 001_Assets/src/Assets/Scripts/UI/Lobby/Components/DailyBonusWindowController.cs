@@ -331,7 +331,7 @@ namespace PokerKO.UI.Lobby.Components
             _countTweener = DOTween.To(() => chipsCount, delegate(int x)
             {
                 chipsCount = x;
-            }, finalValue, 0.9f).Play().SetEase(Ease.Linear).OnUpdate(delegate
+            }, finalValue, 0.9f).SetEase(Ease.Linear).OnUpdate(delegate
             {
                 textComponent.text = chipsCount.ToString();
             })

@@ -113,6 +113,10 @@ namespace PokerKO.UI.Lobby.Components.ShopItem
             _chipsImage.sprite = Resources.Load<Sprite>(string.Format(kChipsImageNameFormat, cellModel.ChipsSaleItemType));
             _background.sprite = BackgroundImageMap[cellModel.SpecialSaleType];
             _saleImageView.SetSaleType(cellModel.IsSpecialOffer ? SpecialSaleType.SpecialOffer : cellModel.SpecialSaleType);
+            if (cellModel.IsSpecialOffer)
+            {
+                _specialOfferView.SetPrice(cellModel.OldPrice);
+            }
             _buttonText.text = cellModel.NewPrice;
             _chipsAmount.text = UIService.FormatNumberWithThousandSeperator(cellModel.ChipsAmount);
 

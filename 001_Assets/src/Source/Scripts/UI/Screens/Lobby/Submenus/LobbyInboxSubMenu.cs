@@ -139,8 +139,6 @@ namespace PokerKO.UI.Lobby.Submenus
             _challengesTabCaption.text = AppConfig.TextsConfig.Config.InboxStrings.ChallengesTab;
             _inboxGiftItemsDataProvider.DataUpdated += OnProviderDataUpdated;
             _inboxChallengeItemsDataProvider.DataUpdated += OnProviderDataUpdated;
-            _inboxChallengeItemsDataProvider.DataUpdated += OnProviderDataUpdated;
-            _inboxGiftItemsDataProvider.DataUpdated += OnProviderDataUpdated;
 
             if (model.GiftsQuantity == 0 && model.ChallengesQuantity > 0)
             {

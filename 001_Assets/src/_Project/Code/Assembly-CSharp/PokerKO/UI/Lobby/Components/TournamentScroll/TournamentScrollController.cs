@@ -223,7 +223,7 @@ namespace PokerKO.UI.Lobby.Components.TournamentScroll
             if (ScrollValue > 0)
             {
                 endValue = _currentBackCellIndex == kMinBackCellIndex ? 0 : kScrollTransitionValue;
-                duration = (kScrollTransitionValue - ScrollValue) / kScrollTransitionValue * kSmoothnessTweenerTime;
+                duration = (_currentBackCellIndex == kMinBackCellIndex ? ScrollValue : kScrollTransitionValue - ScrollValue) / kScrollTransitionValue * kSmoothnessTweenerTime;
             }
             else if (ScrollValue < 0)
             {
