@@ -98,7 +98,7 @@ namespace PokerKO.Components.FirebaseAnalytics
             var winsCount = gameOverMessage.UserScore;
             var losesCount = gameOverMessage.OpponentScore;
 
-            LogEvent("game_result", new Parameter("game_result_score", string.Format("{0}-{1}", losesCount, winsCount)),
+            LogEvent("game_result", new Parameter("game_result_score", string.Format("{0}-{1}", winsCount, losesCount)),
                 Number("bot_level", matchSettings.AiLevel));
         }
 
