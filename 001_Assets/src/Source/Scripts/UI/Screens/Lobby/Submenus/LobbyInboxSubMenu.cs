@@ -137,8 +137,10 @@ namespace PokerKO.UI.Lobby.Submenus
             _caption.text = AppConfig.TextsConfig.Config.InboxStrings.Caption;
             _giftsTabCaption.text = AppConfig.TextsConfig.Config.InboxStrings.GiftsTab;
             _challengesTabCaption.text = AppConfig.TextsConfig.Config.InboxStrings.ChallengesTab;
-            _inboxGiftItemsDataProvider.DataUpdated += OnProviderDataUpdated;
+            _inboxGiftItemsDataProvider.DataUpdated -= OnProviderDataUpdated;
+            _inboxChallengeItemsDataProvider.DataUpdated -= OnProviderDataUpdated;
             _inboxChallengeItemsDataProvider.DataUpdated += OnProviderDataUpdated;
+            _inboxGiftItemsDataProvider.DataUpdated += OnProviderDataUpdated;
 
             if (model.GiftsQuantity == 0 && model.ChallengesQuantity > 0)
             {
