@@ -3,7 +3,6 @@ using SyroLio.Core;
 using SyroLio.Net.Facebook.Commands;
 using SyroLio.Net.Facebook;
 using SyroLio.UI;
-using PokerKO.Components.Security;
 using PokerKO.Components.AmazonAnalytics;
 using PokerKO.Components.FirebaseAnalytics;
 using PokerKO.Net;

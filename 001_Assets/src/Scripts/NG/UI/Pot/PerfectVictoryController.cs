@@ -3,12 +3,9 @@ using SyroLio.Net.Facebook.Commands;
 using SyroLio.Net.Facebook;
 using SyroLio.UI;
 using SyroLio.UI.Commands;
-using PokerKO.Components.Security;
 using PokerKO.UI.Components;
 using UnityEngine;
 using PokerKO.Domain;
-using SyroLio.UI.Components;
-using SyroLio.UI.Objects;
 
 namespace PokerKO.UI.Game.Components
 {

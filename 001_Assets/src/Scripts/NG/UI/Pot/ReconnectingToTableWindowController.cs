@@ -5,7 +5,6 @@ using SyroLio.Net.Facebook;
 using SyroLio.UI;
 using PokerKO.Domain;
 using PokerKO.UI.Components;
-using PokerKO.Components.Security;
 using UnityEngine.UI;
 
 namespace PokerKO.UI.Game.Components

@@ -12,7 +12,6 @@ using PokerKO.Net;
 using PokerKO.Net.Messages.RemoveGameChallenge;
 using PokerKO.Net.Messages.SendGameChallenge;
 using UnityEngine.UI;
-using SyroLio.Sdk.Unity;
 
 namespace PokerKO.UI.Game.Components
 {

@@ -10,9 +10,7 @@ using System.Linq;
 using System.Collections.Generic;
 
 using DG.Tweening;
-using SyroLio.Utils;
 using Net.Messages.UpdateFriends;
-using PortableNet.Messages;
 using UnityEngine;
 
 namespace PokerKO.UI.Commands

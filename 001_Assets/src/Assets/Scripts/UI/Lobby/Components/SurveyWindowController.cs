@@ -1,11 +1,8 @@
-using SyroLio.UI.PopUp;
 using PokerKO.UI.Components;
 using UnityEngine;
 using UnityEngine.UI;
 
 using SyroLio.Core;
-using PokerKO.UI.Audio;
-using SyroLio.Domains.Core;
 
 namespace PokerKO.UI.Lobby.Components
 {

@@ -2,8 +2,6 @@ using PokerKO.UI.Components.Table;
 using UnityEngine;
 using SyroLio.UI.Atlas;
 using UnityEngine.UI;
-using PokerKO.UI.Models;
-using PokerKO.UI.Helpers;
 using PokerKO.Domain;
 
 namespace PokerKO.UI.Lobby.Components.TournamentRingInfo

@@ -17,7 +17,6 @@ using System;
 using LinqTools;
 using UnityEngine;
 using UnityEngine.UI;
-using PokerKO.UI.Shop;
 
 namespace PokerKO.UI.Tournament.Components.TournamentResult
 {

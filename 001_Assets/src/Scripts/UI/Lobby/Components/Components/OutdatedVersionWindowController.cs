@@ -1,6 +1,5 @@
 using SyroLio.Core;
 using SyroLio.UI.Commands;
-using SyroLio.UI.PopUp;
 using PokerKO.UI.Commands;
 using PokerKO.UI.Components;
 using PokerKO.UI.Lobby.Components;

@@ -1,7 +1,6 @@
 using System;
 using SyroLio.UI;
 using PokerKO.Domain;
-using PokerKO.UI.Audio;
 using PokerKO.UI.Components;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using System;
 using SyroLio.Core;
 using SyroLio.UI;
-using SyroLio.UI.Components;
 using PokerKO.UI.Commands;
 using PokerKO.UI.Components;
 using UnityEngine;

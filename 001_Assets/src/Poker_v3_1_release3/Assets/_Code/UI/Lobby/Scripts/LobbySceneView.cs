@@ -1,12 +1,9 @@
 using UnityEngine;
 using SyroLio.UI;
-using SyroLio.Sound;
 using PokerKO.UI.Components;
 using PokerKO.UI.Lobby.Components;
-using PokerKO.UI.Lobby.Components.SeatRequestInfo;
 using PokerKO.UI.Lobby.Components.TournamentScroll;
 using PokerKO.UI.Lobby.Components.HourlyBonus;
-using PokerKO.UI.Lobby.Components.IncomingChallenges;
 using PokerKO.UI.Components.SplashLoading;
 
 namespace PokerKO.UI.Lobby

@@ -4,27 +4,15 @@ using SyroLio.Core;
 using SyroLio.UI;
 using SyroLio.UI.Atlas;
 using PokerKO.UI.Components.Table;
-using SyroLio.Net.DTOs.User;
-using SyroLio.Resources.Atlas;
-using SyroLio.UI.Animation;
 using SyroLio.UI.Commands;
-using SyroLio.UI.PopUp;
-using PokerKO.UI.Audio;
-using PokerKO.UI.Lobby.Actions;
-using PokerKO.UI.Lobby.Animations;
 using PokerKO.UI.Lobby.Commands;
-using PokerKO.UI.Scene.Actions;
 using SyroLio.Net.Facebook;
-using SyroLio.Net.Facebook.Actions;
 using SyroLio.Net.Facebook.Commands;
 using SyroLio.Net.Facebook.Domain;
-using PokerKO.Net.API.Domain;
 using Firebase.Analytics;
 using System.Linq;
 using PokerKO.Domain;
 using PokerKO.UI.Components.Table;
-using PokerKO.UI.Models;
-using PokerKO.UI.Scene.Commands;
 
 namespace PokerKO.UI.Lobby.Components.NonAppFriendItem
 {

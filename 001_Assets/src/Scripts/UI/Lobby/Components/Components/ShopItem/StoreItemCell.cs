@@ -1,9 +1,5 @@
 using System.Collections.Generic;
 using SyroLio.Core;
-using SyroLio.Resources.Atlas;
-using SyroLio.Resources.ResourceManagement;
-using PokerKO.Scene.UI.Screens;
-using PokerKO.UI.Actions.ScrollRect;
 using PokerKO.UI.Components;
 using PokerKO.UI.Components.Table;
 using UnityEngine;

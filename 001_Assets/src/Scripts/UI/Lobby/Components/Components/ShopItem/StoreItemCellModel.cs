@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using PokerKO.UI.Components.Table;
 using SyroLio.InApp;
-using SyroLio.Net.DTOs.Transactions;
-using PokerKO.Net.API.Domain;
 using PokerKO.Net.Messages.GetStoreItems;
 using System.Xml.Serialization;
 using SyroLio.Core;

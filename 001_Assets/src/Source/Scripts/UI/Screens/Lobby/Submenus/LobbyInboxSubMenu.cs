@@ -8,7 +8,6 @@ using PokerKO.UI.Components.Table;
 using PokerKO.Net.Messages;
 using PokerKO.Net;
 using PokerKO.Net.Messages.Gifts;
-using PokerKO.UI.Lobby.Components.EntryList;
 using PokerKO.UI.Lobby.Components.InboxChallenge;
 using PokerKO.UI.Lobby.Components;
 using PokerKO.UI.Lobby.Components.InboxGiftItem;

@@ -1,7 +1,6 @@
 using SyroLio.Core;
 using PokerKO.UI.Components.Table;
 using PokerKO.Domain;
-using PokerKO.UI.Lobby.Components.EntryList;
 using PokerKO.UI.Lobby.Components.InboxChallenge;
 using PokerKO.UI.Lobby.Components.InboxGiftItem;
 

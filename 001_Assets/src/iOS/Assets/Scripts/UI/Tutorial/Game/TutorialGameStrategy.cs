@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GraphicsUtils;
 using SyroLio.Core;
 using SyroLio.UI;
 using PokerKO.Domain;

@@ -1,5 +1,4 @@
 using SyroLio.Core;
-using SyroLio.Debugging;
 using PokerKO.Net;
 using PokerKO.Net.Commands;
 using PokerKO.Net.Messages.Tournaments;

@@ -1,4 +1,3 @@
-using FullScreenLayer;
 using JetBrains.Annotations;
 using SyroLio.Core;
 using SyroLio.UI;
@@ -7,11 +6,8 @@ using PokerKO.Components.FirebaseAnalytics;
 using PokerKO.Domain;
 using PokerKO.Net;
 using PokerKO.Net.Messages;
-using PokerKO.UI.AvatarView;
-using PokerKO.UI.Badges;
 using PokerKO.UI.Components;
 using PokerKO.UI.Game.Components;
-using PokerKO.UI.Game.Tutorial;
 using UnityEngine;
 
 namespace PokerKO.UI.Game.States

@@ -13,7 +13,6 @@ using Facebook.Unity;
 using PokerKO.UI.Commands;
 using PokerKO.UI.Game.Commands;
 using PokerKO.UI.Lobby.Components.HourlyBonus;
-using PokerKO.UI.Lobby.Components.SeatRequestInfo;
 using PokerKO.UI.Lobby.Submenus.Commands;
 
 namespace PokerKO.UI.Lobby.States

@@ -8,7 +8,6 @@ using PokerKO.UI.Components;
 using PokerKO.UI.Game;
 using PokerKO.UI.Lobby.Components;
 using PokerKO.UI.Lobby.Components.HourlyBonus;
-using PokerKO.UI.Lobby.Components.IncomingChallenges;
 using PokerKO.UI.Lobby.Submenus;
 using PokerKO.UI.Lobby.Components.TournamentScroll;
 using PokerKO.UI.Lobby.Submenus.TournamentSubMenu;

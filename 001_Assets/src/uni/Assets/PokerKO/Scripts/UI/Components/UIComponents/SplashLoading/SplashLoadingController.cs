@@ -1,6 +1,5 @@
 namespace PokerKO.UI.Components.SplashLoading
 {
-    using SyroLio.Core.Validation;
     using SyroLio.UI;
     using UnityEngine;
 

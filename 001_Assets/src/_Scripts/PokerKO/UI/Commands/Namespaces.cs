@@ -1,2 +1,0 @@
-// A namespace that LoadFacebookFriendsCommand imports (using) but takes no type from.
-namespace PortableNet.Messages { }
