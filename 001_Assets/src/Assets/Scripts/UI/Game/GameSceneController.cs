@@ -1,169 +1,149 @@
-using System;
-using System.Collections.Generic;
-
-using LinqTools;
-
 using SyroLio.Core;
 using SyroLio.UI;
-
 using PokerKO.Domain;
+using PokerKO.Net;
+using PokerKO.Net.Commands;
 using PokerKO.Net.Messages;
-using PokerKO.TO;
+using PokerKO.Triggers;
 using PokerKO.UI.Components;
-using PokerKO.UI.Game.CardPlayer.Strategies;
-using PokerKO.UI.Game.Components;
 using PokerKO.UI.Game.States;
 using PokerKO.UI.Lobby;
-using PokerKO.UI.Lobby.Components;
 using PokerKO.UI.Submenus;
-
-using UnityEngine.UI;
+using UnityEngine;
 
 namespace PokerKO.UI.Game
 {
-	#region Strategy
-	public class GameStrategy : UIControllerStrategyTyped<GameSceneController>
+	[UISceneName("Game")]
+	[WaitForAppReadyTrigger]
+	public sealed class GameSceneController : UIPokerKOSceneController<GameStrategy>
 	{
-		public virtual void ApplyInitState(MatchSettings matchSettings)
-		{
-			Controller.StateMachine.ApplyState<GameInitState>(matchSettings);
-		}
+		[SerializeField]
+		internal GameSceneView View;
 
-		public virtual void ApplyDealingState(DealingMessage dealingMessage)
-		{
-			Controller.StateMachine.ApplyState<GameDealingState>(dealingMessage);
-		}
+		[SerializeField]
+		internal GameSceneModel Model;
 
-		public virtual void ApplyRejoinState()
-		{
-			Controller.StateMachine.ApplyState<GameRejoinState>();
-		}
-		public virtual void ApplyPlayState(Net.Messages.GetGame.GetGameResponseMessage gameRejoinInfo = null)
-		{
-			if (gameRejoinInfo != null)
-			{
-				Controller.StateMachine.ApplyState<GamePlayState>(gameRejoinInfo);
-			}
-			else
-			{
-				Controller.StateMachine.ApplyState<GamePlayState>();
-			}
-		}
+		private LobbyStoreSubMenu _storeSubmenu;
 
-		public virtual void ApplyShowDownState(GameOverMessage gameOverMessage)
-		{
-			Controller.StateMachine.ApplyState<GameShowDownState>(gameOverMessage);
-		}
+		private VerificationWindowController _forfeitWindow;
 
-		public virtual void ApplyShowDownState()
+		protected override void OnStart(object[] args)
 		{
-			Controller.StateMachine.ApplyState<GameShowDownState>();
-		}
-
-		public virtual void ApplyResultState(GameOverMessage gameOverMessage)
-		{
-			Controller.View.EnemyCardPlayerController.TerminateCommands();
-			Controller.View.UserCardPlayerController.TerminateCommands();
-			Controller.StateMachine.ApplyState<GameResultState>(gameOverMessage);
-		}
-
-		public virtual void ApplyConnectionLostState()
-		{
+			base.OnStart(args);
 			MonoSingleton<PopUpController>.Instance.CloseAllWindows();
-			MonoSingleton<PopUpController>.Instance.CreatePopUp<GameConnectionLostWindowController>();
+			View.LobbyButton.PointerClick.AddListener(OnForfeitInitiated);
+			View.TopPanelInfo.StoreButtonClicked += OnStoreSubMenuSelected;
+			MonoSingleton<AndroidBackButtonController>.Instance.AddHandler(OnForfeitInitiated);
+			MatchSettings matchSettings = (MatchSettings)args[0];
+			base.Strategy.ApplyInitState(matchSettings);
 		}
 
-		public virtual void ApplyFoldState()
+		protected override void OnStart()
 		{
-			Controller.StateMachine.ApplyState<GameFoldState>();
+			base.OnStart();
+			MonoSingleton<PopUpController>.Instance.CloseAllWindows();
+			View.LobbyButton.PointerClick.AddListener(OnForfeitInitiated);
+			View.TopPanelInfo.StoreButtonClicked += OnStoreSubMenuSelected;
+			MonoSingleton<AndroidBackButtonController>.Instance.AddHandler(OnForfeitInitiated);
+			base.Strategy.ApplyRejoinState();
 		}
 
-		public virtual void OnCurrentRowIndexUpdated()
+		protected override void OnReleaseResources()
 		{
-			if (Controller.Model.ActiveRow.Index == AppConfig.GameConfig.MaxCardsInHand)
+			base.OnReleaseResources();
+			View.LobbyButton.PointerClick.RemoveAllListeners();
+			View.TopPanelInfo.StoreButtonClicked -= OnStoreSubMenuSelected;
+			MonoSingleton<AndroidBackButtonController>.Instance.RemoveHandler(OnForfeitInitiated);
+			if (_storeSubmenu != null)
 			{
-				Controller.View.DeckController.Hide();
+				_storeSubmenu.Closed -= OnStoreSubMenuClosed;
 			}
-			Controller.View.DeckController.Model.IsHiddenMode = Controller.Model.MatchSettings.ClosedRowsIndexArray.Contains(Controller.Model.ActiveRow.Index);
-			Controller.View.DeckController.Model.SetChanged();
+			if (_forfeitWindow != null)
+			{
+				_forfeitWindow.Closed -= OnForfeitWindowClosed;
+			}
 		}
 
-		public virtual bool VerifyHandSelectionTurn(HandController handController)
+		public void ApplyForfeit()
 		{
-			bool isVerified = !handController.Model.IsCompleted &&
-				!handController.Model.IsBlocked &&
-				handController.Model.Cards.Count < Controller.Model.ActiveRow.Index + 1;
-			if (!isVerified)
-			{
-				MonoSingleton<SoundManager>.Instance.PlayEffect(SoundEffect.WrongHandWarning);
+			View.EnemyCardPlayerController.TerminateCommands();
+			View.UserCardPlayerController.TerminateCommands();
+			base.StateMachine.ApplyState<GameForfeitState>(new object[0]);
+			MonoSingleton<PokerApp>.Instance.Execute(OperationCode.Forfeit, new OperationMessage()).AddResponder(new Responder<PokerRemoteCommand>(OnOperationSuccess, OnOperationFault));
+		}
 
-				List<int> indexes = new List<int>();
-				for (int i = 0; i < Controller.View.UserCardPlayerController.Model.Hands.Length; i++)
+		public void SendReadyMessage()
+		{
+			MonoSingleton<PokerApp>.Instance.Execute(OperationCode.Ready).AddResponder(new Responder<PokerRemoteCommand>(OnOperationSuccess, OnOperationFault));
+		}
+
+		private void OnForfeitInitiated()
+		{
+			MonoSingleton<SoundManager>.Instance.PlayEffect(SoundEffect.ButtonTap, true);
+			_forfeitWindow = MonoSingleton<PopUpController>.Instance.CreateSubOverlayWindow<VerificationWindowController>(View.Canvas, new object[] { new VerificationWindowParams(AppConfig.TextsConfig.Config.GameSceneStrings.ForfeitWindowTitle, AppConfig.TextsConfig.Config.GameSceneStrings.ForfeitWindowDescription, AppConfig.TextsConfig.Config.GameSceneStrings.ForfeitWindowOkButton, AppConfig.TextsConfig.Config.GameSceneStrings.ForfeitWindowCancelButton) });
+			_forfeitWindow.Closed += OnForfeitWindowClosed;
+			View.LobbyButton.PointerClick.RemoveAllListeners();
+		}
+
+		private void OnForfeitWindowClosed(PopUpWindowController obj)
+		{
+			obj.Closed -= OnForfeitWindowClosed;
+			if (_forfeitWindow.Result.IsConfirmed)
+			{
+				ApplyForfeit();
+				return;
+			}
+			View.LobbyButton.PointerClick.RemoveAllListeners();
+			View.LobbyButton.PointerClick.AddListener(OnForfeitInitiated);
+		}
+
+		private void OnOperationSuccess(PokerRemoteCommand obj)
+		{
+		}
+
+		private void OnOperationFault(PokerRemoteCommand obj)
+		{
+			if (UIManager.CurrentSceneController is GameSceneController && (obj.Response == null || obj.Response.ReturnCode == 2))
+			{
+				if (obj.Response != null)
 				{
-					var item = Controller.View.UserCardPlayerController.Model.Hands[i];
-					if (item.Cards.Count < Controller.Model.ActiveRow.Index + 1)
-					{
-						indexes.Add(i);
-					}
+					Debug.Log($"GameSceneController.OnOperationFault, response = {JSonSerializer.Serialize(obj.Response, true)}");
+					UIManager.Load(typeof(LobbySceneController));
 				}
-
-				Controller.View.SelectHandMessageController.SetHandMessage(AppConfig.TextsConfig.Config.TutorialStrings.SelectSecondaryHandFirstLine,
-					AppConfig.TextsConfig.Config.TutorialStrings.SelectSecondaryHandSecondLine, indexes.ToArray());
+				else
+				{
+					MonoSingleton<PokerApp>.Instance.Connect();
+				}
 			}
-			return isVerified;
 		}
 
-		public virtual InformationWindowController CreateTurnSkippedWindow()
+		private void OnStoreSubMenuSelected()
 		{
-			return MonoSingleton<PopUpController>.Instance.CreatePopUp<InformationWindowController>(
-				new InformationWindowControllerParams(AppConfig.TextsConfig.Config.GameSceneStrings.SkipTurnCaption,
-				AppConfig.TextsConfig.Config.GameSceneStrings.SkipTurnWarningText, true));
+			MonoSingleton<SoundManager>.Instance.PlayEffect(SoundEffect.ButtonTap, true);
+			_storeSubmenu = MonoSingleton<PopUpController>.Instance.CreateOverlayWindow<LobbyStoreSubMenu>(new object[0]);
+			_storeSubmenu.Closed += OnStoreSubMenuClosed;
 		}
 
-		public virtual void SendReadyMessage()
+		private void OnStoreSubMenuClosed(PopUpWindowController obj)
 		{
-			Controller.SendReadyMessage();
-		}
-
-		public virtual void ToggleRemainingCardsPanel()
-		{
-			if (!Controller.View.RemainingCardsPanelController.Model.IsOnScreen)
+			MonoSingleton<SoundManager>.Instance.PlayEffect(SoundEffect.ButtonTap, true);
+			_storeSubmenu.Closed -= OnStoreSubMenuClosed;
+			if (AppModel.Instance.PendingChips > 0)
 			{
-				Controller.View.RemainingCardsPanelController.TogglePanel();
+				Model.PlayerProfile.ConsumeChips(AppModel.Instance.PendingChips);
+				View.TopPanelInfo.WalletBalanceIncreaseAnimation(AppModel.Instance.PendingChips, AppConfig.GameConfig.PendingChipsAnimationDuration);
+				AppModel.Instance.PendingChips = 0;
+				((Observable)AppModel.Instance).SetChanged();
+				MonoSingleton<SoundManager>.Instance.PlayEffect(SoundEffect.HourlyBonusCollectInProgress, false);
 			}
 		}
 
-		public virtual GameResultWindowModel FormGameResultModel(GameOverMessage gameOverMessage)
+		private void OnApplicationFocus(bool hasFocus)
 		{
-			var userStatsModel = GameFactory.CreateGameResultUserStats(Controller.View.UserCardPlayerController.Model.Profile,
-				HandRankTO.Convert(gameOverMessage.UserHighestHand));
-			var opponentStatsModel = GameFactory.CreateGameResultUserStats(Controller.View.EnemyCardPlayerController.Model.Profile,
-				HandRankTO.Convert(gameOverMessage.OpponentHighestHand));
-
-			return new GameResultWindowModel(userStatsModel, opponentStatsModel, gameOverMessage, Controller.Model.MatchSettings,
-				Controller.Model.MatchSettings.GameType, Controller.Model.GameSettings, true, Controller.Model.IsGameWithFriend,
-				Controller.Model.MatchSettings.BuyIn);
-		}
-
-		public virtual void ShowWrongHandMessage(string firstLineText, string secondLineText, int[] activeArrows)
-		{
-			Controller.View.SelectHandMessageController.SetHandMessage(firstLineText, secondLineText, activeArrows);
-		}
-
-		public virtual void HideWrongHandMessage()
-		{
-			Controller.View.SelectHandMessageController.gameObject.SetActive(false);
-		}
-
-		public virtual CardPlayerStrategy GetUserCardPlayerStrategy()
-		{
-			return new UserCardPlayerStrategy();
-		}
-
-		public virtual CardPlayerStrategy GetOpponentCardPlayerStrategy()
-		{
-			return new EnemyCardPlayerStrategy();
+			if (hasFocus)
+			{
+				MonoSingleton<PokerApp>.Instance.Peer.Disconnect();
+			}
 		}
 	}
-	#endregion
 }
