@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using LinqTools;
+using System.Linq;
 using SyroLio.Core;
 using SyroLio.Net.Facebook.Domain;
 

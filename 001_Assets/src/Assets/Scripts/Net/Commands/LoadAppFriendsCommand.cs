@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using LinqTools;
+using System.Linq;
 using SyroLio.Core;
 using SyroLio.Net.Facebook.Domain;
 using PokerKO.Domain;

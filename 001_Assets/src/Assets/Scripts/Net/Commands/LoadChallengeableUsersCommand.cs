@@ -2,7 +2,7 @@ namespace PokerKO.Net.Commands
 {
 	using System;
 	using System.Collections.Generic;
-	using LinqTools;
+	using System.Linq;
 	using SyroLio.Core;
 	using SyroLio.Net.Facebook.Domain;
 	using PokerKO.Domain;

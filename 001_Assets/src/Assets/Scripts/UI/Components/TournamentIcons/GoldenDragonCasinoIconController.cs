@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 using DG.Tweening;
 
@@ -41,7 +42,7 @@ namespace PokerKO.UI.Components.TournamentIcons
             _fireBreathAnimation.transform.DOKill();
             _fireBreathAnimation.SetActive(false);
             var zeroAlpha = AppConfig.ColorsConfig.kZeroAlpha;
-            foreach (Image light in LinqTools.Enumerable.Concat<Image>(_lightsLeft, _lightsRight))
+            foreach (Image light in Enumerable.Concat<Image>(_lightsLeft, _lightsRight))
                 light.color = zeroAlpha;
         }
 

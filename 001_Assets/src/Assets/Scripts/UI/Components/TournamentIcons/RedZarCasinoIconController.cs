@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 using DG.Tweening;
 
@@ -36,7 +37,7 @@ namespace PokerKO.UI.Components.TournamentIcons
             _snowMain.SetActive(false);
             _starHighlight.color = zeroAlpha;
             _doorLight.color = zeroAlpha;
-            foreach (Image light in LinqTools.Enumerable.Concat<Image>(_leftsideLights, _rightSideLights))
+            foreach (Image light in Enumerable.Concat<Image>(_leftsideLights, _rightSideLights))
                 light.color = zeroAlpha;
         }
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 
 using DG.Tweening;
 
@@ -31,7 +32,7 @@ namespace PokerKO.UI.Components.TournamentIcons
             var zeroAlpha = AppConfig.ColorsConfig.kZeroAlpha;
             _sphereLightBot.color = zeroAlpha;
 
-            foreach (Image light in LinqTools.Enumerable.Concat<Image>(_sphereLightsTop, _totemLights))
+            foreach (Image light in Enumerable.Concat<Image>(_sphereLightsTop, _totemLights))
                 light.color = zeroAlpha;
         }
 

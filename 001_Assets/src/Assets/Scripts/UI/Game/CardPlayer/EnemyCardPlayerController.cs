@@ -1,5 +1,5 @@
 using System;
-using LinqTools;
+using System.Linq;
 using PokerKO.Net.Messages.Turn;
 using PokerKO.UI.Game.Commands;
 using PokerKO.UI.Game.Components;

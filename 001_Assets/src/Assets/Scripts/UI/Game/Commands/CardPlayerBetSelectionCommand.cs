@@ -1,5 +1,5 @@
 using System;
-using LinqTools;
+using System.Linq;
 using SyroLio.Core;
 using SyroLio.UI;
 using PokerKO.Net;

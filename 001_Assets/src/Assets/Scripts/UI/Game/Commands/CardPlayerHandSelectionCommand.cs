@@ -6,7 +6,7 @@ using PokerKO.Net.Messages.Turn;
 using PokerKO.UI.Game.Components;
 using UnityEngine;
 using SyroLio.UI;
-using LinqTools;
+using System.Linq;
 
 namespace PokerKO.UI.Game.Commands
 {

@@ -1,5 +1,5 @@
 using DG.Tweening;
-using LinqTools;
+using System.Linq;
 using SyroLio.Core;
 using SyroLio.UI;
 using PokerKO;

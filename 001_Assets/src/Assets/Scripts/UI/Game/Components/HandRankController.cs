@@ -1,5 +1,5 @@
 using DG.Tweening;
-using LinqTools;
+using System.Linq;
 using SyroLio.UI;
 using SyroLio.UI.Atlas;
 using PokerKO.Domain;

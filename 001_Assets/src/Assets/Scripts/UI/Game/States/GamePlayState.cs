@@ -1,4 +1,4 @@
-using LinqTools;
+using System.Linq;
 using SyroLio.Core;
 using SyroLio.UI;
 using SyroLio.UI.Commands;

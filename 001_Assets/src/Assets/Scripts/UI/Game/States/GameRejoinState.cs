@@ -10,7 +10,7 @@ using PokerKO.UI.Components;
 using PokerKO.UI.Game.Components;
 using PokerKO.UI.Lobby;
 using UnityEngine;
-using LinqTools;
+using System.Linq;
 
 namespace PokerKO.UI.Game.States
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using LinqTools;
+using System.Linq;
 using SyroLio.Core;
 using SyroLio.Net.Facebook;
 using SyroLio.Net.Facebook.Commands;

@@ -12,7 +12,6 @@ using SyroLio.Net.Facebook.Domain;
 using Firebase.Analytics;
 using System.Linq;
 using PokerKO.Domain;
-using PokerKO.UI.Components.Table;
 
 namespace PokerKO.UI.Lobby.Components.NonAppFriendItem
 {

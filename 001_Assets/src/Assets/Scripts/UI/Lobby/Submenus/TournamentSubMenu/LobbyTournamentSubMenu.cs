@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using DG.Tweening;
-using LinqTools;
+using System.Linq;
 using SyroLio.Core;
 using PokerKO.Domain;
 using PokerKO.Net;

@@ -14,7 +14,7 @@ using PokerKO.UI.Lobby;
 using PokerKO.UI.Tournament.Components.TournamentResult;
 using PokerKO.UI.Components.TournamentIcons;
 using System;
-using LinqTools;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 

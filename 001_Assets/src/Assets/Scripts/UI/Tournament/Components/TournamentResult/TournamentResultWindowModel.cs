@@ -1,7 +1,7 @@
 using SyroLio.Core;
 using PokerKO.Domain;
 using PokerKO.Net.Messages.Tournaments;
-using LinqTools;
+using System.Linq;
 
 namespace PokerKO.UI.Tournament.Components.TournamentResult
 {
