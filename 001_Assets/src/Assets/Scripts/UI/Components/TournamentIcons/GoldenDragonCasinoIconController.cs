@@ -42,7 +42,7 @@ namespace PokerKO.UI.Components.TournamentIcons
             _fireBreathAnimation.transform.DOKill();
             _fireBreathAnimation.SetActive(false);
             var zeroAlpha = AppConfig.ColorsConfig.kZeroAlpha;
-            foreach (Image light in Enumerable.Concat<Image>(_lightsLeft, _lightsRight))
+            foreach (Image light in _lightsLeft.Concat(_lightsRight))
                 light.color = zeroAlpha;
         }
 

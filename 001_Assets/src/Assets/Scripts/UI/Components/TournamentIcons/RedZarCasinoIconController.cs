@@ -37,7 +37,7 @@ namespace PokerKO.UI.Components.TournamentIcons
             _snowMain.SetActive(false);
             _starHighlight.color = zeroAlpha;
             _doorLight.color = zeroAlpha;
-            foreach (Image light in Enumerable.Concat<Image>(_leftsideLights, _rightSideLights))
+            foreach (Image light in _leftsideLights.Concat(_rightSideLights))
                 light.color = zeroAlpha;
         }
 

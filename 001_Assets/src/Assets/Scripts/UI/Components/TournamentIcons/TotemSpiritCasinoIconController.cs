@@ -32,7 +32,7 @@ namespace PokerKO.UI.Components.TournamentIcons
             var zeroAlpha = AppConfig.ColorsConfig.kZeroAlpha;
             _sphereLightBot.color = zeroAlpha;
 
-            foreach (Image light in Enumerable.Concat<Image>(_sphereLightsTop, _totemLights))
+            foreach (Image light in _sphereLightsTop.Concat(_totemLights))
                 light.color = zeroAlpha;
         }
 
