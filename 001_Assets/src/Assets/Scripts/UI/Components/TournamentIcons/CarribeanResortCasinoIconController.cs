@@ -54,7 +54,7 @@ namespace PokerKO.UI.Components.TournamentIcons
         {
             if (index >= _lights.Length)
             {
-                SyroLio.Core.MonoCommand.ExecuteOn<TimeCommand>(gameObject, new object[] { kFadingDuration }).AsyncToken.AddResponder(new SyroLio.Core.Responder<SyroLio.Core.StateCommand>(c =>
+                SyroLio.Core.MonoCommand.ExecuteOn<TimeCommand>(gameObject, kFadingDuration).AsyncToken.AddResponder(new SyroLio.Core.Responder<SyroLio.Core.StateCommand>(c =>
                     FadeLights(0, endFade == 1 ? 0 : 1)));
                 return;
             }

@@ -57,7 +57,7 @@ namespace PokerKO.UI.Components.TournamentIcons
         {
             if (index >= _lightsLeft.Length)
             {
-                MonoCommand.ExecuteOn<TimeCommand>(gameObject, new object[] { kFadingDuration }).AsyncToken.AddResponder(new SyroLio.Core.Responder<SyroLio.Core.StateCommand>(c =>
+                MonoCommand.ExecuteOn<TimeCommand>(gameObject, kFadingDuration).AsyncToken.AddResponder(new SyroLio.Core.Responder<SyroLio.Core.StateCommand>(c =>
                     FadeLights(0, endFade == 1 ? 0 : 1)));
                 return;
             }
