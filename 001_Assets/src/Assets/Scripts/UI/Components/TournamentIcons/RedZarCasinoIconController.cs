@@ -51,7 +51,7 @@ namespace PokerKO.UI.Components.TournamentIcons
 
         private void FadeDoorLight(int endFade)
         {
-            _doorLight.DOFade(endFade, 0.5f).Play().OnComplete(() => FadeLights(0, endFade));
+            _doorLight.DOFade(endFade, kFadeInDuration).Play().OnComplete(() => FadeLights(0, endFade));
         }
 
         private void FadeLights(int index, int endFade)
@@ -61,10 +61,10 @@ namespace PokerKO.UI.Components.TournamentIcons
                 FadeDoorLight(endFade == 1 ? 0 : 1);
                 return;
             }
-            _leftsideLights[index].DOFade(endFade, 0.5f)
+            _leftsideLights[index].DOFade(endFade, kFadeInDuration)
                 .Play()
                 .OnComplete(() => FadeLights(++index, endFade));
-            _rightSideLights[index].DOFade(endFade, 0.5f)
+            _rightSideLights[index].DOFade(endFade, kFadeInDuration)
                 .Play();
         }
 

@@ -44,7 +44,7 @@ namespace PokerKO.UI.Components.TournamentIcons
 
         private void StartFading(int endFade)
         {
-            _sphereLightBot.DOFade(endFade, 0.5f).Play().OnComplete(() => DoArrayFading(endFade));
+            _sphereLightBot.DOFade(endFade, kFadeInDuration).Play().OnComplete(() => DoArrayFading(endFade));
         }
 
         private void DoArrayFading(int endFade)
@@ -57,7 +57,7 @@ namespace PokerKO.UI.Components.TournamentIcons
         {
             if (index >= _totemLights.Length)
                 return;
-            _totemLights[index].DOFade(endFade, 0.5f)
+            _totemLights[index].DOFade(endFade, kFadeInDuration)
                 .Play()
                 .OnComplete(() => FadeTotemLightsArray(++index, endFade));
         }
@@ -69,7 +69,7 @@ namespace PokerKO.UI.Components.TournamentIcons
                 StartFading(endFade == 1 ? 0 : 1);
                 return;
             }
-            _sphereLightsTop[index].DOFade(endFade, 0.5f)
+            _sphereLightsTop[index].DOFade(endFade, kFadeInDuration)
                 .Play()
                 .OnComplete(() => FadeTopLightsArray(++index, endFade));
         }
