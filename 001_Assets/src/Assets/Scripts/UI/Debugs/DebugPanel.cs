@@ -519,19 +519,19 @@ namespace PokerKO.UI.Debugs
                 PopUpController.Instance.CreateOverlayWindowWithModel<NormalGameResultWindowController>(new GameResultWindowModel(
                     new GameResultUserStats(AppModel.Instance.PlayerProfile, new HandRank(new List<Card>
                         {
-                            new Card((CardSuit) 3, (CardNumber) 12),
-                            new Card((CardSuit) 1, (CardNumber) 12),
-                            new Card((CardSuit) 0, (CardNumber) 2),
-                            new Card((CardSuit) 2, (CardNumber) 2),
-                            new Card((CardSuit) 3, (CardNumber) 11)
+                            new Card(CardSuit.Clubs, CardNumber.Ace),
+                            new Card(CardSuit.Hearts, CardNumber.Ace),
+                            new Card(CardSuit.Spades, CardNumber.Four),
+                            new Card(CardSuit.Diamonds, CardNumber.Four),
+                            new Card(CardSuit.Clubs, CardNumber.King)
                         })),
                     new GameResultUserStats(AppModel.Instance.PlayerProfile, new HandRank(new List<Card>
                         {
-                            new Card((CardSuit) 3, (CardNumber) 12),
-                            new Card((CardSuit) 1, (CardNumber) 12),
-                            new Card((CardSuit) 0, (CardNumber) 2),
-                            new Card((CardSuit) 2, (CardNumber) 2),
-                            new Card((CardSuit) 3, (CardNumber) 11)
+                            new Card(CardSuit.Clubs, CardNumber.Ace),
+                            new Card(CardSuit.Hearts, CardNumber.Ace),
+                            new Card(CardSuit.Spades, CardNumber.Four),
+                            new Card(CardSuit.Diamonds, CardNumber.Four),
+                            new Card(CardSuit.Clubs, CardNumber.King)
                         })),
                         new GameOverMessage
                         {
@@ -553,19 +553,19 @@ namespace PokerKO.UI.Debugs
                 PopUpController.Instance.CreateOverlayWindowWithModel<NormalGameResultWindowController>(new GameResultWindowModel(
                     new GameResultUserStats(AppModel.Instance.PlayerProfile, new HandRank(new List<Card>
                         {
-                            new Card((CardSuit) 3, (CardNumber) 12),
-                            new Card((CardSuit) 1, (CardNumber) 12),
-                            new Card((CardSuit) 0, (CardNumber) 2),
-                            new Card((CardSuit) 2, (CardNumber) 2),
-                            new Card((CardSuit) 3, (CardNumber) 11)
+                            new Card(CardSuit.Clubs, CardNumber.Ace),
+                            new Card(CardSuit.Hearts, CardNumber.Ace),
+                            new Card(CardSuit.Spades, CardNumber.Four),
+                            new Card(CardSuit.Diamonds, CardNumber.Four),
+                            new Card(CardSuit.Clubs, CardNumber.King)
                         })),
                     new GameResultUserStats(AppModel.Instance.PlayerProfile, new HandRank(new List<Card>
                         {
-                            new Card((CardSuit) 3, (CardNumber) 12),
-                            new Card((CardSuit) 1, (CardNumber) 12),
-                            new Card((CardSuit) 0, (CardNumber) 2),
-                            new Card((CardSuit) 2, (CardNumber) 2),
-                            new Card((CardSuit) 3, (CardNumber) 11)
+                            new Card(CardSuit.Clubs, CardNumber.Ace),
+                            new Card(CardSuit.Hearts, CardNumber.Ace),
+                            new Card(CardSuit.Spades, CardNumber.Four),
+                            new Card(CardSuit.Diamonds, CardNumber.Four),
+                            new Card(CardSuit.Clubs, CardNumber.King)
                         })),
                     new GameOverMessage
                     {
