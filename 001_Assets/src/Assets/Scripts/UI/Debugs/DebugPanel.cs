@@ -148,7 +148,7 @@ namespace PokerKO.UI.Debugs
             {
                 var previousState = State;
                 State = (DebugPanelState)((int)previousState + 1);
-                if ((int)previousState >= 2)
+                if (previousState >= DebugPanelState.Activate)
                 {
                     State = DebugPanelState.Deactivate;
                     UIManager.HideBlocker();
