@@ -293,9 +293,9 @@ namespace PokerKO.UI.Debugs
             var kPaddingYBetweenButton = 10f;
 
             var kButtonOffsetY = Screen.height * 0.3f;
-            var yPos = Mathf.Floor(i / 6.0f) * kbuttonWidth + kPaddingYBetweenButton * Mathf.Floor(i / 6.0f);
+            var xPos = Mathf.Floor(i / 6.0f) * kbuttonWidth + kPaddingYBetweenButton * Mathf.Floor(i / 6.0f);
             i = i - Mathf.FloorToInt(i / 6.0f) * 6 + 1;
-            return GUI.Button(new Rect(yPos, Screen.height - kbuttonHeight * i - kButtonOffsetY - kPaddingYBetweenButton * i,
+            return GUI.Button(new Rect(xPos, Screen.height - kbuttonHeight * i - kButtonOffsetY - kPaddingYBetweenButton * i,
                 kbuttonWidth, kbuttonHeight), message, GetInnerButtonsStyle());
         }
 
@@ -308,9 +308,9 @@ namespace PokerKO.UI.Debugs
             var kPaddingYBetweenButton = 10f;
 
             var kButtonOffsetY = Screen.height * 0.3f;
-            var yPos = Mathf.Floor(i / 6.0f) * kbuttonWidth + kPaddingYBetweenButton * Mathf.Floor(i / 6.0f);
+            var xPos = Mathf.Floor(i / 6.0f) * kbuttonWidth + kPaddingYBetweenButton * Mathf.Floor(i / 6.0f);
             i = i - Mathf.FloorToInt(i / 6.0f) * 6 + 1;
-            return GUI.Button(new Rect(yPos, Screen.height - kbuttonHeight * i - kButtonOffsetY - kPaddingYBetweenButton * i,
+            return GUI.Button(new Rect(xPos, Screen.height - kbuttonHeight * i - kButtonOffsetY - kPaddingYBetweenButton * i,
                 kbuttonWidth, kbuttonSmallHeight), message, GetInnerButtonsStyle());
         }
 
@@ -323,9 +323,9 @@ namespace PokerKO.UI.Debugs
             var kPaddingYBetweenButton = 10f;
 
             var kButtonOffsetY = Screen.height * 0.3f;
-            var yPos = Mathf.Floor(i / 6.0f) * kbuttonWidth + kPaddingYBetweenButton * Mathf.Floor(i / 6.0f);
+            var xPos = Mathf.Floor(i / 6.0f) * kbuttonWidth + kPaddingYBetweenButton * Mathf.Floor(i / 6.0f);
             i = i - Mathf.FloorToInt(i / 6.0f) * 6 + 1;
-            return GUI.TextField(new Rect(yPos,
+            return GUI.TextField(new Rect(xPos,
                 Screen.height - kbuttonHeight * i - kButtonOffsetY - kPaddingYBetweenButton * i +
                 Screen.height * kbuttonSize * 1.3f, kbuttonWidth, kbuttonSmallHeight), message);
         }
