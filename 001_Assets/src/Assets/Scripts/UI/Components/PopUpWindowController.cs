@@ -144,7 +144,7 @@ namespace PokerKO.UI.Components
 
         private void FadeIn(Action completeCallback)
         {
-            DG.Tweening.ShortcutExtensions46.DOFade(_tweenableWindow, 1f, kFadingTime)
+            _tweenableWindow.DOFade(1f, kFadingTime)
                 .OnComplete(() => completeCallback.SafeInvoke())
                 .SetEase(Ease.Linear)
                 .Play();
@@ -152,7 +152,7 @@ namespace PokerKO.UI.Components
 
         private void FadeOut(Action completeCallback)
         {
-            DG.Tweening.ShortcutExtensions46.DOFade(_tweenableWindow, 0, kFadingTime)
+            _tweenableWindow.DOFade(0, kFadingTime)
                 .OnComplete(() => completeCallback.SafeInvoke())
                 .SetEase(Ease.Linear)
                 .Play();
