@@ -19,15 +19,15 @@ namespace PokerKO.TO
 
 		public HandRankTO(HandRank handRank)
 		{
-			var b1 = new byte[8];
-			var b2 = new byte[8];
+			var suitBytes = new byte[8];
+			var numberBytes = new byte[8];
 			for (int i = 0; i < handRank.Cards.Count; ++i)
 			{
-				b1[i] = (byte)handRank.Cards[i].Suit;
-				b2[i] = (byte)handRank.Cards[i].Number;
+				suitBytes[i] = (byte)handRank.Cards[i].Suit;
+				numberBytes[i] = (byte)handRank.Cards[i].Number;
 			}
-			Suits = BitConverter.ToInt64(b1, 0);
-			Numbers = BitConverter.ToInt64(b2, 0);
+			Suits = BitConverter.ToInt64(suitBytes, 0);
+			Numbers = BitConverter.ToInt64(numberBytes, 0);
 		}
 
 		public static HandRank Convert(HandRankTO handRankTo)
