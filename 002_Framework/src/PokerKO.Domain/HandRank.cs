@@ -124,9 +124,9 @@ namespace PokerKO.Domain
 				if (sorted.Any(c => c.Number == CardNumber.Ace) &&
 				    sorted.Any(c => c.Number == CardNumber.Two))
 				{
-					var t = sorted.First(c => c.Number == CardNumber.Ace);
-					sorted.Remove(t);
-					sorted.Add(t);
+					var aceCard = sorted.First(c => c.Number == CardNumber.Ace);
+					sorted.Remove(aceCard);
+					sorted.Add(aceCard);
 				}
 			return sorted;
 		}
