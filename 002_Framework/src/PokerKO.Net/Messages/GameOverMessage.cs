@@ -53,13 +53,13 @@ namespace PokerKO.Net.Messages
 		
 		public bool IsPerfectVictory {
 			get {
-				return UserScore == 5 && IsVictory && !IsEnemyForfeit;
+				return UserScore == Card.MAX_HANDS && IsVictory && !IsEnemyForfeit;
 			}
 		}
 		
 		public bool IsPerfectLoss {
 			get {
-				return OpponentScore == 5 && !IsForfeit;
+				return OpponentScore == Card.MAX_HANDS && !IsForfeit;
 			}
 		}
 	}
