@@ -9,9 +9,9 @@ namespace SyroLio.Net.Facebook.Commands
         private readonly string _requestFormat;
 
 
-        protected FacebookLoadFriendsCommand(string _requestFormat) : base(ReadPermissions.UserFriends)
+        protected FacebookLoadFriendsCommand(string requestFormat) : base(ReadPermissions.UserFriends)
         {
-            this._requestFormat = _requestFormat;
+            this._requestFormat = requestFormat;
         }
 
 
