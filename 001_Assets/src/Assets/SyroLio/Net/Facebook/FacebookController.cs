@@ -125,7 +125,7 @@ namespace SyroLio.Net.Facebook
 
         private AsyncToken<T> ExecuteCommand<T>(object commandParams) where T : StateCommand, new()
         {
-            var command = (T)MonoCommand.ExecuteOn<T>(gameObject, new[] { commandParams });
+            var command = MonoCommand.ExecuteOn<T>(gameObject, new[] { commandParams });
             return new AsyncTokenAdapter<StateCommand, T>(command);
         }
     }
