@@ -103,7 +103,7 @@ namespace PokerKO.UI.Game
 
 		private void OnOperationFault(PokerRemoteCommand obj)
 		{
-			if (UIManager.CurrentSceneController is GameSceneController && (obj.Response == null || obj.Response.ReturnCode == 2))
+			if (UIManager.CurrentSceneController is GameSceneController && (obj.Response == null || obj.Response.ReturnCode == PokerReturnCode.InvalidGameId))
 			{
 				if (obj.Response != null)
 				{

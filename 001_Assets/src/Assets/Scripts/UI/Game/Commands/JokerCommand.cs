@@ -77,7 +77,7 @@ namespace PokerKO.UI.Game.Commands
 
         private void OnJokerFault(PokerRemoteCommand obj) 
         {
-            if (UIManager.CurrentSceneController is GameSceneController && (null == obj.Response || obj.Response.ReturnCode == 2))
+            if (UIManager.CurrentSceneController is GameSceneController && (null == obj.Response || obj.Response.ReturnCode == PokerReturnCode.InvalidGameId))
             {
                 if (null == obj.Response)
                 {

@@ -103,7 +103,7 @@ namespace PokerKO.UI.Game.Components
 		private void OnChatMessageFault(PokerRemoteCommand command)
 		{
 			if (UIManager.CurrentSceneController is GameSceneController && command.Response == null
-				|| command.Response != null && command.Response.ReturnCode == 2)
+				|| command.Response != null && command.Response.ReturnCode == PokerReturnCode.InvalidGameId)
 			{
 				if (command.Response == null)
 				{

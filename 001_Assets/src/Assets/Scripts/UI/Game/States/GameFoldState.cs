@@ -36,7 +36,7 @@ namespace PokerKO.UI.Game.States
 
 		private void OnReadyFault(PokerRemoteCommand obj)
 		{
-			if (UIManager.CurrentSceneController is GameSceneController && (obj.Response == null || obj.Response.ReturnCode == 2))
+			if (UIManager.CurrentSceneController is GameSceneController && (obj.Response == null || obj.Response.ReturnCode == PokerReturnCode.GameHasEnded))
 			{
 				if (obj.Response == null)
 				{

@@ -78,7 +78,7 @@ namespace PokerKO.UI.Game.States
 
 		private void OnRequestInitialCardsFault(PokerRemoteCommand obj)
 		{
-			if (obj.Response == null || obj.Response.ReturnCode == 2)
+			if (obj.Response == null || obj.Response.ReturnCode == PokerReturnCode.InvalidGameId)
 			{
 				if (obj.Response == null)
 				{
