@@ -108,7 +108,7 @@ namespace PokerKO.UI.Game.States
 
 		private void OnReadyFault(PokerRemoteCommand obj)
 		{
-			if (UIManager.CurrentSceneController is GameSceneController && (obj.Response == null || obj.Response.ReturnCode == (int)PokerReturnCode.GameHasEnded))
+			if (UIManager.CurrentSceneController is GameSceneController && (obj.Response == null || obj.Response.ReturnCode == PokerReturnCode.GameHasEnded))
 			{
 				if (obj.Response == null)
 				{
@@ -335,11 +335,11 @@ namespace PokerKO.UI.Game.States
 
 		private void DealDrawCards(StateCommand command)
 		{
-			var command1 = Controller.View.UserCardPlayerController.DealDrawCard(_gameOverMessage.DrawResult.Player);
-			var command2 = Controller.View.EnemyCardPlayerController.DealDrawCard(_gameOverMessage.DrawResult.Opponent);
-			var command3 = Controller.StateMachine.Execute<TimeCommand>(new object[] { kDrawCardsWaitTime });
+			var userDrawCommand = Controller.View.UserCardPlayerController.DealDrawCard(_gameOverMessage.DrawResult.Player);
+			var opponentDrawCommand = Controller.View.EnemyCardPlayerController.DealDrawCard(_gameOverMessage.DrawResult.Opponent);
+			var waitCommand = Controller.StateMachine.Execute<TimeCommand>(new object[] { kDrawCardsWaitTime });
 			
-			Controller.StateMachine.Execute<ParallelStateCommand>(new object[] { command1, command2, command3 })
+			Controller.StateMachine.Execute<ParallelStateCommand>(new object[] { userDrawCommand, opponentDrawCommand, waitCommand })
 			          .AsyncToken.AddResponder(new Responder<StateCommand>(OnDrawGameShowdownFinished));
 		}
 
