@@ -35,7 +35,7 @@ namespace PokerKO.UI.Game
 			View.TopPanelInfo.StoreButtonClicked += OnStoreSubMenuSelected;
 			MonoSingleton<AndroidBackButtonController>.Instance.AddHandler(OnForfeitInitiated);
 			MatchSettings matchSettings = (MatchSettings)args[0];
-			base.Strategy.ApplyInitState(matchSettings);
+			Strategy.ApplyInitState(matchSettings);
 		}
 
 		protected override void OnStart()
@@ -45,7 +45,7 @@ namespace PokerKO.UI.Game
 			View.LobbyButton.PointerClick.AddListener(OnForfeitInitiated);
 			View.TopPanelInfo.StoreButtonClicked += OnStoreSubMenuSelected;
 			MonoSingleton<AndroidBackButtonController>.Instance.AddHandler(OnForfeitInitiated);
-			base.Strategy.ApplyRejoinState();
+			Strategy.ApplyRejoinState();
 		}
 
 		protected override void OnReleaseResources()
@@ -68,7 +68,7 @@ namespace PokerKO.UI.Game
 		{
 			View.EnemyCardPlayerController.TerminateCommands();
 			View.UserCardPlayerController.TerminateCommands();
-			base.StateMachine.ApplyState<GameForfeitState>(new object[0]);
+			StateMachine.ApplyState<GameForfeitState>(new object[0]);
 			MonoSingleton<PokerApp>.Instance.Execute(OperationCode.Forfeit, new OperationMessage()).AddResponder(new Responder<PokerRemoteCommand>(OnOperationSuccess, OnOperationFault));
 		}
 
@@ -133,7 +133,7 @@ namespace PokerKO.UI.Game
 				Model.PlayerProfile.ConsumeChips(AppModel.Instance.PendingChips);
 				View.TopPanelInfo.WalletBalanceIncreaseAnimation(AppModel.Instance.PendingChips, AppConfig.GameConfig.PendingChipsAnimationDuration);
 				AppModel.Instance.PendingChips = 0;
-				((Observable)AppModel.Instance).SetChanged();
+				AppModel.Instance.SetChanged();
 				MonoSingleton<SoundManager>.Instance.PlayEffect(SoundEffect.HourlyBonusCollectInProgress, false);
 			}
 		}
