@@ -78,7 +78,7 @@ namespace PokerKO.UI.Game
 		public static Person CreatePersonFromUser(PlayerProfile user)
 		{
 			Person person = new Person(user.UserName, user.Avatar.Type, user.CurrentExperienceAmount, user.Jokers, user.Stats.Chips, user.Stats.Level, user.Ring.ActiveRingType, user.Ring.ActiveRingLevel, user.ExtendedStats.HighestWin, user.ExtendedStats.HighestHand, user.Stats.Victories, user.Stats.Losses, user.ExtendedStats.HandsWon, user.ExtendedStats.HandsLost, user.Stats.KOVictories, user.Stats.KOLosses, user.ExtendedStats.ConsecutiveWins, user.ExtendedStats.TotalChipsWon);
-			((DomainObject)person).Id = user.Id;
+			person.Id = user.Id;
 			return person;
 		}
 
