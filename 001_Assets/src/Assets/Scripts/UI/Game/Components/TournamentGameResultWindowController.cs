@@ -61,7 +61,7 @@ namespace PokerKO.UI.Game.Components
 		protected override void OnClosed()
 		{
 			base.OnClosed();
-			ShortcutExtensions.DOKill(_progressSlider, false);
+			_progressSlider.DOKill(false);
 		}
 
 		protected override void OnButtonsShown()
@@ -89,7 +89,7 @@ namespace PokerKO.UI.Game.Components
 
 		private void OnReadyForTournamentTree()
 		{
-			ShortcutExtensions.DOKill(_progressSlider, false);
+			_progressSlider.DOKill(false);
 			_resultTriggered = true;
 			_loadingInProgressText.gameObject.SetActive(true);
 			if (MonoSingleton<TournamentController>.Instance.TournamentResultMessage == null)
