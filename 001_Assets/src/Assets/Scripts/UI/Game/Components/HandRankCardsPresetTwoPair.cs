@@ -53,7 +53,7 @@ namespace PokerKO.UI.Game.Components
 			_leftBackCardModel = pairedCards[0];
 
 			var cards = AnimatedHandRank.Cards.Except(pairedCards).ToList();
-			var pairedCards2 = new List<Card>();
+			var secondPairCards = new List<Card>();
 
 			foreach (var currentCard in cards)
 			{
@@ -61,14 +61,14 @@ namespace PokerKO.UI.Game.Components
 
 				if (cards.Count(c => c.Number == currentCard.Number) > 1)
 				{
-					pairedCards2.Add(currentCard);
-					pairedCards2.Add(cards.First(c => c.Number == currentCardNumber && !c.IsEqualTo(currentCard)));
+					secondPairCards.Add(currentCard);
+					secondPairCards.Add(cards.First(c => c.Number == currentCardNumber && !c.IsEqualTo(currentCard)));
 					break;
 				}
 			}
 
-			_rightFrontCardModel = pairedCards2[0];
-			_rightBackCardModel = pairedCards2[1];
+			_rightFrontCardModel = secondPairCards[0];
+			_rightBackCardModel = secondPairCards[1];
 
 			_leftFrontCard.SetCard(AnimatedHandRank.Type, _leftFrontCardModel);
 			_rightFrontCard.SetCard(AnimatedHandRank.Type, _rightFrontCardModel);
@@ -83,7 +83,7 @@ namespace PokerKO.UI.Game.Components
 			_leftBackCardModel = pairedCards[0];
 
 			var cards = AnimatedHandRank.Cards.Except(pairedCards).ToList();
-			var pairedCards2 = new List<Card>();
+			var secondPairCards = new List<Card>();
 
 			foreach (var currentCard in cards)
 			{
@@ -91,14 +91,14 @@ namespace PokerKO.UI.Game.Components
 
 				if (cards.Count(c => c.Number == currentCard.Number) > 1)
 				{
-					pairedCards2.Add(currentCard);
-					pairedCards2.Add(cards.First(c => c.Number == currentCardNumber && !c.IsEqualTo(currentCard)));
+					secondPairCards.Add(currentCard);
+					secondPairCards.Add(cards.First(c => c.Number == currentCardNumber && !c.IsEqualTo(currentCard)));
 					break;
 				}
 			}
 
-			_rightFrontCardModel = pairedCards2[0];
-			_rightBackCardModel = pairedCards2[1];
+			_rightFrontCardModel = secondPairCards[0];
+			_rightBackCardModel = secondPairCards[1];
 
 			_leftFrontCard.SetCard(AnimatedHandRank.Type, _leftFrontCardModel);
 			_rightFrontCard.SetCard(AnimatedHandRank.Type, _rightFrontCardModel);
