@@ -14,7 +14,7 @@ namespace PokerKO.UI.Game.Commands
 
         protected override void OnStart(object[] args)
         {
-            UpcomingStateType stateType = (UpcomingStateType)(int)args[1];
+            UpcomingStateType stateType = (UpcomingStateType)args[1];
             int remainingTime = (int)args[2];
 
             _turnEndTime = DateTime.Now.AddMilliseconds(remainingTime);

@@ -21,9 +21,9 @@ namespace PokerKO.UI.Game.Commands
 
             _winningHandGameObject = args[0] as GameObject;
             Image imageComponent = args[1] as Image;
-            HandRankType handRank = (HandRankType)((byte)args[2]);
+            HandRankType handRank = (HandRankType)args[2];
 
-            Color handColor = (Color)AppConfig.ColorsConfig.WinningHandColors[handRank];
+            Color handColor = AppConfig.ColorsConfig.WinningHandColors[handRank];
             imageComponent.color = new Color(handColor.r, handColor.g, handColor.b, 0.7f);
             _winningHandGameObject.SetActive(true);
             ScheduleUpdate(kAnimationDuration, false);
