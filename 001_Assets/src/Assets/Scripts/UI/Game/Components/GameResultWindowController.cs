@@ -168,17 +168,17 @@ namespace PokerKO.UI.Game.Components
         {
         }
 
-        private void OnFBToggled(bool arg)
+        private void OnFBToggled(bool isOn)
         {
             MonoSingleton<SoundManager>.Instance.PlayEffect(SoundEffect.ButtonTap, true);
-            if (arg && !FacebookController.HasPermissions(PublishPermissions.all))
+            if (isOn && !FacebookController.HasPermissions(PublishPermissions.all))
             {
                 _fbToggle.onValueChanged.RemoveAllListeners();
                 MonoSingleton<FacebookController>.Instance
                     .Login(new LoginParams(PublishPermissions.all))
                         .AddResponder(new Responder<FacebookLoginCommand>(OnLoggedInWithPublishPermissions));
             }
-            else if (arg)
+            else if (isOn)
             {
                 if (PopUpWindowModel.GameOverMessage.IsPerfectVictory)
                 {
