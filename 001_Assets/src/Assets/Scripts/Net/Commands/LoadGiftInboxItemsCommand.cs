@@ -32,7 +32,7 @@ namespace PokerKO.Net.Commands
 			{
 				InboxUser inboxUser = new InboxUser
 				{
-					Id = ((DomainObject)giftVO.Person).Id,
+					Id = giftVO.Person.Id,
 					UserName = giftVO.Person.Name,
 					Avatar = new AvatarInfo(giftVO.Person.Avatar, giftVO.Person.PictureUrl),
 					Ring = new Ring(giftVO.Person.Ring, giftVO.Person.RingLevel),
@@ -42,13 +42,13 @@ namespace PokerKO.Net.Commands
 				if(giftVO.Gift.IsRequest)
 				{
 					InboxItem inboxItem = new InboxItem(inboxUser);
-					inboxItem.Id = ((DomainObject)giftVO.Gift).Id;
+					inboxItem.Id = giftVO.Gift.Id;
 					items.Add(inboxItem);
 				}
 				else
 				{
 					InboxItem inboxItem = new InboxItem(inboxUser, giftVO.Gift.Chips);
-					inboxItem.Id = ((DomainObject)giftVO.Gift).Id;
+					inboxItem.Id = giftVO.Gift.Id;
 					items.Add(inboxItem);
 				}
 			}
