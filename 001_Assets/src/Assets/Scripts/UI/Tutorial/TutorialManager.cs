@@ -200,7 +200,7 @@ namespace PokerKO.UI.Tutorial
 
 		private void PopulateTutorialHands()
 		{
-			for (var i = 0; i < 5; i++)
+			for (var i = 0; i < AppConfig.GameConfig.MaxHands; i++)
 			{
 				_tutorialUserHands.Add(new Hand(true));
 			}
