@@ -125,9 +125,9 @@ namespace PokerKO.UI.Tutorial.Game
                 return false;
             }
 
-            bool flag = (currentHandIndex == betterChoiceHandIndex);
+            bool isBetterChoiceHand = (currentHandIndex == betterChoiceHandIndex);
 
-            return !flag;
+            return !isBetterChoiceHand;
         }
 
         private void ShowBetterChoiceMessage(int betterChoiceHandIndex)
