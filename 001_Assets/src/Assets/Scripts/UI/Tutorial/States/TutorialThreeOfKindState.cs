@@ -11,7 +11,7 @@ namespace PokerKO.UI.Tutorial.States
 
 		protected override int[] GetActiveArrowRows()
 		{
-			return new int[1];
+			return new int[] {0};
 		}
 	}
 }
