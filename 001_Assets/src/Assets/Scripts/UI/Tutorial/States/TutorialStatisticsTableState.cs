@@ -21,7 +21,7 @@ namespace PokerKO.UI.Tutorial.States
 			base.OnStart(args);
 
 			var gameSceneController = args[1] as GameSceneController;
-			if ((args[1] as GameSceneController).Model.ActiveRow.Index == AppConfig.GameConfig.MaxCardsInHand - 2)
+			if (gameSceneController.Model.ActiveRow.Index == AppConfig.GameConfig.MaxCardsInHand - 2)
 			{
 				AmazonAnalyticsController.Instance.TutorialRowCompleted(3);
 				FirebaseAnalyticsController.Instance.TutorialRowCompleted(3);
