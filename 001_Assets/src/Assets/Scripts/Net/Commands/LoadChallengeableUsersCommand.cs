@@ -37,7 +37,7 @@ namespace PokerKO.Net.Commands
 
 			_querriedFriends = _querriedFriends.Where(fid => usedIDsArray.All(uid => uid != fid)).ToList();
 		
-			var command = PokerApp.Instance
+			PokerApp.Instance
 				.Execute(OperationCode.LoadChallengeableFriends, new LoadChallengeableFriendsMessage(_querriedFriends.ToArray(), _filterSubString))
 					.AddResponder(new Responder<PokerRemoteCommand>(OnLoadSuccess, OnLoadFault));
 		}

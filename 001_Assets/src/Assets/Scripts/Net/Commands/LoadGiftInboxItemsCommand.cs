@@ -17,7 +17,7 @@ namespace PokerKO.Net.Commands
 		protected override void OnStart(object[] args)
 		{
 			base.OnStart(args);
-			var command = PokerApp.Instance
+			PokerApp.Instance
 				.Execute(OperationCode.GetGifts, new GetGiftsMessage(StartIndex, PageSize + 1))
 					.AddResponder(new Responder<PokerRemoteCommand>(OnLoadSuccess, OnLoadFault));
 		}
