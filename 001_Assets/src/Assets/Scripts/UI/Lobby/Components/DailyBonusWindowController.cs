@@ -247,9 +247,9 @@ namespace PokerKO.UI.Lobby.Components
             PopUpWindowModel.Jokers = collectDailyBonusResponseMessage.Jokers;
             PopUpWindowModel.RouletteChips = collectDailyBonusResponseMessage.RouletteRollChips;
             PopUpWindowModel.TotalChips = collectDailyBonusResponseMessage.TotalChips;
-            float num = 360f / AppConfig.DailyBonusConfig.Config.BaseNumberArray.Length;
-            float num2 = (float)collectDailyBonusResponseMessage.RouletteRollIndex * num;
-            _wheel.DOLocalRotate(new Vector3(0f, 0f, (0f - num2) - 2160f), 8.3f, RotateMode.LocalAxisAdd).SetEase(Ease.InOutSine).Play().OnComplete(delegate
+            float sectorAngle = 360f / AppConfig.DailyBonusConfig.Config.BaseNumberArray.Length;
+            float rollAngle = collectDailyBonusResponseMessage.RouletteRollIndex * sectorAngle;
+            _wheel.DOLocalRotate(new Vector3(0f, 0f, -rollAngle - 2160f), 8.3f, RotateMode.LocalAxisAdd).SetEase(Ease.InOutSine).Play().OnComplete(delegate
             {
                 OnWheelSpinningFinished();
             });
