@@ -249,7 +249,7 @@ namespace PokerKO.UI.Lobby.Components
             PopUpWindowModel.TotalChips = collectDailyBonusResponseMessage.TotalChips;
             float sectorAngle = 360f / AppConfig.DailyBonusConfig.Config.BaseNumberArray.Length;
             float rollAngle = collectDailyBonusResponseMessage.RouletteRollIndex * sectorAngle;
-            _wheel.DOLocalRotate(new Vector3(0f, 0f, -rollAngle - 2160f), 8.3f, RotateMode.LocalAxisAdd).SetEase(Ease.InOutSine).Play().OnComplete(delegate
+            _wheel.DOLocalRotate(new Vector3(0f, 0f, -rollAngle - 2160f), kFullSpinSoundDuration, RotateMode.LocalAxisAdd).SetEase(Ease.InOutSine).Play().OnComplete(delegate
             {
                 OnWheelSpinningFinished();
             });
@@ -262,11 +262,11 @@ namespace PokerKO.UI.Lobby.Components
 
         private void OnWheelSpinningFinished()
         {
-            _wheelMask.DOFade(0.7f, 0.5f).Play();
-            _spinButtonMask.DOFade(0.7f, 0.5f).Play();
+            _wheelMask.DOFade(kWheelMaskMaxAlpha, kFadeDuration).Play();
+            _spinButtonMask.DOFade(kWheelMaskMaxAlpha, kFadeDuration).Play();
             _dailyBonusLightsController.StartLightsAnimation();
             _resultPanel.gameObject.SetActive(true);
-            _resultPanel.DOFade(0f, 0.5f).From().Play().OnComplete(ShowMegaBonus);
+            _resultPanel.DOFade(0f, kFadeDuration).From().Play().OnComplete(ShowMegaBonus);
             SoundManager.Instance.PlayEffect(SoundEffect.DailyBonusSpinFinished, false);
         }
 
@@ -286,7 +286,7 @@ namespace PokerKO.UI.Lobby.Components
             _friendsBonusObject.Sign.SetActive(true);
             for (int i = 0; i < PopUpWindowModel.ConsecutiveDaysCount; i++)
             {
-                _consecutiveDays[i].Image.sprite = Resources.Load<Sprite>(string.Format("D{0}On", i + 1));
+                _consecutiveDays[i].Image.sprite = Resources.Load<Sprite>(string.Format(kConsecutiveDaysImageFormat, i + 1));
             }
             AnimateText(_consecutiveDaysBonusObject, PopUpWindowModel.ConsecutiveDaysChips, ShowSum);
         }
@@ -301,7 +301,7 @@ namespace PokerKO.UI.Lobby.Components
         {
             _collectButton.PointerClick.AddListener(OnCollectButtonClicked);
             _buttonsCanvasGroup.gameObject.SetActive(true);
-            _buttonsCanvasGroup.DOFade(0f, 0.5f).From().Play();
+            _buttonsCanvasGroup.DOFade(0f, kFadeDuration).From().Play();
             _megaBonusObject.SetActiveInfoButton();
             _friendsBonusObject.SetActiveInfoButton();
             _consecutiveDaysBonusObject.SetActiveInfoButton();
@@ -327,11 +327,11 @@ namespace PokerKO.UI.Lobby.Components
             }
             scaledGameObject.SetActive(true);
             int chipsCount = 0;
-            _scalingTweener = scaledGameObject.transform.DOScale(scaledGameObject.transform.localScale * 1.3f, 0.3f).From();
+            _scalingTweener = scaledGameObject.transform.DOScale(scaledGameObject.transform.localScale * kScalingFactor, kScalingDuration).From();
             _countTweener = DOTween.To(() => chipsCount, delegate(int x)
             {
                 chipsCount = x;
-            }, finalValue, 0.9f).SetEase(Ease.Linear).OnUpdate(delegate
+            }, finalValue, kChipCountTweenDuration).SetEase(Ease.Linear).OnUpdate(delegate
             {
                 textComponent.text = chipsCount.ToString();
             })
@@ -356,7 +356,7 @@ namespace PokerKO.UI.Lobby.Components
             SoundManager.Instance.PlayEffect(SoundEffect.CollectCoinBurst, false);
             _collectButton.PointerClick.RemoveAllListeners();
             _coinsAnimation.SetActive(true);
-            ExecuteAfterDelay(1f, CloseWindow);
+            ExecuteAfterDelay(kChipsAnimationDuration, CloseWindow);
         }
 
         private void CloseWindow()
