@@ -179,7 +179,7 @@ namespace PokerKO.UI.Lobby.Components
             if (arg && !FacebookController.HasPermissions(PublishPermissions.PublishActions))
             {
                 _fbToggle.onValueChanged.RemoveAllListeners();
-                FacebookController.Instance.Login(new LoginParams(new PublishPermissions[1])).AddResponder(new Responder<FacebookLoginCommand>(delegate(FacebookLoginCommand obj)
+                FacebookController.Instance.Login(new LoginParams(PublishPermissions.PublishActions)).AddResponder(new Responder<FacebookLoginCommand>(delegate(FacebookLoginCommand obj)
                 {
                     OnLoggedInWithPublishPermissions(obj);
                 }));
@@ -211,9 +211,9 @@ namespace PokerKO.UI.Lobby.Components
 
         private void PostFbStory()
         {
-            AmazonAnalyticsController.Instance.FacebookShare(base.GetType());
-            FirebaseAnalyticsController.Instance.FacebookShare(base.GetType());
-            FacebookController.Instance.Post(new PostParams(AppConfig.StringsConfig.kFacebookURL, AppConfig.FacebookConfig.FormLink(string.Format(AppConfig.FacebookConfig.kDailyBonusLink, new object[0])), AppConfig.FacebookConfig.kDailyBonusCaption, string.Format(AppConfig.FacebookConfig.kDailyBonusDescriptionFormat, PopUpWindowModel.TotalChips), AppConfig.FacebookConfig.kGameFeedName));
+            AmazonAnalyticsController.Instance.FacebookShare(GetType());
+            FirebaseAnalyticsController.Instance.FacebookShare(GetType());
+            FacebookController.Instance.Post(new PostParams(AppConfig.StringsConfig.kFacebookURL, AppConfig.FacebookConfig.FormLink(string.Format(AppConfig.FacebookConfig.kDailyBonusLink)), AppConfig.FacebookConfig.kDailyBonusCaption, string.Format(AppConfig.FacebookConfig.kDailyBonusDescriptionFormat, PopUpWindowModel.TotalChips), AppConfig.FacebookConfig.kGameFeedName));
         }
 
         private void OnSpinButtonClicked()
