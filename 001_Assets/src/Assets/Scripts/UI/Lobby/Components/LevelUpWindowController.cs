@@ -65,7 +65,7 @@ namespace PokerKO.UI.Lobby.Components
 		protected override void OnStart()
 		{
 			base.OnStart();
-			this._closeButton.PointerClick.AddListener(new Action(this.Close));
+			this._closeButton.PointerClick.AddListener(this.Close);
 			this._congratulationsText.text = AppConfig.TextsConfig.Config.LevelUpStrings.Congratulations;
 			this._hourlyBonusCaption.text = AppConfig.TextsConfig.Config.LevelUpStrings.HourlyBonus;
 			this._maxDailyBonusCaption.text = AppConfig.TextsConfig.Config.LevelUpStrings.MaxDailyBonus;
@@ -108,7 +108,7 @@ namespace PokerKO.UI.Lobby.Components
 				return;
 			}
 			this._soundToken = this.PlayLevelUpSound();
-			this._shareButton.PointerClick.AddListener(new Action(this.OnFBShareClicked));
+			this._shareButton.PointerClick.AddListener(this.OnFBShareClicked);
 			this._animationBody.SetActive(true);
 		}
 
@@ -123,12 +123,12 @@ namespace PokerKO.UI.Lobby.Components
 
 		protected virtual void SendFacebookStory()
 		{
-			MonoSingleton<AmazonAnalyticsController>.Instance.FacebookShare(base.GetType());
-			MonoSingleton<FirebaseAnalyticsController>.Instance.FacebookShare(base.GetType());
-			FacebookController instance = MonoSingleton<FacebookController>.Instance;
-			Uri uri = UIService.CreateUri(AppConfig.StringsConfig.kFacebookURL);
-			Uri url = UIService.CreateUri(AppConfig.FacebookConfig.FormLink(AppConfig.FacebookConfig.kNormalLevelUpLink));
-			instance.Share(new ShareParams(AppConfig.FacebookConfig.kLevelUpCaption, AppConfig.FacebookConfig.kNormalLevelUpDescription, uri, url));
+			MonoSingleton<AmazonAnalyticsController>.Instance.FacebookShare(this.GetType());
+			MonoSingleton<FirebaseAnalyticsController>.Instance.FacebookShare(this.GetType());
+			FacebookController facebookController = MonoSingleton<FacebookController>.Instance;
+			Uri contentUri = UIService.CreateUri(AppConfig.StringsConfig.kFacebookURL);
+			Uri pictureUri = UIService.CreateUri(AppConfig.FacebookConfig.FormLink(AppConfig.FacebookConfig.kNormalLevelUpLink));
+			facebookController.Share(new ShareParams(AppConfig.FacebookConfig.kLevelUpCaption, AppConfig.FacebookConfig.kNormalLevelUpDescription, contentUri, pictureUri));
 		}
 
 		protected virtual SFXToken PlayLevelUpSound()
