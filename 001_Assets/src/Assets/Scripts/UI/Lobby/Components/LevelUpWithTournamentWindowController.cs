@@ -52,23 +52,23 @@ namespace PokerKO.UI.Lobby.Components
 			TournamentInfo tournamentInfo = AppConfig.TournamentInfoConfig.Config.TournamentInfoByType[model.TournamentTypeUnlocked];
 			this._tournamentUnlockText.text = string.Format(AppConfig.TextsConfig.Config.LevelUpStrings.TournamentUnlock, AppConfig.TextsConfig.Config.TournamentTextInfo[model.TournamentTypeUnlocked].Name).ToUpper();
 			this._tournamentIcon = (TournamentIconController)PrefabFactory.CreateInstance(AppConfig.TournamentConfig.IconControllerTypeByTournamentType[model.TournamentTypeUnlocked]);
-			this._tournamentIcon.Animate(base.ThisCanvas);
+			this._tournamentIcon.Animate(this.ThisCanvas);
 			this._tournamentIcon.transform.SetParent(this._tournamentImageParent, false);
 			this._tournamentIcon.transform.localPosition = Vector3.zero;
 			this._tournamentIcon.transform.localScale = Vector3.one;
-			string text = string.Format(AppConfig.StringsConfig.kTournamentPrizeFormat, UIService.FormatNumberByThousands(tournamentInfo.Prize));
-			this._tournamentPrizeText.text = text;
-			this._tournamentPrizeCaption.text = string.Format(AppConfig.StringsConfig.kTournamentPrizeCaptionFormat, AppConfig.TextsConfig.Config.LevelUpStrings.TournamentFirstPrize, this._tournamentPrizeText.fontSize, text);
+			string prizeString = string.Format(AppConfig.StringsConfig.kTournamentPrizeFormat, UIService.FormatNumberByThousands(tournamentInfo.Prize));
+			this._tournamentPrizeText.text = prizeString;
+			this._tournamentPrizeCaption.text = string.Format(AppConfig.StringsConfig.kTournamentPrizeCaptionFormat, AppConfig.TextsConfig.Config.LevelUpStrings.TournamentFirstPrize, this._tournamentPrizeText.fontSize, prizeString);
 		}
 
 		protected override void SendFacebookStory()
 		{
 			MonoSingleton<AmazonAnalyticsController>.Instance.FacebookShare(typeof(LevelUpWindowController));
 			MonoSingleton<FirebaseAnalyticsController>.Instance.FacebookShare(typeof(LevelUpWindowController));
-			FacebookController instance = MonoSingleton<FacebookController>.Instance;
-			System.Uri uri = UIService.CreateUri(AppConfig.StringsConfig.kFacebookURL);
-			System.Uri url = UIService.CreateUri(AppConfig.FacebookConfig.FormLink(string.Format(AppConfig.FacebookConfig.kTournamentUnlockedLinkFormat, base.PopUpWindowModel.TournamentTypeUnlocked)));
-			instance.Share(new ShareParams(AppConfig.FacebookConfig.kLevelUpCaption, AppConfig.FacebookConfig.kTournamentUnlockedDescription, uri, url));
+			FacebookController facebookController = MonoSingleton<FacebookController>.Instance;
+			System.Uri contentUri = UIService.CreateUri(AppConfig.StringsConfig.kFacebookURL);
+			System.Uri pictureUri = UIService.CreateUri(AppConfig.FacebookConfig.FormLink(string.Format(AppConfig.FacebookConfig.kTournamentUnlockedLinkFormat, this.PopUpWindowModel.TournamentTypeUnlocked)));
+			facebookController.Share(new ShareParams(AppConfig.FacebookConfig.kLevelUpCaption, AppConfig.FacebookConfig.kTournamentUnlockedDescription, contentUri, pictureUri));
 		}
 
 		protected override SFXToken PlayLevelUpSound()
