@@ -41,14 +41,14 @@ namespace PokerKO.UI.Lobby.Components
 		protected override void OnStart()
 		{
 			base.OnStart();
-			this._confirmButton.PointerClick.AddListener(new Action(this.OnConfirmButtonClicked));
-			this._cancelButton.PointerClick.AddListener(new Action(this.OnCancelButtonClicked));
+			this._confirmButton.PointerClick.AddListener(this.OnConfirmButtonClicked);
+			this._cancelButton.PointerClick.AddListener(this.OnCancelButtonClicked);
 		}
 
 		protected override void OnClosed()
 		{
 			base.OnClosed();
-			MonoSingleton<PokerApp>.Instance.GameCreated -= new Action<GameCreatedMessage>(this.OnGameCreated);
+			MonoSingleton<PokerApp>.Instance.GameCreated -= this.OnGameCreated;
 			if (null != this._avatarTimerCommand)
 			{
 				this._avatarTimerCommand.Terminate(false);
@@ -66,11 +66,11 @@ namespace PokerKO.UI.Lobby.Components
 		{
 			base.OnPopUpStart(args);
 			this._latestChallenge = (this._commandParams as IncomingChallengeNotificationWindowParams).ChallengeItem;
-			this._avatarTimerCommand = MonoCommand.ExecuteOn<AvatarTimerCommand>(base.gameObject, new object[]
+			this._avatarTimerCommand = MonoCommand.ExecuteOn<AvatarTimerCommand>(this.gameObject, new object[]
 			{
 				new AvatarTimerCommandParams(this._avatarTimer, AppConfig.GameConfig.ChallengeReceingWaitTime)
 			});
-			this._avatarTimerCommand.AsyncToken.AddResponder(new Responder<StateCommand>(new Action<StateCommand>(this.OnChallengeTimerCommandFinished)));
+			this._avatarTimerCommand.AsyncToken.AddResponder(new Responder<StateCommand>(this.OnChallengeTimerCommandFinished));
 		}
 
 		protected override void OnAndroidBackButtonDown()
@@ -84,17 +84,17 @@ namespace PokerKO.UI.Lobby.Components
 			{
 				return;
 			}
-			base.HideMessage();
+			this.HideMessage();
 		}
 
 		private void OnConfirmButtonClicked()
 		{
 			MonoSingleton<AmazonAnalyticsController>.Instance.ChallengeAccepted();
 			MonoSingleton<FirebaseAnalyticsController>.Instance.ChallengeAccepted();
-			MonoSingleton<PokerApp>.Instance.GameCreated -= new Action<GameCreatedMessage>(this.OnGameCreated);
-			MonoSingleton<PokerApp>.Instance.GameCreated += new Action<GameCreatedMessage>(this.OnGameCreated);
+			MonoSingleton<PokerApp>.Instance.GameCreated -= this.OnGameCreated;
+			MonoSingleton<PokerApp>.Instance.GameCreated += this.OnGameCreated;
 			AppModel.Instance.InboxCounter.DecrementInboxChallengeItemsCount();
-			MonoSingleton<PokerApp>.Instance.Execute(OperationCode.AcceptGameChallenge, new RemoveGameChallengeMessage(this._latestChallenge.Id)).AddResponder(new Responder<PokerRemoteCommand>(new Action<PokerRemoteCommand>(this.OnAcceptedChallengeProcessed), new Action<PokerRemoteCommand>(this.OnAcceptedChallengeProcessed)));
+			MonoSingleton<PokerApp>.Instance.Execute(OperationCode.AcceptGameChallenge, new RemoveGameChallengeMessage(this._latestChallenge.Id)).AddResponder(new Responder<PokerRemoteCommand>(this.OnAcceptedChallengeProcessed, this.OnAcceptedChallengeProcessed));
 		}
 
 		private void OnCancelButtonClicked()
@@ -104,7 +104,7 @@ namespace PokerKO.UI.Lobby.Components
 			MonoSingleton<PokerApp>.Instance.DeleteGameChallenge(this._latestChallenge.Id);
 			AppModel.Instance.InboxCounter.DecrementInboxChallengeItemsCount();
 			AppModel.Instance.InboxCounter.SetChanged();
-			base.HideMessage();
+			this.HideMessage();
 		}
 
 		private void OnAcceptedChallengeProcessed(PokerRemoteCommand obj)
@@ -121,10 +121,10 @@ namespace PokerKO.UI.Lobby.Components
 
 		private void OnGameCreated(GameCreatedMessage message)
 		{
-			MonoSingleton<PokerApp>.Instance.GameCreated -= new Action<GameCreatedMessage>(this.OnGameCreated);
+			MonoSingleton<PokerApp>.Instance.GameCreated -= this.OnGameCreated;
 			AppModel.Instance.PlayerProfile.UpdateProfile(message.Player);
 			AppModel.Instance.SetChanged();
-			MonoSingleton<PopUpController>.Instance.CreatePopUpWithModel<LobbyPlayNowSubMenu>(GameFactory.CreateLobbyPlayNowSubMenuModel(GameFactory.CreateMatchSettings(message), true), new object[0]);
+			MonoSingleton<PopUpController>.Instance.CreatePopUpWithModel<LobbyPlayNowSubMenu>(GameFactory.CreateLobbyPlayNowSubMenuModel(GameFactory.CreateMatchSettings(message), true));
 		}
 	}
 }
