@@ -25,13 +25,13 @@ namespace PokerKO.UI.Lobby.Components
 			}
 			if (!model.CanAcceptChallenges)
 			{
-				base.ShowSimpleChallengeNotification(firstChallenge);
+				this.ShowSimpleChallengeNotification(firstChallenge);
 				return;
 			}
 			if (this._latestChallenge == null)
 			{
 				this._latestChallenge = firstChallenge;
-				MonoSingleton<PopUpController>.Instance.NotificationController.ShowNotification<IncomingChallengeNotificationWindow>(firstChallenge.Profile, AppConfig.TextsConfig.Config.LobbySceneStrings.IncomingChallengeText, new System.Action<PopUpWindowController>(this.OnNotificationWindowClosed),
+				MonoSingleton<PopUpController>.Instance.NotificationController.ShowNotification<IncomingChallengeNotificationWindow>(firstChallenge.Profile, AppConfig.TextsConfig.Config.LobbySceneStrings.IncomingChallengeText, this.OnNotificationWindowClosed,
 					firstChallenge
 				);
 			}
@@ -39,7 +39,7 @@ namespace PokerKO.UI.Lobby.Components
 
 		private void OnNotificationWindowClosed(PopUpWindowController obj)
 		{
-			obj.Closed -= new System.Action<PopUpWindowController>(this.OnNotificationWindowClosed);
+			obj.Closed -= this.OnNotificationWindowClosed;
 			this._latestChallenge = null;
 		}
 	}

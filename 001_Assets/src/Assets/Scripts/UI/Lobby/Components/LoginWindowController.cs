@@ -27,7 +27,7 @@ namespace PokerKO.UI.Lobby.Components
 			base.OnPopUpStart(args);
 			this._commandParams = (LoginWindowControllerParams)args[0];
 			this._titleText.text = this._commandParams.TitleText;
-			this._signalCommand = MonoCommand.ExecuteOn<SignalVisualisationCommand>(base.gameObject, new object[]
+			this._signalCommand = MonoCommand.ExecuteOn<SignalVisualisationCommand>(this.gameObject, new object[]
 			{
 				this._signalIcons
 			});

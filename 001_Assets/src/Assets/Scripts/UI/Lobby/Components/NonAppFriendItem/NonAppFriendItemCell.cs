@@ -28,13 +28,13 @@ namespace PokerKO.UI.Lobby.Components.NonAppFriendItem
 		protected override void OnStart()
 		{
 			base.OnStart();
-			this._toggle.onValueChanged.AddListener(new UnityEngine.Events.UnityAction<bool>(this.OnToggleClickedHandler));
+			this._toggle.onValueChanged.AddListener(this.OnToggleClickedHandler);
 		}
 
 		protected override void OnReleaseResources()
 		{
 			base.OnReleaseResources();
-			this._toggle.onValueChanged.RemoveListener(new UnityEngine.Events.UnityAction<bool>(this.OnToggleClickedHandler));
+			this._toggle.onValueChanged.RemoveListener(this.OnToggleClickedHandler);
 		}
 		
 		protected override void OnCellModelChanged(NonAppFriendItemCellModel cellModel)
@@ -43,9 +43,9 @@ namespace PokerKO.UI.Lobby.Components.NonAppFriendItem
 			this._profilePicture.LoadPicture(cellModel.FacebookUser.FacebookPictureUrl, AppConfig.FacebookConfig.kProfilePictureSize, AppConfig.FacebookConfig.kProfilePictureSize);
 			this._toggle.gameObject.SetActive(true);
 			this._profileGlow.enabled = cellModel.IsSelected;
-			this._toggle.onValueChanged.RemoveListener(new UnityEngine.Events.UnityAction<bool>(this.OnToggleClickedHandler));
+			this._toggle.onValueChanged.RemoveListener(this.OnToggleClickedHandler);
 			this._toggle.isOn = cellModel.IsSelected;
-			this._toggle.onValueChanged.AddListener(new UnityEngine.Events.UnityAction<bool>(this.OnToggleClickedHandler));
+			this._toggle.onValueChanged.AddListener(this.OnToggleClickedHandler);
 		}
 
 		protected override void OnApplyEmptyCellModel()
@@ -59,11 +59,11 @@ namespace PokerKO.UI.Lobby.Components.NonAppFriendItem
 		public void SetSelected(bool isSelected)
 		{
 			CellModel.IsSelected = isSelected;
-			this._toggle.onValueChanged.RemoveListener(new UnityEngine.Events.UnityAction<bool>(this.OnToggleClickedHandler));
+			this._toggle.onValueChanged.RemoveListener(this.OnToggleClickedHandler);
 			_toggle.isOn = isSelected;
 			if (IsStarted)
 			{
-				this._toggle.onValueChanged.AddListener(new UnityEngine.Events.UnityAction<bool>(this.OnToggleClickedHandler));
+				this._toggle.onValueChanged.AddListener(this.OnToggleClickedHandler);
 			}
 			_profileGlow.enabled = CellModel.IsSelected;
 		}
