@@ -16,14 +16,14 @@ namespace PokerKO.UI.Lobby.Components
 
 		protected override void OnModelChanged(ExtendedUser model)
 		{
-			string text = UIService.FormColoredString(model.Stats.Level.ToString(), this._levelColor);
-			this._level.text = UIService.FormTextWithCaption(AppConfig.TextsConfig.Config.ProfileStrings.Level, text, this._levelCaptionColor);
-			string text2 = string.Format(AppConfig.StringsConfig.kWinLossFormat, UIService.FormatNumberByThousandsWithDecimalPlace(model.Stats.Victories), UIService.FormatNumberByThousandsWithDecimalPlace(model.Stats.Losses));
-			this._winLoss.text = UIService.FormTextWithCaption(AppConfig.TextsConfig.Config.ProfileStrings.WinLoss, text2, AppConfig.ColorsConfig.Cyan);
-			string text3 = UIService.FormatNumberByThousands(model.Stats.Chips);
-			this._chips.text = UIService.FormTextWithCaption(AppConfig.TextsConfig.Config.ProfileStrings.Chips, text3, AppConfig.ColorsConfig.Cyan);
-			string text4 = string.Format(AppConfig.StringsConfig.kWinLossFormat, UIService.FormatNumberByThousandsWithDecimalPlace(model.Stats.KOVictories), UIService.FormatNumberByThousandsWithDecimalPlace(model.Stats.KOLosses));
-			this._perfectWinLoss.text = UIService.FormTextWithCaption(AppConfig.TextsConfig.Config.ProfileStrings.PerfectWinLoss, text4, AppConfig.ColorsConfig.Cyan);
+			string levelText = UIService.FormColoredString(model.Stats.Level.ToString(), this._levelColor);
+			this._level.text = UIService.FormTextWithCaption(AppConfig.TextsConfig.Config.ProfileStrings.Level, levelText, this._levelCaptionColor);
+			string winLoss = string.Format(AppConfig.StringsConfig.kWinLossFormat, UIService.FormatNumberByThousandsWithDecimalPlace(model.Stats.Victories), UIService.FormatNumberByThousandsWithDecimalPlace(model.Stats.Losses));
+			this._winLoss.text = UIService.FormTextWithCaption(AppConfig.TextsConfig.Config.ProfileStrings.WinLoss, winLoss, AppConfig.ColorsConfig.Cyan);
+			string chips = UIService.FormatNumberByThousands(model.Stats.Chips);
+			this._chips.text = UIService.FormTextWithCaption(AppConfig.TextsConfig.Config.ProfileStrings.Chips, chips, AppConfig.ColorsConfig.Cyan);
+			string perfectWinLoss = string.Format(AppConfig.StringsConfig.kWinLossFormat, UIService.FormatNumberByThousandsWithDecimalPlace(model.Stats.KOVictories), UIService.FormatNumberByThousandsWithDecimalPlace(model.Stats.KOLosses));
+			this._perfectWinLoss.text = UIService.FormTextWithCaption(AppConfig.TextsConfig.Config.ProfileStrings.PerfectWinLoss, perfectWinLoss, AppConfig.ColorsConfig.Cyan);
 		}
 	}
 }
