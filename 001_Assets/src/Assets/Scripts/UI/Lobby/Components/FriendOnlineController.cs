@@ -19,8 +19,8 @@ namespace PokerKO.UI.Lobby.Components
                 return;
             }
             var completeOnlineList = model.GetCompleteOnlineList();
-            int num = Mathf.Min(AppConfig.GameConfig.MaxFriendsOnlineNotifications, completeOnlineList.Count);
-            for (int i = 0; i < num; i++)
+            int notificationCount = Mathf.Min(AppConfig.GameConfig.MaxFriendsOnlineNotifications, completeOnlineList.Count);
+            for (int i = 0; i < notificationCount; i++)
             {
                 MonoSingleton<PopUpController>.Instance.NotificationController.ShowNotification<FriendsNotificationWindow>(completeOnlineList[i], kMessageText);
             }

@@ -16,9 +16,9 @@ namespace PokerKO.UI.Lobby.Components.AppFriendItem
                 UIService.FormatNumberByThousands(model.Stats.Losses));
             _winLoss.text = UIService.FormTextWithCaption(AppConfig.TextsConfig.Config.GameSceneStrings.WinLoss, winLossString, AppConfig.ColorsConfig.Cyan);
 
-            var kowl = string.Format(AppConfig.StringsConfig.kWinLossFormat, UIService.FormatNumberByThousands(model.Stats.KOVictories),
+            var perfectWinLossString = string.Format(AppConfig.StringsConfig.kWinLossFormat, UIService.FormatNumberByThousands(model.Stats.KOVictories),
                 UIService.FormatNumberByThousands(model.Stats.KOLosses));
-            _perfectWinLoss.text = UIService.FormTextWithCaption(AppConfig.TextsConfig.Config.GameSceneStrings.PerfectWinLoss, kowl, AppConfig.ColorsConfig.Cyan);
+            _perfectWinLoss.text = UIService.FormTextWithCaption(AppConfig.TextsConfig.Config.GameSceneStrings.PerfectWinLoss, perfectWinLossString, AppConfig.ColorsConfig.Cyan);
         }
     }
 }

@@ -22,10 +22,10 @@ namespace PokerKO.UI.Lobby.Components.TournamentTopPlayerItem
 
         protected override void OnModelDataWasLoaded(params object[] data)
         {
-            var tcurcm = (TournamentTopPlayerItemCellModel)data[0];
-            Index = tcurcm.Index;
-            TopUserProfile = tcurcm.TopUserProfile;
-            GameType = tcurcm.GameType;
+            var cellModel = (TournamentTopPlayerItemCellModel)data[0];
+            Index = cellModel.Index;
+            TopUserProfile = cellModel.TopUserProfile;
+            GameType = cellModel.GameType;
         }
     }
 }
