@@ -24,7 +24,7 @@ namespace PokerKO.UI.Lobby.Components
             int[] baseNumberArray = AppConfig.DailyBonusConfig.Config.BaseNumberArray;
             foreach (int baseNumber in baseNumberArray)
             {
-                float ratio = (float)baseNumber / (float)AppConfig.DailyBonusConfig.Config.BasePrizeAmountByLevel[1];
+                float ratio = (float)baseNumber / AppConfig.DailyBonusConfig.Config.BasePrizeAmountByLevel[1];
                 megaBonuses.Add(Mathf.RoundToInt(ratio * levelPrize));
             }
             DailyBonusMegaBonusArray = megaBonuses.ToArray();

@@ -21,8 +21,8 @@ namespace PokerKO.UI.Lobby.Components
 				this._profileController.Model = model;
 			}
 			this._currentExperienceSlider.minValue = 0f;
-			this._currentExperienceSlider.maxValue = (float)((model.Stats.Level != AppConfig.ExperienceConfig.Config.MaxLevel) ? AppConfig.ExperienceConfig.Config.ExperiencePointsForLevel[model.Stats.Level] : model.CurrentExperienceAmount);
-			this._currentExperienceSlider.value = (float)model.CurrentExperienceAmount;
+			this._currentExperienceSlider.maxValue = (model.Stats.Level != AppConfig.ExperienceConfig.Config.MaxLevel) ? AppConfig.ExperienceConfig.Config.ExperiencePointsForLevel[model.Stats.Level] : model.CurrentExperienceAmount;
+			this._currentExperienceSlider.value = model.CurrentExperienceAmount;
 		}
 	}
 }
